@@ -1,0 +1,10 @@
+public class AdvancedNPCAnimationManager : NPCAnimationManager
+{
+	private void Start()
+	{        
+	}
+
+	private void Update()
+    {                
+    }	            
+}

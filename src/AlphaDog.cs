@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class AlphaDog : AchievementItem
+{
+
+    protected override void InitHook()
+    {
+        _name = "Alpha Dog";
+        // NOTE: get number of cases to 100% completeness
+        _maxValue = GameRoot.Grow.levelUpManager.GetTotalScoreAvailable(Prefs.SCORE_NO_POWERUP_PREFIX);
+        listenEvent = DataTransfer.DataType.LevelEnd;
+        sendEvent = DataTransfer.DataType.AlphaDogUpdated;
+    }
+
+    protected override void UpdateProgress()
+    {
+        // NOTE: get number of complete cases
+        float progress = ((float)GameRoot.Level.GetTotalScoresUnlocked(Prefs.SCORE_NO_POWERUP_PREFIX) / _maxValue) * 100;
+
+        if (progress > Progress && progress <= 100)
+        {
+            Progress = progress;
+            SendUpdateEvent();
+        }
+    }
+}

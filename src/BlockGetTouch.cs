@@ -1,0 +1,65 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Collider2D))]
+public class BlockGetTouch : SkillGetter
+{
+    Collider2D _collider;
+
+    void Awake()
+    {
+        _collider = GetComponent<Collider2D>();
+		Disable();
+    }
+
+    public override void Initialize()
+    {
+        _collider = GetComponent<Collider2D>();
+    }
+	
+	public override void Enable()
+	{
+		_enabled = true;
+		_collider.enabled = true;
+	}
+	
+	public override void Disable()
+	{
+		_enabled = false;
+		_collider.enabled = false;
+	}
+	
+	void OnCollisionEnter2D(Collision2D collision)
+	{
+		OnGetCollisionBeginInfo(collision);
+	}
+	
+	void OnCollisionExit2D(Collision2D collision)
+	{
+		OnGetCollisionEndInfo(collision);
+	}
+	
+	void OnTriggerEnter2D(Collider2D trigger)
+	{
+		OnGetTriggerEnterInfo(trigger);
+	}
+	
+	void OnTriggerExit2D(Collider2D trigger)
+	{
+		OnGetTriggerLeaveInfo(trigger);
+	}
+
+    protected override void OnGetCollisionBeginInfo(Collision2D sender)
+    {
+        base.OnGetCollisionBeginInfo(sender);
+    }
+
+    protected override void OnGetCollisionEndInfo(Collision2D sender)
+    {
+        base.OnGetCollisionEndInfo(sender);
+    }
+
+    public override float GetSkillRange()
+    {
+        return _collider.bounds.extents.x;
+    }
+}

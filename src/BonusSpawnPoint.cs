@@ -1,0 +1,10 @@
+#region
+
+using UnityEngine;
+
+#endregion
+
+public class BonusSpawnPoint : SpawnPoint
+{
+    public CustomItemType subtype = CustomItemType.Coin;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CharacterManager : SpawnManager
+{
+    protected override void UpdateHook(){}
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using DataTransfer;
+
+public class CoinFieldUpdater : MonoBehaviour, IDataObserver 
+{
+	public ScoreType type;
+
+	UILabel _label;
+	// Use this for initialization
+
+	void Awake()
+	{
+		_label = GetComponent<UILabel>();
+	}
+
+	void Start () 
+	{
+		DataRouter.SubscribeTo(DataType.ScoreChanged, UpdateField);	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	void UpdateField()
+	{
+		_label.text = "" + ScoreManager.GetCurrentScoreByType(type);
+	}
+}

@@ -1,0 +1,10 @@
+#region
+
+using UnityEngine;
+
+#endregion
+
+public class CompleteGateSpawnPoint : SpawnPoint
+{
+    public CustomItemType subType;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DropGlobeStateBehaviour : StateMachineBehaviour
+{
+    public bool released;
+
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        released = true;
+    }
+}

@@ -1,0 +1,11 @@
+#region
+
+using UnityEngine;
+
+#endregion
+
+public class DropTrapSpawnPoint : StaticTrapSpawnPoint
+{
+    public int id;
+    public float dropDelay;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FakeCoinBehaviour : CoinBehaviour
+{
+	protected override void OnCollect ()
+	{
+		base.OnCollect ();
+	}
+}

@@ -1,0 +1,10 @@
+#region
+
+using UnityEngine;
+
+#endregion
+
+public class FragileSpawnPoint : SpawnPoint
+{
+    public CustomItemType subType;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GemBehaviour : BonusBehaviour
+{
+    protected override void OnCollect()
+	{
+        base.OnCollect();
+	}
+}

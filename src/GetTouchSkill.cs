@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class GetTouchSkill : MonoBehaviour
+{
+
+	void Start ()
+    {
+
+	}
+	
+	void Update ()
+    {
+	
+	}
+}

@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class GoodNose : AchievementItem
+{
+    protected override void InitHook()
+    {
+        _name = "A good nose";
+        // NOTE: get number of cases to 100% completeness
+        _maxValue = GameRoot.Grow.levelUpManager.GetTotalScoreAvailable(Prefs.SCORE_RARE_PREFIX);
+        listenEvent = DataTransfer.DataType.LevelEnd;
+        sendEvent = DataTransfer.DataType.GoodNoseUpdated;
+    }
+
+    protected override void UpdateProgress()
+    {
+        // NOTE: get number of complete cases
+        float progress = ((float)GameRoot.Level.GetTotalScoresUnlocked(Prefs.SCORE_RARE_PREFIX) / _maxValue) * 100;
+        
+        if (progress > Progress && progress <= 100)
+        {
+            Progress = progress;
+            SendUpdateEvent();
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class HintScreenUI : MonoBehaviour 
+{
+	public delegate void HintUIDelegate();
+
+	public event HintUIDelegate HintHideEvent;
+
+	public UILabel hintLabel;
+	public UISprite background;
+
+	public TweenHeight backgroundTween;
+
+	public void Init()
+	{
+	}
+
+	public void ShowHint(string text)
+	{
+		hintLabel.text = text;
+		backgroundTween.Play(true);
+	}
+
+	public void HideHint()
+	{
+		backgroundTween.Play(false);
+
+		EventDelegate.Add(backgroundTween.onFinished, Hided);
+	}
+
+	private void Hided()
+	{
+		EventDelegate.Remove(backgroundTween.onFinished, Hided);
+
+		if(HintHideEvent != null)
+		{
+			HintHideEvent();
+		}
+	}
+}

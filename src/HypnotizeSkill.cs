@@ -1,0 +1,67 @@
+using UnityEngine;
+
+public class HypnotizeSkill : SkillGetter
+{
+    Collider2D _collider;
+	public float duration = 1;
+    public LayerMask availableLayers = 1 << 12;
+
+    void Awake()
+    {
+    }
+
+    public override void Enable()
+	{
+		_enabled = true;
+		_collider.enabled = true;
+	}
+	
+	public override void Initialize()
+	{
+        _collider = GetComponent<Collider2D>();
+    }
+	
+	public override void Disable()
+	{
+		_enabled = false;
+		_collider.enabled = false;
+	}
+	
+	void OnCollisionEnter2D(Collision2D collision)
+	{
+		OnGetCollisionBeginInfo(collision);
+	}
+	
+	void OnCollisionExit2D(Collision2D collision)
+	{
+		OnGetCollisionEndInfo(collision);
+	}
+	
+	void OnTriggerEnter2D(Collider2D trigger)
+	{
+        if ((1 << trigger.gameObject.layer & availableLayers) != 0 && trigger.GetComponent<HypnosisListener>() != null)       
+            OnGetTriggerEnterInfo(trigger);
+    }
+	
+	void OnTriggerExit2D(Collider2D trigger)
+	{
+        if ((1 << trigger.gameObject.layer & availableLayers) != 0 && trigger.GetComponent<HypnosisListener>() != null)
+            OnGetTriggerLeaveInfo(trigger);
+    }
+
+
+    protected override void OnGetCollisionBeginInfo(Collision2D sender)
+    {
+        base.OnGetCollisionBeginInfo(sender);
+    }
+
+    protected override void OnGetCollisionEndInfo(Collision2D sender)
+    {
+        base.OnGetCollisionEndInfo(sender);
+    }
+
+    public override float GetSkillRange()
+    {
+        return _collider.bounds.extents.x;
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ISkillSender : MonoBehaviour
+{	
+	void Start ()
+    {
+	
+	}
+	
+	void Update ()
+    {
+	
+	}
+}

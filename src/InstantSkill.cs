@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public abstract class InstantSkill : MonoBehaviour
+{
+
+    public abstract void Use();
+}

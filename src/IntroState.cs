@@ -1,0 +1,31 @@
+/*
+ * The first level state. Its UpdateState builds a new PrebuildState on every call, so the whole
+ * level setup runs inside that constructor before the caller adopts the result.
+ */
+using UnityEngine;
+
+public class IntroState : LevelState
+{
+    public IntroState(GameManager input) : base(input)
+    {
+        
+    }
+
+    public override void Initialize()
+    {
+    }
+
+    public override void SwitchState()
+    {
+        base.SwitchState();
+    }
+
+    public override LevelState UpdateState(GameManager input)
+    {
+        return new PrebuildState(input);
+    }
+
+    protected override void Dispose()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MovingAnchorManager : SpawnManager {
+    protected override void UpdateHook()
+    {
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using UnityEngine;
+using UnityEngine.Audio;
+
+namespace NPCLogic
+{
+	public class PreloadState : NPCState
+	{
+		public PreloadState (NPCBehaviour behaviour) : base()
+		{
+			behaviour.GetComponent<NPCAnimationManager> ().InitHashIds ();
+			MovementOperator moveOperator = behaviour.GetMovementOperator;
+			moveOperator.Init ();
+			_state = (NPCState)Activator.CreateInstance (Type.GetType (behaviour.calmStateType));
+			_state.Initialize (behaviour);
+		}
+
+		public override void Initialize (NPCBehaviour behaviour)
+		{
+			base.Initialize ();
+		}
+
+		public override BaseState UpdateState()
+		{
+			return _state;
+		}
+
+		public override void Dispose()
+		{
+		}
+	}
+}

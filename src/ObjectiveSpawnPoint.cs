@@ -1,0 +1,11 @@
+#region
+
+using UnityEngine;
+
+#endregion
+
+public class ObjectiveSpawnPoint : SaveSpawnPoint
+{
+    public CustomItemType subType;
+    public string objectiveId;
+}

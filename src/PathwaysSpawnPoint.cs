@@ -1,0 +1,10 @@
+#region
+
+using UnityEngine;
+
+#endregion
+
+public class PathwaysSpawnPoint : SpawnPoint
+{
+    public CustomItemType subtype;
+}

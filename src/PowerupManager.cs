@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class PowerupManager : SpawnManager
+{
+    protected override void SpawnHook(GameObject spawn)
+    {
+        var spawnBehaviour = spawn.GetComponent<BonusBehaviour>();
+        spawnBehaviour.Restore();
+        spawnBehaviour.CollectEvent += DespawnObject;
+    }
+    
+    protected override void UpdateHook()
+    {
+        Spawn();
+    }
+
+    // OnCollect
+    void DespawnObject(BonusBehaviour objectSender)
+    {
+        GameObject _tempObject = null;
+        // Find bonus and remove it.
+        for (int i = 0; i < _spawnedObjects.Count; i++)
+        {
+            _tempObject = _spawnedObjects[i];
+            if (_tempObject == objectSender.gameObject)
+            {
+                _spawnedObjects.RemoveAt(i);
+                PathologicalGames.PoolManager.Pools[poolName].Despawn(_tempObject.transform);
+            }
+        }
+    }
+}

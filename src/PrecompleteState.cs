@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class PrecompleteState : LevelState {
+	public PrecompleteState (GameManager gameManager) : base(gameManager) {
+	}
+
+	public override void Initialize () {
+	}
+
+	public override LevelState UpdateState (GameManager input) {
+		return _state;
+	}
+
+	protected override void Dispose ()
+	{
+	}
+}

@@ -1,0 +1,154 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using DataTransfer;
+
+public class PreloadedProjectileManager : SpawnManager
+{
+    public float offsetX;
+    public float offsetY;
+    public float speedChangeRatio = 0.5f;
+    public Marker3D markerPrefab;
+    public GameObject gameScreen;
+
+    private List<ProjectileSpawnPoint> _armedSpawnPoints;
+
+    public override void InitializeHook()
+    {
+        DataTransfer.DataRouter.SubscribeTo(DataType.ProjectileTriggered, TriggerActivated);
+        DataTransfer.DataRouter.SubscribeTo(DataType.ProjectileDisarmed, TriggerDeactivated);
+
+        for (int i = 0; i < spawnPoints.Length; i++)
+        {
+            var projectileSpawnPoint = spawnPoints[i].GetComponent<ProjectileSpawnPoint>();
+            projectileSpawnPoint.Init();
+        }
+    }
+
+    void TriggerActivated()
+    {
+        string data = DataTransfer.DataRouter.GetData<string>(DataType.ProjectileTriggered);
+
+        for (int i = 0; i < spawnPoints.Length; i++)
+        {
+            var spt = spawnPoints[i];
+            ProjectileSpawnPoint point = spt.GetComponent<ProjectileSpawnPoint>();
+            if (point.id == data && !point.armed)
+            {
+                // Create a marker.
+                GameObject newMarker = NGUITools.AddChild(gameScreen, markerPrefab.gameObject);
+                Marker3D comp = newMarker.GetComponent<Marker3D>();
+                comp.targetTransform = point.transform;
+
+                // Find a prefab corresponding to projectile type.
+                PrefabItemInfo prefabInfo = null;
+                for (int j = 0; j < spawnItems.Count; j++)
+                {
+                    if (spawnItems[j].type == spt.GetComponent<ProjectileSpawnPoint>().subType)
+                    {
+                        prefabInfo = spawnItems[j];
+                        break;
+                    }
+                }
+
+                if (prefabInfo == null)
+                {
+                    Debug.LogError("Projectile manager > cant find projectile prefab.");
+                    return;
+                }
+
+                // Assign a prefab to a spawn point.
+                var pr = prefabInfo.item;
+                point.projectilePrefab = pr.GetComponent<ProjectileBehaviour>();
+
+                point.PrepareRelease(comp);
+                point.SpawnEvent += OnProjectileSpawned;
+                point.DespawnEvent += OnProjectileDespawned;
+                point.SetTarget(playerTransform);
+            }
+        }
+    }
+
+    void TriggerDeactivated()
+    {
+        string data = DataTransfer.DataRouter.GetData<string>(DataType.ProjectileDisarmed);
+
+        for (int i = 0; i < spawnPoints.Length; i++)
+        {
+            var spt = spawnPoints[i];
+            ProjectileSpawnPoint point = spt.GetComponent<ProjectileSpawnPoint>();
+            if (point.id == data && point.armed)
+            {
+                point.CancelRelease();
+                point.SpawnEvent -= OnProjectileSpawned;
+            }
+        }
+    }
+
+    void OnProjectileSpawned(GameObject projectile)
+    {
+        _spawnedObjects.Add(projectile);
+    }
+
+    void OnProjectileDespawned(GameObject projectile)
+    {
+        _spawnedObjects.Remove(projectile);
+    }
+
+    protected override void DespawnHook(GameObject spawnedObject)
+    {
+        base.DespawnHook(spawnedObject);
+
+        for (int i = 0; i < spawnPoints.Length; i++)
+        {
+            var spt = spawnPoints[i];
+            var point = spt.GetComponent<ProjectileSpawnPoint>();
+
+            if (point.SpawnedProjectiles.Contains(spawnedObject.GetComponent<ProjectileBehaviour>()))
+            {
+                point.RemovePojectile(spawnedObject.GetComponent<ProjectileBehaviour>());
+            }
+        }
+    }
+
+    public override void Spawn()
+    {
+    }
+    
+    protected override void UpdateHook()
+    {
+    }
+
+    public override void ResetToLastRecord()
+    {
+        base.ResetToLastRecord();
+
+        for (int i = 0; i < spawnPoints.Length; i++)
+        {
+            var spt = spawnPoints[i];
+            ProjectileSpawnPoint point = spt.GetComponent<ProjectileSpawnPoint>();
+
+            point.CancelRelease();
+            point.SpawnEvent -= OnProjectileSpawned;
+            point.DespawnEvent -= OnProjectileDespawned;
+        }
+    }
+
+    public override void Dispose()
+    {
+        if (_spawnedObjects == null)
+            return;
+
+        DataTransfer.DataRouter.UnsubscribeFrom(DataType.ProjectileTriggered, TriggerActivated);
+
+        for (int i = 0; i < spawnPoints.Length; i++)
+        {
+            var spt = spawnPoints[i];
+            var point = spt.GetComponent<ProjectileSpawnPoint>();
+            point.Dispose();
+        }
+
+        spawnPoints = null;
+        _spawnedObjects.Clear();
+    }
+}

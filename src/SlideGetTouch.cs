@@ -1,0 +1,75 @@
+#region
+
+using UnityEngine;
+
+#endregion
+
+[RequireComponent(typeof(Collider2D))]
+public class SlideGetTouch : SkillGetter
+{
+    private Collider2D _collider;
+
+    private void Awake()
+    {
+        _collider = GetComponent<Collider2D>();
+        Disable();
+    }
+
+    public override void Initialize()
+    {
+        _collider = GetComponent<Collider2D>();
+    }
+
+    public override void Enable()
+    {
+        _enabled = true;
+        _collider.enabled = true;
+    }
+
+    public override void Disable()
+    {
+        _enabled = false;
+        _collider.enabled = false;
+    }
+
+    private void OnTriggerEnter2D(Collider2D collider)
+    {
+        if (collider.gameObject.layer == LayerMask.NameToLayer(PhysicalLayers.SLIDE))
+        {
+            base.OnGetTriggerEnterInfo(collider);
+        }
+    }
+
+    private void OnTriggerExit2D(Collider2D collider)
+    {
+        if (collider.gameObject.layer == LayerMask.NameToLayer(PhysicalLayers.SLIDE))
+        {
+            base.OnGetTriggerLeaveInfo(collider);
+        }
+    }
+
+    private void OnCollisionEnter2D(Collision2D collision)
+    {
+        OnGetCollisionBeginInfo(collision);
+    }
+
+    private void OnCollisionExit2D(Collision2D collision)
+    {
+        OnGetCollisionEndInfo(collision);
+    }
+
+    protected override void OnGetCollisionBeginInfo(Collision2D sender)
+    {
+        base.OnGetCollisionBeginInfo(sender);
+    }
+
+    protected override void OnGetCollisionEndInfo(Collision2D sender)
+    {
+        base.OnGetCollisionEndInfo(sender);
+    }
+
+    public override float GetSkillRange()
+    {
+        return _collider.bounds.extents.y;
+    }
+}

@@ -1,0 +1,10 @@
+#region
+
+using UnityEngine;
+
+#endregion
+
+public class SlidesSpawnPoint : SpawnPoint
+{
+    public CustomItemType slideType;
+}

@@ -1,0 +1,20 @@
+/*
+ * Loads a Texture2D from a Resources path; the direct cast throws if the asset is another type.
+ */
+using UnityEngine;
+
+public class ToolBox
+{
+	public static Texture2D GetTextureResource(string path)
+	{
+		Object resource = Resources.Load(path);
+		Texture2D result = (Texture2D) resource;
+
+		return result;
+	}
+	
+	public static string EnumToString<T>(T customEnum)
+	{
+		return "nill";
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class TrophyState : LevelState {
+	public TrophyState (GameManager gameManager) : base(gameManager) {
+	}
+
+	public override void Initialize () {
+
+	}
+
+	public override LevelState UpdateState (GameManager input) {
+		return _state;
+	}
+
+	public override void SwitchState() {
+		base.SwitchState ();
+	}
+
+	protected override void Dispose ()
+	{
+	}
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+using DataTransfer;
+
+public class UpdatedLabelBehaviour : MonoBehaviour, IDataSender
+{	
+	// Use this for initialization
+	public DataType sendingData;
+	UnityEngine.UI.Text _uiLabel;
+
+	void Start () 
+	{
+		_uiLabel = GetComponent<UnityEngine.UI.Text>();
+		_uiLabel.text = "" + PlayerPrefs.GetInt(sendingData.ToString());
+		SendValue();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	public void IncreaseValue()
+	{
+		int temp = int.Parse(_uiLabel.text);
+		temp++;
+		_uiLabel.text = "" + temp;
+		SendValue();
+	}
+
+	public void DecreaseValue()
+	{
+		int temp = int.Parse(_uiLabel.text);
+		temp--;
+		_uiLabel.text = "" +temp;
+		SendValue();
+	}
+	
+	void SendValue()
+	{
+		PlayerPrefs.SetInt(sendingData.ToString(), int.Parse(_uiLabel.text));
+		DataRouter.SendData(sendingData, int.Parse(_uiLabel.text));
+	}
+
+}

@@ -1,0 +1,13 @@
+#region
+
+using System.Collections.Generic;
+using UnityEngine;
+
+#endregion
+
+public class WaypointsTrapSpawnPoint : SpawnPoint
+{
+    public CustomItemType subType;
+    public List<Transform> wayPoints;
+    public float speed;
+}
