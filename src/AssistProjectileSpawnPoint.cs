@@ -45,7 +45,7 @@ public class AssistProjectileSpawnPoint : ProjectileSpawnPoint
             var r = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, 0));
             var s = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0));
             var pos = Vector3.zero;
-            if (direction == DirectionSign.Negative)
+            if (direction == ProjectileSpawnDirection.Vertical)
             {
                 pos = new Vector3(transform.position.x > r.x ? r.x - marginX : transform.position.x, r.y - marginY, 0);
             }

@@ -1,8 +1,6 @@
 using DataTransfer;
-using MilkShake;
 using Soomla.Levelup;
 using System.Collections.Generic;
-using UMP.Bundles.Metagame.Scripts.Utils;
 using UnityEngine;
 
 public class DashboardState : LevelState {

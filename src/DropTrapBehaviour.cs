@@ -2,7 +2,6 @@ using UnityEngine;
 using DataTransfer;
 using PathologicalGames;
 using TimeLogic;
-using DataTransfer.InfoPackages;
 
 public class DropTrapBehaviour : TrapBehaviour 
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PlayerLogic;
-using AdsService;
 using DataTransfer;
 
 public class IdleState : PlayerState

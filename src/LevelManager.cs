@@ -1,5 +1,4 @@
 using UnityEngine;
-using MIVATIX.Utils;
 using System.Collections.Generic;
 using Soomla.Levelup;
 using DataTransfer;

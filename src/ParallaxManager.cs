@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameCore;
-using MideDor;
 using PathologicalGames;
 
 public class ParallaxManager : MonoBehaviour {

@@ -1,5 +1,4 @@
 using DataTransfer;
-using MilkShake;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Soomla.Highway;
 using System;
 using Soomla.Store;
 public class PowerUpManager : MonoBehaviour 

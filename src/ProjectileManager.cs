@@ -124,7 +124,7 @@ public class ProjectileManager : SpawnManager, IDataObserver
 
             Vector3 pointPosition = Vector3.zero;
             // Compare layer types to get marker position.
-            if (spawnPoint.GetComponent<ProjectileSpawnPoint>().direction == SpawnDirectionType.Down)
+            if (spawnPoint.GetComponent<ProjectileSpawnPoint>().direction == ProjectileSpawnDirection.Vertical)
             {
                 // If vertical > get point x and cam top y.
                 pointPosition = new Vector3(spawnPoint.position.x, camRectBottomRight.y + offsetY, 0f);
@@ -178,7 +178,7 @@ public class ProjectileManager : SpawnManager, IDataObserver
 
             Vector3 spawnPosition = Vector3.zero;
             // Compare layer types to get spawn position.
-            if(spawnPoint.GetComponent<ProjectileSpawnPoint>().direction == SpawnDirectionType.Down)
+            if(spawnPoint.GetComponent<ProjectileSpawnPoint>().direction == ProjectileSpawnDirection.Vertical)
             {
                 // If vertical > get point x and top y.
                 spawnPosition = new Vector3(spawnPoint.position.x, camRectBottomRight.y, 0f);

@@ -115,7 +115,7 @@ public class ProjectileSpawnPoint : SpawnPoint
       Vector3 newPos = Vector3.zero;
 
       // Vertical check
-      if (direction == ProjectileSpawnDirection.UP)
+      if (direction == ProjectileSpawnDirection.Vertical)
       {
         newPos = new Vector3((transform.position.x > screenCameraBounds.x) ? screenCameraBounds.x - markerMarginHori : transform.position.x, screenCameraBounds.y - markerMarginVert, 0f);
       }
@@ -160,7 +160,7 @@ public class ProjectileSpawnPoint : SpawnPoint
     Quaternion dir = Quaternion.Euler(0f, 0f, 0f);
 
     // Vertical
-    if (direction == ProjectileSpawnDirection.UP)
+    if (direction == ProjectileSpawnDirection.Vertical)
     {
       dir           = Quaternion.Euler(0f, 0f, -180f);
       spawnTraj     = Vector3.down;

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using DataTransfer;
-using Facebook;
 
 public class SocialStatusChecker : MonoBehaviour
 {

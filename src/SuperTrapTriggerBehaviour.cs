@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using DataTransfer;
-using PrimitiveTypes;
 
 public class SuperTrapTriggerBehaviour : MonoBehaviour {
 

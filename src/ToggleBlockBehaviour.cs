@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using DataTransfer;
-using DataTransfer.InfoPackages;
 using PathologicalGames;
 
 public class ToggleBlockBehaviour : MonoBehaviour

@@ -5,7 +5,6 @@
  */
 using UnityEngine;
 using DataTransfer;
-using PrimitiveTypes;
 
 public class TrapTriggerBehaviour : MonoBehaviour {
 

@@ -1,5 +1,4 @@
 using DataTransfer;
-using Hover.Core.Utils;
 using Soomla.Levelup;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class VectorExt
 {
-	public static Vector2 GetSideVector2(HorizontalSide side)
+	public static Vector2 GetSideVector2(this HorizontalSide side)
 	{
 		switch (side)
 		{

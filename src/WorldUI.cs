@@ -6,7 +6,6 @@
  * refill the buttons so their unlock state stays current. After each fill, every button whose
  * index matches no entry in the level system's worlds list is blanked and switched off.
  */
-using SimpleJSON;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -53,7 +53,7 @@ namespace NPCLogic
 				Collider2D collider = _behaviour.GetComponent<Collider2D>();
 				Vector3 spawnPosition = new Vector3(collider.bounds.center.x, collider.bounds.center.y + collider.bounds.extents.y, _behaviour.transform.position.z);
 				_warningSign = PathologicalGames.PoolManager.Pools [PoolName.VISUAL_EFFECTS].Spawn (_behaviour.warningSign.transform);
-				_warningSign.transform.position = spawnPosition + _behaviour.warningOffset;
+				_warningSign.transform.position = spawnPosition + (Vector3)_behaviour.warningOffset;
 				_warningSign.GetComponent<WarningSignAnimationManager> ().Init ();
 				_warningSign.GetComponent<WarningSignAnimationManager> ().ToggleState (WarningType.Lethal);
 			}

@@ -67,7 +67,7 @@ namespace NPCLogic
 			if (_behaviour.warningSign)
 			{
 				Collider2D collider = _behaviour.GetComponent<Collider2D>();
-				Vector3 spawnPosition = new Vector3(collider.bounds.center.x, collider.bounds.center.y + collider.bounds.extents.y, _behaviour.transform.position.z) + _behaviour.warningOffset;
+				Vector3 spawnPosition = new Vector3(collider.bounds.center.x, collider.bounds.center.y + collider.bounds.extents.y, _behaviour.transform.position.z) + (Vector3)_behaviour.warningOffset;
 				_warningSign = PathologicalGames.PoolManager.Pools [PoolName.VISUAL_EFFECTS].Spawn (_behaviour.warningSign.transform, _transform);
 				_warningSign.transform.position = spawnPosition;
 				_warningSign.GetComponent<WarningSignAnimationManager> ().Init ();

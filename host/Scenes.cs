@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityStandIn;
+
+namespace GameHost
+{
+	// The scenes, composed in code as Unity's scene and prefab files would hold them, with the plainest
+	// data each job needs. Build indices follow StateEnum and Prefs.
+	public static partial class Scenes
+	{
+		public static void Register()
+		{
+			Engine.RegisterScene(0, "Root", BuildRoot);
+			Engine.RegisterScene(1, "Menu", BuildMenu);
+		}
+
+		// Scene building: a new object starts inactive, so that its fields are set before Awake and
+		// OnEnable, as a loaded scene is; Show activates it when its scene is composed.
+		static readonly List<GameObject> _pending = new List<GameObject>();
+
+		static GameObject Obj(string name, GameObject parent = null, bool active = true)
+		{
+			var go = new GameObject(name);
+			go.SetActive(false);
+			if (parent != null)
+				go.transform.parent = parent.transform;
+			if (active)
+				_pending.Add(go);
+			return go;
+		}
+
+		static T Add<T>(GameObject go, Action<T> set = null) where T : Component
+		{
+			T component = go.AddComponent<T>();
+			if (set != null)
+				set(component);
+			return component;
+		}
+
+		static UILabel Label(string name, GameObject parent, string text = "")
+		{
+			return Add<UILabel>(Obj(name, parent), label => label.text = text);
+		}
+
+		static GameObject Button(string name, GameObject parent, EventDelegate.Callback onClick = null)
+		{
+			GameObject go = Obj(name, parent);
+			UIButton button = Add<UIButton>(go);
+			if (onClick != null)
+				EventDelegate.Add(button.onClick, onClick);
+			return go;
+		}
+
+		static ToggleObject Screen(ToggleUIObjects type, GameObject parent)
+		{
+			return new ToggleObject { screenType = type, stateOn = Obj(type.ToString(), parent, false) };
+		}
+
+		static void Show()
+		{
+			var pending = new List<GameObject>(_pending);
+			_pending.Clear();
+			pending.Reverse();
+			foreach (GameObject go in pending)
+				go.SetActive(true);
+		}
+
+		static AudioClip Clip(string name)
+		{
+			return new AudioClip { name = name };
+		}
+
+		static Playlist Playlist(PlaylistType type, AudioSource output, params string[] tracks)
+		{
+			var items = new PlayListItem[tracks.Length];
+			for (int i = 0; i < tracks.Length; i++)
+				items[i] = new PlayListItem { index = i, track = Clip(tracks[i]) };
+			return new Playlist { type = type, items = items, output = output };
+		}
+
+		// Scene 0: GameRoot and its managers.
+		static void BuildRoot()
+		{
+			GameObject rootObject = Obj("GameRoot");
+
+			GameObject systemUIObject = Obj("SystemUI", rootObject);
+			SystemUI systemUI = Add<SystemUI>(systemUIObject);
+			ToggleObject hintsScreen = Screen(ToggleUIObjects.HintsScreen, systemUIObject);
+			ToggleObject trophyScreen = Screen(ToggleUIObjects.NewTrophyScreen, systemUIObject);
+			systemUI.Screens = new[] { hintsScreen, trophyScreen };
+			systemUI.hintUI = Add<HintScreenUI>(hintsScreen.stateOn, hint =>
+			{
+				hint.hintLabel = Label("HintLabel", hintsScreen.stateOn);
+				hint.background = Add<UISprite>(Obj("HintBackground", hintsScreen.stateOn));
+				hint.backgroundTween = Add<TweenHeight>(hint.background.gameObject);
+			});
+			systemUI.trophySplashUI = Add<TrophySplashUI>(trophyScreen.stateOn, splash =>
+				splash.trophyNameLabel = Label("TrophyName", trophyScreen.stateOn));
+
+			LevelManager levelManager = Add<LevelManager>(Obj("LevelManager", rootObject));
+			levelManager.worlds = new List<WorldInfo> { World() };
+
+			GameObject growObject = Obj("GrowManager", rootObject);
+			GrowManager grow = Add<GrowManager>(growObject);
+			grow.levelUpManager = levelManager;
+			grow.avatarManager = Add<EquipableGoodsManager>(growObject, goods => goods.goods = Characters());
+
+			GameObject musicObject = Obj("MusicManager", rootObject);
+			MusicManager music = Add<MusicManager>(musicObject);
+			music.musicSource = Add<AudioSource>(Obj("Music", musicObject));
+			music.sfxSource = Add<AudioSource>(Obj("Sfx", musicObject));
+			music.music = Clip("music");
+			music.playlists = new[]
+			{
+				Playlist(PlaylistType.MenuTheme, music.musicSource, "menu theme"),
+				Playlist(PlaylistType.LevelClearTheme, music.sfxSource, "level clear"),
+				Playlist(PlaylistType.CheckpointReached, music.sfxSource, "checkpoint"),
+			};
+
+			AchievementsManager achievements = Add<AchievementsManager>(Obj("AchievementsManager", rootObject));
+			achievements.trophyList = new TrophyList { list = new List<TrophyListItem>() };
+
+			HintManager hints = Add<HintManager>(Obj("HintManager", rootObject));
+			hints.hints = new HintsList { hints = new List<HintListItem>() };
+			hints.ui = systemUI.hintUI;
+
+			Add<GameRoot>(rootObject, root =>
+			{
+				root.uiManager = systemUI;
+				root.levelManager = levelManager;
+				root.growManager = grow;
+				root.musicManager = music;
+				root.dataStorage = Add<DataStorage>(Obj("DataStorage", rootObject));
+				root.achievementsManager = achievements;
+				root.socialManager = Add<SocialManager>(Obj("SocialManager", rootObject));
+				root.hintManager = hints;
+				root.defaultState = StateEnum.MenuState;
+			});
+			Show();
+		}
+
+		// One world of two levels; the first is open.
+		static WorldInfo World()
+		{
+			var world = new WorldInfo
+			{
+				name = "Jungle",
+				type = CustomItemType.JungleWorld,
+				index = 0,
+				unlocked = true,
+				enabled = true,
+				levels = new List<LevelInfo>(),
+			};
+			for (int i = 0; i < 2; i++)
+				world.levels.Add(new LevelInfo { index = i, unlocked = i == 0, levelPrefab = Engine.Prefab("Level " + (i + 1)) });
+			return world;
+		}
+
+		// The three characters of GrowAssets.
+		static List<CharacterGoodsInfo> Characters()
+		{
+			var characters = new List<CharacterGoodsInfo>();
+			string[] names = { "Arthur", "Haya", "Wyatt" };
+			for (int i = 0; i < names.Length; i++)
+			{
+				string id = "vg_0" + (i + 2);
+				characters.Add(new CharacterGoodsInfo
+				{
+					name = names[i],
+					id = id,
+					skins = new[] { new SkinGoodInfo { name = names[i], id = id + "_sk_00", prefab = Engine.Prefab(names[i]) } },
+				});
+			}
+			return characters;
+		}
+
+		// Scene 1: the menu.
+		static void BuildMenu()
+		{
+			GameObject menuObject = Obj("Menu");
+			UIManager ui = Add<UIManager>(Obj("MenuUI", menuObject));
+			var screens = new List<ToggleObject>();
+			foreach (ToggleUIObjects type in new[] { ToggleUIObjects.Start, ToggleUIObjects.WorldSelect, ToggleUIObjects.LevelSelect,
+				ToggleUIObjects.Loading, ToggleUIObjects.Settings, ToggleUIObjects.Kennel, ToggleUIObjects.PowerUpsList,
+				ToggleUIObjects.TrophyScreen, ToggleUIObjects.CharacterProfile })
+				screens.Add(Screen(type, ui.gameObject));
+			ui.Screens = screens.ToArray();
+
+			GameObject sliderObject = Obj("Slider", menuObject);
+			GlobalSliderUI slider = Add<GlobalSliderUI>(sliderObject, s =>
+			{
+				s.sliderToggle = Add<ToggleButton>(Obj("SliderToggle", sliderObject));
+				s.backgroundTween = Add<TweenWidth>(Obj("SliderBackground", sliderObject));
+			});
+
+			Add<MenuManager>(menuObject, menu =>
+			{
+				menu.stateType = StateEnum.MenuState;
+				menu.ui = ui;
+				menu.slider = slider;
+			});
+			Label("Title", screens[0].stateOn, "Start");
+			Button("PlayButton", screens[0].stateOn);
+			Show();
+		}
+	}
+}

@@ -1,0 +1,124 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityStandIn;
+
+namespace GameHost
+{
+	// Runs the game as Unity would: registers the scenes, loads scene 0, steps frames, and carries out
+	// the typed commands (click NAME, key KEY, hold KEY SECONDS, wait SECONDS, screen).
+	public class Session
+	{
+		readonly TextWriter _out;
+
+		public Session(TextWriter output)
+		{
+			_out = output;
+		}
+
+		public void Start()
+		{
+			Engine.Reset();
+			Scenes.Register();
+			SceneManager.LoadScene(0);
+			Engine.Run(0.5f);
+		}
+
+		public void Execute(string line)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+				return;
+			switch (words[0])
+			{
+				case "click":
+					Click(words.Length > 1 ? string.Join(" ", words.Skip(1)) : "");
+					break;
+				case "key":
+					Key(words.Length > 1 ? words[1] : "", 0f);
+					break;
+				case "hold":
+					Key(words.Length > 1 ? words[1] : "", words.Length > 2 ? Seconds(words[2]) : 0f);
+					break;
+				case "wait":
+					Engine.Run(words.Length > 1 ? Seconds(words[1]) : 0f);
+					break;
+				case "screen":
+					_out.Write(Screen());
+					break;
+				default:
+					_out.WriteLine("unknown command: " + words[0]);
+					break;
+			}
+		}
+
+		static float Seconds(string text)
+		{
+			return float.Parse(text, CultureInfo.InvariantCulture);
+		}
+
+		void Click(string name)
+		{
+			GameObject target = Engine.Find(name);
+			if (target == null)
+			{
+				_out.WriteLine("no object to click: " + name);
+				return;
+			}
+			NGUIHost.Click(target);
+			Engine.Run(0.1f);
+		}
+
+		void Key(string name, float seconds)
+		{
+			KeyCode key;
+			if (!Enum.TryParse(name, true, out key))
+			{
+				_out.WriteLine("unknown key: " + name);
+				return;
+			}
+			Engine.KeyDown(key);
+			Engine.Frame();
+			Engine.Run(seconds);
+			Engine.KeyUp(key);
+			Engine.Frame();
+		}
+
+		// What the screen would show: the toggled screens of every UI manager, the visible labels and
+		// buttons, and in a level the player's state.
+		public string Screen()
+		{
+			var text = new StringBuilder();
+			text.AppendLine("scene: " + SceneManager.GetActiveScene().name);
+			var screens = UnityEngine.Object.FindObjectsOfType<UIManager>()
+				.SelectMany(ui => ui.Screens ?? new ToggleObject[0])
+				.Where(screen => screen.toggled)
+				.Select(screen => screen.screenType.ToString())
+				.Distinct();
+			text.AppendLine("screens: " + string.Join(", ", screens));
+			foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+			{
+				if (label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(label.text))
+					text.AppendLine("label " + label.name + ": " + label.text);
+			}
+			var buttons = UnityEngine.Object.FindObjectsOfType<UIButton>()
+				.Where(button => button.gameObject.activeInHierarchy)
+				.Select(button => button.name + (button.isEnabled ? "" : " (disabled)"));
+			text.AppendLine("buttons: " + string.Join(", ", buttons));
+			Player player = UnityEngine.Object.FindObjectOfType<Player>();
+			if (player != null)
+			{
+				DamageListener damage = player.GetComponent<DamageListener>();
+				Vector3 position = player.transform.position;
+				text.AppendLine(string.Format(CultureInfo.InvariantCulture, "player: {0} at ({1:0.00}, {2:0.00}) coins {3} durability {4}",
+					player.state != null ? player.state.GetType().Name : "none", position.x, position.y,
+					ScoreManager.GetCurrentScoreByType(ScoreType.CommonCollectable), damage != null ? damage.durability : 0f));
+			}
+			return text.ToString();
+		}
+	}
+}

@@ -1,0 +1,8 @@
+/*
+ * Screen side something enters from or stands for.
+ */
+public enum Sides
+{
+	left,
+	right
+}

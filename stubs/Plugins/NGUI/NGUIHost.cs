@@ -1,0 +1,41 @@
+// Stand-in for NGUI's UICamera: the host-only helper that delivers a touch (click or press) to a UI object.
+using UnityEngine;
+
+namespace UnityStandIn
+{
+	public static class NGUIHost
+	{
+		static bool Touchable(GameObject go)
+		{
+			if (go == null || !go.activeInHierarchy) return false;
+			Collider col = go.GetComponent<Collider>();
+			return col == null || col.enabled;
+		}
+
+		public static void Click(GameObject go)
+		{
+			if (!Touchable(go)) return;
+			UIButton button = go.GetComponent<UIButton>();
+			if (button != null && !button.isEnabled) return;
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			if (button != null && button.enabled)
+			{
+				UIButton.current = button;
+				EventDelegate.Execute(button.onClick);
+				UIButton.current = null;
+			}
+			UIToggle toggle = go.GetComponent<UIToggle>();
+			if (toggle != null && toggle.enabled)
+			{
+				UIToggle.current = toggle;
+				toggle.value = !toggle.value;
+			}
+		}
+
+		public static void Press(GameObject go, bool pressed)
+		{
+			if (!Touchable(go)) return;
+			go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}

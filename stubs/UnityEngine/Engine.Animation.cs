@@ -1,0 +1,38 @@
+// Stand-in for the Unity engine: host-only hooks for animator controller data and the absent art and sound assets.
+using UnityEngine;
+
+namespace UnityStandIn
+{
+	public static partial class Engine
+	{
+		// A state entered when the trigger or bool named stateName is set; it plays for length seconds, then returns to idle.
+		public static void AnimatorState(Animator animator, string stateName, float length, params StateMachineBehaviour[] behaviours)
+		{
+			animator.ownStates = true;
+			animator.states.Add(new Animator.State { name = stateName, length = length, behaviours = behaviours });
+		}
+
+		// The animator's layers after "Base Layer" (index 0), in order.
+		public static void AnimatorLayers(Animator animator, params string[] layerNames)
+		{
+			animator.layers.AddRange(layerNames);
+		}
+
+		public static AudioClip NewAudioClip(string name, float length)
+		{
+			return new AudioClip { name = name, length = length };
+		}
+
+		// The unscaled size of the sprite or mesh a renderer would draw (its bounds).
+		public static void SetRendererSize(Renderer renderer, Vector2 size)
+		{
+			renderer.size = size;
+		}
+
+		// How long a non-looping particle system stays alive after Play.
+		public static void SetParticleDuration(ParticleSystem particles, float seconds)
+		{
+			particles.duration = seconds;
+		}
+	}
+}
