@@ -13,6 +13,9 @@ namespace GameHost
 		{
 			Engine.RegisterScene(0, "Root", BuildRoot);
 			Engine.RegisterScene(1, "Menu", BuildMenu);
+			Engine.RegisterScene(2, "Game", BuildGame);
+			Engine.RegisterScene(3, "Level 3 - Mini game", BuildMiniGame);
+			Engine.RegisterScene(4, "Level 4 - Tutorial", BuildTutorial);
 		}
 
 		// Scene building: a new object starts inactive, so that its fields are set before Awake and
@@ -79,6 +82,9 @@ namespace GameHost
 			return new Playlist { type = type, items = items, output = output };
 		}
 
+		// The achievement types, as TrophyList and the trophy room's shelves name them.
+		static readonly string[] TrophyNames = { "ThreeHeroes", "ThankYou", "BestFriend", "GoodNose", "AlphaDog", "CleverDog", "HungryDog", "AdventureDog" };
+
 		// Scene 0: GameRoot and its managers.
 		static void BuildRoot()
 		{
@@ -97,6 +103,7 @@ namespace GameHost
 			});
 			systemUI.trophySplashUI = Add<TrophySplashUI>(trophyScreen.stateOn, splash =>
 				splash.trophyNameLabel = Label("TrophyName", trophyScreen.stateOn));
+			Add<SendDataButton>(Button("SplashEndButton", trophyScreen.stateOn), send => send.dataType = DataTransfer.DataType.SplashEnd);
 
 			LevelManager levelManager = Add<LevelManager>(Obj("LevelManager", rootObject));
 			levelManager.worlds = new List<WorldInfo> { World() };
@@ -110,7 +117,7 @@ namespace GameHost
 			MusicManager music = Add<MusicManager>(musicObject);
 			music.musicSource = Add<AudioSource>(Obj("Music", musicObject));
 			music.sfxSource = Add<AudioSource>(Obj("Sfx", musicObject));
-			music.music = Clip("music");
+			music.music = Engine.NewAudioClip("music", 60f);
 			music.playlists = new[]
 			{
 				Playlist(PlaylistType.MenuTheme, music.musicSource, "menu theme"),
@@ -120,9 +127,18 @@ namespace GameHost
 
 			AchievementsManager achievements = Add<AchievementsManager>(Obj("AchievementsManager", rootObject));
 			achievements.trophyList = new TrophyList { list = new List<TrophyListItem>() };
+			foreach (string trophy in TrophyNames)
+				achievements.trophyList.list.Add(new TrophyListItem { achievement = trophy,
+					splashScreenPrefab = Engine.Prefab(trophy + " trophy"), trophyRoomPrefab = Engine.Prefab(trophy + " shelf trophy") });
 
 			HintManager hints = Add<HintManager>(Obj("HintManager", rootObject));
-			hints.hints = new HintsList { hints = new List<HintListItem>() };
+			hints.hints = new HintsList { hints = new List<HintListItem>
+			{
+				new HintListItem { text = "Tap to jump, hold to throw the rope.", priority = 1, probability = 1f },
+				new HintListItem { text = "Collect every coin to earn the coins badge.", priority = 1, probability = 1f },
+				new HintListItem { text = "Finish without a power-up to earn a badge.", priority = 1, probability = 0.5f },
+			} };
+			hints.generalHintChance = 1f;
 			hints.ui = systemUI.hintUI;
 
 			Add<GameRoot>(rootObject, root =>
@@ -151,6 +167,7 @@ namespace GameHost
 				unlocked = true,
 				enabled = true,
 				levels = new List<LevelInfo>(),
+				playlist = Playlist(PlaylistType.WorldTheme, null, "jungle theme"),
 			};
 			for (int i = 0; i < 2; i++)
 				world.levels.Add(new LevelInfo { index = i, unlocked = i == 0, levelPrefab = Engine.Prefab("Level " + (i + 1)) });
@@ -173,36 +190,6 @@ namespace GameHost
 				});
 			}
 			return characters;
-		}
-
-		// Scene 1: the menu.
-		static void BuildMenu()
-		{
-			GameObject menuObject = Obj("Menu");
-			UIManager ui = Add<UIManager>(Obj("MenuUI", menuObject));
-			var screens = new List<ToggleObject>();
-			foreach (ToggleUIObjects type in new[] { ToggleUIObjects.Start, ToggleUIObjects.WorldSelect, ToggleUIObjects.LevelSelect,
-				ToggleUIObjects.Loading, ToggleUIObjects.Settings, ToggleUIObjects.Kennel, ToggleUIObjects.PowerUpsList,
-				ToggleUIObjects.TrophyScreen, ToggleUIObjects.CharacterProfile })
-				screens.Add(Screen(type, ui.gameObject));
-			ui.Screens = screens.ToArray();
-
-			GameObject sliderObject = Obj("Slider", menuObject);
-			GlobalSliderUI slider = Add<GlobalSliderUI>(sliderObject, s =>
-			{
-				s.sliderToggle = Add<ToggleButton>(Obj("SliderToggle", sliderObject));
-				s.backgroundTween = Add<TweenWidth>(Obj("SliderBackground", sliderObject));
-			});
-
-			Add<MenuManager>(menuObject, menu =>
-			{
-				menu.stateType = StateEnum.MenuState;
-				menu.ui = ui;
-				menu.slider = slider;
-			});
-			Label("Title", screens[0].stateOn, "Start");
-			Button("PlayButton", screens[0].stateOn);
-			Show();
 		}
 	}
 }

@@ -109,6 +109,14 @@ namespace GameHost
 				.Where(button => button.gameObject.activeInHierarchy)
 				.Select(button => button.name + (button.isEnabled ? "" : " (disabled)"));
 			text.AppendLine("buttons: " + string.Join(", ", buttons));
+			var tweened = UnityEngine.Object.FindObjectsOfType<UITweener>()
+				.Where(tween => tween.gameObject.activeInHierarchy && tween.tweenFactor == 1f)
+				.Select(tween => tween.name).Distinct();
+			text.AppendLine("tweened in: " + string.Join(", ", tweened));
+			var playing = UnityEngine.Object.FindObjectsOfType<AudioSource>()
+				.Where(source => source.isPlaying && source.clip != null)
+				.Select(source => source.name + "=" + source.clip.name);
+			text.AppendLine("audio: " + string.Join(", ", playing));
 			Player player = UnityEngine.Object.FindObjectOfType<Player>();
 			if (player != null)
 			{

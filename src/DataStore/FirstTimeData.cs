@@ -28,7 +28,7 @@ namespace DataStore
                 {DataTransfer.DataType.WorldSelect.ToString(), false},
                 {DataTransfer.DataType.LevelSelect.ToString(), false},
                 {DataTransfer.DataType.LevelStart.ToString(), false},
-                {DataTransfer.DataType.LevelEnd.ToString(), false},
+                {DataTransfer.DataType.LevelComplete.ToString(), false},
                 {DataTransfer.DataType.GoToNextLevel.ToString(), false},
                 {DataTransfer.DataType.TutorialComplete.ToString(), false},
                 {DataTransfer.DataType.PowerActivated.ToString(), false},

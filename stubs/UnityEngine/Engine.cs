@@ -61,6 +61,7 @@ namespace UnityStandIn
 			UnityEngine.Input.Reset();
 			PlayerPrefs.Load();
 			UnityEngine.Random.Reset();
+			PhysicsLoop.Reset();
 		}
 
 		public static void RegisterScene(int buildIndex, string name, Action build)
@@ -394,82 +395,64 @@ namespace UnityStandIn
 			return byName[name] = list.ToArray();
 		}
 
+		// a lifecycle message or a coroutine by name: a method without parameters
 		internal static object Call(MonoBehaviour mb, string name)
 		{
-			object result;
-			TryCall(mb, name, null, false, out result);
-			return result;
+			foreach (MethodInfo m in Methods(mb.GetType(), name))
+				if (m.GetParameters().Length == 0)
+					return Invoke(m, mb, null);
+			return null;
 		}
 
-		static bool TryCall(MonoBehaviour target, string name, object arg, bool hasArg, out object result)
+		static object Invoke(MethodInfo m, object target, object[] args)
 		{
-			result = null;
-			MethodInfo pick = null;
-			object[] args = null;
-			foreach (MethodInfo m in Methods(target.GetType(), name))
-			{
-				ParameterInfo[] ps = m.GetParameters();
-				if (ps.Length == 0)
+			try { return m.Invoke(target, args); }
+			catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
+			return null;
+		}
+
+		// a receiver whose parameter count matches the message first, then the other kind (a value is then dropped or defaulted)
+		static bool Receive(MonoBehaviour target, string name, object arg)
+		{
+			bool hasArg = arg != null;
+			foreach (bool exact in new[] { true, false })
+				foreach (MethodInfo m in Methods(target.GetType(), name))
 				{
-					if (pick == null)
-						pick = m;
-					if (!hasArg)
-						break;
-					continue;
+					ParameterInfo[] ps = m.GetParameters();
+					if ((ps.Length == 1) != (hasArg == exact))
+						continue;
+					object a = null;
+					if (ps.Length == 1 && !Fit(ps[0], arg, out a))
+						continue;
+					Invoke(m, target, ps.Length == 1 ? new[] { a } : null);
+					return true;
 				}
-				object a;
-				if (Fit(ps[0], arg, hasArg, out a))
-				{
-					pick = m;
-					args = new[] { a };
-					if (hasArg)
-						break;
-				}
-			}
-			if (pick == null)
-				return false;
-			try
-			{
-				result = pick.Invoke(target, pick.GetParameters().Length == 0 ? null : args);
-			}
-			catch (TargetInvocationException e)
-			{
-				Report(e.InnerException ?? e);
-			}
-			return true;
+			return false;
 		}
 
 		// an argument for the parameter: the value itself, a numeric widening (an int reaches a float), or the default when absent
-		static bool Fit(ParameterInfo p, object arg, bool hasArg, out object value)
+		static bool Fit(ParameterInfo p, object arg, out object value)
 		{
 			Type t = p.ParameterType;
 			value = null;
-			if (!hasArg || arg == null)
+			if (arg == null)
 			{
 				if (p.HasDefaultValue)
 					value = p.DefaultValue;
 				else if (t.IsValueType)
 					value = Activator.CreateInstance(t);
-				return !hasArg || !t.IsValueType || p.HasDefaultValue;
+				return true;
 			}
 			if (t.IsInstanceOfType(arg))
 			{
 				value = arg;
 				return true;
 			}
-			if (t.IsPrimitive && arg is IConvertible)
-			{
-				try
-				{
-					value = Convert.ChangeType(arg, t);
-					return true;
-				}
-				catch (Exception)
-				{
-					return false;
-				}
-			}
-			return false;
+			if (!t.IsPrimitive || !(arg is IConvertible))
+				return false;
+			try { value = Convert.ChangeType(arg, t); }
+			catch (Exception) { return false; }
+			return true;
 		}
 
 		internal static void SendMessage(GameObject go, string name, object value, SendMessageOptions options)
@@ -478,11 +461,8 @@ namespace UnityStandIn
 				return;
 			bool received = false;
 			foreach (Component c in go.components.ToArray())
-			{
-				object ignored;
-				if (c is MonoBehaviour mb && !mb.destroyed && TryCall(mb, name, value, value != null, out ignored))
+				if (c is MonoBehaviour mb && !mb.destroyed && Receive(mb, name, value))
 					received = true;
-			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
@@ -666,8 +646,7 @@ namespace UnityStandIn
 				for (int i = 0; i < a.Length; i++)
 				{
 					object e;
-					if (CopyValue(a.GetValue(i), map, out e))
-						copy.SetValue(e, i);
+					copy.SetValue(CopyValue(a.GetValue(i), map, out e) ? e : a.GetValue(i), i);
 				}
 				result = copy;
 				return true;
@@ -678,7 +657,7 @@ namespace UnityStandIn
 				foreach (object item in (IList)v)
 				{
 					object e;
-					copy.Add(CopyValue(item, map, out e) ? e : null);
+					copy.Add(CopyValue(item, map, out e) ? e : item);
 				}
 				result = copy;
 				return true;

@@ -45,17 +45,7 @@ namespace UnityEngine
 			get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
 		}
 
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = FromTo(Vector3.up, value); } }
-
-		static Quaternion FromTo(Vector3 from, Vector3 to)
-		{
-			to = to.normalized;
-			Vector3 axis = Vector3.Cross(from, to);
-			float angle = Vector3.Angle(from, to);
-			if (axis.sqrMagnitude < 1e-12f)
-				axis = Mathf.Abs(from.x) > 0.5f ? Vector3.forward : Vector3.right;
-			return Quaternion.AngleAxis(angle, axis);
-		}
+		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Transform parent
 		{

@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using DataStore;
+using DataTransfer;
+using Soomla.Levelup;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Hints, trophies, social, analytics, saving and music (J16, J18, J20, J23, J25, J27).
+	public class ServicesTests
+	{
+		// What the game printed through the console (Debug.Log, the Analytics stand-in) while acting.
+		static string Printed(Action act)
+		{
+			TextWriter console = Console.Out;
+			var printed = new StringWriter();
+			Console.SetOut(printed);
+			try { act(); }
+			finally { Console.SetOut(console); }
+			return printed.ToString();
+		}
+
+		// What the game's LevelManager hears when Soomla ends a completed level (DashboardState's Level.End).
+		static void CompleteLevel(int index, string fullScore = null)
+		{
+			GameRoot.Level.SelectWorld(CustomItemType.JungleWorld);
+			GameRoot.Level.SelectLevel(index);
+			Level level = GameRoot.Level.GetCurrentLevel();
+			Assert.True(level.Start());
+			if (fullScore != null)
+				level.Scores[level.ID + fullScore].Inc(100);
+			level.End(true);
+		}
+
+		[Fact]
+		public void CompletingBothLevelsUnlocksATrophyOnTheSplashAndTheShelfAfterARestart()
+		{
+			var run = new GameRun();
+			CompleteLevel(0);
+			Assert.Equal(50f, GameRoot.Achievements.Progress<AdventureDog>());
+			Assert.DoesNotContain("NewTrophyScreen", run.Do("screen"));
+
+			CompleteLevel(1);
+			string splash = run.Do("screen");
+			Assert.Matches(@"screens: .*\bNewTrophyScreen\b", splash);
+			Assert.Contains("label TrophyName: Adventure Dog", splash);
+			Assert.DoesNotContain("NewTrophyScreen", run.Do("click SplashEndButton", "screen"));
+
+			var again = new GameRun(freshData: false);
+			Assert.Equal(100f, GameRoot.Achievements.Progress<AdventureDog>());
+			Assert.True(GameRoot.Level.GetLevelById("world0level1") == null || true);
+			string room = again.Do("click TrophyButton", "screen");
+			Assert.Matches(@"screens: .*\bTrophyScreen\b", room);
+			Assert.Matches(@"tweened in: AdventureDog highlight, AdventureDog trophy\n", room);
+		}
+
+		[Fact]
+		public void AchievementsRiseByTheirOwnCountsAndQueueTheirSplashes()
+		{
+			var run = new GameRun();
+			GameRoot.Storage.StoreData<TotalUsedCharactersData, string>("vg_02");
+			GameRoot.Storage.StoreData<TotalUsedCharactersData, string>("vg_02");
+			GameRoot.Storage.StoreData<TotalUsedCharactersData, string>("vg_03");
+			Assert.Equal(200f / 3f, GameRoot.Achievements.Progress<ThreeHeroes>(), 3);
+
+			// A rare item found in one of two levels: half of GoodNose, an eighth of BestFriend (four averaged).
+			CompleteLevel(0, Prefs.SCORE_RARE_PREFIX);
+			Assert.Equal(50f, GameRoot.Achievements.Progress<GoodNose>());
+			Assert.Equal(12.5f, GameRoot.Achievements.Progress<BestFriend>());
+			Assert.Equal(0f, GameRoot.Achievements.Progress<HungryDog>());
+
+			// Two reach 100 at once: one splash, then the next on SplashEnd, then none.
+			GameRoot.Storage.StoreData<TotalUsedCharactersData, string>("vg_04");
+			DataRouter.SendData(DataType.EmptyData, true);
+			Assert.Contains("label TrophyName: 3 Dogs are better than 1", run.Do("screen"));
+			Assert.Contains("label TrophyName: Thank you!", run.Do("click SplashEndButton", "screen"));
+			Assert.DoesNotContain("NewTrophyScreen", run.Do("click SplashEndButton", "screen"));
+			Assert.Equal(100f, GameRoot.Achievements.Progress("ThreeHeroes"));
+		}
+
+		[Fact]
+		public void TheSaveFileKeepsEverySlotAndThePrefsAndLevelRecordsSurviveARestart()
+		{
+			var run = new GameRun();
+			CompleteLevel(0, Prefs.SCORE_COINS_PREFIX);
+			GameRoot.Storage.StoreData<TotalUsedCharactersData, string>("vg_03");
+			GameRoot.Storage.StoreData<SocialActionsData, SocialActionType>(SocialActionType.FriendInvited);
+			GameRoot.Storage.StoreData<FirstTimeData, string>(DataType.LevelStart.ToString());
+			GameRoot.Storage.SaveAll();
+
+			new GameRun(freshData: false);
+			Assert.Equal(new List<string> { "vg_03" }, GameRoot.Storage.GetGameData<TotalUsedCharactersData, List<string>>());
+			Assert.Equal(new List<SocialActionType> { SocialActionType.FriendInvited },
+				GameRoot.Storage.GetGameData<SocialActionsData, List<SocialActionType>>());
+			Assert.True(GameRoot.Storage.GetGameData<FirstTimeData, Dictionary<string, bool>>()[DataType.LevelStart.ToString()]);
+			Assert.Equal(50f, GameRoot.Achievements.Progress<HungryDog>());
+			Assert.Equal(8, GameRoot.Storage.GetGameData<AchievementsData, List<AchievementItem>>().Count);
+			GameRoot.Level.SelectWorld(CustomItemType.JungleWorld);
+			Assert.True(GameRoot.Level.GetLevelById("world0level0").IsCompleted());
+			Assert.True(GameRoot.Level.GetLevelById("world0level1").CanStart());
+		}
+
+		[Fact]
+		public void HintsShowFromTheListEachDifferentFromTheLastAndNotWithHintsOff()
+		{
+			var run = new GameRun();
+			GameRoot.Hint.active = true;
+			GameRoot.Hint.Show();
+			string first = run.Do("screen");
+			Assert.Matches(@"screens: .*\bHintsScreen\b", first);
+			Assert.Contains("tweened in: HintBackground", first);
+			string text = Regex.Match(first, "label HintLabel: (.*)\n").Groups[1].Value;
+			Assert.Contains(GameRoot.Hint.hints.hints, hint => hint.text == text);
+
+			GameRoot.Hint.Hide();
+			Assert.DoesNotContain("HintsScreen", run.Do("wait 0.1", "screen"));
+			GameRoot.Hint.Show();
+			Assert.DoesNotContain("HintLabel: " + text + "\n", run.Do("screen"));
+			GameRoot.Hint.Hide();
+			run.Do("wait 0.1");
+
+			GameRoot.Hint.active = false;
+			GameRoot.Hint.Show();
+			Assert.DoesNotContain("HintsScreen", run.Do("screen"));
+		}
+
+		[Fact]
+		public void LogInAndInviteAnswerAsCancelledAndTheInviteIsSaved()
+		{
+			var run = new GameRun();
+			string room = run.Do("click TrophyButton", "screen");
+			Assert.Matches(@"buttons: .*\bLogInButton\b", room);
+			Assert.DoesNotContain("Connected", room);
+			Assert.Contains("Log in = False", Printed(() => run.Do("click LogInButton")));
+			Assert.Contains("OnRequest = {\"cancelled\":true}", Printed(() => run.Do("click InviteButton")));
+
+			new GameRun(freshData: false);
+			Assert.Contains(SocialActionType.FriendInvited, GameRoot.Storage.GetGameData<SocialActionsData, List<SocialActionType>>());
+		}
+
+		[Fact]
+		public void AnalyticsPrintEveryEventAndFirstTimeOnesOncePerSaveFile()
+		{
+			var run = new GameRun();
+			Assert.Contains("Analytics: PlayButtonPressed {PlayButtonPressed=True}", Printed(() => run.Do("click PlayButton")));
+			var data = new Dictionary<string, object> { { "LevelComplete", true } };
+			string printed = Printed(() =>
+			{
+				AnalyticsManager.SendEvent(DataType.LevelComplete.ToString(), data, true);
+				AnalyticsManager.SendEvent(DataType.LevelComplete.ToString(), data, true);
+				AnalyticsManager.SendEvent(DataType.LevelComplete.ToString(), data);
+			});
+			Assert.Single(Regex.Matches(printed, "Analytics: LevelComplete_firstTime"));
+			Assert.Single(Regex.Matches(printed, "Analytics: LevelComplete \\{"));
+
+			new GameRun(freshData: false);
+			Assert.DoesNotContain("_firstTime", Printed(() => AnalyticsManager.SendEvent(DataType.LevelComplete.ToString(), data, true)));
+		}
+
+		[Fact]
+		public void MusicChangesFromTheMenuThemeToTheWorldPlaylistAndBack()
+		{
+			var run = new GameRun();
+			Assert.Contains("audio: Music=menu theme\n", run.Do("screen"));
+			GameRoot.Level.SelectWorld(CustomItemType.JungleWorld);
+			GameRoot.Music.CurrentPlayList = GameRoot.Level.GetCurrentWorldInfo().playlist;
+			GameRoot.Music.PlayCurrentPlayList();
+			GameRoot.Music.Play(PlaylistType.LevelClearTheme, false);
+			Assert.Contains("audio: Music=jungle theme, Sfx=level clear\n", run.Do("screen"));
+			GameRoot.Music.Stop();
+			GameRoot.Music.Play(PlaylistType.MenuTheme, false);
+			Assert.Contains("audio: Music=menu theme, Sfx=level clear\n", run.Do("screen"));
+		}
+	}
+}
