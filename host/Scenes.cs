@@ -186,7 +186,7 @@ namespace GameHost
 				{
 					name = names[i],
 					id = id,
-					skins = new[] { new SkinGoodInfo { name = names[i], id = id + "_sk_00", prefab = Engine.Prefab(names[i]) } },
+					skins = new[] { new SkinGoodInfo { name = names[i], id = id + "_sk_00", prefab = Avatar(names[i]) } },
 				});
 			}
 			return characters;

@@ -63,7 +63,7 @@ namespace GameHost
 
 		void Click(string name)
 		{
-			GameObject target = Engine.Find(name);
+			GameObject target = Find(name);
 			if (target == null)
 			{
 				_out.WriteLine("no object to click: " + name);
@@ -71,6 +71,17 @@ namespace GameHost
 			}
 			NGUIHost.Click(target);
 			Engine.Run(0.1f);
+		}
+
+		// NAME, or NAME#N for the N-th active object of that name (copies of one prefab share a name)
+		static GameObject Find(string name)
+		{
+			int hash = name.LastIndexOf('#');
+			int n;
+			if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n))
+				return Engine.Find(name);
+			return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+				.Where(go => go.name == name.Substring(0, hash)).Skip(n - 1).FirstOrDefault();
 		}
 
 		void Key(string name, float seconds)
@@ -104,6 +115,11 @@ namespace GameHost
 			{
 				if (label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(label.text))
 					text.AppendLine("label " + label.name + ": " + label.text);
+			}
+			foreach (UITexture texture in UnityEngine.Object.FindObjectsOfType<UITexture>())
+			{
+				if (texture.gameObject.activeInHierarchy && texture.mainTexture != null)
+					text.AppendLine("picture " + texture.name + ": " + texture.mainTexture.name);
 			}
 			var buttons = UnityEngine.Object.FindObjectsOfType<UIButton>()
 				.Where(button => button.gameObject.activeInHierarchy)

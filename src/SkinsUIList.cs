@@ -7,6 +7,7 @@ public class SkinsUIList : ScrollListUI {
     private bool _friendInvited;
 
     public override void Init() {
+        CheckSocialActions();
         base.Init();
     }
 
@@ -23,11 +24,13 @@ public class SkinsUIList : ScrollListUI {
         skinItem.SetLabel(good.Name);
         skinItem.SetPicture(ToolBox.GetTextureResource("Graphics/Characters/Large/" + good.ID));
         skinItem.ClickEvent -= OnItemClick;
+        skinItem.ClickEvent += OnItemClick;
 
         skinItem.SwitchAvailability(_friendInvited);
     }
 
     private void OnSocialActionUpdate() {        
+        CheckSocialActions();
         RefreshList();
     }
 
@@ -40,6 +43,7 @@ public class SkinsUIList : ScrollListUI {
     }
 
     private void SelectItem(string id) {
+        GameRoot.Equipable.goods.Find(good => good.id == _categoryName).SelectSkin(id);
     }
 
     protected override void InitHook() {

@@ -9,7 +9,7 @@ public class ThankYou : AchievementItem
     {
         _name = "Thank you!";
         _maxValue = 1;
-        listenEvent = DataTransfer.DataType.EmptyData;
+        listenEvent = DataTransfer.DataType.GetSocialInvite;
         sendEvent = DataTransfer.DataType.ThankYouUpdated;
     }
 

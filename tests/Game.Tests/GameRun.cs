@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using DataTransfer;
 using GameHost;
 using Xunit;
@@ -23,9 +24,20 @@ namespace Game.Tests
 			if (freshData && Directory.Exists(DataDir))
 				Directory.Delete(DataDir, true);
 			Directory.CreateDirectory(DataDir);
-			DataRouter.Reinitialize();
+			FreshProcess();
 			Session = new Session(_output);
 			Session.Start();
+		}
+
+		// One process runs every test: what a new process starts without, static subscribers among them, is
+		// cleared as a new start of the host would find it.
+		static void FreshProcess()
+		{
+			DataRouter.Reinitialize();
+			foreach (Type type in new[] { typeof(Soomla.Store.StoreEvents), typeof(Soomla.Levelup.LevelUpEvents), typeof(Soomla.Profile.ProfileEvents) })
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
+					if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+						field.SetValue(null, null);
 		}
 
 		public string Output

@@ -51,7 +51,6 @@ namespace Game.Tests
 
 			var again = new GameRun(freshData: false);
 			Assert.Equal(100f, GameRoot.Achievements.Progress<AdventureDog>());
-			Assert.True(GameRoot.Level.GetLevelById("world0level1") == null || true);
 			string room = again.Do("click TrophyButton", "screen");
 			Assert.Matches(@"screens: .*\bTrophyScreen\b", room);
 			Assert.Matches(@"tweened in: AdventureDog highlight, AdventureDog trophy\n", room);
@@ -74,7 +73,7 @@ namespace Game.Tests
 
 			// Two reach 100 at once: one splash, then the next on SplashEnd, then none.
 			GameRoot.Storage.StoreData<TotalUsedCharactersData, string>("vg_04");
-			DataRouter.SendData(DataType.EmptyData, true);
+			DataRouter.SendData(DataType.GetSocialInvite, true);
 			Assert.Contains("label TrophyName: 3 Dogs are better than 1", run.Do("screen"));
 			Assert.Contains("label TrophyName: Thank you!", run.Do("click SplashEndButton", "screen"));
 			Assert.DoesNotContain("NewTrophyScreen", run.Do("click SplashEndButton", "screen"));
@@ -136,6 +135,7 @@ namespace Game.Tests
 			Assert.DoesNotContain("Connected", room);
 			Assert.Contains("Log in = False", Printed(() => run.Do("click LogInButton")));
 			Assert.Contains("OnRequest = {\"cancelled\":true}", Printed(() => run.Do("click InviteButton")));
+			Assert.Contains("label TrophyName: Thank you!", run.Do("screen"));
 
 			new GameRun(freshData: false);
 			Assert.Contains(SocialActionType.FriendInvited, GameRoot.Storage.GetGameData<SocialActionsData, List<SocialActionType>>());

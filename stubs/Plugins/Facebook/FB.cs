@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK: Init calls back at once; nobody ever logs in; log-in, share, invite and API calls answer as cancelled. No server is contacted.
+// Stand-in for the Facebook SDK: Init calls back at once; nobody ever logs in; log-in, share, invite (a frame later, as its dialog) and API calls answer as cancelled. No server is contacted.
 using System;
 using System.Collections.Generic;
 
@@ -81,10 +81,36 @@ namespace Facebook.Unity
 
 		public static class Mobile
 		{
+			// the invite dialog answers on a later frame
 			public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl, FacebookDelegate<IAppInviteResult> callback)
 			{
-				Answer(callback);
+				Dialogs.Later(() => Answer(callback));
 			}
+		}
+	}
+
+	class Dialogs : UnityEngine.MonoBehaviour
+	{
+		static readonly List<Action> answers = new List<Action>();
+		static Dialogs runner;
+
+		internal static void Later(Action answer)
+		{
+			if (runner == null)
+			{
+				var go = new UnityEngine.GameObject("FacebookDialogs");
+				UnityEngine.Object.DontDestroyOnLoad(go);
+				runner = go.AddComponent<Dialogs>();
+			}
+			answers.Add(answer);
+		}
+
+		void Update()
+		{
+			Action[] due = answers.ToArray();
+			answers.Clear();
+			foreach (Action answer in due)
+				answer();
 		}
 	}
 }

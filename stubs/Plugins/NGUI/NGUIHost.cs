@@ -17,6 +17,9 @@ namespace UnityStandIn
 			if (!Touchable(go)) return;
 			UIButton button = go.GetComponent<UIButton>();
 			if (button != null && !button.isEnabled) return;
+			// a uGUI Toggle flips before its handlers (wired to OnClick) run
+			UnityEngine.UI.Toggle uiToggle = go.GetComponent<UnityEngine.UI.Toggle>();
+			if (uiToggle != null) uiToggle.isOn = !uiToggle.isOn;
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			if (button != null && button.enabled)
 			{
