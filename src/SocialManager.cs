@@ -36,8 +36,8 @@ public class SocialManager : MonoBehaviour
 
     private void SendInvite()
     {
-        _facebook.InviteSentEvent += OnInviteSent;
         _facebook.TryInvite(Config.AppLink, Config.IMAGE_LINK);
+        _facebook.InviteSentEvent += OnInviteSent;
     }
 
     private void OnInviteSent(FacebookManager sender)

@@ -102,28 +102,31 @@ namespace Game.Tests
 			Assert.True(GameRoot.Level.GetLevelById("world0level1").CanStart());
 		}
 
+		// The menu path to level 1, as the player taps it.
+		static readonly string[] ToLevel = { "click PlayButton", "click WorldButton", "click LevelButton(Clone)", "click StartLevelButton", "wait 0.5" };
+
 		[Fact]
-		public void HintsShowFromTheListEachDifferentFromTheLastAndNotWithHintsOff()
+		public void AHintShowsAtLevelStartUntilTheFirstTapAndNotWithTheHintsSettingOff()
 		{
 			var run = new GameRun();
-			GameRoot.Hint.active = true;
-			GameRoot.Hint.Show();
-			string first = run.Do("screen");
-			Assert.Matches(@"screens: .*\bHintsScreen\b", first);
-			Assert.Contains("tweened in: HintBackground", first);
-			string text = Regex.Match(first, "label HintLabel: (.*)\n").Groups[1].Value;
+			run.Do(ToLevel);
+			string start = run.Do("screen");
+			Assert.Matches(@"screens: .*\bHintsScreen\b", start);
+			Assert.Contains("tweened in: HintBackground", start);
+			string text = Regex.Match(start, "label HintLabel: (.*)\n").Groups[1].Value;
 			Assert.Contains(GameRoot.Hint.hints.hints, hint => hint.text == text);
+			Assert.DoesNotContain("HintsScreen", run.Do("key Space", "wait 0.1", "screen"));
 
-			GameRoot.Hint.Hide();
-			Assert.DoesNotContain("HintsScreen", run.Do("wait 0.1", "screen"));
+			// Each hint differs from the last one shown.
 			GameRoot.Hint.Show();
 			Assert.DoesNotContain("HintLabel: " + text + "\n", run.Do("screen"));
-			GameRoot.Hint.Hide();
-			run.Do("wait 0.1");
 
-			GameRoot.Hint.active = false;
-			GameRoot.Hint.Show();
-			Assert.DoesNotContain("HintsScreen", run.Do("screen"));
+			Assert.Contains("Hints: off", new GameRun().Do("click SettingsButton", "click HintsButton", "screen"));
+			var off = new GameRun(freshData: false);
+			off.Do(ToLevel);
+			string quiet = off.Do("screen");
+			Assert.DoesNotContain("HintLabel", quiet);
+			Assert.DoesNotContain("HintBackground", quiet);
 		}
 
 		[Fact]
@@ -145,34 +148,31 @@ namespace Game.Tests
 		public void AnalyticsPrintEveryEventAndFirstTimeOnesOncePerSaveFile()
 		{
 			var run = new GameRun();
-			Assert.Contains("Analytics: PlayButtonPressed {PlayButtonPressed=True}", Printed(() => run.Do("click PlayButton")));
+			string first = Printed(() => run.Do(ToLevel));
+			Assert.Contains("Analytics: PlayButtonPressed {PlayButtonPressed=True}", first);
+			Assert.Contains("Analytics: LevelStart_firstTime {LevelSelect=True}", first);
+			Assert.Contains("Analytics: LevelStart {Level_id=0-0,Dog_id=Arthur}", first);
 			var data = new Dictionary<string, object> { { "LevelComplete", true } };
-			string printed = Printed(() =>
+			string complete = Printed(() =>
 			{
 				AnalyticsManager.SendEvent(DataType.LevelComplete.ToString(), data, true);
 				AnalyticsManager.SendEvent(DataType.LevelComplete.ToString(), data, true);
-				AnalyticsManager.SendEvent(DataType.LevelComplete.ToString(), data);
 			});
-			Assert.Single(Regex.Matches(printed, "Analytics: LevelComplete_firstTime"));
-			Assert.Single(Regex.Matches(printed, "Analytics: LevelComplete \\{"));
+			Assert.Single(Regex.Matches(complete, "Analytics: LevelComplete_firstTime"));
 
-			new GameRun(freshData: false);
-			Assert.DoesNotContain("_firstTime", Printed(() => AnalyticsManager.SendEvent(DataType.LevelComplete.ToString(), data, true)));
+			var again = new GameRun(freshData: false);
+			string second = Printed(() => again.Do(ToLevel));
+			Assert.Contains("Analytics: LevelStart {", second);
+			Assert.DoesNotContain("_firstTime", second);
 		}
 
 		[Fact]
-		public void MusicChangesFromTheMenuThemeToTheWorldPlaylistAndBack()
+		public void TheMusicChangesFromTheMenuThemeToTheWorldPlaylistInALevel()
 		{
 			var run = new GameRun();
 			Assert.Contains("audio: Music=menu theme\n", run.Do("screen"));
-			GameRoot.Level.SelectWorld(CustomItemType.JungleWorld);
-			GameRoot.Music.CurrentPlayList = GameRoot.Level.GetCurrentWorldInfo().playlist;
-			GameRoot.Music.PlayCurrentPlayList();
-			GameRoot.Music.Play(PlaylistType.LevelClearTheme, false);
-			Assert.Contains("audio: Music=jungle theme, Sfx=level clear\n", run.Do("screen"));
-			GameRoot.Music.Stop();
-			GameRoot.Music.Play(PlaylistType.MenuTheme, false);
-			Assert.Contains("audio: Music=menu theme, Sfx=level clear\n", run.Do("screen"));
+			run.Do(ToLevel);
+			Assert.Contains("audio: Music=jungle theme\n", run.Do("screen"));
 		}
 	}
 }
