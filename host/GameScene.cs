@@ -261,6 +261,17 @@ namespace GameHost
 			return go;
 		}
 
+		// An anchor to swing on: a circle on the Anchor layer, kinematic until unhooked.
+		static GameObject SwingAnchorPrefab()
+		{
+			GameObject go = Engine.Prefab("Swing anchor");
+			go.layer = Layer(PhysicalLayers.ANCHOR);
+			Add<CircleCollider2D>(go, c => c.radius = 0.3f);
+			go.AddComponent<Rigidbody2D>().isKinematic = true;
+			Add<AnchorBehaviour>(go, a => a.attachAreaPrefab = Engine.Prefab("Attach area").AddComponent<ParticleSystem>());
+			return go;
+		}
+
 		// The level layouts: a start platform, platforms with a gap, coins, the complete gate.
 		static void FillLevel(GameObject level, int index)
 		{
@@ -272,6 +283,12 @@ namespace GameHost
 				parts.Point<PlatformSpawnPoint>(0, "Platform", CustomItemType.Platform, x, 0f, p => p.platformType = CustomItemType.Platfrom_Top);
 			for (int i = 0; i < 5; i++)
 				parts.Point<SpawnPoint>(0, "Coin", CustomItemType.Coin, 4f + 2f * i, 0.5f);
+			if (index == 0)
+				parts.Point<AnchorSpawnPoint>(0, "Anchor", CustomItemType.SwingAnchor, 31f, 4f, p =>
+				{
+					p.subtype = CustomItemType.SwingAnchor;
+					Add<IAAnchorHint>(p.gameObject, h => { h.minAttachAngle = 30f; h.maxAttachAngle = 70f; h.detachAngle = 60f; });
+				});
 			float gateX = platforms[platforms.Length - 1] + 2f;
 			GameObject gate = Part("CompleteGate", level);
 			gate.transform.position = new Vector3(gateX, 1f, 0f);
@@ -302,6 +319,7 @@ namespace GameHost
 			CameraBehaviour cameraBehaviour = Add<CameraBehaviour>(cameraObject, c =>
 			{
 				c.offset = new Vector3(4f, 1f, -10f);
+				c.ignoreY = true;
 				c.audioListenerFollower = Add<TransformFollower>(Obj("AudioListener", cameraObject));
 			});
 
@@ -326,6 +344,7 @@ namespace GameHost
 				p.groupParent = Obj("PowerUpButtons", powerSelectObject);
 			});
 			ui.botToggle = Add<ToggleButton>(Obj("BotIndicator", gameScreenObject), t => t.stateOn = Obj("BotOn", t.gameObject, false));
+			Label("BotLabel", ui.botToggle.stateOn, "Bot");
 			ui.levelTitle = Label("LevelTitle", gameScreenObject);
 			ui.dashboard = Add<DashboardUI>(screens[4].stateOn);
 
@@ -379,6 +398,8 @@ namespace GameHost
 			parts.Spawner<PlatformsManager>(CustomItemType.Platform, Prefs.POOL_PLATFORMS, s => { s.spawnOffsetX = 4f; s.despawnOffsetX = 4f; s.despawnOffsetY = 4f; });
 			parts.Spawnable(CustomItemType.Coin, CustomItemType.Coin, CoinPrefab());
 			parts.Spawner<CoinManager>(CustomItemType.Coin, Prefs.POOL_BONUSES, s => { s.spawnOffsetX = 1f; s.despawnOffsetX = 1f; s.despawnOffsetY = 4f; });
+			parts.Spawnable(CustomItemType.SwingAnchor, CustomItemType.SwingAnchor, SwingAnchorPrefab());
+			parts.Spawner<SwingAnchorManager>(CustomItemType.SwingAnchor, "Anchors", s => { s.spawnOffsetX = 2f; s.despawnOffsetX = 2f; s.despawnOffsetY = 4f; });
 
 			GameHazards(parts);
 			GamePowerUps(parts);

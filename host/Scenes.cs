@@ -179,6 +179,9 @@ namespace GameHost
 		{
 			var characters = new List<CharacterGoodsInfo>();
 			string[] names = { "Arthur", "Haya", "Wyatt" };
+			// their traits, as GrowAssets' "Traits_<id>" categories name them (filled by the power slots of scene 2)
+			DataTransfer.DataType[] traits = { DataTransfer.DataType.ExperiencedExplorer, DataTransfer.DataType.DogVision, DataTransfer.DataType.CardMinigameActivate };
+			DataTransfer.DataType[] secondaryTraits = { DataTransfer.DataType.StubbornExplorer, DataTransfer.DataType.TrapShootingActivate, DataTransfer.DataType.TreasureHunterActivate };
 			for (int i = 0; i < names.Length; i++)
 			{
 				string id = "vg_0" + (i + 2);
@@ -186,7 +189,10 @@ namespace GameHost
 				{
 					name = names[i],
 					id = id,
-					skins = new[] { new SkinGoodInfo { name = names[i], id = id + "_sk_00", prefab = Avatar(names[i]) } },
+					health = 3,
+					skins = new[] { new SkinGoodInfo { name = names[i], id = id + "_sk_00", prefab = LethalHook(Avatar(names[i])) } },
+					trait = traits[i],
+					secondaryTrait = secondaryTraits[i],
 				});
 			}
 			return characters;

@@ -69,8 +69,18 @@ namespace GameHost
 				_out.WriteLine("no object to click: " + name);
 				return;
 			}
-			NGUIHost.Click(target);
+			if (MouseTarget(target))
+				target.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+			else
+				NGUIHost.Click(target);
 			Engine.Run(0.1f);
+		}
+
+		// what Unity's mouse clicks (not an NGUI widget): an enabled 2D collider on an object that takes OnMouseUpAsButton
+		static bool MouseTarget(GameObject go)
+		{
+			Collider2D collider = go.GetComponent<Collider2D>();
+			return collider != null && collider.enabled && go.GetComponent<UIButton>() == null && Engine.Receives(go, "OnMouseUpAsButton");
 		}
 
 		// NAME, or NAME#N for the N-th active object of that name (copies of one prefab share a name)
@@ -125,6 +135,10 @@ namespace GameHost
 				.Where(button => button.gameObject.activeInHierarchy)
 				.Select(button => button.name + (button.isEnabled ? "" : " (disabled)"));
 			text.AppendLine("buttons: " + string.Join(", ", buttons));
+			var mouse = UnityEngine.Object.FindObjectsOfType<Collider2D>().Select(c => c.gameObject).Where(MouseTarget)
+				.Select(go => go.name + (go.GetComponent<Animator>() != null ? " " + Engine.AnimatorStateName(go.GetComponent<Animator>()) : ""));
+			if (mouse.Any())
+				text.AppendLine("mouse targets: " + string.Join(", ", mouse));
 			var tweened = UnityEngine.Object.FindObjectsOfType<UITweener>()
 				.Where(tween => tween.gameObject.activeInHierarchy && tween.tweenFactor == 1f)
 				.Select(tween => tween.name).Distinct();
@@ -141,7 +155,18 @@ namespace GameHost
 				text.AppendLine(string.Format(CultureInfo.InvariantCulture, "player: {0} at ({1:0.00}, {2:0.00}) coins {3} durability {4}",
 					player.state != null ? player.state.GetType().Name : "none", position.x, position.y,
 					ScoreManager.GetCurrentScoreByType(ScoreType.CommonCollectable), damage != null ? damage.durability : 0f));
+				text.AppendLine("time scales: " + string.Join(", ", Enum.GetValues(typeof(TimeChannelType)).Cast<TimeChannelType>()
+					.Select(channel => channel + " " + TimeManager.TimeScale(channel).ToString("0.##", CultureInfo.InvariantCulture))));
+				PowerUpManager powers = UnityEngine.Object.FindObjectOfType<PowerUpManager>();
+				if (powers != null)
+					text.AppendLine("power slots: " + string.Join(", ", powers.powerUpSlots.Where(slot => slot.CurrentPower != null)
+						.Select(slot => slot.type + " " + slot.CurrentPower.powerUpType + " " + (slot.isPowerActivated ? "active" : slot.isInteractive ? "ready" : slot.isAvailable ? "cooldown" : "off"))));
 			}
+			GridHUD grid = UnityEngine.Object.FindObjectOfType<GridHUD>();
+			if (grid != null && grid.shown)
+				text.AppendLine("grid: " + grid.spawnPoints.Length + " points");
+			if (Time.timeScale == 0f)
+				text.AppendLine("time: paused");
 			return text.ToString();
 		}
 	}

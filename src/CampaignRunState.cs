@@ -65,6 +65,7 @@ public class CampaignRunState : RunningState, IDataObserver
     {
         GameRoot.Music.Play(PlaylistType.CheckpointReached, false);
         _gameManager.defaultSpawnPosition = DataRouter.GetData<Vector3>(DataType.SavePosition);
+        ScoreManager.SaveScoreLocal();
         
         for (int i = 0; i < _gameManager.spawnManagersCollection.Count(); i++)
         {

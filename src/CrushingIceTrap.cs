@@ -60,7 +60,7 @@ public class CrushingIceTrap : DestructableBehavior
 	
 	private void OnTrapTriggerEnd()
 	{
-		if(DataRouter.GetData<string>(DataType.TrapTriggerStart) == id)
+		if(DataRouter.GetData<string>(DataType.TrapTriggerEnd) == id)
 		{
 			_timer.Pause();
 		}

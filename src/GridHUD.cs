@@ -9,7 +9,7 @@ public class GridHUD : MonoBehaviour
 	public SpawnPoint[] spawnPoints = new SpawnPoint[0];
 
 	Vector3[] _gridPositions = new Vector3[0];
-	bool _shown;
+	public bool shown { get; private set; }
 
 	public void InitGridPositions()
 	{
@@ -22,12 +22,12 @@ public class GridHUD : MonoBehaviour
 
 	public void SwitchGrid()
 	{
-		_shown = !_shown;
+		shown = !shown;
 	}
 
 	void Update()
 	{
-		if (!_shown)
+		if (!shown)
 			return;
 
 		foreach (var position in _gridPositions)

@@ -37,6 +37,7 @@ public class IASwingState : IAState
 	{
 		if (gameManager.player.state is SwingState)
 		{
+			CheckConnectedHint();
 			InitSpawnManagers(gameManager.spawnManagersCollection);
 
 			BuildMap(_map);

@@ -13,6 +13,7 @@ public class PathaysTrapManager : SpawnManager {
     public override void InitializeHook()
     {
         _defaultSpeed = pathwaysSpeed;
+        DataRouter.SubscribeTo(DataType.UnbreeakableFocusActivate, TimeShift);
     }
 	protected override void UpdateHook()
 	{

@@ -13,7 +13,6 @@ public class SaveScoreState : LevelState , IDataSender {
 		_nextState = new DashboardState (_gameManager);
 		OnPause (true);
 		DataRouter.SubscribeTo (DataType.AchievementUpdated, OnAchievementUpdated);
-		ScoreManager.Add (ScoreType.CommonCollectable, GetCollectedCoins);
 		ScoreManager.Add (ScoreType.PowerUpUse, _gameManager.powerUpManager.SlotUsesCount(SlotType.Main));
 		var coinsCount = _gameManager.spawnManagersCollection.GetItem<GameObject> (CustomItemType.Coin).GetComponent<CoinManager> ().TotalCoins;
 		ScoreManager.SetLimit (ScoreType.CommonCollectable, coinsCount);

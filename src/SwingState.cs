@@ -142,6 +142,8 @@ public class SwingState : PlayerLogic.ActionState
         if (_state == this)
         {
             _hangTimer.TryTick();
+            if (_state != this)
+                return _state;
             _playerTransform.localPosition = _pendulum.Move(TimeManager.DeltaTime(TimeChannelType.Player));
 
             UpdateArm();

@@ -15,6 +15,7 @@ namespace UnityEngine
 			this.normalizedTime = normalizedTime;
 		}
 
+		internal string Name { get { return _name; } }
 		public float normalizedTime { get; private set; }
 		public float length { get; private set; }
 		public int shortNameHash { get { return Animator.StringToHash(_name); } }
@@ -73,6 +74,7 @@ namespace UnityEngine
 
 		public void SetFloat(int id, float value)
 		{
+			if (value != 0f && GetFloat(id) == 0f) Request(id);
 			_floats[id] = value;
 		}
 

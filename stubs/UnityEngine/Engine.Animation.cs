@@ -5,7 +5,7 @@ namespace UnityStandIn
 {
 	public static partial class Engine
 	{
-		// A state entered when the trigger or bool named stateName is set; it plays for length seconds, then returns to idle.
+		// A state entered when the trigger or bool named stateName is set (or that float turns non-zero); it plays for length seconds, then returns to idle.
 		public static void AnimatorState(Animator animator, string stateName, float length, params StateMachineBehaviour[] behaviours)
 		{
 			animator.ownStates = true;
@@ -16,6 +16,12 @@ namespace UnityStandIn
 		public static void AnimatorLayers(Animator animator, params string[] layerNames)
 		{
 			animator.layers.AddRange(layerNames);
+		}
+
+		// The state the animator plays now ("Idle" between states).
+		public static string AnimatorStateName(Animator animator)
+		{
+			return animator.GetCurrentAnimatorStateInfo(0).Name;
 		}
 
 		public static AudioClip NewAudioClip(string name, float length)

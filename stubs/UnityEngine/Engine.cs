@@ -467,6 +467,15 @@ namespace UnityStandIn
 				Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
 
+		// whether a message sent to the object has a receiver (the host's click looks for OnMouseUpAsButton)
+		public static bool Receives(GameObject go, string name)
+		{
+			foreach (Component c in go.components)
+				if (c is MonoBehaviour mb && !mb.destroyed && Methods(mb.GetType(), name).Length > 0)
+					return true;
+			return false;
+		}
+
 		static void Report(Exception e)
 		{
 			Exceptions.Add(e);

@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
@@ -7,14 +8,11 @@ namespace Game.Tests
 {
 	public class PlayTests
 	{
-		// Level 1 started as the menu does it (world and level selected, then the game state).
-		static GameRun StartLevel(int level = 0)
+		// Level 1 started from the menu by typed clicks; the power-up choice waits for Space.
+		static GameRun StartLevel()
 		{
 			var run = new GameRun();
-			GameRoot.Level.SelectWorld(CustomItemType.JungleWorld);
-			GameRoot.Level.SelectLevel(level);
-			GameRoot.GoToState(StateEnum.GameState);
-			run.Do("wait 0.5");
+			run.Do("click PlayButton", "click WorldButton", "click LevelButton(Clone)#1", "click StartLevelButton", "wait 1");
 			return run;
 		}
 
@@ -27,8 +25,14 @@ namespace Game.Tests
 				float.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture), int.Parse(m.Groups[4].Value));
 		}
 
+		// From the start: Space pushes off, a long jump (Space held) clears the gap 14-16, a jump at x 27 and a tap hook the anchor at (31, 4).
+		static (string state, float x, float y, int coins) ToTheAnchor(GameRun run)
+		{
+			return Player(run.Do("key Space", "wait 4.8", "hold Space 0.2", "wait 4.2", "hold Space 0.2", "key Space", "wait 0.2", "screen"));
+		}
+
 		[Fact]
-		public void SpaceSkipsThePowerChoiceThenThePlayerRunsCollectsCoinsAndJumps()
+		public void FromTheMenuSpaceRunsJumpsTheGapSwingsOnTheAnchorAndLandsBeyond()
 		{
 			GameRun run = StartLevel();
 			string start = run.Do("screen");
@@ -39,16 +43,153 @@ namespace Game.Tests
 			Assert.Contains("PowerUpsList", off);
 			Assert.Matches("PushOffState|FreeFallState", Player(off).state);
 
-			var running = Player(run.Do("wait 1.5", "screen"));
+			var running = Player(run.Do("wait 4.8", "screen"));
 			Assert.Equal("FreeRunState", running.state);
-			Assert.True(running.x > 3f, "ran right: " + running.x);
-			Assert.True(running.coins >= 1, "coins: " + running.coins);
+			Assert.True(running.x > 13.5f && running.coins == 5, running.ToString());
 
-			var jump = Player(run.Do("key Space", "wait 0.2", "screen"));
+			var jump = Player(run.Do("hold Space 0.2", "screen"));
 			Assert.Equal("FreeFallState", jump.state);
-			Assert.True(jump.y > running.y + 0.5f, "jumped: " + jump.y);
-			Assert.Equal("FreeRunState", Player(run.Do("wait 1", "screen")).state);
+			Assert.True(jump.y > 2f, "jumped: " + jump.y);
+			var across = Player(run.Do("wait 4.2", "screen"));
+			Assert.Equal("FreeRunState", across.state);
+			Assert.True(across.x > 26f, "over the gap 14-16: " + across.x);
+
+			Assert.Equal("ShootingState", Player(run.Do("hold Space 0.2", "key Space", "screen")).state);
+			var swing = Player(run.Do("wait 0.9", "screen"));
+			Assert.Equal("SwingState", swing.state);
+			Assert.True(swing.x > 31f && swing.y < 4f, "swung under the anchor: " + swing);
+
+			Assert.Equal("FreeFallState", Player(run.Do("key Space", "screen")).state);
+			var landed = Player(run.Do("wait 1.5", "screen"));
+			Assert.Equal("FreeRunState", landed.state);
+			Assert.True(landed.x > 37f && landed.y > 0.4f, "landed beyond the gap 28-36: " + landed);
 			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void TheBotPlaysByItselfGPausesOnTheGridAndHHidesTheHud()
+		{
+			GameRun run = StartLevel();
+			Assert.Contains("label BotLabel: Bot", run.Do("key B", "screen"));
+			var far = Player(run.Do("wait 12", "screen"));
+			Assert.True(far.x > 37f && far.y > 0.4f && far.coins == 5, "the bot swung over both gaps: " + far);
+
+			float playerTime = TimeManager.TimeSinceLevelLoad(TimeChannelType.Player);
+			string grid = run.Do("key G", "screen");
+			Assert.Matches(@"grid: \d+ points", grid);
+			Assert.Contains("time: paused", grid);
+			Assert.Contains("screens: \n", grid.Replace("\r", ""));
+			Assert.Equal(Player(grid).x, Player(run.Do("wait 1", "screen")).x);
+			Assert.Equal(playerTime, TimeManager.TimeSinceLevelLoad(TimeChannelType.Player), 1);
+
+			string back = run.Do("key G", "screen");
+			Assert.DoesNotContain("grid:", back);
+			Assert.DoesNotContain("paused", back);
+			Assert.Contains("PowerUpsList", back);
+
+			Assert.Matches(@"screens: GameScreenNoUI\r?\n", run.Do("key H", "screen"));
+			Assert.Contains("label BotLabel: Bot", run.Do("key H", "screen"));
+			Assert.DoesNotContain("BotLabel", run.Do("key B", "screen"));
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void WithNoAnchorInRangeATapDoesNotHookAndFallingBelowTheCameraKills()
+		{
+			GameRun run = StartLevel();
+			var falling = Player(run.Do("key Space", "wait 5.2", "screen"));
+			Assert.Equal("FreeFallState", falling.state);
+			Assert.Equal("FreeFallState", Player(run.Do("key Space", "screen")).state);
+			var dead = Player(run.Do("wait 0.5", "screen"));
+			Assert.Equal("DeathState", dead.state);
+			Assert.True(dead.y < -4f, "below the camera's lower edge: " + dead.y);
+		}
+
+		[Fact]
+		public void TheHangTimerReleasesTheSwingWhereThePlayerHangs()
+		{
+			GameRun run = StartLevel();
+			Assert.Equal("SwingState", ToTheAnchor(run).state);
+			var hanging = Player(run.Do("wait 2.7", "screen"));
+			Assert.Equal("SwingState", hanging.state);
+			var released = Player(run.Do("wait 0.2", "screen"));
+			Assert.Equal("FreeFallState", released.state);
+			Assert.True(Mathf.Abs(released.x - hanging.x) < 2f && released.y > 2f, hanging + " then " + released);
+		}
+
+		[Fact]
+		public void ChannelsKeepTheirOwnScaledClocksAndTimersFireOnceOnTheirChannel()
+		{
+			new GameRun();
+			TimeManager.Reinitialize();
+			TimeManager.SetScaleFor(TimeChannelType.Player, 0.5f);
+			Engine.Run(1f);
+			Assert.Equal(0.5f, TimeManager.TimeSinceLevelLoad(TimeChannelType.Player), 2);
+			Assert.Equal(1f, TimeManager.TimeSinceLevelLoad(TimeChannelType.Default), 2);
+			Assert.Equal(Time.deltaTime * 0.5f, TimeManager.DeltaTime(TimeChannelType.Player), 5);
+			TimeManager.SetScaleFor(TimeChannelType.Player, 1f);
+			Engine.Run(1f);
+			Assert.Equal(1.5f, TimeManager.TimeSinceLevelLoad(TimeChannelType.Player), 2);
+
+			Time.timeScale = 0f;
+			Engine.Run(1f);
+			Assert.Equal(2f, TimeManager.TimeSinceLevelLoad(TimeChannelType.Default), 2);
+			Assert.Equal(3f, TimeManager.UnscaledTime(TimeChannelType.Default), 2);
+			Time.timeScale = 1f;
+
+			var fired = new int[2];
+			var first = new Counter(fired, 0);
+			TimeManager.SetTimer(TimeChannelType.Trap, 1f, first.Tick);
+			TimeManager.SetTimer(TimeChannelType.Trap, 0.1f, first.Tick);
+			TimeManager.SetTimer(TimeChannelType.UI, 0.5f, new Counter(fired, 1).Tick, continuously: true);
+			for (int i = 0; i < 4; i++)
+			{
+				Engine.Run(0.55f);
+				TimeManager.UpdateTimer(TimeChannelType.Trap);
+				TimeManager.UpdateTimer(TimeChannelType.UI);
+				TimeManager.UpdateTimer(TimeChannelType.NPC);
+			}
+			Assert.Equal(new[] { 1, 4 }, fired);
+
+			TimeManager.Reinitialize();
+			Engine.Run(1f);
+			TimeManager.UpdateTimer(TimeChannelType.UI);
+			Assert.Equal(4, fired[1]);
+			Assert.Equal(1f, TimeManager.TimeScale(TimeChannelType.Player));
+		}
+
+		class Counter
+		{
+			readonly int[] _counts;
+			readonly int _index;
+			public Counter(int[] counts, int index) { _counts = counts; _index = index; }
+			public void Tick() { _counts[_index]++; }
+		}
+
+		[Fact]
+		public void ATimerFiresOnceAtItsLimitAndPausedTimeStillCounts()
+		{
+			new GameRun();
+			int fired = 0;
+			var timer = new Timer(TimeChannelType.Player) { SetTimeLimit = 1f };
+			timer.onTimeUp += () => fired++;
+			timer.StartTimer();
+			Engine.Run(0.5f);
+			timer.TryTick();
+			Assert.Equal(0.5f, timer.GetTimeRest, 1);
+			Engine.Run(0.6f);
+			timer.TryTick();
+			timer.TryTick();
+			Assert.True(fired == 1 && timer.TimeUp && !timer.isTicking);
+
+			timer.StartTimer();
+			timer.Pause();
+			Engine.Run(1.5f);
+			timer.TryTick();
+			Assert.Equal(1, fired);
+			timer.Resume();
+			timer.TryTick();
+			Assert.Equal(2, fired);
 		}
 	}
 }

@@ -20,6 +20,8 @@ namespace UnityStandIn
 			// a uGUI Toggle flips before its handlers (wired to OnClick) run
 			UnityEngine.UI.Toggle uiToggle = go.GetComponent<UnityEngine.UI.Toggle>();
 			if (uiToggle != null) uiToggle.isOn = !uiToggle.isOn;
+			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			if (button != null && button.enabled)
 			{

@@ -1,0 +1,140 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Soomla.Store;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Level 1 from x 40: spikes at 40, a switch at 43 that turns off the spike gate at 46, an NPC at 52, the checkpoint
+	// at 57, the arrow trigger at 60, coins, the rare item at 67 and the gate at 71.
+	public class HazardTests
+	{
+		// From the menu over the gap 14-16 and the anchor at (31, 4) to about x 38.5.
+		static GameRun PastTheAnchor()
+		{
+			var run = new GameRun();
+			run.Do("click PlayButton", "click WorldButton", "click LevelButton(Clone)#1", "click StartLevelButton", "wait 1",
+				"key Space", "wait 4.8", "hold Space 0.2", "wait 4.2", "hold Space 0.2", "key Space", "wait 0.9", "key Space", "wait 1.5");
+			return run;
+		}
+
+		static (string state, float x, int coins, float durability) Player(string screen)
+		{
+			Match m = Regex.Match(screen, @"player: (\w+) at \((-?[\d.]+), -?[\d.]+\) coins (\d+) durability (-?[\d.]+)");
+			Assert.True(m.Success, screen);
+			return (m.Groups[1].Value, float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), int.Parse(m.Groups[3].Value),
+				float.Parse(m.Groups[4].Value, CultureInfo.InvariantCulture));
+		}
+
+		// J7 up to the death, then J9: revive at the checkpoint with the coins it saved.
+		static GameRun DeadAndRevived()
+		{
+			GameRun run = PastTheAnchor();
+			var hit = Player(run.Do("wait 3", "screen"));
+			Assert.True(hit.x > 46.5f && hit.durability == 2f, "the spikes hit, the gate was off: " + hit);
+			Assert.False(Object.FindObjectOfType<TriggeredTrapBehaviour>().toggled);
+			Assert.Equal(1f, Player(run.Do("wait 3", "screen")).durability);
+			string dead = run.Do("wait 4", "screen");
+			Assert.Equal("DeathState", Player(dead).state);
+			Assert.Matches(@"screens: GameOverRevive\r?\n", run.Do("wait 1.5", "screen"));
+			var revived = Player(run.Do("click TapToRevive", "screen"));
+			Assert.Equal((57f, 8, 3f), (revived.x, revived.coins, revived.durability));
+			Assert.Equal(1f, ScoreManager.GetCurrentScoreByType(ScoreType.Revive));
+			return run;
+		}
+
+		[Fact]
+		public void TheSpikesSwitchNpcAndArrowHurtUntilDeathAndATapRevivesAtTheCheckpoint()
+		{
+			DeadAndRevived();
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void WithoutACheckpointDeathShowsGameOverAndATapRestartsTheLevel()
+		{
+			var run = new GameRun();
+			run.Do("click PlayButton", "click WorldButton", "click LevelButton(Clone)#1", "click StartLevelButton", "wait 1", "key Space", "wait 7");
+			string over = run.Do("screen");
+			Assert.Matches(@"screens: GameOver\r?\n", over);
+			Assert.Contains("buttons: TapToRestart", over);
+			var restarted = Player(run.Do("click TapToRestart", "wait 0.5", "screen"));
+			Assert.Equal(("PrestartState", 0f, 0), (restarted.state, restarted.x, restarted.coins));
+		}
+
+		[Fact]
+		public void CoinsAndTheRareItemCountAndTheGateLeadsToTheDashboardAndTheNextLevel()
+		{
+			GameRun run = DeadAndRevived();
+			int balance = StoreInventory.GetItemBalance(GrowAssets.COIN_CURRENCY.ID);
+			string dashboard = run.Do("wait 0.5", "key Space", "wait 6", "screen");
+			Assert.Equal(1f, ScoreManager.GetCurrentScoreByType(ScoreType.RareCollectable));
+			Assert.Matches(@"screens: Dashboard\r?\n", dashboard);
+			Assert.Contains("label CoinsCollected: 10\n", dashboard.Replace("\r", ""));
+			Assert.Contains("label CoinsLimit: 10", dashboard);
+			Assert.Contains("label RareBadgeLabel", dashboard);
+			Assert.DoesNotContain("NoReviveBadge", dashboard);
+			Assert.Equal(balance + 10, StoreInventory.GetItemBalance(GrowAssets.COIN_CURRENCY.ID));
+			var scores = GameRoot.Level.GetCurrentLevel().Scores;
+
+			run.Do("click NextButton", "wait 1");
+			Assert.Equal((100.0, 100.0, 100.0, 0.0), (scores["world0level0coins"].Record, scores["world0level0rare_item"].Record,
+				scores["world0level0no_powerup"].Record, scores["world0level0revive"].Record));
+			Assert.Equal("world0level1", GameRoot.Level.GetCurrentLevel().ID);
+			var again = new GameRun(false);
+			Assert.Contains("LevelButton(Clone), LevelButton(Clone)\n", again.Do("click PlayButton", "click WorldButton", "screen").Replace("\r", ""));
+		}
+
+		[Fact]
+		public void PauseByButtonOrKeyStopsTimeAndResumesAndTheRestartAndQuitButtonsWork()
+		{
+			GameRun run = PastTheAnchor();
+			string paused = run.Do("click PauseButton", "screen");
+			Assert.Contains("buttons: ResumeButton, PauseRestartButton, QuitButton", paused);
+			Assert.Equal(Player(paused).x, Player(run.Do("wait 1", "screen")).x);
+			float x = Player(run.Do("click ResumeButton", "screen")).x;
+			Assert.True(Player(run.Do("wait 0.5", "screen")).x > x + 1f);
+			Assert.Matches(@"screens: Pause\r?\n", run.Do("key P", "screen"));
+			Assert.Matches(@"screens: Game\b", run.Do("key Return", "screen"));
+			Assert.Equal("PrestartState", Player(run.Do("key P", "click PauseRestartButton", "wait 0.5", "screen")).state);
+			Assert.Contains("scene: Menu", run.Do("key P", "click QuitButton", "wait 0.5", "screen"));
+		}
+
+		[Fact]
+		public void DamageListenerTakesAnIntHitUnlessImmuneAndEmptiesAtZero()
+		{
+			new GameRun();
+			var go = new GameObject("Target");
+			DamageListener damage = go.AddComponent<DamageListener>();
+			damage.durability = 2f;
+			int hits = 0, empty = 0;
+			damage.DurablityHitEvent += () => hits++;
+			damage.DurablityEmptyEvent += () => empty++;
+			go.SendMessage("Hit", 1, SendMessageOptions.DontRequireReceiver);
+			damage.immune = true;
+			go.SendMessage("Hit", 1, SendMessageOptions.DontRequireReceiver);
+			Assert.Equal((1f, 2, 0), (damage.durability, hits, empty));
+			damage.immune = false;
+			damage.Hit();
+			Assert.Equal((0f, 2, 1), (damage.durability, hits, empty));
+		}
+
+		[Fact]
+		public void ScoreManagerRestoresTheSavedScoresAndTotals()
+		{
+			ScoreManager.Reinitialize();
+			ScoreManager.Add(ScoreType.CommonCollectable, 3);
+			ScoreManager.SaveScoreLocal();
+			ScoreManager.Add(ScoreType.CommonCollectable, 2);
+			ScoreManager.Add(ScoreType.RareCollectable, 1);
+			Assert.Equal(6f, ScoreManager.CurrentScoreTotal);
+			ScoreManager.RestoreScoreLocal();
+			Assert.Equal((3f, 0f, 3f), (ScoreManager.GetCurrentScoreByType(ScoreType.CommonCollectable),
+				ScoreManager.GetCurrentScoreByType(ScoreType.RareCollectable), ScoreManager.CurrentScoreTotal));
+			ScoreManager.SetLimit(ScoreType.CommonCollectable, 10);
+			Assert.Equal(10f, ScoreManager.GetScoreLimit(ScoreType.CommonCollectable));
+		}
+	}
+}

@@ -1,0 +1,123 @@
+using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Soomla.Store;
+using UnityStandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class PowerUpTests
+	{
+		const string Coins = "currency_coin", TreasureHunter = "vg_pw_01", TrapDestruction = "vg_pw_05";
+
+		// Level 1 started from the menu (after `store` changes the starter pack), with the character button N.
+		static GameRun StartLevel(Action store = null, int character = 1)
+		{
+			var run = new GameRun();
+			if (store != null)
+				store();
+			run.Do("click PlayButton", "click WorldButton", "click LevelButton(Clone)#1", "click CharacterButton(Clone)#" + character, "click StartLevelButton", "wait 0.5");
+			return run;
+		}
+
+		static (float x, int coins) Player(string screen)
+		{
+			Match m = Regex.Match(screen, @"player: \w+ at \((-?[\d.]+), -?[\d.]+\) coins (\d+) durability (\d+)");
+			Assert.True(m.Success, screen);
+			return (float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), int.Parse(m.Groups[2].Value));
+		}
+
+		[Fact]
+		public void TakenPowerUpPullsCoinsInTheRunAndIsSpentWhenTheDashboardIsLeft()
+		{
+			GameRun run = StartLevel();
+			string start = run.Do("screen");
+			foreach (string name in new[] { "TreasureHunter", "UnbreakableFocus", "TrapDestruction" })
+				Assert.Contains("label " + name + "Balance: 5", start);
+
+			string taken = run.Do("click TreasureHunterPower", "wait 0.5", "screen");
+			Assert.Contains("screens: Game, PowerUpsList, TreasurePower", taken);
+			Assert.Contains("power slots: Main TreasureHunterActivate ready, Trait ExperiencedExplorer active", taken);
+
+			string used = run.Do("key A", "wait 0.3", "screen");
+			Assert.Contains("Main TreasureHunterActivate active", used);
+			var player = Player(used);
+			Assert.True(player.x < 4f && player.coins >= 2, "coins pulled in ahead of the player: " + used);
+			Assert.Contains("Main TreasureHunterActivate off", run.Do("wait 5", "screen"));
+
+			Assert.Contains("screens: Dashboard", run.Do("key B", "wait 25", "screen"));
+			Assert.Equal(5, StoreInventory.GetItemBalance(TreasureHunter));
+			run.Do("click DashboardExitButton", "wait 0.5");
+			Assert.Equal(4, StoreInventory.GetItemBalance(TreasureHunter));
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void BuyingTakes100CoinsAndGivesOneDecliningOrTooFewCoinsChangeNothing()
+		{
+			GameRun run = StartLevel(() =>
+			{
+				StoreInventory.TakeItem(TreasureHunter, 5);
+				StoreInventory.TakeItem(TrapDestruction, 5);
+				StoreInventory.GiveItem(Coins, 100);
+			});
+			Assert.Contains("label TreasureHunterBuy: Buy", run.Do("screen"));
+
+			Assert.Contains("ConfirmationScreen", run.Do("click TreasureHunterPower", "screen"));
+			Assert.Contains("PowerupSelectScreen", run.Do("click DeclineButton", "screen"));
+			Assert.Equal((100, 0), (StoreInventory.GetItemBalance(Coins), StoreInventory.GetItemBalance(TreasureHunter)));
+
+			string bought = run.Do("click TreasureHunterPower", "click ConfirmButton", "screen");
+			Assert.Equal((0, 1), (StoreInventory.GetItemBalance(Coins), StoreInventory.GetItemBalance(TreasureHunter)));
+			Assert.Contains("label TreasureHunterBalance: 1", bought);
+			Assert.Contains("label TrapDestructionUnavailable: Unavailable", bought);
+
+			string poor = run.Do("click TrapDestructionPower", "screen");
+			Assert.Contains("PowerupSelectScreen", poor);
+			Assert.DoesNotContain("ConfirmationScreen", poor);
+			Assert.Equal((0, 0), (StoreInventory.GetItemBalance(Coins), StoreInventory.GetItemBalance(TrapDestruction)));
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		// Unbreakable focus: 3 charges of 3 s, then a 5 s cooldown; while on, traps run at half speed.
+		[Fact]
+		public void SlotSpendsChargesGoesToCooldownWhenEmptyAndRefills()
+		{
+			GameRun run = StartLevel();
+			run.Do("click UnbreakableFocusPower", "wait 0.5", "key B");
+			string on = run.Do("key A", "key A", "screen");
+			Assert.Contains("Main UnbreeakableFocusActivate active", on);
+			Assert.Contains("Trap 0.5", on);
+			Assert.Contains("label PowerCharges: 2", on);
+
+			string idle = run.Do("wait 3.1", "screen");
+			Assert.Contains("Main UnbreeakableFocusActivate ready", idle);
+			Assert.Contains("Trap 1,", idle);
+
+			string cooldown = run.Do("key A", "wait 3.1", "key A", "wait 3.1", "key A", "screen");
+			Assert.Contains("Main UnbreeakableFocusActivate cooldown", cooldown);
+			Assert.Contains("Trap 1,", cooldown);
+
+			string refilled = run.Do("wait 5", "screen");
+			Assert.Contains("Main UnbreeakableFocusActivate ready", refilled);
+			Assert.Contains("label PowerCharges: 3", refilled);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		// Haya's traits: dog vision on the level start, soul of steel shooting the trap at x 40 when it is seen.
+		[Fact]
+		public void CharacterTraitsFireOnTheirEvents()
+		{
+			GameRun run = StartLevel(character: 2);
+			string start = run.Do("key Space", "wait 0.3", "screen");
+			Assert.Contains("power slots: Trait DogVision active, TraitSecondary TrapShootingActivate ready", start);
+
+			string past = run.Do("key B", "wait 14", "screen");
+			Assert.True(Player(past).x > 41f, past);
+			Assert.Contains("TraitSecondary TrapShootingActivate cooldown", past);
+			Assert.Contains("durability 3", past);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+}
