@@ -181,7 +181,9 @@ namespace GameHost
 		// GameOver and GameOverRevive: badges and a tap object.
 		static void GameScreens(GameSceneParts parts)
 		{
-			Add<PauseButton>(Button("PauseButton", parts.ui.gameScreen.gameObject));
+			GameObject pauseButton = Button("PauseButton", parts.ui.gameScreen.gameObject);
+			Add<PauseButton>(pauseButton);
+			parts.ui.gameScreen.pauseButton = Add<UISprite>(pauseButton);
 			GameObject pause = ScreenObject(parts, ToggleUIObjects.Pause);
 			Add<PauseButton>(Button("ResumeButton", pause), p => p.sendedData = false);
 			Add<RestartButton>(Button("PauseRestartButton", pause));

@@ -96,6 +96,7 @@ namespace GameHost
 					Add<BoxCollider>(skin);
 					Add<TweenScale>(skin);
 					Add<PowerUpProgressButton>(skin, b => { b.vfx = parts.prefab("Power active effect"); b.type = type; });
+					Add<PowerUpBalanceLabel>(Label(power.uiSkinType + "Balance", skin).gameObject, l => l.powerType = power.powerUpType);
 				}
 				screens.Add(new ToggleObject { screenType = power.uiSkinType, stateOn = skin });
 			}

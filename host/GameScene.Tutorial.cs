@@ -22,9 +22,6 @@ namespace GameHost
 				Checkpoint(parts, "power", 20f);
 			}
 
-			// the pause button the tutorial hides and shows again (made here unless the game screen has one)
-			if (parts.ui.gameScreen.pauseButton == null)
-				parts.ui.gameScreen.pauseButton = Add<UISprite>(Obj("PauseButton", parts.ui.gameScreen.gameObject));
 			ToggleObject tutorial = parts.Screen(ToggleUIObjects.Tutorial);
 			Add<SendDataButton>(Button("TutorialContinueButton", tutorial.stateOn), b => b.dataType = DataTransfer.DataType.TutorialContinue);
 			ToggleObject cards = parts.Screen(ToggleUIObjects.CardMinigameScreen);

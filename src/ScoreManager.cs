@@ -143,7 +143,7 @@ public sealed class ScoreManager
 		scoreManager.ApplyBonuses();
 
 		scoreManager._limitationsScoreDictionary.TryGetValue(ScoreType.CommonCollectable, out limit);
-		totalValue = scoreManager._storedScoreDictionary[ScoreType.CommonCollectable];
+		scoreManager._storedScoreDictionary.TryGetValue(ScoreType.CommonCollectable, out totalValue);
 		totalValue = totalValue / limit * 100;
 		score = scores[levelInfo.GetCoinsScoreId()];
 		scoreManager.CheckScoreComplete(score, totalValue);

@@ -37,8 +37,9 @@ namespace Game.Tests
 		public void TheSkipButtonEndsTheMiniGameWithoutABonus()
 		{
 			GameRun run = StartAsHustler();
+			run.Do("wait 1.5");
 			DataRouter.SendData(DataType.ReachLevelEnd, true);
-			Assert.Contains("Card1 Idle", run.Do("wait 0.1", "screen"));
+			Assert.Contains("mouse targets: Card1 Deal, Card2 Deal, Card3 Deal", run.Do("wait 0.1", "screen"));
 			string dashboard = run.Do("click CardMinigameSkipButton", "wait 1", "screen");
 			Assert.Contains("screens: Dashboard", dashboard);
 			Assert.DoesNotContain("mouse targets", dashboard);

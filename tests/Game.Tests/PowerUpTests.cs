@@ -36,7 +36,7 @@ namespace Game.Tests
 			foreach (string name in new[] { "TreasureHunter", "UnbreakableFocus", "TrapDestruction" })
 				Assert.Contains("label " + name + "Balance: 5", start);
 
-			string taken = run.Do("click TreasureHunterPower", "wait 0.5", "screen");
+			string taken = run.Do("click TreasureHunterPower", "wait 0.5", "key B", "screen");
 			Assert.Contains("screens: Game, PowerUpsList, TreasurePower", taken);
 			Assert.Contains("power slots: Main TreasureHunterActivate ready, Trait ExperiencedExplorer active", taken);
 
@@ -46,7 +46,7 @@ namespace Game.Tests
 			Assert.True(player.x < 4f && player.coins >= 2, "coins pulled in ahead of the player: " + used);
 			Assert.Contains("Main TreasureHunterActivate off", run.Do("wait 5", "screen"));
 
-			Assert.Contains("screens: Dashboard", run.Do("key B", "wait 25", "screen"));
+			Assert.Contains("screens: Dashboard", run.Do("wait 20", "screen"));
 			Assert.Equal(5, StoreInventory.GetItemBalance(TreasureHunter));
 			run.Do("click DashboardExitButton", "wait 0.5");
 			Assert.Equal(4, StoreInventory.GetItemBalance(TreasureHunter));
@@ -86,10 +86,11 @@ namespace Game.Tests
 		{
 			GameRun run = StartLevel();
 			run.Do("click UnbreakableFocusPower", "wait 0.5", "key B");
-			string on = run.Do("key A", "key A", "screen");
+			string on = run.Do("click FocusPowerButton", "key A", "screen");
 			Assert.Contains("Main UnbreeakableFocusActivate active", on);
 			Assert.Contains("Trap 0.5", on);
 			Assert.Contains("label PowerCharges: 2", on);
+			Assert.Contains("label FocusPowerBalance: 5", on);
 
 			string idle = run.Do("wait 3.1", "screen");
 			Assert.Contains("Main UnbreeakableFocusActivate ready", idle);
@@ -113,7 +114,9 @@ namespace Game.Tests
 			string start = run.Do("key Space", "wait 0.3", "screen");
 			Assert.Contains("power slots: Trait DogVision active, TraitSecondary TrapShootingActivate ready", start);
 
-			string past = run.Do("key B", "wait 14", "screen");
+			run.Do("key B", "wait 9");
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<UnityEngine.ParticleSystem>(), p => p.name.StartsWith("Attach area"));
+			string past = run.Do("wait 5", "screen");
 			Assert.True(Player(past).x > 41f, past);
 			Assert.Contains("TraitSecondary TrapShootingActivate cooldown", past);
 			Assert.Contains("durability 3", past);
