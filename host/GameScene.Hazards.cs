@@ -6,7 +6,8 @@ using UnityStandIn;
 namespace GameHost
 {
 	// Level 1 from x 40 on: a trap, a switch that turns off the trap after it, an NPC, a checkpoint, a projectile
-	// trigger, coins, a rare item and the complete gate; plus the damage list and the game UI screens' contents.
+	// trigger, coins, a rare item; from x 72 a bomb, a hypnotizing NPC, quicksand, a treasure hunter pickup and
+	// the complete gate; plus the damage list and the game UI screens' contents.
 	public static partial class Scenes
 	{
 		static partial void GameHazards(GameSceneParts parts)
@@ -69,6 +70,8 @@ namespace GameHost
 			Add<GemBehaviour>(gem, g => g.effect = parts.prefab("Rare item effect"));
 			parts.Spawnable(CustomItemType.RareCollectible, CustomItemType.Default, gem);
 			parts.Spawner<RareCollectibleManager>(CustomItemType.RareCollectible, Prefs.POOL_BONUSES, s => { s.spawnOffsetX = 1f; s.despawnOffsetX = 1f; s.despawnOffsetY = 4f; });
+
+			StatusHazards(parts);
 
 			parts.damageManager.damagesList.Add(new DamageInfo { damageType = typeof(KineticDamager).Name, successVFX = parts.prefab("Kinetic hit").transform });
 			parts.damageManager.damagesList.Add(new DamageInfo { damageType = typeof(FireDamager).Name, successVFX = parts.prefab("Fire hit").transform });
@@ -144,7 +147,71 @@ namespace GameHost
 			foreach (float x in new[] { 42f, 48f, 55f, 61f, 65f })
 				parts.Point<SpawnPoint>(0, "Coin", CustomItemType.Coin, x, 0.5f);
 			parts.Point<SpawnPoint>(0, "Rare item", CustomItemType.RareCollectible, 67f, 0.5f);
-			Child(parts.levels[0], "CompleteGate").transform.position = new Vector3(71f, 1f, 0f);
+			foreach (float x in new[] { 75f, 81f, 87f, 93f })
+				parts.Point<PlatformSpawnPoint>(0, "Platform", CustomItemType.Platform, x, 0f, p => p.platformType = CustomItemType.Platfrom_Top);
+			parts.Point<StaticTrapSpawnPoint>(0, "Bomb", CustomItemType.StaticTrap, 75f, 0f, p =>
+			{
+				p.subtype = CustomItemType.BombDetermined;
+				p.explosionDirection = new Vector2(0.5f, 1f);
+				p.explosionForce = 4f;
+			});
+			parts.Point<NPCSpawnPoint>(0, "Hypnotizer", CustomItemType.NPC, 81f, 0f, p => { p.subtype = CustomItemType.Hypnosis; p.sightRange = 4f; p.idleDelay = 0.2f; });
+			parts.Point<StaticTrapSpawnPoint>(0, "Quicksand", CustomItemType.StaticTrap, 86f, 0f, p => p.subtype = CustomItemType.Quicksand);
+			parts.Point<SpawnPoint>(0, "Treasure hunter", CustomItemType.TreasureHunterBonus, 90f, 0.5f);
+			Child(parts.levels[0], "CompleteGate").transform.position = new Vector3(95f, 1f, 0f);
+		}
+
+		// The status hazards: a bomb that knocks the player back (stun), an NPC whose hypnosis slows the player,
+		// quicksand that draws the player in; and a pickup that sends its channel. The bot runs into the traps.
+		static void StatusHazards(GameSceneParts parts)
+		{
+			GameObject bomb = parts.prefab("Bomb");
+			bomb.layer = Layer(PhysicalLayers.PLAYER);
+			Add<BoxCollider2D>(bomb, b => { b.isTrigger = true; b.size = new Vector2(0.6f, 0.6f); b.offset = new Vector2(0f, 0.3f); });
+			Add<DamageListener>(bomb);
+			Add<IAHint>(bomb, h => h.ignore = true);
+			Add<ExplosiveTrapBehaviour>(bomb, e => e.VFXPrefab = parts.prefab("Explosion"));
+			parts.Spawnable(CustomItemType.StaticTrap, CustomItemType.BombDetermined, bomb);
+
+			GameObject sand = parts.prefab("Quicksand");
+			sand.layer = Layer(PhysicalLayers.QUICKSAND);
+			Add<BoxCollider2D>(sand, b => { b.isTrigger = true; b.size = new Vector2(2f, 0.6f); b.offset = new Vector2(0f, 0.3f); });
+			Add<DamageListener>(sand);
+			Add<IAHint>(sand, h => h.ignore = true);
+			Add<QuickSandTrap>(sand);
+			parts.Spawnable(CustomItemType.StaticTrap, CustomItemType.Quicksand, sand);
+
+			GameObject npc = parts.prefab("Hypnotizer");
+			npc.layer = Layer(PhysicalLayers.NPC);
+			Add<BoxCollider2D>(npc, b => { b.isTrigger = true; b.size = new Vector2(0.8f, 1f); b.offset = new Vector2(0f, 0.5f); });
+			Add<MovementController2D>(npc, m => m.collisionMask = 1 << Layer(PhysicalLayers.SOLID));
+			Add<NPCMovementOperator>(npc);
+			Animator animator = npc.AddComponent<Animator>();
+			Engine.AnimatorState(animator, "PrepareAttack", 0.5f, new PrepareAttackStateBehaviour());
+			Engine.AnimatorState(animator, "Shoot", 1f, new AttackStateBehaviour());
+			Engine.AnimatorLayers(animator, "Attack Layer");
+			Add<NPCAnimationManager>(npc, a => a.animator = animator);
+			Add<DamageListener>(npc);
+			GameObject gaze = parts.part("Hypnotic gaze", npc);
+			gaze.layer = Layer(PhysicalLayers.QUICKSAND);
+			Add<BoxCollider2D>(gaze, b => { b.isTrigger = true; b.size = new Vector2(3f, 2f); b.offset = new Vector2(0f, 1f); b.enabled = false; });
+			SkillsManager skills = Add<SkillsManager>(npc, s => s.permanentSkills = new PermanentSkill[] { Add<HypnotizeSkill>(gaze, h => h.availableLayers = -1) });
+			Add<NPCBehaviour>(npc, n =>
+			{
+				n.skillManager = skills;
+				n.attackDuration = 1f;
+				n.calmStateType = typeof(NPCLogic.GuardState).FullName;
+				n.actionStateType = typeof(NPCLogic.HypnotizeState).FullName;
+				n.defaultSightDirection = HorizontalSide.Left;
+			});
+			parts.Spawnable(CustomItemType.NPC, CustomItemType.Hypnosis, npc);
+
+			GameObject pickup = parts.prefab("Treasure hunter");
+			pickup.layer = Layer(PhysicalLayers.BONUS);
+			Add<CircleCollider2D>(pickup, c => { c.isTrigger = true; c.radius = 0.3f; });
+			Add<TreasureHunterBehaviour>(pickup, t => t.effect = parts.prefab("Pickup effect"));
+			parts.Spawnable(CustomItemType.TreasureHunterBonus, CustomItemType.TreasureHunterBonus, pickup);
+			parts.Spawner<PowerupManager>(CustomItemType.TreasureHunterBonus, Prefs.POOL_BONUSES, s => { s.spawnOffsetX = 1f; s.despawnOffsetX = 1f; s.despawnOffsetY = 4f; });
 		}
 
 		static GameObject Child(GameObject parent, string name)

@@ -126,21 +126,37 @@ namespace GameHost
 			return LayerMask.NameToLayer(name);
 		}
 
-		static SoundManager Sounds(GameObject parent, params Type[] subManagers)
+		// The clips each of the player's sound managers plays (one blank clip a playlist, named by its type).
+		static readonly Dictionary<Type, PlaylistType[]> PlayerSounds = new Dictionary<Type, PlaylistType[]>
+		{
+			{ typeof(LegsSounds), new[] { PlaylistType.Run, PlaylistType.PushOff, PlaylistType.Landing } },
+			{ typeof(ArmsSounds), new[] { PlaylistType.SwingForward, PlaylistType.SwingBack } },
+			{ typeof(BodySounds), new[] { PlaylistType.Hit } },
+			{ typeof(VoiceSounds), new[] { PlaylistType.Arthur, PlaylistType.Haya, PlaylistType.Wyatt } },
+			{ typeof(WeaponSounds), new[] { PlaylistType.Arthur, PlaylistType.Haya, PlaylistType.Wyatt } },
+		};
+
+		static SoundManager Sounds(GameObject parent, PlaylistType[] lists, params Type[] subManagers)
 		{
 			SoundManager sound = parent.AddComponent<SoundManager>();
-			sound.playlists = new Playlist[0];
+			sound.playlists = SoundLists(parent, lists);
 			sound.managers = new SoundManager[subManagers.Length];
 			for (int i = 0; i < subManagers.Length; i++)
 			{
 				GameObject go = Engine.Prefab(subManagers[i].Name);
 				go.transform.parent = parent.transform;
 				var sub = (SoundManager)go.AddComponent(subManagers[i]);
-				sub.playlists = new Playlist[0];
+				sub.playlists = SoundLists(go, PlayerSounds[subManagers[i]]);
 				sub.managers = new SoundManager[0];
 				sound.managers[i] = sub;
 			}
 			return sound;
+		}
+
+		static Playlist[] SoundLists(GameObject go, PlaylistType[] types)
+		{
+			AudioSource output = types.Length > 0 ? go.AddComponent<AudioSource>() : null;
+			return Array.ConvertAll(types, type => Playlist(type, output, type.ToString()));
 		}
 
 		// The avatar of a character (the skin prefab): Animator with its states, Spine renderer, AvatarInfo.
@@ -150,7 +166,8 @@ namespace GameHost
 			Animator animator = avatar.AddComponent<Animator>();
 			foreach (string state in new[] { "Jump", "Run", "Fall", "Swing", "Overshoot", "Dead", "Grounded", "Wreck", "TryToConnect", "Skate" })
 				Engine.AnimatorState(animator, state, 0.5f);
-			Engine.AnimatorState(animator, "Hypnotized", 1f, new HypnotizeStateBehaviour());
+			Engine.AnimatorState(animator, "Hypnotized", 1f);
+			Engine.AnimatorState(animator, "!Hypnotized", 0.5f, new HypnotizeStateBehaviour());
 			Engine.AnimatorLayers(animator, "Aim layer", "Hypnotized layer");
 			avatar.AddComponent<MeshRenderer>();
 			avatar.AddComponent<SkeletonRenderer>();
@@ -159,6 +176,7 @@ namespace GameHost
 			GameObject arm = Part("HookArm", avatar);
 			arm.transform.localPosition = new Vector3(0.1f, 0.2f, 0f);
 			arm.AddComponent<SkeletonUtilityBone>();
+			info.playListType = (PlaylistType)Enum.Parse(typeof(PlaylistType), name);
 			info.hookArm = arm.transform;
 			info.projectilePlace = Part("ProjectilePlace", arm).transform;
 			info.ropePlace = Part("RopePlace", arm).transform;
@@ -196,7 +214,7 @@ namespace GameHost
 			player.hangTimeLimit = 3f;
 			player.fallTimeLimit = 3f;
 			player.avatarPlacePoint = Part("AvatarPlace", go).transform;
-			player.sound = Sounds(go, typeof(LegsSounds), typeof(ArmsSounds), typeof(BodySounds), typeof(VoiceSounds), typeof(WeaponSounds));
+			player.sound = Sounds(go, new PlaylistType[0], typeof(LegsSounds), typeof(ArmsSounds), typeof(BodySounds), typeof(VoiceSounds), typeof(WeaponSounds));
 
 			GameObject skills = Part("Skills", go);
 			SkillsManager skillsManager = skills.AddComponent<SkillsManager>();
@@ -220,7 +238,7 @@ namespace GameHost
 			player.line = rope.AddComponent<LineRenderer>();
 			player.lineBehaviour = rope.AddComponent<LineBehaviour>();
 			player.lineBehaviour.contactLayers = 1 << Layer(PhysicalLayers.SOLID);
-			player.lineBehaviour.sound = Sounds(rope);
+			player.lineBehaviour.sound = Sounds(rope, new[] { PlaylistType.Destroy });
 			GameObject aim = Part("AimLine", go);
 			aim.AddComponent<LineRenderer>();
 			player.aimLine = aim.AddComponent<LineRendererDottedLine>();

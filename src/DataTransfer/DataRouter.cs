@@ -55,7 +55,9 @@ namespace DataTransfer
 
 		public static void Reinitialize()
 		{
+			Dictionary<DataType, string> sent = GetInstance()._dataToAddDictionary;
 			GetInstance().Initialize();
+			GetInstance()._dataToAddDictionary = sent;
 		}
 
 		private void PerformUnsubscriptions()

@@ -64,6 +64,7 @@ namespace UnityEngine
 			if (value && !was) Request(id);
 			else if (!value && _next != null && StringToHash(_next.name) == id) _next = null;
 			else if (!value && _current != null && StringToHash(_current.name) == id) _leave = true;
+			if (!value && was) Request(StringToHash("!" + states.Find(x => StringToHash(x.name) == id)?.name));
 		}
 
 		public bool GetBool(int id)

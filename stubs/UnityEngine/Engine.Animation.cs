@@ -5,7 +5,8 @@ namespace UnityStandIn
 {
 	public static partial class Engine
 	{
-		// A state entered when the trigger or bool named stateName is set (or that float turns non-zero); it plays for length seconds, then returns to idle.
+		// A state entered when the trigger or bool named stateName is set (or that float turns non-zero), or, named "!" + a bool, when that bool
+		// is cleared; it plays for length seconds, then returns to idle.
 		public static void AnimatorState(Animator animator, string stateName, float length, params StateMachineBehaviour[] behaviours)
 		{
 			animator.ownStates = true;

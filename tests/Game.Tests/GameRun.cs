@@ -56,5 +56,18 @@ namespace Game.Tests
 				Session.Execute(command);
 			return _output.ToString().Substring(start);
 		}
+
+		// Runs the game half a second at a time until `screen` shows the text, at most for the given seconds;
+		// returns the last screen.
+		public string WaitFor(string text, float seconds)
+		{
+			string screen = Session.Screen();
+			for (float waited = 0f; !screen.Contains(text) && waited < seconds; waited += 0.5f)
+			{
+				Session.Execute("wait 0.5");
+				screen = Session.Screen();
+			}
+			return screen;
+		}
 	}
 }

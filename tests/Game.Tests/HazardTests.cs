@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Text.RegularExpressions;
+using DataTransfer;
 using Soomla.Store;
 using UnityEngine;
 using UnityStandIn;
@@ -8,7 +10,8 @@ using Xunit;
 namespace Game.Tests
 {
 	// Level 1 from x 40: spikes at 40, a switch at 43 that turns off the spike gate at 46, an NPC at 52, the checkpoint
-	// at 57, the arrow trigger at 60, coins, the rare item at 67 and the gate at 71.
+	// at 57, the arrow trigger at 60, coins, the rare item at 67; a bomb at 75, a hypnotizing NPC at 81, quicksand at 86,
+	// a treasure hunter pickup at 90 and the gate at 95.
 	public class HazardTests
 	{
 		// From the menu over the gap 14-16 and the anchor at (31, 4) to about x 38.5.
@@ -69,7 +72,8 @@ namespace Game.Tests
 		{
 			GameRun run = DeadAndRevived();
 			int balance = StoreInventory.GetItemBalance(GrowAssets.COIN_CURRENCY.ID);
-			string dashboard = run.Do("wait 0.5", "key Space", "wait 6", "screen");
+			run.Do("wait 0.5", "key Space");
+			string dashboard = run.WaitFor("screens: Dashboard", 20);
 			Assert.Equal(1f, ScoreManager.GetCurrentScoreByType(ScoreType.RareCollectable));
 			Assert.Matches(@"screens: Dashboard\r?\n", dashboard);
 			Assert.Contains("label CoinsCollected: 10\n", dashboard.Replace("\r", ""));
@@ -85,6 +89,41 @@ namespace Game.Tests
 			Assert.Equal("world0level1", GameRoot.Level.GetCurrentLevel().ID);
 			var again = new GameRun(false);
 			Assert.Contains("LevelButton(Clone), LevelButton(Clone)\n", again.Do("click PlayButton", "click WorldButton", "screen").Replace("\r", ""));
+		}
+
+		// From x 72 the bot runs into a bomb (knock-back, StunState), a hypnotizing NPC (slowed, HypnotizedState, the
+		// avatar's hypnotized layer on, and off again through its state behaviour) and quicksand (DrawnState, low gravity), then takes the treasure hunter pickup.
+		[Fact]
+		public void TheBombStunsTheNpcHypnotizesTheQuicksandDrawsInAndThePickupSendsItsChannel()
+		{
+			var run = new GameRun();
+			run.Do("click PlayButton", "click WorldButton", "click LevelButton(Clone)#1", "click StartLevelButton", "wait 1", "key Space", "key B", "wait 22");
+			var sent = new List<float>();
+			DataRouter.SubscribeTo(DataType.TreasureHunterActivate, () => sent.Add(DataRouter.GetData<float>(DataType.TreasureHunterActivate)));
+			Player player = Object.FindObjectOfType<Player>();
+			Animator avatar = player.AnimationManager.animator;
+			var seen = new List<string>();
+			string screen = "";
+			for (int i = 0; i < 150 && !screen.Contains("screens: Dashboard"); i++)
+			{
+				screen = run.Do("wait 0.1", "screen");
+				var now = Player(screen);
+				if (seen.Contains(now.state) || !(now.state == "StunState" || now.state == "HypnotizedState" || now.state == "DrawnState"))
+					continue;
+				seen.Add(now.state);
+				var body = player.GetComponent<CustomPlatformerBody>();
+				if (now.state == "StunState")
+					Assert.True(body.GetSpeedDirection().y > 0f && now.x > 74f, "knocked up at the bomb: " + now);
+				if (now.state == "HypnotizedState")
+					Assert.Equal((1f, 1f), (body.groundSpeed, avatar.GetLayerWeight(avatar.GetLayerIndex("Hypnotized layer"))));
+				if (now.state == "DrawnState")
+					Assert.Equal((1f, 0.2f), (body.groundSpeed, body.gravityScale));
+			}
+			Assert.Equal(new[] { "StunState", "HypnotizedState", "DrawnState" }, seen);
+			Assert.Contains("screens: Dashboard", screen);
+			Assert.Equal(new[] { 10f }, sent);
+			Assert.Equal(0f, avatar.GetLayerWeight(avatar.GetLayerIndex("Hypnotized layer")));
+			Assert.Empty(Engine.Exceptions);
 		}
 
 		[Fact]

@@ -18,7 +18,8 @@ namespace Game.Tests
 		public void TheHustlerLevelEndDealsTheCardsAndAPickedCardGivesItsResultOnTheDashboard()
 		{
 			GameRun run = StartAsHustler();
-			string cards = run.Do("key B", "wait 32", "screen");
+			run.Do("key B");
+			string cards = run.WaitFor("Card3 Idle", 45);
 			Assert.Contains("screens: CardMinigameScreen", cards);
 			Assert.Contains("mouse targets: Card1 Idle, Card2 Idle, Card3 Idle", cards);
 

@@ -46,7 +46,7 @@ namespace Game.Tests
 			Assert.True(player.x < 4f && player.coins >= 2, "coins pulled in ahead of the player: " + used);
 			Assert.Contains("Main TreasureHunterActivate off", run.Do("wait 5", "screen"));
 
-			Assert.Contains("screens: Dashboard", run.Do("wait 20", "screen"));
+			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 30));
 			Assert.Equal(5, StoreInventory.GetItemBalance(TreasureHunter));
 			run.Do("click DashboardExitButton", "wait 0.5");
 			Assert.Equal(4, StoreInventory.GetItemBalance(TreasureHunter));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using DataStore;
@@ -35,25 +36,39 @@ namespace Game.Tests
 			level.End(true);
 		}
 
+		// Level 1 by the bot and level 2, the tutorial, by the bot and the taps its objectives wait for, then out to the menu.
 		[Fact]
 		public void CompletingBothLevelsUnlocksATrophyOnTheSplashAndTheShelfAfterARestart()
 		{
 			var run = new GameRun();
-			CompleteLevel(0);
+			run.Do(ToLevel);
+			run.Do("key Space", "key B");
+			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 120));
+			run.Do("click NextButton", "wait 0.5", "key Space", "key B");
 			Assert.Equal(50f, GameRoot.Achievements.Progress<AdventureDog>());
-			Assert.DoesNotContain("NewTrophyScreen", run.Do("screen"));
+			run.WaitFor("tweened in: TutorialContinue", 10);
+			run.Do("click TutorialContinueButton");
+			Assert.Contains("Tap the power up", run.WaitFor("tweened in: TutorialContinue", 10));
+			run.Do("click TreasurePowerButton");
+			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 10));
 
-			CompleteLevel(1);
-			string splash = run.Do("screen");
-			Assert.Matches(@"screens: .*\bNewTrophyScreen\b", splash);
-			Assert.Contains("label TrophyName: Adventure Dog", splash);
-			Assert.DoesNotContain("NewTrophyScreen", run.Do("click SplashEndButton", "screen"));
+			// every level done: Adventure Dog's splash among those of this run, one after another on SplashEnd
+			string screen = run.Do("click DashboardExitButton", "screen");
+			var splashes = new List<string>();
+			while (screen.Contains("NewTrophyScreen") && splashes.Count < 8)
+			{
+				splashes.Add(Regex.Match(screen, "label TrophyName: (.*)\n").Groups[1].Value);
+				screen = run.Do("click SplashEndButton", "screen");
+			}
+			Assert.Contains("Adventure Dog", splashes);
+			Assert.DoesNotContain("NewTrophyScreen", screen);
 
 			var again = new GameRun(freshData: false);
 			Assert.Equal(100f, GameRoot.Achievements.Progress<AdventureDog>());
 			string room = again.Do("click TrophyButton", "screen");
 			Assert.Matches(@"screens: .*\bTrophyScreen\b", room);
-			Assert.Matches(@"tweened in: AdventureDog highlight, AdventureDog trophy\n", room);
+			Assert.Matches(@"tweened in: .*\bAdventureDog highlight, AdventureDog trophy\b", room);
+			Assert.Empty(UnityStandIn.Engine.Exceptions);
 		}
 
 		[Fact]
@@ -166,13 +181,22 @@ namespace Game.Tests
 			Assert.DoesNotContain("_firstTime", second);
 		}
 
+		// The music manager's themes and the player's sound managers, on the audio stand-in through a bot run of level 1.
 		[Fact]
-		public void TheMusicChangesFromTheMenuThemeToTheWorldPlaylistInALevel()
+		public void TheMusicAndThePlayersSoundsFollowTheRun()
 		{
 			var run = new GameRun();
 			Assert.Contains("audio: Music=menu theme\n", run.Do("screen"));
 			run.Do(ToLevel);
-			Assert.Contains("audio: Music=jungle theme\n", run.Do("screen"));
+			Assert.Contains("audio: Music=jungle theme, VoiceSounds=Arthur\n", run.Do("screen"));
+			Assert.Contains("LegsSounds=Run", run.Do("key Space", "wait 1", "screen"));
+
+			run.Do("key B");
+			float x = float.Parse(Regex.Match(run.WaitFor("Sfx=checkpoint", 60), @"player: \w+ at \(([\d.]+),").Groups[1].Value, CultureInfo.InvariantCulture);
+			Assert.InRange(x, 56.5f, 59f);
+			string clear = run.WaitFor("screens: Dashboard", 120);
+			Assert.Matches(@"audio: Music=jungle theme, Sfx=level clear, LegsSounds=\w+, ArmsSounds=Swing\w+, BodySounds=Hit, VoiceSounds=Arthur, WeaponSounds=Arthur\n", clear);
+			Assert.Empty(UnityStandIn.Engine.Exceptions);
 		}
 	}
 }
