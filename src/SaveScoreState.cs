@@ -27,8 +27,6 @@ public class SaveScoreState : LevelState , IDataSender {
 		
 		
 
-	int GetCollectedCoins { get { return  _gameManager.spawnManagersCollection.GetItem<GameObject> (CustomItemType.Coin).GetComponent<CoinManager> ().CollectedCoins (); } }
-
 	void OnAchievementUpdated () {
 		_nextState = new TrophyState (_gameManager);
 	}

@@ -164,6 +164,7 @@ public class TutorialRunState : RunningState, IDataObserver {
 	void SaveProgress() {
 		GameRoot.Music.Play(PlaylistType.CheckpointReached, false);
 		_gameManager.defaultSpawnPosition = DataRouter.GetData<Vector3>(DataType.SavePosition);
+		ScoreManager.SaveScoreLocal();
 		for (int i = 0; i < _gameManager.spawnManagersCollection.Count();i++) {
 			var info = _gameManager.spawnManagersCollection.collection[i];
 			if(_gameManager.spawnManagersCollection.GetItem<GameObject>(info.type) == null) continue;

@@ -8,22 +8,14 @@ namespace UnityEngine
 	{
 		readonly string _name;
 
-		internal AnimatorStateInfo(string name, float length, float normalizedTime)
+		internal AnimatorStateInfo(string name, float normalizedTime)
 		{
 			_name = name;
-			this.length = length;
 			this.normalizedTime = normalizedTime;
 		}
 
 		internal string Name { get { return _name; } }
 		public float normalizedTime { get; private set; }
-		public float length { get; private set; }
-		public int shortNameHash { get { return Animator.StringToHash(_name); } }
-
-		public bool IsName(string name)
-		{
-			return name == _name;
-		}
 	}
 
 	public class Animator : Behaviour
@@ -65,12 +57,6 @@ namespace UnityEngine
 			else if (!value && _next != null && StringToHash(_next.name) == id) _next = null;
 			else if (!value && _current != null && StringToHash(_current.name) == id) _leave = true;
 			if (!value && was) Request(StringToHash("!" + states.Find(x => StringToHash(x.name) == id)?.name));
-		}
-
-		public bool GetBool(int id)
-		{
-			bool v;
-			return _bools.TryGetValue(id, out v) && v;
 		}
 
 		public void SetFloat(int id, float value)
@@ -117,7 +103,7 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return _current == null ? new AnimatorStateInfo("Idle", 1f, _time) : new AnimatorStateInfo(_current.name, _current.length, _time);
+			return _current == null ? new AnimatorStateInfo("Idle", _time) : new AnimatorStateInfo(_current.name, _time);
 		}
 
 		public void ForceStateNormalizedTime(float normalizedTime)

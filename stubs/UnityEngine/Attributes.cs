@@ -10,14 +10,12 @@ namespace UnityEngine
 
 	public sealed class HeaderAttribute : PropertyAttribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	public sealed class RangeAttribute : PropertyAttribute
 	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 
 	public sealed class SpaceAttribute : PropertyAttribute
@@ -41,8 +39,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public readonly Type m_Type0;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -55,8 +52,6 @@ namespace UnityEngine
 	public sealed class CreateAssetMenuAttribute : Attribute
 	{
 		public string menuName { get; set; }
-		public string fileName { get; set; }
-		public int order { get; set; }
 	}
 
 	public enum SendMessageOptions
@@ -73,13 +68,11 @@ namespace UnityEngine
 
 	public class MissingReferenceException : Exception
 	{
-		public MissingReferenceException() { }
 		public MissingReferenceException(string message) : base(message) { }
 	}
 
 	public class UnassignedReferenceException : Exception
 	{
-		public UnassignedReferenceException() { }
 		public UnassignedReferenceException(string message) : base(message) { }
 	}
 
@@ -108,7 +101,7 @@ namespace UnityEngine
 
 		int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
+		public int value { get { return m_Mask; } }
 
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }

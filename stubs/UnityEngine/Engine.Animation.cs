@@ -29,17 +29,5 @@ namespace UnityStandIn
 		{
 			return new AudioClip { name = name, length = length };
 		}
-
-		// The unscaled size of the sprite or mesh a renderer would draw (its bounds).
-		public static void SetRendererSize(Renderer renderer, Vector2 size)
-		{
-			renderer.size = size;
-		}
-
-		// How long a non-looping particle system stays alive after Play.
-		public static void SetParticleDuration(ParticleSystem particles, float seconds)
-		{
-			particles.duration = seconds;
-		}
 	}
 }

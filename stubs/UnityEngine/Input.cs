@@ -24,24 +24,18 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
 		Return = 13,
 		Escape = 27,
 		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127,
-		UpArrow = 273,
-		DownArrow = 274,
+		A = 97, B, C, D,
+		G = 103, H,
+		M = 109,
+		P = 112,
+		S = 115, T,
 		RightArrow = 275,
 		LeftArrow = 276,
-		RightShift = 303,
 		LeftShift = 304,
-		Mouse0 = 323,
-		Mouse1 = 324,
-		Mouse2 = 325
+		Mouse0 = 323
 	}
 
 	public static class Input

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
 		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
-		internal static readonly bool[,] ignoreLayers = new bool[32, 32];
 
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{

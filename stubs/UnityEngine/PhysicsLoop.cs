@@ -29,7 +29,6 @@ namespace UnityEngine
 			_contacts.Clear();
 			Physics2D.gravity = new Vector2(0f, -9.81f);
 			Physics.gravity = new Vector3(0f, -9.81f, 0f);
-			System.Array.Clear(Physics2D.ignoreLayers, 0, Physics2D.ignoreLayers.Length);
 		}
 
 		internal static void Step(float fixedDeltaTime)
@@ -48,7 +47,6 @@ namespace UnityEngine
 					Collider2D a = colliders[i], b = colliders[j];
 					if (bodies[i] == null && bodies[j] == null) continue;
 					if (bodies[i] != null && ReferenceEquals(bodies[i], bodies[j])) continue;
-					if (Physics2D.ignoreLayers[a.gameObject.layer, b.gameObject.layer]) continue;
 					if (!Geom.Touch(shapes[i], shapes[j], ContactOffset)) continue;
 					Pair key = RuntimeHelpers.GetHashCode(a) < RuntimeHelpers.GetHashCode(b) ? new Pair { a = a, b = b } : new Pair { a = b, b = a };
 					now[key] = a.isTrigger || b.isTrigger;

@@ -12,12 +12,6 @@ namespace UnityEngine
 		{
 			_colors[name] = value;
 		}
-
-		public Color GetColor(string name)
-		{
-			Color c;
-			return _colors.TryGetValue(name, out c) ? c : default(Color);
-		}
 	}
 
 	public class Renderer : Component
@@ -57,11 +51,6 @@ namespace UnityEngine
 		{
 			while (_positions.Count <= index) _positions.Add(Vector3.zero);
 			_positions[index] = position;
-		}
-
-		public Vector3 GetPosition(int index)
-		{
-			return index < _positions.Count ? _positions[index] : Vector3.zero;
 		}
 	}
 

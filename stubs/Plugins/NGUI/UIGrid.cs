@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
+	public enum Arrangement { Horizontal }
 
 	public delegate void OnReposition();
 
@@ -85,15 +85,12 @@ public class UIScrollView : MonoBehaviour
 
 public class UICenterOnChild : MonoBehaviour
 {
-	public GameObject centeredObject;
-
 	public void CenterOn(Transform target)
 	{
 		UIScrollView view = null;
 		for (Transform t = transform; t != null && view == null; t = t.parent) view = t.GetComponent<UIScrollView>();
 		if (view == null || target == null) return;
 		view.MoveAbsolute(view.viewCenter - target.position);
-		centeredObject = target.gameObject;
 	}
 }
 

@@ -6,7 +6,6 @@ namespace Soomla.Profile
 {
 	public enum Provider
 	{
-		FACEBOOK
 	}
 
 	public class UserProfile
