@@ -88,13 +88,6 @@ namespace UnityStandIn
 			return null;
 		}
 
-		public static IEnumerable<GameObject> Roots()
-		{
-			foreach (GameObject go in objects.ToArray())
-				if (!go.destroyed && go.transform.parent == null && go.sceneData != null && go.sceneData.loaded)
-					yield return go;
-		}
-
 		public static void Run(float seconds)
 		{
 			int n = (int)Math.Ceiling(seconds / FrameTime - 1e-4);

@@ -21,8 +21,6 @@ namespace UnityEngine.SceneManagement
 
 		public static bool operator ==(Scene lhs, Scene rhs) { return lhs.data == rhs.data; }
 		public static bool operator !=(Scene lhs, Scene rhs) { return lhs.data != rhs.data; }
-		public override bool Equals(object other) { return other is Scene s && s.data == data; }
-		public override int GetHashCode() { return data == null ? 0 : data.GetHashCode(); }
 	}
 
 	public static class SceneManager

@@ -36,11 +36,5 @@ namespace UnityStandIn
 				toggle.value = !toggle.value;
 			}
 		}
-
-		public static void Press(GameObject go, bool pressed)
-		{
-			if (!Touchable(go)) return;
-			go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
-		}
 	}
 }

@@ -20,12 +20,6 @@ public class EventDelegate
 		methodName = call.Method.Name;
 	}
 
-	public EventDelegate(MonoBehaviour target, string methodName)
-	{
-		this.target = target;
-		this.methodName = methodName;
-	}
-
 	bool Matches(Callback call)
 	{
 		return mCallback == call || (target != null && (object)call.Target == target && call.Method.Name == methodName);
