@@ -33,13 +33,11 @@ namespace Game.Tests
 		// cleared as a new start of the host would find it.
 		static void FreshProcess()
 		{
-			DataRouter.Reinitialize();
-			ScoreManager.Reinitialize();
 			foreach (Type type in new[] { typeof(Soomla.Store.StoreEvents), typeof(Soomla.Levelup.LevelUpEvents), typeof(Soomla.Profile.ProfileEvents) })
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
 					if (typeof(Delegate).IsAssignableFrom(field.FieldType))
 						field.SetValue(null, null);
-			foreach (Type type in new[] { typeof(ScoreManager), typeof(TimeManager) })
+			foreach (Type type in new[] { typeof(DataRouter), typeof(ScoreManager), typeof(TimeManager) })
 				type.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
