@@ -126,7 +126,7 @@ public sealed class ScoreManager
 	public static void SaveScoreCloud()
 	{
 		var coins = 0f;
-		coins = GetCurrentScoreByType(ScoreType.CommonCollectable);
+		coins = GetCurrentScoreByType(ScoreType.CommonCollectable) + StoredBonusesTotal;
 		GameRoot.Grow.AddCurrency(Mathf.RoundToInt(coins));
 
 		ScoreManager scoreManager = GetInstance();

@@ -1,4 +1,5 @@
 using DataTransfer;
+using Soomla.Store;
 using UnityStandIn;
 using Xunit;
 
@@ -23,6 +24,7 @@ namespace Game.Tests
 			Assert.Contains("screens: CardMinigameScreen", cards);
 			Assert.Contains("mouse targets: Card1 Idle, Card2 Idle, Card3 Idle", cards);
 
+			float coins = ScoreManager.GetCurrentScoreByType(ScoreType.CommonCollectable);
 			string picked = run.Do("click Card2", "screen");
 			bool won = picked.Contains("Card2 Ace");
 			Assert.True(won || picked.Contains("Card2 Two"), picked);
@@ -31,6 +33,7 @@ namespace Game.Tests
 			Assert.Contains("screens: Dashboard", dashboard);
 			Assert.DoesNotContain("mouse targets", dashboard);
 			Assert.Equal(won, dashboard.Contains("label BonusCounter: + 10"));
+			Assert.Equal(coins + (won ? 10 : 0), StoreInventory.GetItemBalance("currency_coin"));
 			Assert.Empty(Engine.Exceptions);
 		}
 
