@@ -127,7 +127,7 @@ namespace GameHost
 			if (!parts.levelsFresh)
 				return;
 			foreach (float x in new[] { 51f, 57f, 63f, 69f })
-				parts.Point<PlatformSpawnPoint>(0, "Platform", CustomItemType.Platform, x, 0f, p => p.platformType = CustomItemType.Platfrom_Top);
+				parts.Ground(parts.levels[0], x - 3f, x + 3f);
 			parts.Point<StaticTrapSpawnPoint>(0, "Trap", CustomItemType.StaticTrap, 40f, 0f, p => p.subtype = CustomItemType.Default);
 			parts.Point<TrapTriggerSpawnPoint>(0, "Switch", CustomItemType.Checkpoint, 43f, 0f, p => { p.subType = CustomItemType.TrapTrigger; p.id = "spike gate"; });
 			parts.Point<ToggleSpawnPoint>(0, "Spike gate", CustomItemType.ToggleTrap, 46f, 0f, p => { p.subtype = CustomItemType.ToggleTrap; p.id = "spike gate"; p.toggled = true; });
@@ -148,7 +148,7 @@ namespace GameHost
 				parts.Point<SpawnPoint>(0, "Coin", CustomItemType.Coin, x, 0.5f);
 			parts.Point<SpawnPoint>(0, "Rare item", CustomItemType.RareCollectible, 67f, 0.5f);
 			foreach (float x in new[] { 75f, 81f, 87f, 93f })
-				parts.Point<PlatformSpawnPoint>(0, "Platform", CustomItemType.Platform, x, 0f, p => p.platformType = CustomItemType.Platfrom_Top);
+				parts.Ground(parts.levels[0], x - 3f, x + 3f);
 			parts.Point<StaticTrapSpawnPoint>(0, "Bomb", CustomItemType.StaticTrap, 75f, 0f, p =>
 			{
 				p.subtype = CustomItemType.BombDetermined;

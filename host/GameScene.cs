@@ -16,7 +16,8 @@ namespace GameHost
 		public CameraBehaviour camera;
 		public DamageManager damageManager;
 		public GameObject root;                    // the scene object "Game" (GameManager); put new scene objects under it
-		public GameObject[] levels;                // the level prefabs, index = level index
+		public GameObject[] levels;                // world 0's level prefabs, index = level index
+		public GameObject[] iceLevels;             // world 1's level prefabs, index = level index (Scenes.IceLevels)
 		public bool levelsFresh;                   // the level prefabs are being filled (first load of scene 2)
 		public CustomCollection spawnables;        // this world's spawnable collection: spawner type -> subtype -> prefab
 		public CustomPrefabCollection spawnManagers; // spawner type -> spawner object
@@ -28,15 +29,28 @@ namespace GameHost
 		// A spawn point of type T in the level prefab (only while levelsFresh; else null).
 		public T Point<T>(int level, string name, CustomItemType type, float x, float y, Action<T> set = null) where T : SpawnPoint
 		{
+			return Point(levels[level], name, type, x, y, set);
+		}
+
+		// A spawn point of type T in a level prefab such as iceLevels[i] (only while levelsFresh; else null).
+		public T Point<T>(GameObject level, string name, CustomItemType type, float x, float y, Action<T> set = null) where T : SpawnPoint
+		{
 			if (!levelsFresh)
 				return null;
-			GameObject go = part(name, levels[level]);
+			GameObject go = part(name, level);
 			go.transform.position = new Vector3(x, y, 0f);
 			T point = go.AddComponent<T>();
 			point.type = type;
 			if (set != null)
 				set(point);
 			return point;
+		}
+
+		// Ground from x `from` to x `to` in a level prefab, its top at y 0: a 6-unit platform each 6 units (only while levelsFresh).
+		public void Ground(GameObject level, float from, float to)
+		{
+			for (float x = from + 3f; x < to; x += 6f)
+				Point<PlatformSpawnPoint>(level, "Platform", CustomItemType.Platform, x, 0f, p => p.platformType = CustomItemType.Platfrom_Top);
 		}
 
 		// A spawnable prefab: the world's sub-collection of spawnerType gets subtype -> prefab (made if missing).
@@ -112,6 +126,14 @@ namespace GameHost
 		static partial void GameHazards(GameSceneParts parts);
 		static partial void GamePowerUps(GameSceneParts parts);
 		static partial void GameTutorial(GameSceneParts parts);
+		// World 1's levels, one a group (Scenes.IceLevels), each in a file of its own.
+		static partial void GameTraps(GameSceneParts parts);
+		static partial void GameProjectiles(GameSceneParts parts);
+		static partial void GameNPCs(GameSceneParts parts);
+		static partial void GamePickups(GameSceneParts parts);
+		static partial void GameAnchors(GameSceneParts parts);
+		static partial void GamePlatforms(GameSceneParts parts);
+		static partial void GameWindAndSlides(GameSceneParts parts);
 
 		// a child of a prefab (kept out of the scene like its root)
 		static GameObject Part(string name, GameObject parent)
@@ -298,7 +320,7 @@ namespace GameHost
 			parts.Point<PlatformSpawnPoint>(0, "Start", CustomItemType.Platform, 0f, 0f, p => p.platformType = CustomItemType.StartingPlatform);
 			float[] platforms = index == 0 ? new[] { 5f, 11f, 19f, 25f, 39f, 45f } : new[] { 5f, 13f, 21f, 29f };
 			foreach (float x in platforms)
-				parts.Point<PlatformSpawnPoint>(0, "Platform", CustomItemType.Platform, x, 0f, p => p.platformType = CustomItemType.Platfrom_Top);
+				parts.Ground(level, x - 3f, x + 3f);
 			for (int i = 0; i < 5; i++)
 				parts.Point<SpawnPoint>(0, "Coin", CustomItemType.Coin, 4f + 2f * i, 0.5f);
 			if (index == 0)
@@ -310,6 +332,17 @@ namespace GameHost
 			float gateX = platforms[platforms.Length - 1] + 2f;
 			GameObject gate = Part("CompleteGate", level);
 			gate.transform.position = new Vector3(gateX, 1f, 0f);
+			Add<BoxCollider2D>(gate, b => { b.isTrigger = true; b.size = new Vector2(1f, 4f); });
+			gate.AddComponent<CompleteGate>();
+		}
+
+		// A level of world 1: the character's point and the start platform at 0, the complete gate (its builder places it).
+		static void StartLevel(GameObject level)
+		{
+			var parts = new GameSceneParts { levelsFresh = true, part = Part };
+			parts.Point<SpawnPoint>(level, "Character", CustomItemType.Character, 0f, 0.5f);
+			parts.Point<PlatformSpawnPoint>(level, "Start", CustomItemType.Platform, 0f, 0f, p => p.platformType = CustomItemType.StartingPlatform);
+			GameObject gate = Part("CompleteGate", level);
 			Add<BoxCollider2D>(gate, b => { b.isTrigger = true; b.size = new Vector2(1f, 4f); });
 			gate.AddComponent<CompleteGate>();
 		}
@@ -328,6 +361,14 @@ namespace GameHost
 					FillLevel(levels[i], i);
 					fresh = true;
 				}
+			}
+			List<LevelInfo> iceWorld = GameRoot.Level.worlds[1].levels;
+			var iceLevels = new GameObject[iceWorld.Count];
+			for (int i = 0; i < iceLevels.Length; i++)
+			{
+				iceLevels[i] = iceWorld[i].levelPrefab;
+				if (iceLevels[i].transform.childCount == 0)
+					StartLevel(iceLevels[i]);
 			}
 
 			GameObject cameraObject = Obj("Main Camera");
@@ -374,10 +415,14 @@ namespace GameHost
 			CustomCollection allSpawnables = Add<CustomCollection>(gameObject, c => c.collection = new List<CustomItemInfo>
 			{
 				new CustomItemInfo { type = CustomItemType.JungleWorld, item = spawnables },
+				new CustomItemInfo { type = CustomItemType.IceWorld, item = spawnables },
 			});
 
 			GameObject background = Obj("Jungle background", gameObject);
 			Add<BackgroundManager>(background, b => b.layers = new BackgroundLayer[0]);
+			GameObject iceBackground = Obj("Ice background", gameObject);
+			Add<BackgroundManager>(iceBackground, b => b.layers = new BackgroundLayer[0]);
+			GameObject icePools = Obj("Ice pools", poolsObject, false);
 
 			GameManager manager = Add<GameManager>(gameObject, m =>
 			{
@@ -390,10 +435,12 @@ namespace GameHost
 				m.backgroundsCollection = Add<CustomPrefabCollection>(background, c => c.collection = new List<PrefabItemInfo>
 				{
 					new PrefabItemInfo { type = CustomItemType.JungleWorld, item = background },
+					new PrefabItemInfo { type = CustomItemType.IceWorld, item = iceBackground },
 				});
 				m.poolsCollection = Add<CustomPrefabCollection>(poolsObject, c => c.collection = new List<PrefabItemInfo>
 				{
 					new PrefabItemInfo { type = CustomItemType.JungleWorld, item = junglePools },
+					new PrefabItemInfo { type = CustomItemType.IceWorld, item = icePools },
 				});
 				m.tutorialManager = Add<Tutorialmanager>(Obj("Tutorial", gameObject), t => t.tutorialLevels = new TutorialLevelInfo[0]);
 				m.gridHUD = Add<GridHUD>(Obj("GridHUD", gameObject));
@@ -405,7 +452,7 @@ namespace GameHost
 
 			var parts = new GameSceneParts
 			{
-				gameManager = manager, ui = ui, camera = cameraBehaviour, damageManager = damageManager, root = gameObject, levels = levels, levelsFresh = fresh,
+				gameManager = manager, ui = ui, camera = cameraBehaviour, damageManager = damageManager, root = gameObject, levels = levels, iceLevels = iceLevels, levelsFresh = fresh,
 				spawnables = spawnables, spawnManagers = manager.spawnManagersCollection, pools = junglePools, spawnersRoot = spawnersObject,
 				prefab = Engine.Prefab, part = Part, pending = _pending,
 			};
@@ -422,6 +469,17 @@ namespace GameHost
 			GameHazards(parts);
 			GamePowerUps(parts);
 			GameTutorial(parts);
+			GameTraps(parts);
+			GameProjectiles(parts);
+			GameNPCs(parts);
+			GamePickups(parts);
+			GameAnchors(parts);
+			GamePlatforms(parts);
+			GameWindAndSlides(parts);
+
+			// World 1's pools: the same pools, saved inactive; PrebuildState switches them on in its levels, and they register then.
+			for (int i = 0; i < junglePools.transform.childCount; i++)
+				Add<SpawnPool>(Obj(junglePools.transform.GetChild(i).name, icePools), pool => pool.poolName = pool.name);
 			Show();
 		}
 	}

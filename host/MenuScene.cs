@@ -74,10 +74,15 @@ namespace GameHost
 		static void BuildWorldSelect(MenuManager menu, GameObject screen)
 		{
 			WorldUI worldUI = Add<WorldUI>(screen, w => w.grid = Add<UIGrid>(Obj("WorldGrid", screen)));
-			GameObject button = Button("WorldButton", worldUI.grid.gameObject);
-			Add<BoxCollider>(button);
-			Add<WorldButton>(button, w => { w.index = 0; w.label = Label("WorldName", button); });
-			worldUI.worldButtons = new List<GameObject> { button };
+			worldUI.worldButtons = new List<GameObject>();
+			foreach (string name in new[] { "WorldButton", "IceWorldButton" })
+			{
+				GameObject button = Button(name, worldUI.grid.gameObject);
+				Add<BoxCollider>(button);
+				int index = worldUI.worldButtons.Count;
+				Add<WorldButton>(button, w => { w.index = index; w.label = Label("WorldName", button); });
+				worldUI.worldButtons.Add(button);
+			}
 			Button("BackButton", screen, menu.GoMainMenu);
 		}
 
@@ -106,6 +111,12 @@ namespace GameHost
 						worldType = CustomItemType.JungleWorld,
 						sprites = new List<UISprite> { Add<UISprite>(Obj("JungleLevelSprite", map, false), s => s.spriteName = "jungle_level") },
 						backgroundManager = Add<BackgroundManager>(Obj("JungleBackground", map, false), b => b.layers = new BackgroundLayer[0]),
+					},
+					new LevelScreenAsset
+					{
+						worldType = CustomItemType.IceWorld,
+						sprites = new List<UISprite> { Add<UISprite>(Obj("IceLevelSprite", map, false), s => s.spriteName = "ice_level") },
+						backgroundManager = Add<BackgroundManager>(Obj("IceBackground", map, false), b => b.layers = new BackgroundLayer[0]),
 					},
 				};
 			});

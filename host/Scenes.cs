@@ -106,7 +106,7 @@ namespace GameHost
 			Add<SendDataButton>(Button("SplashEndButton", trophyScreen.stateOn), send => send.dataType = DataTransfer.DataType.SplashEnd);
 
 			LevelManager levelManager = Add<LevelManager>(Obj("LevelManager", rootObject));
-			levelManager.worlds = new List<WorldInfo> { World() };
+			levelManager.worlds = new List<WorldInfo> { World(), IceWorld() };
 
 			GameObject growObject = Obj("GrowManager", rootObject);
 			GrowManager grow = Add<GrowManager>(growObject);
@@ -171,6 +171,26 @@ namespace GameHost
 			};
 			for (int i = 0; i < 2; i++)
 				world.levels.Add(new LevelInfo { index = i, unlocked = i == 0, levelPrefab = Engine.Prefab("Level " + (i + 1)) });
+			return world;
+		}
+
+		// The names of world 1's levels, one a group of level pieces (GameScene.cs fills them); each is open once the world is.
+		public static readonly string[] IceLevels = { "Traps", "Projectiles", "NPCs", "Pickups", "Anchors", "Platforms", "Wind and slides" };
+
+		// World 1: shut by the completion gate of world 0 until its levels are complete.
+		static WorldInfo IceWorld()
+		{
+			var world = new WorldInfo
+			{
+				name = "Ice",
+				type = CustomItemType.IceWorld,
+				index = 1,
+				enabled = true,
+				levels = new List<LevelInfo>(),
+				playlist = Playlist(PlaylistType.WorldTheme, null, "ice theme"),
+			};
+			for (int i = 0; i < IceLevels.Length; i++)
+				world.levels.Add(new LevelInfo { index = i, unlocked = true, levelPrefab = Engine.Prefab(IceLevels[i]) });
 			return world;
 		}
 

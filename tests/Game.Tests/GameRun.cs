@@ -41,6 +41,32 @@ namespace Game.Tests
 				type.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
+		// What DashboardState's exit does with a completed level: Soomla's Level.End (heard by the LevelManager) and the
+		// world's completion check; with fullScore, that score of the level at 100 first.
+		public static void CompleteLevel(int world, int index, string fullScore = null)
+		{
+			GameRoot.Level.SelectWorld(GameRoot.Level.worlds[world].GetId());
+			GameRoot.Level.SelectLevel(index);
+			Soomla.Levelup.Level level = GameRoot.Level.GetCurrentLevel();
+			Assert.True(level.Start());
+			if (fullScore != null)
+				level.Scores[level.ID + fullScore].Inc(100);
+			level.End(true);
+			GameRoot.Level.CheckWorldCompletitionById(GameRoot.Level.worlds[world].GetId());
+			GameRoot.Level.UnselectWorld();
+		}
+
+		// A fresh run with world 0 complete, started from the menu in world 1's level of that name (Scenes.IceLevels).
+		public static GameRun AtIceLevel(string name)
+		{
+			var run = new GameRun();
+			CompleteLevel(0, 0);
+			CompleteLevel(0, 1);
+			run.Do("click PlayButton", "click IceWorldButton", "click LevelButton(Clone)#" + (Array.IndexOf(Scenes.IceLevels, name) + 1),
+				"click StartLevelButton", "wait 1");
+			return run;
+		}
+
 		public string Output
 		{
 			get { return _output.ToString(); }

@@ -24,28 +24,19 @@ namespace Game.Tests
 			return printed.ToString();
 		}
 
-		// What the game's LevelManager hears when Soomla ends a completed level (DashboardState's Level.End).
-		static void CompleteLevel(int index, string fullScore = null)
-		{
-			GameRoot.Level.SelectWorld(CustomItemType.JungleWorld);
-			GameRoot.Level.SelectLevel(index);
-			Level level = GameRoot.Level.GetCurrentLevel();
-			Assert.True(level.Start());
-			if (fullScore != null)
-				level.Scores[level.ID + fullScore].Inc(100);
-			level.End(true);
-		}
-
-		// Level 1 by the bot and level 2, the tutorial, by the bot and the taps its objectives wait for, then out to the menu.
+		// World 1's levels done before, then level 1 by the bot and level 2, the tutorial, by the bot and the taps its objectives
+		// wait for, then out to the menu.
 		[Fact]
-		public void CompletingBothLevelsUnlocksATrophyOnTheSplashAndTheShelfAfterARestart()
+		public void CompletingTheLastLevelsUnlocksATrophyOnTheSplashAndTheShelfAfterARestart()
 		{
 			var run = new GameRun();
+			for (int i = 0; i < GameHost.Scenes.IceLevels.Length; i++)
+				GameRun.CompleteLevel(1, i);
 			run.Do(ToLevel);
 			run.Do("key Space", "key B");
 			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 120));
 			run.Do("click NextButton", "wait 0.5", "key Space", "key B");
-			Assert.Equal(50f, GameRoot.Achievements.Progress<AdventureDog>());
+			Assert.Equal(800f / 9f, GameRoot.Achievements.Progress<AdventureDog>(), 3);
 			run.WaitFor("tweened in: TutorialContinue", 10);
 			run.Do("click TutorialContinueButton");
 			Assert.Contains("Tap the power up", run.WaitFor("tweened in: TutorialContinue", 10));
@@ -80,10 +71,10 @@ namespace Game.Tests
 			GameRoot.Storage.StoreData<TotalUsedCharactersData, string>("vg_03");
 			Assert.Equal(200f / 3f, GameRoot.Achievements.Progress<ThreeHeroes>(), 3);
 
-			// A rare item found in one of two levels: half of GoodNose, an eighth of BestFriend (four averaged).
-			CompleteLevel(0, Prefs.SCORE_RARE_PREFIX);
-			Assert.Equal(50f, GameRoot.Achievements.Progress<GoodNose>());
-			Assert.Equal(12.5f, GameRoot.Achievements.Progress<BestFriend>());
+			// A rare item found in one of nine levels: a ninth of GoodNose, a 36th of BestFriend (four averaged).
+			GameRun.CompleteLevel(0, 0, Prefs.SCORE_RARE_PREFIX);
+			Assert.Equal(100f / 9f, GameRoot.Achievements.Progress<GoodNose>(), 3);
+			Assert.Equal(100f / 36f, GameRoot.Achievements.Progress<BestFriend>(), 3);
 			Assert.Equal(0f, GameRoot.Achievements.Progress<HungryDog>());
 
 			// Two reach 100 at once: one splash, then the next on SplashEnd, then none.
@@ -99,7 +90,7 @@ namespace Game.Tests
 		public void TheSaveFileKeepsEverySlotAndThePrefsAndLevelRecordsSurviveARestart()
 		{
 			var run = new GameRun();
-			CompleteLevel(0, Prefs.SCORE_COINS_PREFIX);
+			GameRun.CompleteLevel(0, 0, Prefs.SCORE_COINS_PREFIX);
 			GameRoot.Storage.StoreData<TotalUsedCharactersData, string>("vg_03");
 			GameRoot.Storage.StoreData<SocialActionsData, SocialActionType>(SocialActionType.FriendInvited);
 			GameRoot.Storage.StoreData<FirstTimeData, string>(DataType.LevelStart.ToString());
@@ -110,7 +101,7 @@ namespace Game.Tests
 			Assert.Equal(new List<SocialActionType> { SocialActionType.FriendInvited },
 				GameRoot.Storage.GetGameData<SocialActionsData, List<SocialActionType>>());
 			Assert.True(GameRoot.Storage.GetGameData<FirstTimeData, Dictionary<string, bool>>()[DataType.LevelStart.ToString()]);
-			Assert.Equal(50f, GameRoot.Achievements.Progress<HungryDog>());
+			Assert.Equal(100f / 9f, GameRoot.Achievements.Progress<HungryDog>(), 3);
 			Assert.Equal(8, GameRoot.Storage.GetGameData<AchievementsData, List<AchievementItem>>().Count);
 			GameRoot.Level.SelectWorld(CustomItemType.JungleWorld);
 			Assert.True(GameRoot.Level.GetLevelById("world0level0").IsCompleted());
