@@ -29,5 +29,11 @@ namespace UnityStandIn
 		{
 			return new AudioClip { name = name, length = length };
 		}
+
+		// The unscaled size of a renderer's absent art, which its bounds report.
+		public static void RendererSize(Renderer renderer, Vector2 size)
+		{
+			renderer.size = size;
+		}
 	}
 }
