@@ -15,17 +15,7 @@ namespace GameHost
 			GameScreenUI gameScreen = parts.ui.gameScreen;
 			PowerScreenUpUI selection = parts.ui.powerUpSelection;
 			selection.selectVFX = parts.prefab("Power select effect");
-			foreach (PowerUpSelectButton button in new[]
-			{
-				PowerUpButton("TreasureHunter", GrowAssets.TREASURE_HUNTER_GOOD.ID, DataType.TreasureHunterActivate, selection.groupParent),
-				PowerUpButton("UnbreakableFocus", GrowAssets.UNBREAKABLE_FOCUS_GOOD.ID, DataType.UnbreeakableFocusActivate, selection.groupParent),
-				PowerUpButton("TrapDestruction", GrowAssets.TRAP_DESTRUCTION_GOOD.ID, DataType.TrapDestructionActivate, selection.groupParent),
-			})
-			{
-				EventDelegate.Add(button.GetComponent<UIButton>().onClick, selection.ButtonClick);
-				EventDelegate.Add(button.GetComponent<TweenTransform>().onFinished, selection.OnButtonFlyOnPlace);
-				selection.powerUpsButtons.Add(button);
-			}
+			PowerUpButtons(selection);
 
 			ToggleObject confirmation = Screen(ToggleUIObjects.ConfirmationScreen, gameScreen.gameObject);
 			var screens = new List<ToggleObject>(gameScreen.Screens) { confirmation };

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DataTransfer;
+using PathologicalGames;
 using UnityEngine;
 using UnityStandIn;
 
@@ -49,6 +50,7 @@ namespace GameHost
 
 			GameObject start = screens[ToggleUIObjects.Start];
 			Label("Title", start, "Main menu");
+			Add<FieldUpdater>(Label("Wallet", start).gameObject);
 			Button("PlayButton", start, menu.OnPlayButton);
 			Button("SettingsButton", start, menu.GoSettings);
 			Button("KennelButton", start, menu.GoKennel);
@@ -68,6 +70,8 @@ namespace GameHost
 			GameObject trophies = screens[ToggleUIObjects.TrophyScreen];
 			Button("BackButton", trophies, menu.ToggleBackScreen);
 			MenuTrophyRoom(menu, trophies);
+			// the pool of the power-up choice's effect
+			Add<SpawnPool>(Obj(PoolName.VISUAL_EFFECTS, menuObject));
 			Show();
 		}
 
@@ -125,25 +129,17 @@ namespace GameHost
 			menu.levelInfoUI = Add<LevelInfoUI>(settings, info =>
 			{
 				info.levelTitle = Label("LevelTitle", settings);
+				Add<FieldUpdater>(Label("Wallet", settings).gameObject);
 				GameObject dashboard = Obj("LevelBadges", settings);
-				info.dashboard = Add<DashboardUI>(dashboard, d =>
-				{
-					d.coins = Badge("CoinsBadge", dashboard);
-					d.rare = Badge("RareBadge", dashboard);
-					d.powerup = Badge("PowerupBadge", dashboard);
-					d.revive = Badge("ReviveBadge", dashboard);
-					d.bonusGroup = Obj("BonusGroup", dashboard, false);
-				});
+				info.dashboard = Badges(Add<DashboardUI>(dashboard, d => d.bonusGroup = Obj("BonusGroup", dashboard, false)), dashboard,
+					(d, coins, rare, powerup, revive) => { d.coins = coins; d.rare = rare; d.powerup = powerup; d.revive = revive; });
 				GameObject powerUps = Obj("PowerUps", settings);
 				info.powerUps = Add<PowerScreenUpUI>(powerUps, p =>
 				{
 					p.groupParent = powerUps;
-					p.powerUpsButtons = new List<PowerUpSelectButton>
-					{
-						PowerUpButton("TreasureHunter", "vg_pw_01", DataType.TreasureHunterActivate, powerUps),
-						PowerUpButton("UnbreakableFocus", "vg_pw_03", DataType.UnbreeakableFocusActivate, powerUps),
-						PowerUpButton("TrapDestruction", "vg_pw_05", DataType.TrapDestructionActivate, powerUps),
-					};
+					p.powerUpsButtons = new List<PowerUpSelectButton>();
+					PowerUpButtons(p);
+					p.selectVFX = Engine.Prefab("Power select effect");
 				});
 				GameObject characters = Obj("Characters", settings);
 				GameObject characterScroll = Obj("CharacterScroll", characters);
@@ -157,6 +153,8 @@ namespace GameHost
 					c.selectedCharacterLabel = Label("SelectedCharacter", characters);
 					c.xAxisRange = 100f;
 				});
+				// the chosen power-up flies to the character
+				info.powerUps.groupTarget = characters.transform;
 			});
 			Button("StartLevelButton", settings, menu.GameStart);
 			Button("BackButton", settings, menu.GoLevelSelect);
@@ -175,12 +173,6 @@ namespace GameHost
 			Add<ClearProgressButton>(Button("ClearProgressButton", screen));
 			Add<GoodRefillButton>(Button("RefillButton", screen), r => { r.goodId = "vg_pw_01"; r.amount = 5; });
 			Button("BackButton", screen, menu.ToggleBackScreen);
-
-			// The music toggle keeps itself across scenes, so it is a root object of its own.
-			GameObject music = Obj("MusicButton");
-			Add<UnityEngine.UI.Toggle>(music);
-			Add<AudioSource>(music);
-			Add<MusicToggle>(music);
 		}
 
 		static void BuildKennel(MenuManager menu, GameObject screen)
@@ -241,12 +233,24 @@ namespace GameHost
 			});
 		}
 
-		static GameObject Badge(string name, GameObject parent)
+		// The power-up choice's buttons (level settings, level start) in ui.groupParent, joined as the inspector joins
+		// them: a click to ButtonClick, the end of the fly tween to OnButtonFlyOnPlace.
+		static void PowerUpButtons(PowerScreenUpUI ui)
 		{
-			return Add<UISprite>(Obj(name, parent), s => s.spriteName = name).gameObject;
+			foreach (PowerUpSelectButton button in new[]
+			{
+				PowerUpButton("TreasureHunter", GrowAssets.TREASURE_HUNTER_GOOD.ID, DataType.TreasureHunterActivate, ui.groupParent),
+				PowerUpButton("UnbreakableFocus", GrowAssets.UNBREAKABLE_FOCUS_GOOD.ID, DataType.UnbreeakableFocusActivate, ui.groupParent),
+				PowerUpButton("TrapDestruction", GrowAssets.TRAP_DESTRUCTION_GOOD.ID, DataType.TrapDestructionActivate, ui.groupParent),
+			})
+			{
+				EventDelegate.Add(button.GetComponent<UIButton>().onClick, ui.ButtonClick);
+				EventDelegate.Add(button.GetComponent<TweenTransform>().onFinished, ui.OnButtonFlyOnPlace);
+				ui.powerUpsButtons.Add(button);
+			}
 		}
 
-		// A level-settings power-up button in its three looks (available with balance, purchasable, unavailable).
+		// A power-up button in its three looks (available with balance, purchasable, unavailable).
 		static PowerUpSelectButton PowerUpButton(string name, string id, DataType type, GameObject parent)
 		{
 			GameObject go = Obj(name + "Power", parent);
@@ -284,10 +288,13 @@ namespace GameHost
 				b.comingSoon = Label("ComingSoon", prefab, "Coming soon");
 				GameObject icons = Obj("Badges", prefab);
 				b.iconsGroup = icons.transform;
-				b.coins = Badge("CoinsBadge", icons).transform;
-				b.rare = Badge("RareBadge", icons).transform;
-				b.powerup = Badge("PowerupBadge", icons).transform;
-				b.checkpoint = Badge("CheckpointBadge", icons).transform;
+				Badges(b, icons, (button, coins, rare, powerup, revive) =>
+				{
+					button.coins = coins.transform;
+					button.rare = rare.transform;
+					button.powerup = powerup.transform;
+					button.checkpoint = revive.transform;
+				});
 			});
 			return prefab;
 		}

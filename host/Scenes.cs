@@ -69,9 +69,10 @@ namespace GameHost
 				go.SetActive(true);
 		}
 
+		// A sound of about a second (the music clip is longer).
 		static AudioClip Clip(string name)
 		{
-			return new AudioClip { name = name };
+			return Engine.NewAudioClip(name, 1f);
 		}
 
 		static Playlist Playlist(PlaylistType type, AudioSource output, params string[] tracks)
@@ -115,7 +116,11 @@ namespace GameHost
 
 			GameObject musicObject = Obj("MusicManager", rootObject);
 			MusicManager music = Add<MusicManager>(musicObject);
-			music.musicSource = Add<AudioSource>(Obj("Music", musicObject));
+			// The music source loops; the music toggle (a uGUI toggle kept across scenes) switches it on and off.
+			GameObject musicSource = Obj("Music", musicObject);
+			music.musicSource = Add<AudioSource>(musicSource, source => source.loop = true);
+			Add<UnityEngine.UI.Toggle>(musicSource);
+			Add<MusicToggle>(musicSource);
 			music.sfxSource = Add<AudioSource>(Obj("Sfx", musicObject));
 			music.music = Engine.NewAudioClip("music", 60f);
 			music.playlists = new[]

@@ -35,8 +35,11 @@ namespace UnityEngine
 				_enabled = value;
 				if (this is MonoBehaviour mb && gameObject_ != null)
 					Engine.Apply(mb);
+				EnabledChanged();
 			}
 		}
+
+		internal virtual void EnabledChanged() { }
 
 		public bool isActiveAndEnabled { get { return _enabled && gameObject_ != null && gameObject_.activeInHierarchy; } }
 	}

@@ -469,7 +469,8 @@ namespace UnityStandIn
 			return false;
 		}
 
-		static void Report(Exception e)
+		// an exception of the game's code is logged and the game goes on, as in Unity's player loop
+		public static void Report(Exception e)
 		{
 			Exceptions.Add(e);
 			Debug.LogException(e);

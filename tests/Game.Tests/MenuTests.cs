@@ -87,6 +87,59 @@ namespace Game.Tests
 			Assert.DoesNotContain("Unavailable", rich);
 		}
 
+		// A power-up chosen on the level settings is the level's main power with no choice screen, and is spent as a choice in the level is.
+		[Fact]
+		public void APowerUpChosenInTheMenuIsTheLevelsMainPowerAndIsSpent()
+		{
+			var run = new GameRun();
+			string level = run.Do(ToLevels, World, FirstLevel, "click UnbreakableFocusPower", "click StartLevelButton", "wait 1", "screen");
+			Assert.Contains("screens: HintsScreen, Game, PowerUpsList, FocusPower,", level);
+			Assert.Contains("power slots: Main UnbreeakableFocusActivate ready", level);
+			Assert.Equal(5, StoreInventory.GetItemBalance("vg_pw_03"));
+			run.Do("key P", "click QuitButton", "wait 0.5");
+			Assert.Equal(4, StoreInventory.GetItemBalance("vg_pw_03"));
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		// The wallet of the main and level-settings screens rises by a level's coins and falls by a purchase in a level;
+		// the level's badges show on its button and its settings.
+		[Fact]
+		public void TheWalletRisesAfterALevelAndFallsAfterAPurchaseAndTheBadgesShow()
+		{
+			var run = new GameRun();
+			StoreInventory.TakeItem("vg_pw_01", 5);
+			Assert.Contains("label Wallet: 0", run.Do("screen"));
+			run.Do(ToLevels, World, FirstLevel, "click StartLevelButton", "wait 1", "key Space", "key B");
+			run.WaitFor("screens: Dashboard", 120);
+			string badges = "label CoinsBadgeLabel: all coins\nlabel NoPowerUpBadgeLabel: no power-up\nlabel NoReviveBadgeLabel: no revive\n";
+			Assert.Contains("label LevelName: 0-0\n" + badges + "label LevelName: 0-1", run.Do("click DashboardExitButton", "wait 0.5", "screen").Replace("\r", ""));
+			int coins = StoreInventory.GetItemBalance("currency_coin");
+			Assert.InRange(coins, 1, 99);
+			string settings = run.Do(FirstLevel, "screen").Replace("\r", "");
+			Assert.Contains("label Wallet: " + coins + "\n" + badges, settings);
+
+			StoreInventory.GiveItem("currency_coin", 100);
+			Assert.Contains("label Wallet: " + (coins + 100), run.Do("click BackButton", FirstLevel, "screen"));
+			run.Do("click StartLevelButton", "wait 1", "click TreasureHunterPower", "click ConfirmButton", "key P", "click QuitButton", "wait 0.5");
+			Assert.Contains("label Wallet: " + coins + "\n", run.Do("click MenuButton", "click HomeButton", "screen"));
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		// The Ice world's button is shut until every level of the Jungle is complete, then opens the Ice level map.
+		[Fact]
+		public void TheSecondWorldOpensWhenTheFirstIsComplete()
+		{
+			var run = new GameRun();
+			Assert.Contains("WorldButton, IceWorldButton (disabled)", run.Do(ToLevels, "screen"));
+			GameRun.CompleteLevel(0, 0);
+			Assert.Contains("IceWorldButton (disabled)", run.Do("click BackButton", ToLevels, "screen"));
+			GameRun.CompleteLevel(0, 1);
+			Assert.Contains("WorldButton, IceWorldButton, BackButton", run.Do("click BackButton", ToLevels, "screen"));
+			string ice = run.Do("click IceWorldButton", "screen");
+			Assert.Matches(@"screens: .*\bLevelSelect\b", ice);
+			Assert.Contains("label LevelName: 1-0", ice);
+		}
+
 		[Fact]
 		public void KennelSkinsUnlockAfterTheInviteAnswerAndStayUnlocked()
 		{
@@ -116,12 +169,15 @@ namespace Game.Tests
 			Assert.DoesNotContain("label Description", run.Do("click PowerUpItem(Clone)#2", "screen"));
 		}
 
+		// The music toggle (on the music source) starts off; with the other settings it is kept across a restart.
 		[Fact]
-		public void SettingsSurviveARestart()
+		public void SettingsAndTheMusicToggleSurviveARestart()
 		{
 			var run = new GameRun();
-			Assert.Contains("label SoundOn: Sound: on\nlabel HintsOn: Hints: on", run.Do("click SettingsButton", "screen").Replace("\r", ""));
-			run.Do("click SoundButton", "click HintsButton", "click RadiusButton", "click MusicButton");
+			string settings = run.Do("click SettingsButton", "screen").Replace("\r", "");
+			Assert.Contains("label SoundOn: Sound: on\nlabel HintsOn: Hints: on", settings);
+			Assert.Contains("audio: \n", settings);
+			Assert.Contains("audio: Music=menu theme\n", run.Do("click SoundButton", "click HintsButton", "click RadiusButton", "click Music", "screen"));
 			Assert.Equal(0f, AudioListener.volume);
 
 			var again = new GameRun(freshData: false);
@@ -129,9 +185,8 @@ namespace Game.Tests
 			Assert.Equal(0f, AudioListener.volume);
 			Assert.False(GameRoot.Hint.active);
 			Assert.True(Engine.Find("RadiusButton").GetComponent<UnityEngine.UI.Toggle>().isOn);
-			GameObject music = Engine.Find("MusicButton");
-			Assert.True(music.GetComponent<UnityEngine.UI.Toggle>().isOn);
-			Assert.True(music.GetComponent<AudioSource>().enabled);
+			Assert.Contains("audio: Music=menu theme\n", again.Do("screen"));
+			Assert.Contains("audio: \n", again.Do("click Music", "screen"));
 		}
 
 		[Fact]

@@ -177,16 +177,17 @@ namespace Game.Tests
 		public void TheMusicAndThePlayersSoundsFollowTheRun()
 		{
 			var run = new GameRun();
-			Assert.Contains("audio: Music=menu theme\n", run.Do("screen"));
+			Assert.Contains("audio: Music=menu theme\n", run.Do("click Music", "screen"));
 			run.Do(ToLevel);
 			Assert.Contains("audio: Music=jungle theme, VoiceSounds=Arthur\n", run.Do("screen"));
-			Assert.Contains("LegsSounds=Run", run.Do("key Space", "wait 1", "screen"));
+			Assert.Contains("LegsSounds=Run", run.Do("key Space", "wait 1.5", "screen"));
 
 			run.Do("key B");
+			Assert.Contains("WeaponSounds=Arthur", run.WaitFor("ArmsSounds=Swing", 60));
+			Assert.Contains("BodySounds=Hit", run.WaitFor("BodySounds=Hit", 60));
 			float x = float.Parse(Regex.Match(run.WaitFor("Sfx=checkpoint", 60), @"player: \w+ at \(([\d.]+),").Groups[1].Value, CultureInfo.InvariantCulture);
 			Assert.InRange(x, 56.5f, 59f);
-			string clear = run.WaitFor("screens: Dashboard", 120);
-			Assert.Matches(@"audio: Music=jungle theme, Sfx=level clear, LegsSounds=\w+, ArmsSounds=Swing\w+, BodySounds=Hit, VoiceSounds=Arthur, WeaponSounds=Arthur\n", clear);
+			Assert.Contains("audio: Music=jungle theme, Sfx=level clear\n", run.WaitFor("screens: Dashboard", 120));
 			Assert.Empty(UnityStandIn.Engine.Exceptions);
 		}
 	}

@@ -26,7 +26,9 @@ namespace UnityStandIn
 			if (button != null && button.enabled)
 			{
 				UIButton.current = button;
-				EventDelegate.Execute(button.onClick);
+				// run as UIButton's OnClick message: an exception of a delegate is logged
+				try { EventDelegate.Execute(button.onClick); }
+				catch (System.Exception e) { Engine.Report(e); }
 				UIButton.current = null;
 			}
 			UIToggle toggle = go.GetComponent<UIToggle>();
