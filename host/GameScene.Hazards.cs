@@ -64,17 +64,13 @@ namespace GameHost
 				s.gameScreen = parts.ui.gameScreen.gameObject;
 			});
 
-			GameObject gem = parts.prefab("Rare item");
-			gem.layer = Layer(PhysicalLayers.BONUS);
-			Add<CircleCollider2D>(gem, c => { c.isTrigger = true; c.radius = 0.3f; });
-			Add<GemBehaviour>(gem, g => g.effect = parts.prefab("Rare item effect"));
-			parts.Spawnable(CustomItemType.RareCollectible, CustomItemType.Default, gem);
+			parts.Spawnable(CustomItemType.RareCollectible, CustomItemType.Default, Pickup<GemBehaviour>("Rare item"));
 			parts.Spawner<RareCollectibleManager>(CustomItemType.RareCollectible, Prefs.POOL_BONUSES, s => { s.spawnOffsetX = 1f; s.despawnOffsetX = 1f; s.despawnOffsetY = 4f; });
 
 			StatusHazards(parts);
 
-			parts.damageManager.damagesList.Add(new DamageInfo { damageType = typeof(KineticDamager).Name, successVFX = parts.prefab("Kinetic hit").transform });
-			parts.damageManager.damagesList.Add(new DamageInfo { damageType = typeof(FireDamager).Name, successVFX = parts.prefab("Fire hit").transform });
+			parts.damageManager.damagesList.Add(new DamageInfo { damageType = typeof(KineticDamager).Name, successVFX = Effect("Kinetic hit").transform });
+			parts.damageManager.damagesList.Add(new DamageInfo { damageType = typeof(FireDamager).Name, successVFX = Effect("Fire hit").transform });
 
 			HazardsLayout(parts);
 			GameScreens(parts);
@@ -206,11 +202,7 @@ namespace GameHost
 			});
 			parts.Spawnable(CustomItemType.NPC, CustomItemType.Hypnosis, npc);
 
-			GameObject pickup = parts.prefab("Treasure hunter");
-			pickup.layer = Layer(PhysicalLayers.BONUS);
-			Add<CircleCollider2D>(pickup, c => { c.isTrigger = true; c.radius = 0.3f; });
-			Add<TreasureHunterBehaviour>(pickup, t => t.effect = parts.prefab("Pickup effect"));
-			parts.Spawnable(CustomItemType.TreasureHunterBonus, CustomItemType.TreasureHunterBonus, pickup);
+			parts.Spawnable(CustomItemType.TreasureHunterBonus, CustomItemType.TreasureHunterBonus, Pickup<TreasureHunterBehaviour>("Treasure hunter", t => t.period = 1f));
 			parts.Spawner<PowerupManager>(CustomItemType.TreasureHunterBonus, Prefs.POOL_BONUSES, s => { s.spawnOffsetX = 1f; s.despawnOffsetX = 1f; s.despawnOffsetY = 4f; });
 		}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using DataTransfer;
 using UnityEngine;
 using UnityStandIn;
@@ -101,8 +102,18 @@ namespace GameHost
 				screens.Add(new ToggleObject { screenType = power.uiSkinType, stateOn = skin });
 			}
 			ui.Screens = screens.ToArray();
-			return new PowerUpSlot { ui = ui, type = type, priority = priority, powerUps = new List<PowerUpInfo>(powers) };
+			PlaylistType[] sounds = powers.Select(power => power.playList).Where(list => list != PlaylistType.Empty).Distinct().ToArray();
+			SoundManager sound = Sounds(Obj(type + "PowerSounds", parts.gameManager.powerUpManager.gameObject), sounds);
+			return new PowerUpSlot { ui = ui, sound = sound, type = type, priority = priority, powerUps = new List<PowerUpInfo>(powers) };
 		}
+
+		// The sound each power plays when it starts (the others play none).
+		static readonly Dictionary<DataType, PlaylistType> PowerSounds = new Dictionary<DataType, PlaylistType>
+		{
+			{ DataType.TreasureHunterActivate, PlaylistType.TreasureHunter },
+			{ DataType.UnbreeakableFocusActivate, PlaylistType.FocusPower },
+			{ DataType.TrapDestructionActivate, PlaylistType.TrapDestruction },
+		};
 
 		// A power: duration 0 stays on; with no cooldown it is used once.
 		static PowerUpInfo Power(DataType type, string id, ToggleUIObjects skin, float duration, int charges, float cooldown, float ratio, params DataType[] listen)
@@ -111,6 +122,7 @@ namespace GameHost
 			{
 				powerUpType = type, id = id, uiSkinType = skin, duration = duration, charges = charges, cooldown = cooldown,
 				singleUse = cooldown == 0f, powerRatio = ratio, listenEvents = listen,
+				playList = PowerSounds.ContainsKey(type) ? PowerSounds[type] : PlaylistType.Empty,
 			};
 		}
 	}

@@ -265,7 +265,7 @@ namespace GameHost
 			aim.AddComponent<LineRenderer>();
 			player.aimLine = aim.AddComponent<LineRendererDottedLine>();
 			player.effects = go.AddComponent<CustomPrefabCollection>();
-			player.effects.collection = new List<PrefabItemInfo> { new PrefabItemInfo { type = CustomItemType.DeathEffect, item = Engine.Prefab("Death effect") } };
+			player.effects.collection = new List<PrefabItemInfo> { new PrefabItemInfo { type = CustomItemType.DeathEffect, item = DeathEffect() } };
 			return player;
 		}
 
@@ -292,12 +292,8 @@ namespace GameHost
 
 		static GameObject CoinPrefab()
 		{
-			GameObject go = Engine.Prefab("Coin");
-			go.layer = Layer(PhysicalLayers.BONUS);
-			Add<CircleCollider2D>(go, c => { c.isTrigger = true; c.radius = 0.3f; });
+			GameObject go = Pickup<CoinBehaviour>("Coin");
 			Engine.AnimatorState(go.AddComponent<Animator>(), "Spin", 1f);
-			CoinBehaviour coin = go.AddComponent<CoinBehaviour>();
-			coin.effect = Engine.Prefab("Coin effect");
 			return go;
 		}
 

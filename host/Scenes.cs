@@ -69,9 +69,10 @@ namespace GameHost
 				go.SetActive(true);
 		}
 
+		// A sound of about a second (the music clip is longer).
 		static AudioClip Clip(string name)
 		{
-			return new AudioClip { name = name };
+			return Engine.NewAudioClip(name, 1f);
 		}
 
 		static Playlist Playlist(PlaylistType type, AudioSource output, params string[] tracks)

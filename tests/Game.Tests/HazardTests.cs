@@ -121,7 +121,7 @@ namespace Game.Tests
 			}
 			Assert.Equal(new[] { "StunState", "HypnotizedState", "DrawnState" }, seen);
 			Assert.Contains("screens: Dashboard", screen);
-			Assert.Equal(new[] { 10f }, sent);
+			Assert.Equal(new[] { 1f }, sent);
 			Assert.Equal(0f, avatar.GetLayerWeight(avatar.GetLayerIndex("Hypnotized layer")));
 			Assert.Empty(Engine.Exceptions);
 		}
