@@ -302,13 +302,13 @@ namespace GameHost
 		}
 
 		// An anchor to swing on: a circle on the Anchor layer, kinematic until unhooked.
-		static GameObject SwingAnchorPrefab()
+		static GameObject AnchorPrefab<T>(string name) where T : AnchorBehaviour
 		{
-			GameObject go = Engine.Prefab("Swing anchor");
+			GameObject go = Engine.Prefab(name);
 			go.layer = Layer(PhysicalLayers.ANCHOR);
 			Add<CircleCollider2D>(go, c => c.radius = 0.3f);
 			go.AddComponent<Rigidbody2D>().isKinematic = true;
-			Add<AnchorBehaviour>(go, a => a.attachAreaPrefab = Engine.Prefab("Attach area").AddComponent<ParticleSystem>());
+			Add<T>(go, a => a.attachAreaPrefab = Engine.Prefab("Attach area").AddComponent<ParticleSystem>());
 			return go;
 		}
 
@@ -419,9 +419,9 @@ namespace GameHost
 			});
 
 			GameObject background = Obj("Jungle background", gameObject);
-			Add<BackgroundManager>(background, b => b.layers = new BackgroundLayer[0]);
+			Add<BackgroundManager>(background, b => b.layers = BackgroundLayers("Jungle"));
 			GameObject iceBackground = Obj("Ice background", gameObject);
-			Add<BackgroundManager>(iceBackground, b => b.layers = new BackgroundLayer[0]);
+			Add<BackgroundManager>(iceBackground, b => b.layers = BackgroundLayers("Ice"));
 			GameObject icePools = Obj("Ice pools", poolsObject, false);
 
 			GameManager manager = Add<GameManager>(gameObject, m =>
@@ -463,7 +463,7 @@ namespace GameHost
 			parts.Spawner<PlatformsManager>(CustomItemType.Platform, Prefs.POOL_PLATFORMS, s => { s.spawnOffsetX = 4f; s.despawnOffsetX = 4f; s.despawnOffsetY = 4f; });
 			parts.Spawnable(CustomItemType.Coin, CustomItemType.Coin, CoinPrefab());
 			parts.Spawner<CoinManager>(CustomItemType.Coin, Prefs.POOL_BONUSES, s => { s.spawnOffsetX = 1f; s.despawnOffsetX = 1f; s.despawnOffsetY = 4f; });
-			parts.Spawnable(CustomItemType.SwingAnchor, CustomItemType.SwingAnchor, SwingAnchorPrefab());
+			parts.Spawnable(CustomItemType.SwingAnchor, CustomItemType.SwingAnchor, AnchorPrefab<AnchorBehaviour>("Swing anchor"));
 			parts.Spawner<SwingAnchorManager>(CustomItemType.SwingAnchor, "Anchors", s => { s.spawnOffsetX = 2f; s.despawnOffsetX = 2f; s.despawnOffsetY = 4f; });
 
 			GameHazards(parts);

@@ -110,13 +110,13 @@ namespace GameHost
 					{
 						worldType = CustomItemType.JungleWorld,
 						sprites = new List<UISprite> { Add<UISprite>(Obj("JungleLevelSprite", map, false), s => s.spriteName = "jungle_level") },
-						backgroundManager = Add<BackgroundManager>(Obj("JungleBackground", map, false), b => b.layers = new BackgroundLayer[0]),
+						backgroundManager = Add<BackgroundManager>(Obj("JungleBackground", map, false), b => b.layers = BackgroundLayers("Jungle", b.gameObject)),
 					},
 					new LevelScreenAsset
 					{
 						worldType = CustomItemType.IceWorld,
 						sprites = new List<UISprite> { Add<UISprite>(Obj("IceLevelSprite", map, false), s => s.spriteName = "ice_level") },
-						backgroundManager = Add<BackgroundManager>(Obj("IceBackground", map, false), b => b.layers = new BackgroundLayer[0]),
+						backgroundManager = Add<BackgroundManager>(Obj("IceBackground", map, false), b => b.layers = BackgroundLayers("Ice", b.gameObject)),
 					},
 				};
 			});

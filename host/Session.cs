@@ -165,6 +165,11 @@ namespace GameHost
 			GridHUD grid = UnityEngine.Object.FindObjectOfType<GridHUD>();
 			if (grid != null && grid.shown)
 				text.AppendLine("grid: " + grid.spawnPoints.Length + " points");
+			var pieces = UnityEngine.Object.FindObjectsOfType<BackgroundManager>().SelectMany(b => b.layers).SelectMany(l => l.spawnedObjects)
+				.Select(go => go.transform.position.x).ToList();
+			if (pieces.Count > 0)
+				text.AppendLine(string.Format(CultureInfo.InvariantCulture, "background: {0} pieces from x {1:0.0} to {2:0.0}, parallax {3}", pieces.Count, pieces.Min(), pieces.Max(),
+					UnityEngine.Object.FindObjectsOfType<ParallaxManager>().SelectMany(p => p.layers).Sum(l => l.spawnedObjects.Count)));
 			if (Time.timeScale == 0f)
 				text.AppendLine("time: paused");
 			return text.ToString();

@@ -3,5 +3,6 @@ using UnityEngine;
 public class MovingAnchorManager : SpawnManager {
     protected override void UpdateHook()
     {
+        Spawn();
     }
 }

@@ -12,7 +12,7 @@ public class ParallaxManager : MonoBehaviour {
 
 	void Start () 
 	{
-		
+		InitializeAllLayers ();
 	}
 
 	void Update () 

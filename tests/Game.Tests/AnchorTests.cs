@@ -1,0 +1,62 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	// World 1's Anchors level: ground to x 20, the overshoot anchor at (23, 2.5), ground from 25 to 43, the dragon's moving
+	// anchor from (40, 3) on, ground from 50, the gate at 66. Plus the backgrounds, the parallax layer and the FPS line.
+	public class AnchorTests
+	{
+		static (string state, float x) Player(string screen)
+		{
+			Match m = Regex.Match(screen, @"player: (\w+) at \((-?[\d.]+), -?[\d.]+\)");
+			Assert.True(m.Success, screen);
+			return (m.Groups[1].Value, float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture));
+		}
+
+		[Fact]
+		public void AUserOvershootsOneAnchorThenRidesTheDragonsAnchorUntilTheDragonDropsIt()
+		{
+			GameRun run = GameRun.AtIceLevel("Anchors");
+			var overshoot = Player(run.Do("key Space", "wait 6.4", "hold Space 0.2", "wait 0.1", "key Space", "wait 0.3", "screen"));
+			Assert.Equal("OvershootState", overshoot.state);
+			OvershootAnchor anchor = Object.FindObjectOfType<OvershootAnchor>();
+			var landed = Player(run.Do("wait 1.2", "screen"));
+			Assert.False(anchor.GetComponent<Collider2D>().enabled, "unhooked after the slingshot");
+			Assert.True(landed.state == "FreeRunState" && landed.x > 25f, landed.ToString());
+
+			var swing = Player(run.Do("wait 4.5", "hold Space 0.2", "wait 0.1", "key Space", "wait 0.6", "screen"));
+			Assert.Equal("SwingState", swing.state);
+			AnchorHolderBehaviour holder = Object.FindObjectOfType<AnchorHolderBehaviour>();
+			Assert.True(holder.transform.position.x > 46f, "the dragon flies on: " + holder.transform.position);
+			var dropped = Player(run.Do("wait 1.2", "screen"));
+			Assert.True(dropped.state != "SwingState" && dropped.x > 47f, dropped.ToString());
+			Assert.True(holder.anchor.position.y < holder.transform.position.y && !holder.GetComponent<TransformMover>().canMove);
+			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 10));
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		static (float from, float to, int parallax) Background(string screen)
+		{
+			Match m = Regex.Match(screen, @"background: \d+ pieces from x (-?[\d.]+) to (-?[\d.]+), parallax (\d+)");
+			Assert.True(m.Success, screen);
+			return (float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), int.Parse(m.Groups[3].Value));
+		}
+
+		[Fact]
+		public void TheBackgroundFillsTheLevelMapAndScrollsWithTheGameAndTheFpsLineShows()
+		{
+			var run = new GameRun();
+			Assert.Contains("background: 2 pieces from x -5.9 to 1.1", run.Do("click PlayButton", "click WorldButton", "screen"));
+			string start = run.Do("click LevelButton(Clone)#1", "click StartLevelButton", "wait 1", "key Space", "screen");
+			Assert.Contains("label FPS: 60.0 FPS", start);
+			var before = Background(start);
+			var after = Background(run.Do("wait 3", "screen"));
+			Assert.True(after.from > before.from && after.to > before.to && after.parallax > before.parallax, before + " then " + after);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+}
