@@ -7,7 +7,7 @@ using UnityStandIn;
 namespace GameHost
 {
 	// World 1's "Anchors" level: ground to x 20, an overshoot anchor over the gap, ground 25-43, a dragon flying ahead with
-	// an anchor from x 40, ground from 50, the gate at 66; plus the scene's parallax layer and debug HUD (FPS).
+	// an anchor from x 40, ground from 50, the gate at 66; plus the scene's parallax layer.
 	public static partial class Scenes
 	{
 		static partial void GameAnchors(GameSceneParts parts)
@@ -33,10 +33,6 @@ namespace GameHost
 				p.target = parts.camera.transform;
 				p.layers = new[] { new ParallaxLayer { layerObjects = new List<GameObject> { parts.prefab("Mist") }, manualSize = true, size = 6f, range = new Vector2(3f, 0f), layerType = CustomItemType.Midground } };
 			});
-
-			GameObject hud = Obj("DebugHUD");
-			hud.AddComponent<UIRoot>();
-			Add<DebugHUD>(hud, d => d._output = Label("FPS", hud));
 		}
 
 		// A background of one layer: blank pieces of a set width, from a pool made under poolParent, else from the Backgrounds pool.

@@ -468,10 +468,10 @@ namespace GameHost
 			GameTraps(parts);
 			GameProjectiles(parts);
 			GameNPCs(parts);
-			GamePickups(parts);
 			GameAnchors(parts);
 			GamePlatforms(parts);
 			GameWindAndSlides(parts);
+			GamePickups(parts); // last: world 0's spawnables copy the list as the others left it
 
 			// World 1's pools: the same pools, saved inactive; PrebuildState switches them on in its levels, and they register then.
 			for (int i = 0; i < junglePools.transform.childCount; i++)

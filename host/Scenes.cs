@@ -146,6 +146,11 @@ namespace GameHost
 			hints.generalHintChance = 1f;
 			hints.ui = systemUI.hintUI;
 
+			// The debug HUD keeps itself across scene loads, as GameRoot does: one FPS label from the start.
+			GameObject hud = Obj("DebugHUD");
+			hud.AddComponent<UIRoot>();
+			Add<DebugHUD>(hud, d => d._output = Label("FPS", hud));
+
 			Add<GameRoot>(rootObject, root =>
 			{
 				root.uiManager = systemUI;
