@@ -4,7 +4,7 @@ namespace GameHost
 {
 	public static partial class Scenes
 	{
-		// Level 2 is the tutorial level: two objective checkpoints and their cards; plus the screens
+		// Level 2 is the tutorial level: two objective checkpoints and their cards, a save point between them; plus the screens
 		// of the tutorial and of the card mini-game, each with its inspector sender.
 		static partial void GameTutorial(GameSceneParts parts)
 		{
@@ -19,6 +19,7 @@ namespace GameHost
 			if (parts.levelsFresh)
 			{
 				Checkpoint(parts, "hop", 6f);
+				parts.Point<SaveSpawnPoint>(1, "Checkpoint", CustomItemType.Checkpoint, 13f, 0.5f);
 				Checkpoint(parts, "power", 20f);
 			}
 

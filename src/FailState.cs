@@ -48,7 +48,8 @@ public class FailState : LevelState {
 			ScoreManager.Add(ScoreType.Revive, 1);
 			TimeManager.ResetAllTimers ();
 			SendAnalyticsEvent (DataType.PlayerRevived.ToString ());
-			if (_gameManager.tutorialManager.GetCurrentObjective () != null) {
+			if (_gameManager.tutorialManager.GetLevel () != null) {
+				_gameManager.ui.ToggleScreen (ToggleUIObjects.Game);
 				_state = new TutorialRunState (_gameManager, _gameManager.player);
 				_state.Initialize ();
 			}

@@ -72,6 +72,7 @@ public class HintManager : MonoBehaviour
     public void Hide()
     {
         ui.HideHint();
+        ui.HintHideEvent -= ToggleEmptyScreen;
         ui.HintHideEvent += ToggleEmptyScreen;
     }
 

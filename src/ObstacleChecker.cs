@@ -10,7 +10,7 @@ public class ObstacleChecker : MonoBehaviour
 	public event ObstacleDelegate ObstacleFoudEvent;
 	public event ObstacleDelegate ObstacleLostEvent;
 
-	public LayerMask obstacleLayers = 1 << 13;
+	public LayerMask obstacleLayers;
 
 	int _obstacles;
 

@@ -107,6 +107,7 @@ namespace PowerState
                     {
                         _state = new PowerInactiveState();
                         _state.Initialize(_slot);
+                        _slot.OnPowerEnd();
                     }
                     else
                     {
