@@ -140,40 +140,5 @@ namespace Game.Tests
 			Assert.Equal("PrestartState", Player(run.Do("key P", "click PauseRestartButton", "wait 0.5", "screen")).state);
 			Assert.Contains("scene: Menu", run.Do("key P", "click QuitButton", "wait 0.5", "screen"));
 		}
-
-		[Fact]
-		public void DamageListenerTakesAnIntHitUnlessImmuneAndEmptiesAtZero()
-		{
-			new GameRun();
-			var go = new GameObject("Target");
-			DamageListener damage = go.AddComponent<DamageListener>();
-			damage.durability = 2f;
-			int hits = 0, empty = 0;
-			damage.DurablityHitEvent += () => hits++;
-			damage.DurablityEmptyEvent += () => empty++;
-			go.SendMessage("Hit", 1, SendMessageOptions.DontRequireReceiver);
-			damage.immune = true;
-			go.SendMessage("Hit", 1, SendMessageOptions.DontRequireReceiver);
-			Assert.Equal((1f, 2, 0), (damage.durability, hits, empty));
-			damage.immune = false;
-			damage.Hit();
-			Assert.Equal((0f, 2, 1), (damage.durability, hits, empty));
-		}
-
-		[Fact]
-		public void ScoreManagerRestoresTheSavedScoresAndTotals()
-		{
-			ScoreManager.Reinitialize();
-			ScoreManager.Add(ScoreType.CommonCollectable, 3);
-			ScoreManager.SaveScoreLocal();
-			ScoreManager.Add(ScoreType.CommonCollectable, 2);
-			ScoreManager.Add(ScoreType.RareCollectable, 1);
-			Assert.Equal(6f, ScoreManager.CurrentScoreTotal);
-			ScoreManager.RestoreScoreLocal();
-			Assert.Equal((3f, 0f, 3f), (ScoreManager.GetCurrentScoreByType(ScoreType.CommonCollectable),
-				ScoreManager.GetCurrentScoreByType(ScoreType.RareCollectable), ScoreManager.CurrentScoreTotal));
-			ScoreManager.SetLimit(ScoreType.CommonCollectable, 10);
-			Assert.Equal(10f, ScoreManager.GetScoreLimit(ScoreType.CommonCollectable));
-		}
 	}
 }

@@ -1,4 +1,3 @@
-using DataTransfer;
 using Soomla.Store;
 using UnityStandIn;
 using Xunit;
@@ -41,9 +40,8 @@ namespace Game.Tests
 		public void TheSkipButtonEndsTheMiniGameWithoutABonus()
 		{
 			GameRun run = StartAsHustler();
-			run.Do("wait 1.5");
-			DataRouter.SendData(DataType.ReachLevelEnd, true);
-			Assert.Contains("mouse targets: Card1 Deal, Card2 Deal, Card3 Deal", run.Do("wait 0.1", "screen"));
+			run.Do("key B");
+			Assert.Contains("mouse targets: Card1", run.WaitFor("screens: CardMinigameScreen", 45));
 			string dashboard = run.Do("click CardMinigameSkipButton", "wait 1", "screen");
 			Assert.Contains("screens: Dashboard", dashboard);
 			Assert.DoesNotContain("mouse targets", dashboard);
@@ -51,21 +49,25 @@ namespace Game.Tests
 			Assert.Empty(Engine.Exceptions);
 		}
 
+		// Level 2 from the menu: the hop card at x 6, the save point at 13, the power card at 20.
 		[Fact]
-		public void TheTutorialLevelStopsAtEachObjectiveShowsItsCardAndGoesOnOnTheTypedInput()
+		public void TheTutorialLevelStopsAtEachObjectiveShowsItsCardAndGoesOnAlsoAfterARevive()
 		{
 			var run = new GameRun();
-			GameRoot.Level.SelectWorld(CustomItemType.JungleWorld);
-			GameRoot.Level.SelectLevel(1);
-			GameRoot.GoToState(StateEnum.GameState);
+			GameRun.CompleteLevel(0, 0);
+			run.Do("click PlayButton", "click WorldButton", "click LevelButton(Clone)#2", "click StartLevelButton");
 			string hop = run.Do("wait 0.5", "key Space", "wait 3", "screen");
 			Assert.Contains("screens: Tutorial", hop);
 			Assert.Contains("label TutorialDescription: Tap to hop over the gaps.", hop);
 			Assert.Contains("label TutorialContinue: Tap to continue", hop);
 			Assert.Contains("time: paused", hop);
 
-			// on: hop the gaps 8-10 and 16-18 up to the power objective
-			string power = run.Do("click TutorialContinueButton", "wait 0.7", "hold Space 0.3", "wait 2.33", "hold Space 0.3", "wait 2.5", "screen");
+			// on: hop the gap 8-10, fall into the gap 16-18, revive at the save point, hop it up to the power objective
+			Assert.Matches(@"screens: GameOverRevive\r?\n", run.Do("click TutorialContinueButton", "wait 0.7", "hold Space 0.3", "wait 7", "screen"));
+			string revived = run.Do("click TapToRevive", "screen");
+			Assert.Contains("player: PrestartState at (13.00, 0.50)", revived);
+			Assert.DoesNotContain("GameOverRevive", revived);
+			string power = run.Do("wait 0.5", "key Space", "wait 1", "hold Space 0.3", "wait 2", "screen");
 			Assert.Contains("label TutorialDescription: Tap the power up to draw the coins in.", power);
 			Assert.Contains("label TutorialContinue: Tap the power up", power);
 			Assert.Contains("time: paused", power);

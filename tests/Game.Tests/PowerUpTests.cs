@@ -53,6 +53,17 @@ namespace Game.Tests
 			Assert.Empty(Engine.Exceptions);
 		}
 
+		// Wyatt's Charm (treasure hunter at a lower priority) gives way to the taken treasure hunter and comes back when it is used up.
+		[Fact]
+		public void AUsedUpPowerUpSwitchesTheLowerPriorityTraitBackOn()
+		{
+			GameRun run = StartLevel(character: 3);
+			run.Do("click TreasureHunterPower", "wait 0.5", "key B");
+			Assert.Contains("Main TreasureHunterActivate active, Trait CardMinigameActivate active, TraitSecondary TreasureHunterActivate ready", run.Do("key A", "screen"));
+			Assert.Contains("Main TreasureHunterActivate off, Trait CardMinigameActivate active, TraitSecondary TreasureHunterActivate active", run.Do("wait 5.1", "screen"));
+			Assert.Empty(Engine.Exceptions);
+		}
+
 		[Fact]
 		public void BuyingTakes100CoinsAndGivesOneDecliningOrTooFewCoinsChangeNothing()
 		{

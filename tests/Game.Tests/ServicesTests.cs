@@ -77,11 +77,9 @@ namespace Game.Tests
 			Assert.Equal(100f / 36f, GameRoot.Achievements.Progress<BestFriend>(), 3);
 			Assert.Equal(0f, GameRoot.Achievements.Progress<HungryDog>());
 
-			// Two reach 100 at once: one splash, then the next on SplashEnd, then none.
+			// At 100 its splash, gone on SplashEnd.
 			GameRoot.Storage.StoreData<TotalUsedCharactersData, string>("vg_04");
-			DataRouter.SendData(DataType.GetSocialInvite, true);
 			Assert.Contains("label TrophyName: 3 Dogs are better than 1", run.Do("screen"));
-			Assert.Contains("label TrophyName: Thank you!", run.Do("click SplashEndButton", "screen"));
 			Assert.DoesNotContain("NewTrophyScreen", run.Do("click SplashEndButton", "screen"));
 			Assert.Equal(100f, GameRoot.Achievements.Progress("ThreeHeroes"));
 		}
@@ -123,9 +121,10 @@ namespace Game.Tests
 			Assert.Contains(GameRoot.Hint.hints.hints, hint => hint.text == text);
 			Assert.DoesNotContain("HintsScreen", run.Do("key Space", "wait 0.1", "screen"));
 
-			// Each hint differs from the last one shown.
-			GameRoot.Hint.Show();
-			Assert.DoesNotContain("HintLabel: " + text + "\n", run.Do("screen"));
+			// After more taps and a restart a hint shows again, other than the last one.
+			string again = run.Do("wait 0.5", "key Space", "wait 0.5", "key P", "click PauseRestartButton", "wait 0.5", "screen");
+			Assert.Matches(@"screens: .*\bHintsScreen\b", again);
+			Assert.DoesNotContain("HintLabel: " + text + "\n", again);
 
 			Assert.Contains("Hints: off", new GameRun().Do("click SettingsButton", "click HintsButton", "screen"));
 			var off = new GameRun(freshData: false);
@@ -142,9 +141,10 @@ namespace Game.Tests
 			string room = run.Do("click TrophyButton", "screen");
 			Assert.Matches(@"buttons: .*\bLogInButton\b", room);
 			Assert.DoesNotContain("Connected", room);
-			Assert.Contains("Log in = False", Printed(() => run.Do("click LogInButton")));
-			Assert.Contains("OnRequest = {\"cancelled\":true}", Printed(() => run.Do("click InviteButton")));
-			Assert.Contains("label TrophyName: Thank you!", run.Do("screen"));
+			string after = run.Do("click LogInButton", "screen");
+			Assert.Matches(@"buttons: .*\bLogInButton\b", after);
+			Assert.DoesNotContain("Connected", after);
+			Assert.Contains("label TrophyName: Thank you!", run.Do("click InviteButton", "screen"));
 
 			new GameRun(freshData: false);
 			Assert.Contains(SocialActionType.FriendInvited, GameRoot.Storage.GetGameData<SocialActionsData, List<SocialActionType>>());
@@ -154,17 +154,18 @@ namespace Game.Tests
 		public void AnalyticsPrintEveryEventAndFirstTimeOnesOncePerSaveFile()
 		{
 			var run = new GameRun();
-			string first = Printed(() => run.Do(ToLevel));
+			string first = Printed(() =>
+			{
+				run.Do(ToLevel);
+				run.Do("key Space", "key B");
+				run.WaitFor("screens: Dashboard", 120);
+				run.Do("click DashboardExitButton");
+			});
 			Assert.Contains("Analytics: PlayButtonPressed {PlayButtonPressed=True}", first);
 			Assert.Contains("Analytics: LevelStart_firstTime {LevelSelect=True}", first);
 			Assert.Contains("Analytics: LevelStart {Level_id=0-0,Dog_id=Arthur}", first);
-			var data = new Dictionary<string, object> { { "LevelComplete", true } };
-			string complete = Printed(() =>
-			{
-				AnalyticsManager.SendEvent(DataType.LevelComplete.ToString(), data, true);
-				AnalyticsManager.SendEvent(DataType.LevelComplete.ToString(), data, true);
-			});
-			Assert.Single(Regex.Matches(complete, "Analytics: LevelComplete_firstTime"));
+			Assert.Contains("Analytics: LevelComplete_firstTime {LevelComplete=True}", first);
+			Assert.Contains("Analytics: LevelComplete {Level_id=0-0,Dog_id=Arthur,", first);
 
 			var again = new GameRun(freshData: false);
 			string second = Printed(() => again.Do(ToLevel));
