@@ -53,7 +53,7 @@ namespace GameHost
 			Add<CircleCollider2D>(arrow, c => { c.isTrigger = true; c.radius = 0.2f; });
 			Add<Rigidbody2D>(arrow, r => r.isKinematic = true);
 			Add<DamageListener>(arrow);
-			Add<ProjectileBehaviour>(arrow);
+			Add<ProjectileBehaviour>(arrow, p => p.soundManager = Sounds(arrow, new[] { PlaylistType.Idle, PlaylistType.Move, PlaylistType.Destroy }));
 			GameObject marker = parts.prefab("Arrow warning");
 			Add<UIWidget>(marker, w => w.SetDimensions(40, 40));
 			Add<UILabel>(parts.part("Arrow warning sign", marker), l => l.text = "!");
@@ -118,6 +118,7 @@ namespace GameHost
 				n.calmStateType = typeof(NPCLogic.GuardState).FullName;
 				n.actionStateType = typeof(NPCLogic.StartledState).FullName;
 				n.defaultSightDirection = HorizontalSide.Left;
+				n.soundManager = Sounds(go, new[] { PlaylistType.Attack, PlaylistType.Move, PlaylistType.Destroy });
 			});
 			return go;
 		}
@@ -203,6 +204,7 @@ namespace GameHost
 				n.calmStateType = typeof(NPCLogic.GuardState).FullName;
 				n.actionStateType = typeof(NPCLogic.HypnotizeState).FullName;
 				n.defaultSightDirection = HorizontalSide.Left;
+				n.soundManager = Sounds(npc, new[] { PlaylistType.Destroy });
 			});
 			parts.Spawnable(CustomItemType.NPC, CustomItemType.Hypnosis, npc);
 

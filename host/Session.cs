@@ -162,12 +162,26 @@ namespace GameHost
 					text.AppendLine("power slots: " + string.Join(", ", powers.powerUpSlots.Where(slot => slot.CurrentPower != null)
 						.Select(slot => slot.type + " " + slot.CurrentPower.powerUpType + " " + (slot.isPowerActivated ? "active" : slot.isInteractive ? "ready" : slot.isAvailable ? "cooldown" : "off"))));
 			}
+			var foes = UnityEngine.Object.FindObjectsOfType<NPCBehaviour>().Select(npc => npc.name + " " + NpcState.GetValue(npc).GetType().Name + At(npc))
+				.Concat(UnityEngine.Object.FindObjectsOfType<ProjectileBehaviour>().Select(shot => shot.name
+					+ (!shot.launched ? " held" : shot.GetAcceleration() > 0f ? " flying" : " stopped") + At(shot)))
+				.Concat(UnityEngine.Object.FindObjectsOfType<WarningSignAnimationManager>().Select(sign => sign.name + " " + Engine.AnimatorStateName(sign.animator)))
+				.Concat(UnityEngine.Object.FindObjectsOfType<SplatBehaviour>().Select(splat => splat.name + At(splat)));
+			if (foes.Any())
+				text.AppendLine("foes: " + string.Join(", ", foes));
 			GridHUD grid = UnityEngine.Object.FindObjectOfType<GridHUD>();
 			if (grid != null && grid.shown)
 				text.AppendLine("grid: " + grid.spawnPoints.Length + " points");
 			if (Time.timeScale == 0f)
 				text.AppendLine("time: paused");
 			return text.ToString();
+		}
+
+		static readonly System.Reflection.FieldInfo NpcState = typeof(NPCBehaviour).GetField("_state", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+		static string At(Component component)
+		{
+			return string.Format(CultureInfo.InvariantCulture, " ({0:0.0}, {1:0.0})", component.transform.position.x, component.transform.position.y);
 		}
 	}
 }

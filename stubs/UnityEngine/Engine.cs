@@ -55,6 +55,7 @@ namespace UnityStandIn
 			starts.Clear();
 			coroutines.Clear();
 			destroyQueue.Clear();
+			seen.Clear();
 			accumulator = 0;
 			Exceptions.Clear();
 			Time.Reset();
@@ -120,6 +121,7 @@ namespace UnityStandIn
 			RunCoroutines(false);
 			AnimationLoop.Update(Time.deltaTime);
 			ForEach("LateUpdate");
+			Render();
 			RunCoroutines(true);
 			while (destroyQueue.Count > 0)
 			{
@@ -128,6 +130,32 @@ namespace UnityStandIn
 				foreach (UnityEngine.Object o in batch)
 					DestroyNow(o);
 			}
+		}
+
+		// What rendering tells the scripts: OnBecameVisible/OnBecameInvisible when an enabled renderer's bounds enter or leave
+		// the main camera's view; one that is switched off or goes inactive counts as unseen.
+		static readonly HashSet<Renderer> seen = new HashSet<Renderer>();
+
+		static void Render()
+		{
+			Camera camera = Camera.main;
+			Vector3 low = camera != null ? camera.ViewportToWorldPoint(Vector3.zero) : Vector3.zero;
+			Vector3 high = camera != null ? camera.ViewportToWorldPoint(Vector3.one) : Vector3.zero;
+			var now = new HashSet<Renderer>();
+			foreach (Renderer renderer in Live<Renderer>())
+			{
+				Bounds b = renderer.bounds;
+				if (camera != null && renderer.enabled && b.max.x >= low.x && b.min.x <= high.x && b.max.y >= low.y && b.min.y <= high.y)
+					now.Add(renderer);
+			}
+			foreach (Renderer renderer in seen)
+				if (!now.Contains(renderer) && !renderer.destroyed && renderer.gameObject.Live)
+					renderer.gameObject.SendMessage("OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
+			foreach (Renderer renderer in now)
+				if (!seen.Contains(renderer))
+					renderer.gameObject.SendMessage("OnBecameVisible", SendMessageOptions.DontRequireReceiver);
+			seen.Clear();
+			seen.UnionWith(now);
 		}
 
 		// components of active objects in loaded scenes (disabled behaviours included; prefabs never)
