@@ -47,6 +47,20 @@ namespace Game.Tests
 			Assert.Empty(Engine.Exceptions);
 		}
 
+		// A sight debuff splats the camera splatsCount times, a splat each delayBwSplats; each fades and goes.
+		[Fact]
+		public void ASightDebuffSplatsTheCameraThreeTimesAndTheSplatsFade()
+		{
+			GameRun run = GameRun.AtIceLevel("Projectiles");
+			DataTransfer.DataRouter.SendData(DataTransfer.DataType.SightDebuff, true);
+			run.Do("wait 0.3");
+			Assert.Single(Object.FindObjectsOfType<SplatBehaviour>());
+			run.Do("wait 0.4");
+			Assert.Equal(3, Object.FindObjectsOfType<SplatBehaviour>().Length);
+			run.Do("wait 1.5");
+			Assert.Empty(Object.FindObjectsOfType<SplatBehaviour>());
+		}
+
 		// A fired trigger stays off while in view and re-arms when its renderer comes into the camera's view again.
 		[Fact]
 		public void AProjectileTriggerReArmsOnlyWhenItComesIntoViewAgain()
