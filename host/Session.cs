@@ -162,7 +162,7 @@ namespace GameHost
 					text.AppendLine("power slots: " + string.Join(", ", powers.powerUpSlots.Where(slot => slot.CurrentPower != null)
 						.Select(slot => slot.type + " " + slot.CurrentPower.powerUpType + " " + (slot.isPowerActivated ? "active" : slot.isInteractive ? "ready" : slot.isAvailable ? "cooldown" : "off"))));
 			}
-			var foes = UnityEngine.Object.FindObjectsOfType<NPCBehaviour>().Select(npc => npc.name + " " + NpcState.GetValue(npc).GetType().Name + At(npc))
+			var foes = UnityEngine.Object.FindObjectsOfType<NPCBehaviour>().Select(npc => npc.name + " " + (NpcState.GetValue(npc)?.GetType().Name ?? "none") + At(npc))
 				.Concat(UnityEngine.Object.FindObjectsOfType<ProjectileBehaviour>().Select(shot => shot.name
 					+ (!shot.launched ? " held" : shot.GetAcceleration() > 0f ? " flying" : " stopped") + At(shot)))
 				.Concat(UnityEngine.Object.FindObjectsOfType<WarningSignAnimationManager>().Select(sign => sign.name + " " + Engine.AnimatorStateName(sign.animator)))

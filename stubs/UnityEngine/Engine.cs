@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the player loop, object lifecycle, messages, coroutines, cloning, and the host-only harness.
+// Stand-in for the Unity engine: the player loop, object lifecycle, messages, coroutines, cloning, renderer visibility, and the host-only harness.
 using System;
 using System.Collections;
 using System.Collections.Generic;
