@@ -46,10 +46,10 @@ namespace GameHost
 			return point;
 		}
 
-		// Ground from x `from` to x `to` in a level prefab, its top at y 0: a 6-unit platform each 6 units (only while levelsFresh).
+		// Ground from x `from` to x `to` in a level prefab, its top at y 0: a block (tile) each unit (only while levelsFresh).
 		public void Ground(GameObject level, float from, float to)
 		{
-			for (float x = from + 3f; x < to; x += 6f)
+			for (float x = from + 0.5f; x < to; x++)
 				Point<PlatformSpawnPoint>(level, "Platform", CustomItemType.Platform, x, 0f, p => p.platformType = CustomItemType.Platfrom_Top);
 		}
 
@@ -327,7 +327,7 @@ namespace GameHost
 				parts.Point<AnchorSpawnPoint>(0, "Anchor", CustomItemType.SwingAnchor, 31f, 4f, p =>
 				{
 					p.subtype = CustomItemType.SwingAnchor;
-					Add<IAAnchorHint>(p.gameObject, h => { h.minAttachAngle = 30f; h.maxAttachAngle = 70f; h.detachAngle = 60f; });
+					Add<IAAnchorHint>(p.gameObject, h => { h.minAttachAngle = 50f; h.maxAttachAngle = 70f; h.detachAngle = 60f; });
 				});
 			float gateX = platforms[platforms.Length - 1] + 2f;
 			GameObject gate = Part("CompleteGate", level);
@@ -459,7 +459,7 @@ namespace GameHost
 			foreach (string pool in new[] { PoolName.VISUAL_EFFECTS, PoolName.PROJECTILES, PoolName.NPC, Prefs.POOL_BACKGROUNDS })
 				parts.Pool(pool);
 			parts.Spawnable(CustomItemType.Platform, CustomItemType.StartingPlatform, StartPlatformPrefab());
-			parts.Spawnable(CustomItemType.Platform, CustomItemType.Platfrom_Top, Block("Platform", 6f));
+			parts.Spawnable(CustomItemType.Platform, CustomItemType.Platfrom_Top, Block("Platform", 1f));
 			parts.Spawner<PlatformsManager>(CustomItemType.Platform, Prefs.POOL_PLATFORMS, s => { s.spawnOffsetX = 4f; s.despawnOffsetX = 4f; s.despawnOffsetY = 4f; });
 			parts.Spawnable(CustomItemType.Coin, CustomItemType.Coin, CoinPrefab());
 			parts.Spawner<CoinManager>(CustomItemType.Coin, Prefs.POOL_BONUSES, s => { s.spawnOffsetX = 1f; s.despawnOffsetX = 1f; s.despawnOffsetY = 4f; });
