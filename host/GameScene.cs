@@ -252,6 +252,7 @@ namespace GameHost
 				permanent.Add((PermanentSkill)skillObject.AddComponent(type));
 			}
 			skillsManager.permanentSkills = permanent.ToArray();
+			skills.GetComponentInChildren<MovingBlockGetTouch>().availableLayers = 1 << Layer(PhysicalLayers.SOLID);
 			skillsManager.instantSkills = new InstantSkill[0];
 			skillsManager.permanentSkillsGetters = new SkillGetter[0];
 			player.skillsManager = skillsManager;

@@ -22,6 +22,7 @@ public class IdleState : PlayerState
 
         _player.gameObject.GetComponent<DamageListener>().DurablityEmptyEvent += OnDeath;
         Camera.main.GetComponent<CameraBehaviour>().OutOfViewEvent += OnDeath;
+        DataRouter.SubscribeTo(DataType.PlayerInterract, OnInterract);
     }
 
     public override void Initialize()

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: 2D colliders (axis-aligned boxes and circles, scaled by the transform's lossy scale).
+// Stand-in for the Unity engine: 2D colliders (boxes turned by the transform's z rotation, and circles, scaled by the transform's lossy scale).
 using System.Collections.Generic;
 using UnityStandIn;
 
@@ -16,7 +16,7 @@ namespace UnityEngine
 			get
 			{
 				Shape s = GetShape();
-				Vector2 h = s.circle ? new Vector2(s.r, s.r) : s.h;
+				Vector2 h = s.Extents;
 				return new Bounds(new Vector3(s.c.x, s.c.y, transform.position.z), new Vector3(h.x * 2f, h.y * 2f, 0f));
 			}
 		}
@@ -44,7 +44,8 @@ namespace UnityEngine
 		internal override Shape GetShape()
 		{
 			Vector2 s = LossyScale;
-			return new Shape { c = Centre, h = new Vector2(size.x * s.x / 2f, size.y * s.y / 2f) };
+			float angle = transform.rotation.eulerAngles.z * Mathf.Deg2Rad;
+			return new Shape { c = Centre, h = new Vector2(size.x * s.x / 2f, size.y * s.y / 2f), rot = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) };
 		}
 	}
 

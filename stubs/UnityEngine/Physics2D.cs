@@ -73,12 +73,28 @@ namespace UnityEngine
 		}
 	}
 
-	// A collider's world shape: an axis-aligned box (centre, half size) or a circle (centre, radius).
+	// A collider's world shape: a box (centre, half size, turned by the angle whose cosine and sine are rot) or a circle (centre, radius).
 	internal struct Shape
 	{
 		public bool circle;
 		public Vector2 c, h;
 		public float r;
+		public Vector2 rot;
+
+		public bool Turned { get { return !circle && rot.y != 0f; } }
+
+		// A world direction in the box's frame, and back.
+		public Vector2 ToLocal(Vector2 v) { return new Vector2(v.x * rot.x + v.y * rot.y, v.y * rot.x - v.x * rot.y); }
+		public Vector2 ToWorld(Vector2 v) { return new Vector2(v.x * rot.x - v.y * rot.y, v.x * rot.y + v.y * rot.x); }
+
+		// The same box unturned, for work in its frame.
+		public Shape Unturned { get { return new Shape { c = c, h = h, rot = new Vector2(1f, 0f) }; } }
+
+		// Half size of the world axis-aligned box around it.
+		public Vector2 Extents
+		{
+			get { return circle ? new Vector2(r, r) : new Vector2(Mathf.Abs(rot.x) * h.x + Mathf.Abs(rot.y) * h.y, Mathf.Abs(rot.y) * h.x + Mathf.Abs(rot.x) * h.y); }
+		}
 	}
 
 	internal static class Geom
@@ -90,6 +106,8 @@ namespace UnityEngine
 				Vector2 d = p - s.c;
 				return d.magnitude <= s.r ? p : s.c + d * (s.r / d.magnitude);
 			}
+			if (s.Turned)
+				return s.c + s.ToWorld(Closest(s.Unturned, s.c + s.ToLocal(p - s.c)) - s.c);
 			return new Vector2(Mathf.Clamp(p.x, s.c.x - s.h.x, s.c.x + s.h.x), Mathf.Clamp(p.y, s.c.y - s.h.y, s.c.y + s.h.y));
 		}
 
@@ -101,12 +119,23 @@ namespace UnityEngine
 		// Do two shapes touch, allowing a gap up to tol (Unity's contact offset)?
 		public static bool Touch(Shape a, Shape b, float tol)
 		{
+			if (!a.circle && !b.circle && (a.Turned || b.Turned))
+				return Separation(a, b, a.ToWorld(Vector2.right), tol) && Separation(a, b, a.ToWorld(Vector2.up), tol)
+					&& Separation(a, b, b.ToWorld(Vector2.right), tol) && Separation(a, b, b.ToWorld(Vector2.up), tol);
 			if (!a.circle && !b.circle)
 				return Mathf.Abs(a.c.x - b.c.x) <= a.h.x + b.h.x + tol && Mathf.Abs(a.c.y - b.c.y) <= a.h.y + b.h.y + tol;
 			if (a.circle && b.circle)
 				return (a.c - b.c).magnitude <= a.r + b.r + tol;
 			Shape box = a.circle ? b : a, circle = a.circle ? a : b;
 			return Overlaps(box, circle.c, circle.r + tol);
+		}
+
+		// Do two boxes' projections on the axis overlap (within tol)?
+		static bool Separation(Shape a, Shape b, Vector2 axis, float tol)
+		{
+			float ra = a.h.x * Mathf.Abs(Vector2.Dot(a.ToWorld(Vector2.right), axis)) + a.h.y * Mathf.Abs(Vector2.Dot(a.ToWorld(Vector2.up), axis));
+			float rb = b.h.x * Mathf.Abs(Vector2.Dot(b.ToWorld(Vector2.right), axis)) + b.h.y * Mathf.Abs(Vector2.Dot(b.ToWorld(Vector2.up), axis));
+			return Mathf.Abs(Vector2.Dot(b.c - a.c, axis)) <= ra + rb + tol;
 		}
 
 		static bool Ray(Vector2 o, Vector2 d, Vector2 centre, float r, out float t)
@@ -126,6 +155,12 @@ namespace UnityEngine
 				if (!Ray(o, d, s.c, s.r + radius, out t)) return false;
 				normal = (o + d * t - s.c).normalized;
 				return true;
+			}
+			if (s.Turned)
+			{
+				bool hit = Cast(s.Unturned, s.c + s.ToLocal(o - s.c), s.ToLocal(d), radius, out t, out normal);
+				normal = s.ToWorld(normal);
+				return hit;
 			}
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			t = 0f;
