@@ -33,7 +33,8 @@ namespace GameHost
 				return;
 			GameObject level = parts.iceLevels[2];
 			parts.Ground(level, 2f, 68f);
-			parts.Point<PlatformSpawnPoint>(level, "Ledge", CustomItemType.Platform, 12f, 2.5f, p => p.platformType = CustomItemType.Platfrom_Top);
+			for (float x = 9.5f; x < 15f; x++)
+				Tile(parts, level, CustomItemType.Platfrom_Top, x, 2.5f);
 			foreach (float x in new[] { 4f, 18f, 30f, 46f, 60f })
 				parts.Point<SpawnPoint>(level, "Coin", CustomItemType.Coin, x, 0.5f);
 			parts.Point<NPCSpawnPoint>(level, "Patrol", CustomItemType.NPC, 12f, 2.5f, p =>

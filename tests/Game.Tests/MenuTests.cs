@@ -111,7 +111,7 @@ namespace Game.Tests
 			Assert.Contains("label Wallet: 0", run.Do("screen"));
 			run.Do(ToLevels, World, FirstLevel, "click StartLevelButton", "wait 1", "key Space", "key B");
 			run.WaitFor("screens: Dashboard", 120);
-			string badges = "label CoinsBadgeLabel: all coins\nlabel NoPowerUpBadgeLabel: no power-up\nlabel NoReviveBadgeLabel: no revive\n";
+			string badges = "label CoinsBadgeLabel: all coins\nlabel RareBadgeLabel: rare item\nlabel NoPowerUpBadgeLabel: no power-up\nlabel NoReviveBadgeLabel: no revive\n";
 			Assert.Contains("label LevelName: 0-0\n" + badges + "label LevelName: 0-1", run.Do("click DashboardExitButton", "wait 0.5", "screen").Replace("\r", ""));
 			int coins = StoreInventory.GetItemBalance("currency_coin");
 			Assert.InRange(coins, 1, 99);

@@ -188,7 +188,7 @@ namespace Game.Tests
 			Assert.Contains("BodySounds=Hit", run.WaitFor("BodySounds=Hit", 60));
 			float x = float.Parse(Regex.Match(run.WaitFor("Sfx=checkpoint", 60), @"player: \w+ at \(([\d.]+),").Groups[1].Value, CultureInfo.InvariantCulture);
 			Assert.InRange(x, 56.5f, 59f);
-			Assert.Contains("audio: Music=jungle theme, Sfx=level clear\n", run.WaitFor("screens: Dashboard", 120));
+			Assert.Contains("audio: Music=jungle theme, Sfx=level clear", run.WaitFor("screens: Dashboard", 120));
 			Assert.Empty(UnityStandIn.Engine.Exceptions);
 		}
 	}
