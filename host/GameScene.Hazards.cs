@@ -25,6 +25,7 @@ namespace GameHost
 			triggered.stateOn = gateTrap.transform.GetChild(0).gameObject;
 			triggered.stateOff = parts.part("Spikes off", gateTrap);
 			triggered.animationManager = Toggler(gateTrap);
+			triggered.soundManager = Sounds(gateTrap, new[] { PlaylistType.SwitchOn, PlaylistType.SwitchOff, PlaylistType.Destroy });
 			parts.Spawnable(CustomItemType.ToggleTrap, CustomItemType.ToggleTrap, gateTrap);
 			parts.Spawner<ToggleBlockManager>(CustomItemType.ToggleTrap, "Toggle traps", s => { s.spawnOffsetX = 1f; s.despawnOffsetX = 1f; s.despawnOffsetY = 4f; });
 
@@ -40,7 +41,7 @@ namespace GameHost
 			});
 			GameObject lever = parts.prefab("Switch");
 			Add<BoxCollider2D>(lever, b => { b.isTrigger = true; b.size = new Vector2(0.5f, 4f); });
-			Add<TrapTriggerBehaviour>(lever, t => { t.contactLayers = player; t.indicator = Toggler(lever); });
+			Add<TrapTriggerBehaviour>(lever, t => { t.contactLayers = player; t.indicator = Toggler(lever); t.soundManager = Sounds(lever, new[] { PlaylistType.SwitchOn }); });
 			parts.Spawnable(CustomItemType.Checkpoint, CustomItemType.Default, checkpoint);
 			parts.Spawnable(CustomItemType.Checkpoint, CustomItemType.TrapTrigger, lever);
 			parts.Spawner<CheckpointManager>(CustomItemType.Checkpoint, "Checkpoints", s => { s.spawnOffsetX = 1f; s.despawnOffsetX = 1f; s.despawnOffsetY = 4f; });
@@ -86,7 +87,7 @@ namespace GameHost
 			go.layer = Layer(PhysicalLayers.TRAP);
 			Add<BoxCollider2D>(go, b => { b.isTrigger = true; b.size = new Vector2(0.8f, 0.6f); b.offset = new Vector2(0f, 0.3f); });
 			Add<DamageListener>(go);
-			Add<TrapBehaviour>(go, t => t.autoInit = go.transform.parent != null);
+			Add<TrapBehaviour>(go, t => { t.autoInit = go.transform.parent != null; t.soundManager = Sounds(go, new[] { PlaylistType.Idle, PlaylistType.Destroy }); });
 			return go;
 		}
 
@@ -170,7 +171,7 @@ namespace GameHost
 			Add<BoxCollider2D>(bomb, b => { b.isTrigger = true; b.size = new Vector2(0.6f, 0.6f); b.offset = new Vector2(0f, 0.3f); });
 			Add<DamageListener>(bomb);
 			Add<IAHint>(bomb, h => h.ignore = true);
-			Add<ExplosiveTrapBehaviour>(bomb, e => e.VFXPrefab = parts.prefab("Explosion"));
+			Add<ExplosiveTrapBehaviour>(bomb, e => { e.VFXPrefab = parts.prefab("Explosion"); e.soundManager = Sounds(bomb, new[] { PlaylistType.Idle, PlaylistType.Destroy }); });
 			parts.Spawnable(CustomItemType.StaticTrap, CustomItemType.BombDetermined, bomb);
 
 			GameObject sand = parts.prefab("Quicksand");
@@ -178,7 +179,7 @@ namespace GameHost
 			Add<BoxCollider2D>(sand, b => { b.isTrigger = true; b.size = new Vector2(2f, 0.6f); b.offset = new Vector2(0f, 0.3f); });
 			Add<DamageListener>(sand);
 			Add<IAHint>(sand, h => h.ignore = true);
-			Add<QuickSandTrap>(sand);
+			Add<QuickSandTrap>(sand, q => q.soundManager = Sounds(sand, new[] { PlaylistType.Idle, PlaylistType.Destroy }));
 			parts.Spawnable(CustomItemType.StaticTrap, CustomItemType.Quicksand, sand);
 
 			GameObject npc = parts.prefab("Hypnotizer");

@@ -152,11 +152,14 @@ namespace GameHost
 			{
 				DamageListener damage = player.GetComponent<DamageListener>();
 				Vector3 position = player.transform.position;
-				text.AppendLine(string.Format(CultureInfo.InvariantCulture, "player: {0} at ({1:0.00}, {2:0.00}) coins {3} durability {4}",
+				text.AppendLine(string.Format(CultureInfo.InvariantCulture, "player: {0} at ({1:0.00}, {2:0.00}) coins {3} durability {4} speed {5:0.##}",
 					player.state != null ? player.state.GetType().Name : "none", position.x, position.y,
-					ScoreManager.GetCurrentScoreByType(ScoreType.CommonCollectable), damage != null ? damage.durability : 0f));
+					ScoreManager.GetCurrentScoreByType(ScoreType.CommonCollectable), damage != null ? damage.durability : 0f, player.runSpeed));
 				text.AppendLine("time scales: " + string.Join(", ", Enum.GetValues(typeof(TimeChannelType)).Cast<TimeChannelType>()
 					.Select(channel => channel + " " + TimeManager.TimeScale(channel).ToString("0.##", CultureInfo.InvariantCulture))));
+				var traps = UnityEngine.Object.FindObjectsOfType<TrapBehaviour>().Select(trap => (Component)trap).Concat(UnityEngine.Object.FindObjectsOfType<DestructableBehavior>())
+					.Select(trap => string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.0}, {2:0.0})", trap.name, trap.transform.position.x, trap.transform.position.y));
+				text.AppendLine("traps: " + string.Join(", ", traps));
 				PowerUpManager powers = UnityEngine.Object.FindObjectOfType<PowerUpManager>();
 				if (powers != null)
 					text.AppendLine("power slots: " + string.Join(", ", powers.powerUpSlots.Where(slot => slot.CurrentPower != null)

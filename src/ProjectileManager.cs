@@ -195,8 +195,11 @@ public class ProjectileManager : SpawnManager, IDataObserver
             _tempObject = PathologicalGames.PoolManager.Pools[poolName].Spawn(defaultSpawnPrefab.transform, spawnPosition, spawnRotation).gameObject;
 
             _tempBehaviour = _tempObject.GetComponent<ProjectileBehaviour>();
+            _tempBehaviour.Init();
             _tempBehaviour.speed = speed;
             _tempBehaviour.DestroyEvent += Despawn;
+            _tempBehaviour.SetDirection(_tempObject.transform.up);
+            _tempBehaviour.Release();
 
             _spawnedObjects.Add(_tempObject);
         }
