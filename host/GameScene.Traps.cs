@@ -83,7 +83,7 @@ namespace GameHost
 			floorTop.layer = Layer(PhysicalLayers.SOLID);
 			Add<BoxCollider2D>(floorTop, b => { b.size = new Vector2(6f, 1f); b.offset = new Vector2(0f, -0.5f); });
 			Add<SpawnStrategy.StaticTrigger>(floor, t => { t.contactLayers = player; t.view = floorTop; });
-			parts.Spawnable(CustomItemType.Platform, CustomItemType.FlatIce, floor);
+			parts.Spawnable(CustomItemType.Platform, CustomItemType.TrapTrigger, floor);
 
 			GameObject lever = parts.prefab("Ice lever");
 			Add<BoxCollider2D>(lever, b => { b.isTrigger = true; b.size = new Vector2(0.5f, 4f); });
@@ -163,7 +163,7 @@ namespace GameHost
 			parts.Ground(level, 2f, 14f);
 			parts.Ground(level, 20f, 86f);
 			parts.Point<StaticTrapSpawnPoint>(level, "Snowdrift", CustomItemType.StaticTrap, 8f, 0f, p => p.subtype = CustomItemType.SlowDownTrap);
-			parts.Point<TriggerPlatformSpawnPoint>(level, "Ice floor", CustomItemType.Platform, 17f, 0f, p => { p.platformType = CustomItemType.FlatIce; p.id = "1"; });
+			parts.Point<TriggerPlatformSpawnPoint>(level, "Ice floor", CustomItemType.Platform, 17f, 0f, p => { p.platformType = CustomItemType.TrapTrigger; p.id = "1"; });
 			parts.Point<TriggeredTrapSpawnPoint>(level, "Ice block", CustomItemType.FragileObstacle, 17.5f, 4f, p => { p.subType = CustomItemType.CrashingTrap; p.id = "1"; });
 			parts.Point<TrapTriggerSpawnPoint>(level, "Pressure plate", CustomItemType.Checkpoint, 26f, 0f, p => p.subType = CustomItemType.ToggleTrap);
 			parts.Point<ToggleSpawnPoint>(level, "Spike gate", CustomItemType.ToggleTrap, 29f, 0f, p => { p.subtype = CustomItemType.ToggleTrap; p.id = "gate 2"; p.toggled = true; });
