@@ -36,7 +36,6 @@ namespace GameHost
 			Add<DamageListener>(ice);
 			Add<DestructableBehavior>(ice);
 			parts.Spawnable(CustomItemType.FragileObstacle, CustomItemType.Default, ice);
-			parts.Spawner<ObstacleManager>(CustomItemType.FragileObstacle, "Obstacles", s => { s.spawnOffsetX = 1f; s.despawnOffsetX = 1f; s.despawnOffsetY = 4f; });
 
 			if (!parts.levelsFresh)
 				return;
