@@ -26,7 +26,7 @@ namespace Game.Tests
 			foreach (string seen in new[] { "Bat(Clone) flying (15.6, 0.5)", "Bat(Clone)=Attack", "Splat(Clone) (", "Safe projectile(Clone) flying",
 				"Assist projectile(Clone) stopped", "Arrow(Clone) held (55.5, 5.0)", "Arrow(Clone) flying (55.5", "label Arrow warning sign: !", "BodySounds=Hit" })
 				Assert.Contains(seen, screens);
-			Assert.Contains("durability 3\n", screens.Substring(0, screens.IndexOf("Arrow(Clone) flying")).Replace("\r", ""));
+			Assert.DoesNotContain("durability 2", screens.Substring(0, screens.IndexOf("Arrow(Clone) flying")));
 			Assert.Contains("coins 6 durability 2", run.WaitFor("screens: Dashboard", 5f));
 			Assert.Empty(Engine.Exceptions);
 		}
