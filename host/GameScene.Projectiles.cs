@@ -21,10 +21,10 @@ namespace GameHost
 			parts.Spawnable(CustomItemType.Projectile, BatProjectile, bat);
 			parts.Spawnable(CustomItemType.Projectile, DebuffProjectile, Projectile<DebuffProjectileBehaviour>(parts, "Debuff projectile"));
 			GameObject safe = Projectile<SafeProjectileBehaviour>(parts, "Safe projectile");
-			safe.AddComponent<ObstacleChecker>();
+			Add<ObstacleChecker>(safe, o => o.obstacleLayers = 1 << Layer(PhysicalLayers.PLAYER));
 			parts.Spawnable(CustomItemType.Projectile, SafeProjectile, safe);
 			GameObject assist = Projectile<AssistProjectileBehaviour>(parts, "Assist projectile");
-			assist.AddComponent<ObstacleChecker>();
+			Add<ObstacleChecker>(assist, o => o.obstacleLayers = 1 << Layer(PhysicalLayers.PLAYER));
 			parts.Spawnable(CustomItemType.Projectile, AssistProjectile, assist);
 
 			GameObject splat = parts.prefab("Splat");
