@@ -107,7 +107,7 @@ namespace GameHost
 			Add<SendDataButton>(Button("SplashEndButton", trophyScreen.stateOn), send => send.dataType = DataTransfer.DataType.SplashEnd);
 
 			LevelManager levelManager = Add<LevelManager>(Obj("LevelManager", rootObject));
-			levelManager.worlds = new List<WorldInfo> { World(), IceWorld() };
+			levelManager.worlds = new List<WorldInfo> { World("Jungle", CustomItemType.JungleWorld, 0, "Level 1", "Level 2"), World("Ice", CustomItemType.IceWorld, 1, IceLevels) };
 
 			GameObject growObject = Obj("GrowManager", rootObject);
 			GrowManager grow = Add<GrowManager>(growObject);
@@ -166,41 +166,25 @@ namespace GameHost
 			Show();
 		}
 
-		// One world of two levels; the first is open.
-		static WorldInfo World()
-		{
-			var world = new WorldInfo
-			{
-				name = "Jungle",
-				type = CustomItemType.JungleWorld,
-				index = 0,
-				unlocked = true,
-				enabled = true,
-				levels = new List<LevelInfo>(),
-				playlist = Playlist(PlaylistType.WorldTheme, null, "jungle theme"),
-			};
-			for (int i = 0; i < 2; i++)
-				world.levels.Add(new LevelInfo { index = i, unlocked = i == 0, levelPrefab = Engine.Prefab("Level " + (i + 1)) });
-			return world;
-		}
-
 		// The names of world 1's levels, one a group of level pieces (GameScene.cs fills them); each is open once the world is.
 		public static readonly string[] IceLevels = { "Traps", "Projectiles", "NPCs", "Pickups", "Anchors", "Platforms", "Wind and slides" };
 
-		// World 1: shut by the completion gate of world 0 until its levels are complete.
-		static WorldInfo IceWorld()
+		// A world of the named levels. World 0 is open and so is its first level, each next one after the one before;
+		// another world is shut by the completion gate of the world before, and its levels are open once it is.
+		static WorldInfo World(string name, CustomItemType type, int index, params string[] levels)
 		{
 			var world = new WorldInfo
 			{
-				name = "Ice",
-				type = CustomItemType.IceWorld,
-				index = 1,
+				name = name,
+				type = type,
+				index = index,
+				unlocked = index == 0,
 				enabled = true,
 				levels = new List<LevelInfo>(),
-				playlist = Playlist(PlaylistType.WorldTheme, null, "ice theme"),
+				playlist = Playlist(PlaylistType.WorldTheme, null, name.ToLowerInvariant() + " theme"),
 			};
-			for (int i = 0; i < IceLevels.Length; i++)
-				world.levels.Add(new LevelInfo { index = i, unlocked = true, levelPrefab = Engine.Prefab(IceLevels[i]) });
+			for (int i = 0; i < levels.Length; i++)
+				world.levels.Add(new LevelInfo { index = i, unlocked = i == 0 || index > 0, levelPrefab = Engine.Prefab(levels[i]) });
 			return world;
 		}
 

@@ -3,6 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -10,13 +11,6 @@ namespace Game.Tests
 	// anchor from (40, 3) on, ground from 50, the gate at 66. Plus the backgrounds, the parallax layer and the FPS line.
 	public class AnchorTests
 	{
-		static (string state, float x) Player(string screen)
-		{
-			Match m = Regex.Match(screen, @"player: (\w+) at \((-?[\d.]+), -?[\d.]+\)");
-			Assert.True(m.Success, screen);
-			return (m.Groups[1].Value, float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture));
-		}
-
 		[Fact]
 		public void AUserOvershootsOneAnchorThenRidesTheDragonsAnchorUntilTheDragonDropsIt()
 		{

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using DataTransfer;
 using GameHost;
 using Xunit;
@@ -65,6 +67,15 @@ namespace Game.Tests
 			run.Do("click PlayButton", "click IceWorldButton", "click LevelButton(Clone)#" + (Array.IndexOf(Scenes.IceLevels, name) + 1),
 				"click StartLevelButton", "wait 1");
 			return run;
+		}
+
+		// The player line of `screen`: state, position, coins and durability.
+		public static (string state, float x, float y, int coins, float durability) Player(string screen)
+		{
+			Match m = Regex.Match(screen, @"player: (\w+) at \((-?[\d.]+), (-?[\d.]+)\) coins (\d+) durability (-?[\d.]+)");
+			Assert.True(m.Success, screen);
+			Func<int, float> number = i => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture);
+			return (m.Groups[1].Value, number(2), number(3), int.Parse(m.Groups[4].Value), number(5));
 		}
 
 		public string Output

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
-using System.Globalization;
-using System.Text.RegularExpressions;
 using DataTransfer;
 using Soomla.Store;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -21,14 +20,6 @@ namespace Game.Tests
 			run.Do("click PlayButton", "click WorldButton", "click LevelButton(Clone)#1", "click StartLevelButton", "wait 1",
 				"key Space", "wait 4.8", "hold Space 0.2", "wait 4.2", "hold Space 0.2", "key Space", "wait 0.9", "key Space", "wait 1.5");
 			return run;
-		}
-
-		static (string state, float x, int coins, float durability) Player(string screen)
-		{
-			Match m = Regex.Match(screen, @"player: (\w+) at \((-?[\d.]+), -?[\d.]+\) coins (\d+) durability (-?[\d.]+)");
-			Assert.True(m.Success, screen);
-			return (m.Groups[1].Value, float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), int.Parse(m.Groups[3].Value),
-				float.Parse(m.Groups[4].Value, CultureInfo.InvariantCulture));
 		}
 
 		// J7 up to the death, then J9: revive at the checkpoint with the coins it saved.

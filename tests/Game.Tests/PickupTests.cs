@@ -1,10 +1,9 @@
-using System.Globalization;
-using System.Text.RegularExpressions;
 using Assets.GO_behaviors;
 using PathologicalGames;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -12,13 +11,6 @@ namespace Game.Tests
 	// coin at 28, primal hunter at 31, the chalice at 34, a gap from 38 to 40 and the gate at 45.
 	public class PickupTests
 	{
-		static (float x, int coins) Player(string screen)
-		{
-			Match m = Regex.Match(screen, @"player: \w+ at \((-?[\d.]+), -?[\d.]+\) coins (\d+)");
-			Assert.True(m.Success, screen);
-			return (float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), int.Parse(m.Groups[2].Value));
-		}
-
 		[Fact]
 		public void EachPickupDoesItsPartWithItsSoundAndTheChaliceLightsTheRareBadge()
 		{

@@ -1,8 +1,7 @@
-using System.Globalization;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -11,15 +10,8 @@ namespace Game.Tests
 	// water 64-70, a call at 73 for a turtle swimming in over 76-84), its "Wind and slides" level, and the bot on tiles.
 	public class PlatformTests
 	{
-		static (string state, float x, float y) Player(string screen)
-		{
-			Match m = Regex.Match(screen, @"player: (\w+) at \((-?[\d.]+), (-?[\d.]+)\)");
-			Assert.True(m.Success, screen);
-			return (m.Groups[1].Value, float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture));
-		}
-
 		// Runs the game a quarter second at a time until the player's (state, x, y) meets the condition, at most 20 s.
-		static (string state, float x, float y) Until(GameRun run, System.Func<(string state, float x, float y), bool> condition)
+		static (string state, float x, float y, int coins, float durability) Until(GameRun run, System.Func<(string state, float x, float y, int coins, float durability), bool> condition)
 		{
 			var player = Player(run.Do("screen"));
 			for (int i = 0; i < 80 && !condition(player); i++)

@@ -1,8 +1,7 @@
-using System.Globalization;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -16,17 +15,8 @@ namespace Game.Tests
 			return run;
 		}
 
-		// The player line of `screen`: state, x, y, coins.
-		static (string state, float x, float y, int coins) Player(string screen)
-		{
-			Match m = Regex.Match(screen, @"player: (\w+) at \((-?[\d.]+), (-?[\d.]+)\) coins (\d+)");
-			Assert.True(m.Success, screen);
-			return (m.Groups[1].Value, float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture),
-				float.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture), int.Parse(m.Groups[4].Value));
-		}
-
 		// From the start: Space pushes off, a long jump (Space held) clears the gap 14-16, a jump at x 27 and a tap hook the anchor at (31, 4).
-		static (string state, float x, float y, int coins) ToTheAnchor(GameRun run)
+		static (string state, float x, float y, int coins, float durability) ToTheAnchor(GameRun run)
 		{
 			return Player(run.Do("key Space", "wait 4.8", "hold Space 0.2", "wait 4.2", "hold Space 0.2", "key Space", "wait 0.2", "screen"));
 		}

@@ -1,9 +1,8 @@
 using System;
-using System.Globalization;
-using System.Text.RegularExpressions;
 using Soomla.Store;
 using UnityStandIn;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -19,13 +18,6 @@ namespace Game.Tests
 				store();
 			run.Do("click PlayButton", "click WorldButton", "click LevelButton(Clone)#1", "click CharacterButton(Clone)#" + character, "click StartLevelButton", "wait 0.5");
 			return run;
-		}
-
-		static (float x, int coins) Player(string screen)
-		{
-			Match m = Regex.Match(screen, @"player: \w+ at \((-?[\d.]+), -?[\d.]+\) coins (\d+) durability (\d+)");
-			Assert.True(m.Success, screen);
-			return (float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), int.Parse(m.Groups[2].Value));
 		}
 
 		[Fact]
