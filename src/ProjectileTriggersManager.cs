@@ -36,6 +36,7 @@ public class ProjectileTriggersManager : SpawnManager
 
                 ProjectileTriggerBehaviour _trigger = _tempObject.GetComponent<ProjectileTriggerBehaviour>();
                 _trigger.spawnPoints = spawnPoint.GetComponent<TriggerSpawnPoint>().spawnPoints;
+                _trigger.TriggerEnterEvent -= TriggerActivated;
                 _trigger.TriggerEnterEvent += TriggerActivated;
                 _trigger.Enable();
 

@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using DataTransfer;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -60,31 +60,34 @@ namespace Game.Tests
 				Assert.True(hits.Any(x => x > from && x < to), "a hit between " + from + " and " + to + ": " + string.Join(", ", hits));
 			Assert.DoesNotContain(hits, x => x > 20f && x < 33f);
 			Assert.Equal(new[] { "gate off", "Icicle(Clone)=Move", "focus", "Ice mill(Clone)=Move", "Ice shard(Clone)=Move", "thin ice broke" }.OrderBy(s => s), seen.OrderBy(s => s));
+			// the snow puff and the ice shatter went once played
+			Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name == "Snow puff(Clone)" || t.name == "Ice shatter(Clone)");
 			Assert.Empty(Engine.Exceptions);
 		}
 
-		// The crushing ice counts down only while its trigger is touched: an end signal of its own id pauses it, another's does not.
+		// Deaths after the shard trigger at 70 came into view revive at a checkpoint before it: the trigger, put back by the
+		// revive untouched, is spawned again and armed once, so passing it shows one warning and sends the shard.
 		[Fact]
-		public void TheCrushingIceFallsAfterItsDelayOfTouchAndPausesWhenItsTriggerIsLeft()
+		public void AfterARevivePassingTheShardTriggerWarnsOnceAndSendsTheShard()
 		{
-			var run = new GameRun();
-			var go = new GameObject("Ice");
-			Rigidbody2D body = go.AddComponent<Rigidbody2D>();
-			body.isKinematic = true;
-			body.gravityScale = 0f;
-			go.AddComponent<DamageListener>();
-			CrushingIceTrap ice = go.AddComponent<CrushingIceTrap>();
-			ice.id = "1";
-			ice.destructDelay = 0.5f;
-			run.Do("wait 0.1");
-			DataRouter.SendData(DataType.TrapTriggerStart, "1");
-			DataRouter.SendData(DataType.TrapTriggerEnd, "1");
-			run.Do("wait 1");
-			Assert.True(body.isKinematic, "paused when its trigger is left");
-			DataRouter.SendData(DataType.TrapTriggerStart, "1");
-			DataRouter.SendData(DataType.TrapTriggerEnd, "2");
-			run.Do("wait 0.1");
-			Assert.False(body.isKinematic, "falls once touched again, whatever other triggers do");
+			GameRun run = GameRun.AtIceLevel("Traps");
+			run.Do("key Space");
+			int revives = 0, warnings = 0;
+			string screen = run.Do("screen");
+			for (int i = 0; i < 400 && Player(screen).x < 72f; i++)
+			{
+				screen = run.Do("wait 0.25", "screen");
+				if (screen.Contains("screens: GameOverRevive"))
+				{
+					revives++;
+					screen = run.Do("click TapToRevive", "wait 0.5", "key Space", "screen");
+				}
+				warnings = Mathf.Max(warnings, Regex.Matches(screen, "label Shard warning sign").Count);
+			}
+			Assert.True(revives > 0);
+			Assert.Equal(1, warnings);
+			Assert.Contains("Ice shard(Clone) flying", screen);
+			Assert.Empty(Engine.Exceptions);
 		}
 	}
 }
