@@ -16,6 +16,8 @@ namespace GameHost
 		static partial void GameProjectiles(GameSceneParts parts)
 		{
 			GameObject bat = Projectile<BatProjectileBehaviour>(parts, "Bat", PlaylistType.Attack);
+			// a second collider, always a trigger: it still meets the player once the first turns solid on a lethal bat
+			Add<CircleCollider2D>(bat, c => { c.isTrigger = true; c.radius = 0.2f; });
 			Engine.AnimatorState(bat.AddComponent<Animator>(), "Shoot", 10f);
 			bat.GetComponent<BatProjectileBehaviour>().animatedBody = bat.AddComponent<ProjectileAnimationManger>();
 			parts.Spawnable(CustomItemType.Projectile, BatProjectile, bat);
@@ -45,8 +47,8 @@ namespace GameHost
 			foreach (float x in new[] { 4f, 12f, 22f, 32f, 42f, 52f })
 				parts.Point<SpawnPoint>(level, "Coin", CustomItemType.Coin, x, 0.5f);
 			ProjectileTrigger(parts, level, "bats", 6f);
-			parts.Point<BatProjectileSpawnPoint>(level, "Bat", CustomItemType.Projectile, 7f, 0.5f, p => Shot(p, "bats", BatProjectile, 0f));
-			parts.Point<BatProjectileSpawnPoint>(level, "Curled bat", CustomItemType.Projectile, 7f, 2.5f, p => { Shot(p, "bats", BatProjectile, 0.3f); p.lethalChance = 1f; });
+			parts.Point<BatProjectileSpawnPoint>(level, "Bat", CustomItemType.Projectile, 7f, 0.5f, p => { Shot(p, "bats", BatProjectile, 0f); p.lethalChance = 0f; });
+			parts.Point<BatProjectileSpawnPoint>(level, "Curled bat", CustomItemType.Projectile, 7f, 0.5f, p => { Shot(p, "bats", BatProjectile, 0.3f); p.lethalChance = 1f; });
 			ProjectileTrigger(parts, level, "debuff", 16f);
 			parts.Point<ProjectileSpawnPoint>(level, "Debuff", CustomItemType.Projectile, 17f, 0.5f, p => Shot(p, "debuff", DebuffProjectile, 0f));
 			ProjectileTrigger(parts, level, "safe", 26f);

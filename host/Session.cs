@@ -146,7 +146,7 @@ namespace GameHost
 			var playing = UnityEngine.Object.FindObjectsOfType<AudioSource>()
 				.Where(source => source.isPlaying && source.clip != null)
 				.Select(source => source.name + "=" + source.clip.name);
-			text.AppendLine("audio: " + string.Join(", ", playing));
+			text.AppendLine("audio" + (AudioListener.volume == 0f ? " (muted)" : "") + ": " + string.Join(", ", playing));
 			Player player = UnityEngine.Object.FindObjectOfType<Player>();
 			if (player != null)
 			{

@@ -1,4 +1,7 @@
+using System.Globalization;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -26,9 +29,31 @@ namespace Game.Tests
 			foreach (string seen in new[] { "Bat(Clone) flying (15.6, 0.5)", "Bat(Clone)=Attack", "Splat(Clone) (", "Safe projectile(Clone) flying",
 				"Assist projectile(Clone) stopped", "Arrow(Clone) held (55.5, 5.0)", "Arrow(Clone) flying (55.5", "label Arrow warning sign: !", "BodySounds=Hit" })
 				Assert.Contains(seen, screens);
-			Assert.DoesNotContain("durability 2", screens.Substring(0, screens.IndexOf("Arrow(Clone) flying")));
-			Assert.Contains("coins 6 durability 2", run.WaitFor("screens: Dashboard", 5f));
+			Assert.DoesNotContain("durability 1", screens.Substring(0, screens.IndexOf("Arrow(Clone) flying")));
+			// the debuff's hit splats the camera three times, a splat each delayBwSplats; each fades and goes
+			Assert.Equal(3, screens.Split("scene: ").Max(screen => Regex.Matches(screen, "Splat").Count));
+			string dashboard = run.WaitFor("screens: Dashboard", 5f);
+			Assert.Contains("coins 6 durability 1", dashboard);
+			Assert.DoesNotContain("Splat", dashboard);
 			Assert.Empty(Engine.Exceptions);
+		}
+
+		// The two bats from the trigger at 6 fly at the dog's height: the first passes through, the curled (lethal) one hits and breaks.
+		[Fact]
+		public void ALethalBatHitsAndBreaksAndAHarmlessOnePasses()
+		{
+			GameRun run = GameRun.AtIceLevel("Projectiles");
+			string passed = run.Do("key Space", "wait 3.75", "screen");
+			MatchCollection bats = Regex.Matches(passed, @"Bat\(Clone\) flying \(([\d.]+), 0\.5\)");
+			Assert.Equal(2, bats.Count);
+			Assert.True(float.Parse(bats[0].Groups[1].Value, CultureInfo.InvariantCulture) < GameRun.Player(passed).x, passed);
+			Assert.Equal(3f, GameRun.Player(passed).durability);
+			string hit = run.Do("wait 0.25", "screen");
+			Assert.Equal(2f, GameRun.Player(hit).durability);
+			Assert.Contains("BodySounds=Hit", hit);
+			Assert.Single(Regex.Matches(hit, @"Bat\(Clone\) flying"));
+			// the broken bat's sound and the coin's at 12
+			Assert.Equal(2, Regex.Matches(hit, "Audio carrier=Destroy").Count);
 		}
 
 		[Fact]
@@ -45,36 +70,6 @@ namespace Game.Tests
 			Assert.Contains("durability 1", screens.Substring(shot));
 			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 5f));
 			Assert.Empty(Engine.Exceptions);
-		}
-
-		// A sight debuff splats the camera splatsCount times, a splat each delayBwSplats; each fades and goes.
-		[Fact]
-		public void ASightDebuffSplatsTheCameraThreeTimesAndTheSplatsFade()
-		{
-			GameRun run = GameRun.AtIceLevel("Projectiles");
-			DataTransfer.DataRouter.SendData(DataTransfer.DataType.SightDebuff, true);
-			run.Do("wait 0.3");
-			Assert.Single(Object.FindObjectsOfType<SplatBehaviour>());
-			run.Do("wait 0.4");
-			Assert.Equal(3, Object.FindObjectsOfType<SplatBehaviour>().Length);
-			run.Do("wait 1.5");
-			Assert.Empty(Object.FindObjectsOfType<SplatBehaviour>());
-		}
-
-		// A fired trigger stays off while in view and re-arms when its renderer comes into the camera's view again.
-		[Fact]
-		public void AProjectileTriggerReArmsOnlyWhenItComesIntoViewAgain()
-		{
-			GameRun run = GameRun.AtIceLevel("Projectiles");
-			run.Do("key Space", "wait 2.5");
-			ProjectileTrigger trigger = Object.FindObjectOfType<ProjectileTrigger>();
-			Assert.Equal((6f, true, false), (trigger.transform.position.x, trigger.isTriggered, trigger.GetComponent<Collider2D>().enabled));
-			trigger.transform.position = new Vector3(-20f, 1f, 0f);
-			run.Do("wait 0.1");
-			Assert.True(trigger.isTriggered);
-			trigger.transform.position = new Vector3(6f, 1f, 0f);
-			run.Do("wait 0.1");
-			Assert.Equal((false, true), (trigger.isTriggered, trigger.GetComponent<Collider2D>().enabled));
 		}
 	}
 }

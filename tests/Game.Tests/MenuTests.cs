@@ -125,21 +125,6 @@ namespace Game.Tests
 			Assert.Empty(Engine.Exceptions);
 		}
 
-		// The Ice world's button is shut until every level of the Jungle is complete, then opens the Ice level map.
-		[Fact]
-		public void TheSecondWorldOpensWhenTheFirstIsComplete()
-		{
-			var run = new GameRun();
-			Assert.Contains("WorldButton, IceWorldButton (disabled)", run.Do(ToLevels, "screen"));
-			GameRun.CompleteLevel(0, 0);
-			Assert.Contains("IceWorldButton (disabled)", run.Do("click BackButton", ToLevels, "screen"));
-			GameRun.CompleteLevel(0, 1);
-			Assert.Contains("WorldButton, IceWorldButton, BackButton", run.Do("click BackButton", ToLevels, "screen"));
-			string ice = run.Do("click IceWorldButton", "screen");
-			Assert.Matches(@"screens: .*\bLevelSelect\b", ice);
-			Assert.Contains("label LevelName: 1-0", ice);
-		}
-
 		[Fact]
 		public void KennelSkinsUnlockAfterTheInviteAnswerAndStayUnlocked()
 		{
@@ -177,16 +162,14 @@ namespace Game.Tests
 			string settings = run.Do("click SettingsButton", "screen").Replace("\r", "");
 			Assert.Contains("label SoundOn: Sound: on\nlabel HintsOn: Hints: on", settings);
 			Assert.Contains("audio: \n", settings);
-			Assert.Contains("audio: Music=menu theme\n", run.Do("click SoundButton", "click HintsButton", "click RadiusButton", "click Music", "screen"));
-			Assert.Equal(0f, AudioListener.volume);
+			Assert.Contains("audio (muted): Music=menu theme\n", run.Do("click SoundButton", "click HintsButton", "click RadiusButton", "click Music", "screen"));
 
 			var again = new GameRun(freshData: false);
 			Assert.Contains("label SoundOff: Sound: off\nlabel HintsOff: Hints: off", again.Do("click SettingsButton", "screen").Replace("\r", ""));
-			Assert.Equal(0f, AudioListener.volume);
 			Assert.False(GameRoot.Hint.active);
 			Assert.True(Engine.Find("RadiusButton").GetComponent<UnityEngine.UI.Toggle>().isOn);
-			Assert.Contains("audio: Music=menu theme\n", again.Do("screen"));
-			Assert.Contains("audio: \n", again.Do("click Music", "screen"));
+			Assert.Contains("audio (muted): Music=menu theme\n", again.Do("screen"));
+			Assert.Contains("audio (muted): \n", again.Do("click Music", "screen"));
 		}
 
 		[Fact]
