@@ -168,7 +168,7 @@ namespace GameHost
 			Add<BoxCollider2D>(bomb, b => { b.isTrigger = true; b.size = new Vector2(0.6f, 0.6f); b.offset = new Vector2(0f, 0.3f); });
 			Add<DamageListener>(bomb);
 			Add<IAHint>(bomb, h => h.ignore = true);
-			Add<ExplosiveTrapBehaviour>(bomb, e => { e.VFXPrefab = parts.prefab("Explosion"); e.soundManager = Sounds(bomb, new[] { PlaylistType.Idle, PlaylistType.Destroy }); });
+			Add<ExplosiveTrapBehaviour>(bomb, e => { e.VFXPrefab = Effect("Explosion"); e.soundManager = Sounds(bomb, new[] { PlaylistType.Idle, PlaylistType.Destroy }); });
 			parts.Spawnable(CustomItemType.StaticTrap, CustomItemType.BombDetermined, bomb);
 
 			GameObject sand = parts.prefab("Quicksand");

@@ -68,7 +68,7 @@ namespace GameHost
 			{
 				p.speed = 12f;
 				p.contactLayers = 1 << Layer(PhysicalLayers.TRAP) | 1 << Layer(PhysicalLayers.NPC);
-				p.breakEffect = Engine.Prefab("Hook break effect");
+				p.breakEffect = Effect("Hook break effect");
 			});
 			return avatar;
 		}

@@ -24,7 +24,7 @@ namespace GameHost
 			{
 				s.force = 0.5f;
 				s.animationManager = Toggler(drift);
-				s.vfx = parts.prefab("Snow puff");
+				s.vfx = Effect("Snow puff");
 				s.soundManager = Sounds(drift, new[] { PlaylistType.Idle, PlaylistType.Destroy });
 			});
 			parts.Spawnable(CustomItemType.StaticTrap, CustomItemType.SlowDownTrap, drift);
@@ -59,7 +59,7 @@ namespace GameHost
 				c.contactLayers = player;
 				c.force = 6f;
 				c.destructDelay = 0.5f;
-				c.destructionVFX = parts.prefab("Ice shatter");
+				c.destructionVFX = Effect("Ice shatter");
 				c.soundManager = Sounds(block, new[] { PlaylistType.Destroy });
 			});
 			GameObject thinIce = Block("Thin ice", 6f);
@@ -68,7 +68,7 @@ namespace GameHost
 			Add<TimeBasedDestructable>(thinIce, t =>
 			{
 				t.destructDelay = 0.5f;
-				t.destructionVFX = parts.prefab("Ice shatter");
+				t.destructionVFX = Effect("Ice shatter");
 				t.soundManager = Sounds(thinIce, new[] { PlaylistType.Destroy });
 			});
 			parts.Spawnable(CustomItemType.FragileObstacle, CustomItemType.CrashingTrap, block);

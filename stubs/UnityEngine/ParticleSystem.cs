@@ -5,13 +5,17 @@ namespace UnityEngine
 	{
 		internal float duration = 1f;
 		float _playedAt = float.NegativeInfinity;
+		int _emitted;
 
 		public bool loop { get; set; }
 		public bool isPlaying { get { return IsAlive(true); } }
+		// the particles emitted since the last Play, while it plays
+		public int particleCount { get { return isPlaying ? _emitted : 0; } }
 
 		public void Play()
 		{
 			_playedAt = Time.time;
+			_emitted = 0;
 		}
 
 		public void Stop()
@@ -21,7 +25,8 @@ namespace UnityEngine
 
 		public void Emit(int count)
 		{
-			if (!isPlaying) _playedAt = Time.time;
+			if (!isPlaying) Play();
+			_emitted += count;
 		}
 
 		public bool IsAlive(bool withChildren)

@@ -44,18 +44,24 @@ namespace Game.Tests
 		}
 
 		// What DashboardState's exit does with a completed level: Soomla's Level.End (heard by the LevelManager) and the
-		// world's completion check; with fullScore, that score of the level at 100 first.
-		public static void CompleteLevel(int world, int index, string fullScore = null)
+		// world's completion check; only a precondition of the Ice levels' tests.
+		public static void CompleteLevel(int world, int index)
 		{
 			GameRoot.Level.SelectWorld(GameRoot.Level.worlds[world].GetId());
 			GameRoot.Level.SelectLevel(index);
 			Soomla.Levelup.Level level = GameRoot.Level.GetCurrentLevel();
 			Assert.True(level.Start());
-			if (fullScore != null)
-				level.Scores[level.ID + fullScore].Inc(100);
 			level.End(true);
 			GameRoot.Level.CheckWorldCompletitionById(GameRoot.Level.worlds[world].GetId());
 			GameRoot.Level.UnselectWorld();
+		}
+
+		// Level 1 from the menu, played by the bot to the dashboard (every coin and the rare item) and left for the level map.
+		public void PlayFirstLevel()
+		{
+			Do("click PlayButton", "click WorldButton", "click LevelButton(Clone)#1", "click StartLevelButton", "wait 0.5", "key Space", "key B");
+			Assert.Contains("screens: Dashboard", WaitFor("screens: Dashboard", 120));
+			Do("click DashboardExitButton");
 		}
 
 		// A fresh run with world 0 complete, started from the menu in world 1's level of that name (Scenes.IceLevels).

@@ -114,6 +114,7 @@ namespace Game.Tests
 			Assert.Contains("screens: Dashboard", screen);
 			Assert.Equal(new[] { 1f }, sent);
 			Assert.Equal(0f, avatar.GetLayerWeight(avatar.GetLayerIndex("Hypnotized layer")));
+			Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name == "Explosion(Clone)");
 			Assert.Empty(Engine.Exceptions);
 		}
 

@@ -54,8 +54,8 @@ namespace Game.Tests
 		public void TheTutorialLevelStopsAtEachObjectiveShowsItsCardAndGoesOnAlsoAfterARevive()
 		{
 			var run = new GameRun();
-			GameRun.CompleteLevel(0, 0);
-			run.Do("click PlayButton", "click WorldButton", "click LevelButton(Clone)#2", "click StartLevelButton");
+			run.PlayFirstLevel();
+			run.Do("click LevelButton(Clone)#2", "click StartLevelButton");
 			string hop = run.Do("wait 0.5", "key Space", "wait 3", "screen");
 			Assert.Contains("screens: Tutorial", hop);
 			Assert.Contains("label TutorialDescription: Tap to hop over the gaps.", hop);

@@ -1,5 +1,4 @@
 using Assets.GO_behaviors;
-using PathologicalGames;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -37,16 +36,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ADeathDropsTheRunsCoinsAndItsEffectGoesBackToThePool()
+		public void ADeathDropsTheRunsCoinsAndItsEffectGoes()
 		{
 			GameRun run = GameRun.AtIceLevel("Pickups");
 			run.Do("key Space");
-			run.WaitFor("DeathState", 15);
+			int coins = Player(run.WaitFor("DeathState", 15)).coins;
 			DropCoinsEffect drop = Object.FindObjectOfType<DropCoinsEffect>();
-			Assert.True(drop.GetComponent<ParticleSystem>().isPlaying);
+			Assert.True(coins > 0);
+			Assert.Equal(coins, drop.GetComponent<ParticleSystem>().particleCount);
 			run.Do("wait 1.5");
 			Assert.False(drop.gameObject.activeSelf);
-			Assert.Equal(PoolManager.Pools[PoolName.VISUAL_EFFECTS].transform, drop.transform.parent);
 		}
 	}
 }

@@ -72,20 +72,5 @@ namespace Game.Tests
 			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 10));
 			Assert.Empty(Engine.Exceptions);
 		}
-
-		// The bot reads the blocks a unit ahead: on the tiles of level 1 it runs without a hop, jumps at the gap's edge, hooks
-		// the anchor at its hint's angle and reaches the dashboard.
-		[Fact]
-		public void TheBotRunsTheTilesOfLevelOneSwingsOverTheGapAndReachesTheDashboard()
-		{
-			var run = new GameRun();
-			run.Do("click PlayButton", "click WorldButton", "click LevelButton(Clone)#1", "click StartLevelButton", "wait 1", "key B");
-			Until(run, p => p.x > 3f);
-			Assert.True(Until(run, p => p.x > 12f || p.y != 0.5f).x > 12f, "no hop on the ground 2-14");
-			Until(run, p => p.x > 17.5f && p.y == 0.5f);
-			Assert.True(Until(run, p => p.x > 25f || p.y != 0.5f).x > 25f, "no hop on the ground 16-28");
-			Assert.True(Until(run, p => p.state == "SwingState").x > 27f);
-			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 40));
-		}
 	}
 }

@@ -123,6 +123,7 @@ namespace Game.Tests
 			Assert.True(Player(past).x > 41f, past);
 			Assert.Contains("TraitSecondary TrapShootingActivate cooldown", past);
 			Assert.Contains("durability 3", past);
+			Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<UnityEngine.Transform>(), t => t.name == "Hook break effect(Clone)");
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

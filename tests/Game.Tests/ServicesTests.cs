@@ -25,15 +25,15 @@ namespace Game.Tests
 		}
 
 		// World 1's levels done before, then level 1 by the bot and level 2, the tutorial, by the bot and the taps its objectives
-		// wait for, then out to the menu.
+		// wait for, then out to the menu, where the Ice world, shut before, opens.
 		[Fact]
-		public void CompletingTheLastLevelsUnlocksATrophyOnTheSplashAndTheShelfAfterARestart()
+		public void CompletingTheLastLevelsUnlocksATrophyOnTheSplashAndTheShelfAfterARestartAndTheIceWorld()
 		{
 			var run = new GameRun();
 			for (int i = 0; i < GameHost.Scenes.IceLevels.Length; i++)
 				GameRun.CompleteLevel(1, i);
-			run.Do(ToLevel);
-			run.Do("key Space", "key B");
+			Assert.Contains("WorldButton, IceWorldButton (disabled)", run.Do("click PlayButton", "screen"));
+			run.Do("click WorldButton", "click LevelButton(Clone)", "click StartLevelButton", "wait 0.5", "key Space", "key B");
 			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 120));
 			run.Do("click NextButton", "wait 0.5", "key Space", "key B");
 			Assert.Equal(800f / 9f, GameRoot.Achievements.Progress<AdventureDog>(), 3);
@@ -53,6 +53,7 @@ namespace Game.Tests
 			}
 			Assert.Contains("Adventure Dog", splashes);
 			Assert.DoesNotContain("NewTrophyScreen", screen);
+			Assert.Contains("label LevelName: 1-0", run.Do("click BackButton", "click IceWorldButton", "screen"));
 
 			var again = new GameRun(freshData: false);
 			Assert.Equal(100f, GameRoot.Achievements.Progress<AdventureDog>());
@@ -71,12 +72,6 @@ namespace Game.Tests
 			GameRoot.Storage.StoreData<TotalUsedCharactersData, string>("vg_03");
 			Assert.Equal(200f / 3f, GameRoot.Achievements.Progress<ThreeHeroes>(), 3);
 
-			// A rare item found in one of nine levels: a ninth of GoodNose, a 36th of BestFriend (four averaged).
-			GameRun.CompleteLevel(0, 0, Prefs.SCORE_RARE_PREFIX);
-			Assert.Equal(100f / 9f, GameRoot.Achievements.Progress<GoodNose>(), 3);
-			Assert.Equal(100f / 36f, GameRoot.Achievements.Progress<BestFriend>(), 3);
-			Assert.Equal(0f, GameRoot.Achievements.Progress<HungryDog>());
-
 			// At 100 its splash, gone on SplashEnd.
 			GameRoot.Storage.StoreData<TotalUsedCharactersData, string>("vg_04");
 			Assert.Contains("label TrophyName: 3 Dogs are better than 1", run.Do("screen"));
@@ -88,18 +83,20 @@ namespace Game.Tests
 		public void TheSaveFileKeepsEverySlotAndThePrefsAndLevelRecordsSurviveARestart()
 		{
 			var run = new GameRun();
-			GameRun.CompleteLevel(0, 0, Prefs.SCORE_COINS_PREFIX);
+			run.PlayFirstLevel();
 			GameRoot.Storage.StoreData<TotalUsedCharactersData, string>("vg_03");
 			GameRoot.Storage.StoreData<SocialActionsData, SocialActionType>(SocialActionType.FriendInvited);
 			GameRoot.Storage.StoreData<FirstTimeData, string>(DataType.LevelStart.ToString());
 			GameRoot.Storage.SaveAll();
 
 			new GameRun(freshData: false);
-			Assert.Equal(new List<string> { "vg_03" }, GameRoot.Storage.GetGameData<TotalUsedCharactersData, List<string>>());
+			Assert.Equal(new List<string> { "vg_02", "vg_03" }, GameRoot.Storage.GetGameData<TotalUsedCharactersData, List<string>>());
 			Assert.Equal(new List<SocialActionType> { SocialActionType.FriendInvited },
 				GameRoot.Storage.GetGameData<SocialActionsData, List<SocialActionType>>());
 			Assert.True(GameRoot.Storage.GetGameData<FirstTimeData, Dictionary<string, bool>>()[DataType.LevelStart.ToString()]);
-			Assert.Equal(100f / 9f, GameRoot.Achievements.Progress<HungryDog>(), 3);
+			// every coin and the rare item in one of nine levels: a ninth of each
+			foreach (float progress in new[] { GameRoot.Achievements.Progress<HungryDog>(), GameRoot.Achievements.Progress<GoodNose>(), GameRoot.Achievements.Progress<BestFriend>() })
+				Assert.Equal(100f / 9f, progress, 3);
 			Assert.Equal(8, GameRoot.Storage.GetGameData<AchievementsData, List<AchievementItem>>().Count);
 			GameRoot.Level.SelectWorld(CustomItemType.JungleWorld);
 			Assert.True(GameRoot.Level.GetLevelById("world0level0").IsCompleted());
@@ -138,12 +135,9 @@ namespace Game.Tests
 		public void LogInAndInviteAnswerAsCancelledAndTheInviteIsSaved()
 		{
 			var run = new GameRun();
-			string room = run.Do("click TrophyButton", "screen");
-			Assert.Matches(@"buttons: .*\bLogInButton\b", room);
-			Assert.DoesNotContain("Connected", room);
-			string after = run.Do("click LogInButton", "screen");
-			Assert.Matches(@"buttons: .*\bLogInButton\b", after);
-			Assert.DoesNotContain("Connected", after);
+			string logIn = Printed(() => run.Do("click TrophyButton", "click LogInButton"));
+			Assert.Contains("FacebookManager > Log in = False", logIn);
+			Assert.Contains("FacebookManager > Log in with publishing rights = False", logIn);
 			Assert.Contains("label TrophyName: Thank you!", run.Do("click InviteButton", "screen"));
 
 			new GameRun(freshData: false);
@@ -156,10 +150,7 @@ namespace Game.Tests
 			var run = new GameRun();
 			string first = Printed(() =>
 			{
-				run.Do(ToLevel);
-				run.Do("key Space", "key B");
-				run.WaitFor("screens: Dashboard", 120);
-				run.Do("click DashboardExitButton");
+				run.PlayFirstLevel();
 			});
 			Assert.Contains("Analytics: PlayButtonPressed {PlayButtonPressed=True}", first);
 			Assert.Contains("Analytics: LevelStart_firstTime {LevelSelect=True}", first);
