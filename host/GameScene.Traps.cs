@@ -48,7 +48,9 @@ namespace GameHost
 			});
 			parts.Spawnable(CustomItemType.StaticTrap, CustomItemType.DropTrap, icicle);
 
-			// the crushing ice block falls by its force (no gravity until it lands); thin ice breaks once stood on long enough
+			// the crushing ice block falls by its force (no gravity until it lands); thin ice breaks once stood on long enough;
+			// both shatter alike
+			GameObject shatter = Effect("Ice shatter");
 			GameObject block = parts.prefab("Ice block");
 			block.layer = Layer(PhysicalLayers.TRAP);
 			Add<BoxCollider2D>(block, b => { b.size = new Vector2(1f, 1f); b.offset = new Vector2(0f, 0.5f); });
@@ -59,7 +61,7 @@ namespace GameHost
 				c.contactLayers = player;
 				c.force = 6f;
 				c.destructDelay = 0.5f;
-				c.destructionVFX = Effect("Ice shatter");
+				c.destructionVFX = shatter;
 				c.soundManager = Sounds(block, new[] { PlaylistType.Destroy });
 			});
 			GameObject thinIce = Block("Thin ice", 6f);
@@ -68,7 +70,7 @@ namespace GameHost
 			Add<TimeBasedDestructable>(thinIce, t =>
 			{
 				t.destructDelay = 0.5f;
-				t.destructionVFX = Effect("Ice shatter");
+				t.destructionVFX = shatter;
 				t.soundManager = Sounds(thinIce, new[] { PlaylistType.Destroy });
 			});
 			parts.Spawnable(CustomItemType.FragileObstacle, CustomItemType.CrashingTrap, block);
