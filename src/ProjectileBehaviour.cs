@@ -29,6 +29,7 @@ public class ProjectileBehaviour : MonoBehaviour
 	public virtual void Init()
 	{
 		_damageListener = GetComponent<DamageListener>();
+		_damageListener.DurablityEmptyEvent -= OnBreak;
 		_damageListener.DurablityEmptyEvent += OnBreak; 
 		_damageListener.durability = 1;
 		_acceleration = 1;

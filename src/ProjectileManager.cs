@@ -197,6 +197,7 @@ public class ProjectileManager : SpawnManager, IDataObserver
             _tempBehaviour = _tempObject.GetComponent<ProjectileBehaviour>();
             _tempBehaviour.Init();
             _tempBehaviour.speed = speed;
+            _tempBehaviour.DestroyEvent -= Despawn;
             _tempBehaviour.DestroyEvent += Despawn;
             _tempBehaviour.SetDirection(_tempObject.transform.up);
             _tempBehaviour.Release();
@@ -252,6 +253,8 @@ public class ProjectileManager : SpawnManager, IDataObserver
 
             pos = new Vector2(camRectTopLeft.x, pos.y + (offset * i * dir));
             _tempObject = PathologicalGames.PoolManager.Pools[poolName].Spawn(defaultSpawnPrefab.transform, pos, Quaternion.Euler(0f, 0f, 90f)).gameObject;
+
+            _spawnedObjects.Add(_tempObject);
         }
     }
 
@@ -264,9 +267,12 @@ public class ProjectileManager : SpawnManager, IDataObserver
         {
             _tempObject = null;
             _tempObject = distinctSpawned[i];
+            if (_tempObject != sender.gameObject)
+                continue;
 
             _spawnedObjects.RemoveAt(i);
             PathologicalGames.PoolManager.Pools[poolName].Despawn(_tempObject.transform);
+            break;
         }
     }
 

@@ -87,6 +87,15 @@ namespace Game.Tests
 			Assert.True(revives > 0);
 			Assert.Equal(1, warnings);
 			Assert.Contains("Ice shard(Clone) flying", screen);
+			// two more waves, as the trigger sends them, while the shard flies: its hit on the dog breaks it alone, the others fly on
+			var shards = Object.FindObjectOfType<ProjectileManager>();
+			float durability = Player(screen).durability;
+			shards.TriggerActivated();
+			run.Do("wait 0.6");
+			shards.TriggerActivated();
+			screen = run.Do("wait 1", "screen");
+			Assert.True(Player(screen).durability < durability, screen);
+			Assert.Equal(2, Regex.Matches(screen, @"Ice shard\(Clone\) flying").Count);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
