@@ -136,10 +136,16 @@ public class ProjectileSpawnPoint : SpawnPoint
   {
     Destroy(_marker.gameObject);
 
+    armed = false;                                                              // Ready to be armed for the next wave
+    _launchTimer.onTimeUp -= new Timer.TimeUpDelegate(Spawn);
+    _launchTimer.onTimeUp -= new Timer.TimeUpDelegate(Release);
     _launchTimer.Reset();                                                       // Reset timer
 
     for (int i = 0; i < _projectiles.Count; i++)
     {
+      if (_projectiles[i].launched)                                             // Released with an earlier wave
+        continue;
+
       _projectiles[i].Release();
       SetUpRelease(_projectiles[i]);                                            // Some units need some specific setup before releasing
       OnSpawn(_projectiles[i]);

@@ -54,6 +54,9 @@ namespace Game.Tests
 			Assert.Single(Regex.Matches(hit, @"Bat\(Clone\) flying"));
 			// the broken bat's sound and the coin's at 12
 			Assert.Equal(2, Regex.Matches(hit, "Audio carrier=Destroy").Count);
+			// the bats' id sent again, as a second trigger would: the released spawn points arm for a next wave
+			DataTransfer.DataRouter.SendData<string>(DataTransfer.DataType.ProjectileTriggered, "bats");
+			Assert.Equal(2, Regex.Matches(run.Do("wait 0.5", "screen"), @"Bat\(Clone\) flying").Count);
 		}
 
 		[Fact]
