@@ -62,7 +62,9 @@ public class PreloadedProjectileManager : SpawnManager
                 point.projectilePrefab = pr.GetComponent<ProjectileBehaviour>();
 
                 point.PrepareRelease(comp);
+                point.SpawnEvent -= OnProjectileSpawned;
                 point.SpawnEvent += OnProjectileSpawned;
+                point.DespawnEvent -= OnProjectileDespawned;
                 point.DespawnEvent += OnProjectileDespawned;
                 point.SetTarget(playerTransform);
             }
