@@ -142,6 +142,7 @@ public class PreloadedProjectileManager : SpawnManager
             return;
 
         DataTransfer.DataRouter.UnsubscribeFrom(DataType.ProjectileTriggered, TriggerActivated);
+        DataTransfer.DataRouter.UnsubscribeFrom(DataType.ProjectileDisarmed, TriggerDeactivated);
 
         for (int i = 0; i < spawnPoints.Length; i++)
         {
