@@ -120,7 +120,7 @@ public class ProjectileManager : SpawnManager, IDataObserver
         {
             tempMarker = null;
             tempMarker = _markers[i];
-            var spawnPoint = spawnPoints[i];
+            var spawnPoint = tempMarker.targetTransform;
 
             Vector3 pointPosition = Vector3.zero;
             // Compare layer types to get marker position.

@@ -96,6 +96,11 @@ namespace Game.Tests
 			screen = run.Do("wait 1", "screen");
 			Assert.True(Player(screen).durability < durability, screen);
 			Assert.Equal(2, Regex.Matches(screen, @"Ice shard\(Clone\) flying").Count);
+			// a second trigger within the first one's delay: each warning follows its own point (no exception)
+			shards.TriggerActivated();
+			run.Do("wait 0.1");
+			shards.TriggerActivated();
+			run.Do("wait 0.1");
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
