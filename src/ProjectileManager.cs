@@ -44,7 +44,7 @@ public class ProjectileManager : SpawnManager, IDataObserver
     public void SpeedShift()
     {
         float data = DataTransfer.DataRouter.GetData<float>(DataType.UnbreeakableFocusActivate);
-        speed = _defaultSpeed + (shiftedSpeed - speed) * data;
+        speed = _defaultSpeed + (shiftedSpeed - _defaultSpeed) * data;
         SetSpeed(speed);
     }
 
