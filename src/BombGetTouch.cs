@@ -21,6 +21,7 @@ public class BombGetTouch : SkillGetter
     {
         Initialize();
         _enabled = false;
+        _collider.enabled = false;
     }
 
     void OnCollisionEnter2D(Collision2D collision)

@@ -32,6 +32,7 @@ namespace Game.Tests
 			Assert.Equal(1f, Player(run.Do("wait 3", "screen")).durability);
 			string dead = run.Do("wait 4", "screen");
 			Assert.Equal("DeathState", Player(dead).state);
+			Assert.False(Object.FindObjectOfType<BombGetTouch>().GetComponent<Collider2D>().enabled);
 			Assert.Matches(@"screens: GameOverRevive\r?\n", run.Do("wait 1.5", "screen"));
 			var revived = Player(run.Do("click TapToRevive", "screen"));
 			Assert.Equal((57f, 8, 3f), (revived.x, revived.coins, revived.durability));
