@@ -223,7 +223,7 @@ public sealed class ScoreManager
 		scoreManager._storedBonusDictionary.Clear();
 		foreach (ScoreType key in scoreManager._currentBonusDictionary.Keys)
 		{
-			scoreManager._storedBonusDictionary.Add(key, scoreManager._currentBonusDictionary[key]);
+			scoreManager._storedBonusDictionary.Add(key, new Dictionary<ScoreType, float>(scoreManager._currentBonusDictionary[key]));
 		}
 	}
 
@@ -244,7 +244,7 @@ public sealed class ScoreManager
 		scoreManager._currentBonusDictionary.Clear();
 		foreach (ScoreType key in scoreManager._storedBonusDictionary.Keys)
 		{
-			scoreManager._currentBonusDictionary.Add(key, scoreManager._storedBonusDictionary[key]);
+			scoreManager._currentBonusDictionary.Add(key, new Dictionary<ScoreType, float>(scoreManager._storedBonusDictionary[key]));
 		}
 
 	}

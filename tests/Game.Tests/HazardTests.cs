@@ -44,6 +44,12 @@ namespace Game.Tests
 		public void TheSpikesSwitchNpcAndArrowHurtUntilDeathAndATapRevivesAtTheCheckpoint()
 		{
 			DeadAndRevived();
+			// a bonus added after the last save is taken back by a revive
+			ScoreManager.AddBonus(ScoreType.CommonCollectable, ScoreType.HustlerBonus, 10f);
+			ScoreManager.SaveScoreLocal();
+			ScoreManager.AddBonus(ScoreType.CommonCollectable, ScoreType.HustlerBonus, 10f);
+			ScoreManager.RestoreScoreLocal();
+			Assert.Equal(10f, ScoreManager.StoredBonusesTotal);
 			Assert.Empty(Engine.Exceptions);
 		}
 
