@@ -132,7 +132,7 @@ public class PowerScreenUpUI : MonoBehaviour {
                 otherButton.GetComponent<TweenAlpha>().Play(true);
             }
         }
-        Camera targetCamera = NGUITools.FindCameraForLayer(groupTarget.gameObject.layer);
+        Camera targetCamera = NGUITools.FindCameraForLayer(groupTarget != null ? groupTarget.gameObject.layer : groupParent.layer);
         Camera parentCamera = NGUITools.FindCameraForLayer(groupParent.layer);
         Vector3 buttonParentWorldPosition = button.transform.position;
         Vector3 targetViewportPosition = parentCamera.WorldToViewportPoint(buttonParentWorldPosition);

@@ -92,7 +92,7 @@ namespace Game.Tests
 		public void APowerUpChosenInTheMenuIsTheLevelsMainPowerAndIsSpent()
 		{
 			var run = new GameRun();
-			string level = run.Do(ToLevels, World, FirstLevel, "click UnbreakableFocusPower", "click StartLevelButton", "wait 1", "screen");
+			string level = run.Do(ToLevels, World, FirstLevel, "click TreasureHunterPower", "click UnbreakableFocusPower", "click StartLevelButton", "wait 1", "screen");
 			Assert.Contains("screens: HintsScreen, Game, PowerUpsList, FocusPower,", level);
 			Assert.Contains("power slots: Main UnbreeakableFocusActivate ready", level);
 			Assert.Equal(5, StoreInventory.GetItemBalance("vg_pw_03"));
