@@ -25,6 +25,11 @@ public class FieldUpdater : MonoBehaviour
 		UpdateField();
 	}
 
+	void OnDestroy()
+	{
+		GameRoot.Grow.CurrencyEvent -= UpdateField;
+	}
+
 	void UpdateField()
 	{
 		_label.text = GameRoot.Grow.GetCurrencyBalance().ToString();

@@ -120,7 +120,9 @@ namespace Game.Tests
 
 			StoreInventory.GiveItem("currency_coin", 100);
 			Assert.Contains("label Wallet: " + (coins + 100), run.Do("click BackButton", FirstLevel, "screen"));
+			UILabel wallet = Engine.Find("Wallet").GetComponent<UILabel>();
 			run.Do("click StartLevelButton", "wait 1", "click TreasureHunterPower", "click ConfirmButton", "key P", "click QuitButton", "wait 0.5");
+			Assert.Equal("" + (coins + 100), wallet.text); // the menu's label, left, is not written
 			Assert.Contains("label Wallet: " + coins + "\n", run.Do("click MenuButton", "click HomeButton", "screen"));
 			Assert.Empty(Engine.Exceptions);
 		}
