@@ -61,12 +61,14 @@ public class SettingsController : MonoBehaviour {
 		_sfx = soundToggle.toggled;
 		AudioListener.volume = System.Convert.ToInt32(_sfx);
 		PlayerPrefs.SetInt(Prefs.SFX, System.Convert.ToInt32(_sfx));
+		OnSettingsChanges();
 	}	
 	
 	private void HintsChanged(object sender)	{
 		_hints = hintsToggle.toggled;
 		GameRoot.Hint.active = _hints;
 		PlayerPrefs.SetInt(Prefs.HINTS, System.Convert.ToInt32(_hints));
+		OnSettingsChanges();
 	}
 	#endregion
 }

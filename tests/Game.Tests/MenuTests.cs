@@ -164,7 +164,10 @@ namespace Game.Tests
 			string settings = run.Do("click SettingsButton", "screen").Replace("\r", "");
 			Assert.Contains("label SoundOn: Sound: on\nlabel HintsOn: Hints: on", settings);
 			Assert.Contains("audio: \n", settings);
+			int changes = 0;
+			Object.FindObjectOfType<SettingsController>().SettingsChangeEvent += () => changes++;
 			Assert.Contains("audio (muted): Music=menu theme\n", run.Do("click SoundButton", "click HintsButton", "click RadiusButton", "click Music", "screen"));
+			Assert.Equal(2, changes);
 
 			var again = new GameRun(freshData: false);
 			Assert.Contains("label SoundOff: Sound: off\nlabel HintsOff: Hints: off", again.Do("click SettingsButton", "screen").Replace("\r", ""));
