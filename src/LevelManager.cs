@@ -38,9 +38,9 @@ public class LevelManager : MonoBehaviour, IDataObserver
 			gateParentID = world.ID;
 
 			world = InitLevels (world, worldInfo, worldInfo.levels);
-			CheckWorldCompletitionById (world.ID);
 
 			currentWorld.AddInnerWorld (world);
+			CheckWorldCompletitionById (world.ID);
 		}
 
 		return currentWorld;
@@ -103,6 +103,7 @@ public class LevelManager : MonoBehaviour, IDataObserver
 		SoomlaLevelUp.Initialize(SoomlaLevelUp.InitialWorld);
 
 		CheckTotalWorldCompletition ();
+		LevelUpEvents.OnLevelEnded -= new Action<Level>(OnLevelEnd);
 		LevelUpEvents.OnLevelEnded += new Action<Level>(OnLevelEnd);
 	}
 
@@ -134,6 +135,7 @@ public class LevelManager : MonoBehaviour, IDataObserver
 		for (int i = 0; i < _initialWorld.InnerWorldsMap.Values.Count; i++) 
 		{
 			World world = _initialWorld.GetInnerWorldAt (i);
+			bool completed = true;
 		
 			for (int j = 0; j < world.InnerWorldsMap.Values.Count; j++) 
 			{
@@ -141,11 +143,12 @@ public class LevelManager : MonoBehaviour, IDataObserver
 
 				if(!innerLevel.IsCompleted())
 				{
-					return;
+					completed = false;
 				}
 			}
 
-			world.SetCompleted(true);
+			if (completed)
+				world.SetCompleted(true);
 		}
 	}
 

@@ -192,6 +192,12 @@ namespace Game.Tests
 			run.Do("click ClearProgressButton", "click BackButton", ToLevels, World);
 			Assert.Contains("LevelButton(Clone), LevelButton(Clone) (disabled)", run.Do("screen"));
 			Assert.Equal(0, StoreInventory.GetItemBalance("vg_pw_01"));
+			int ends = 0;
+			DataTransfer.DataRouter.SubscribeTo(DataTransfer.DataType.LevelEnd, () => ends++);
+			first = GameRoot.Level.GetLevelById("world0level0");
+			first.Start();
+			first.End(true);
+			Assert.Equal(1, ends);
 		}
 	}
 }
