@@ -63,7 +63,7 @@ public class FacebookManager
         FB.Mobile.AppInvite(
             new System.Uri(urlApp),
             new System.Uri(urlImage),
-        OnAppInvite);
+        result => { OnAppInvite(result); if (callback != null) callback(); });
     }
 
     public void RequestScores()

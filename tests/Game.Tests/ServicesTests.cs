@@ -139,6 +139,10 @@ namespace Game.Tests
 			Assert.Contains("FacebookManager > Log in = False", logIn);
 			Assert.Contains("FacebookManager > Log in with publishing rights = False", logIn);
 			Assert.Contains("label TrophyName: Thank you!", run.Do("click InviteButton", "screen"));
+			bool answered = false;
+			new FacebookManager().TryInvite(callback: () => answered = true);
+			run.Do("wait 0.1");
+			Assert.True(answered);
 
 			new GameRun(freshData: false);
 			Assert.Contains(SocialActionType.FriendInvited, GameRoot.Storage.GetGameData<SocialActionsData, List<SocialActionType>>());
