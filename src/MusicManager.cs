@@ -65,9 +65,10 @@ public class MusicManager : MonoBehaviour {
 
     public void Stop()
     {
-        if (musicSource.clip != null && CurrentPlayList != null && CurrentPlayList.CurrentItem != null)
+        if (musicSource.clip != null)
         {
-            CurrentPlayList.CurrentItem.isPlaying = false;
+            if (CurrentPlayList != null && CurrentPlayList.CurrentItem != null)
+                CurrentPlayList.CurrentItem.isPlaying = false;
             musicSource.Stop();
         }
     }
@@ -99,7 +100,7 @@ public class Playlist
     {
         if(CurrentItem != null)
         {
-            PlayListItem itm = GetNextItemFrom(_currentItem);
+            PlayListItem itm = GetNextItemFrom(CurrentItem);
 
             if (itm != null)
                 CurrentItem = itm;

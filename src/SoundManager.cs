@@ -79,7 +79,7 @@ using UnityEngine;
                 SoundManager manager = managers[i];
                 if (manager is TSoundManager)
                 {
-                    manager.Play(type);
+                    manager.SetPlayList(type);
                     return;
                 }
             }

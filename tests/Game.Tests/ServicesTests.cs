@@ -184,6 +184,15 @@ namespace Game.Tests
 			float x = float.Parse(Regex.Match(run.WaitFor("Sfx=checkpoint", 60), @"player: \w+ at \(([\d.]+),").Groups[1].Value, CultureInfo.InvariantCulture);
 			Assert.InRange(x, 56.5f, 59f);
 			Assert.Contains("audio: Music=jungle theme, Sfx=level clear", run.WaitFor("screens: Dashboard", 120));
+			// a playlist set on a sub-manager plays on its Play, not before
+			SoundManager sound = UnityEngine.Object.FindObjectOfType<Player>().sound;
+			sound.SetPlayList<BodySounds>(PlaylistType.Hit);
+			Assert.DoesNotContain("BodySounds=Hit", run.Do("screen"));
+			sound.Play<BodySounds>();
+			Assert.Contains("BodySounds=Hit", run.Do("screen"));
+			var playlist = new Playlist { items = new[] { new PlayListItem { index = 0 }, new PlayListItem { index = 1 } } };
+			playlist.SelectNextItem();
+			Assert.Equal(1, playlist.CurrentItem.index);
 			Assert.Empty(UnityStandIn.Engine.Exceptions);
 		}
 	}
