@@ -59,6 +59,7 @@ public class PowerUpManager : MonoBehaviour
                 PowerUpSlot slot = powerUpSlots[j];
 
                 slot.TrySetBalance(good.ID, good.GetBalance());
+                slot.PowerEndEvent -= OnActionEnded;
                 slot.PowerEndEvent += OnActionEnded;
             }
         }
@@ -92,6 +93,7 @@ public class PowerUpManager : MonoBehaviour
             }
                         
             slot.Balance = value;
+            slot.PowerEndEvent -= OnActionEnded;
             slot.PowerEndEvent += OnActionEnded;
         }
     }
