@@ -50,7 +50,7 @@ public class BlockWreck : SkillGetter
 	
 	void OnTriggerExit2D(Collider2D trigger)
 	{
-        if (1 << trigger.gameObject.layer == solidLayers)
+        if ((1 << trigger.gameObject.layer & solidLayers) != 0)
             OnGetTriggerLeaveInfo(trigger);
     }
 
