@@ -70,15 +70,16 @@ public class DataStorage : MonoBehaviour
 	{		
 		if (File.Exists (Config.SAVES_DIRECTORY)) {
 			var bf = new BinaryFormatter ();
-			var file = File.Open (Config.SAVES_DIRECTORY, FileMode.Open);
-			var data = (List <GameData>)bf.Deserialize (file);
+			using (var file = File.Open (Config.SAVES_DIRECTORY, FileMode.Open)) {
+				var data = (List <GameData>)bf.Deserialize (file);
 
-			if (data == null)
-				InitStorageList ();
-			else
-				storedDataList = data;
+				if (data == null)
+					InitStorageList ();
+				else
+					storedDataList = data;
 			
-			file.Close ();
+				file.Close ();
+			}
 		} else {			
 			InitStorageList ();
 		}
