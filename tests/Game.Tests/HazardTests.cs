@@ -32,6 +32,7 @@ namespace Game.Tests
 			Assert.Equal(1f, Player(run.Do("wait 3", "screen")).durability);
 			string dead = run.Do("wait 4", "screen");
 			Assert.Equal("DeathState", Player(dead).state);
+			Assert.False(Object.FindObjectOfType<BombGetTouch>().GetComponent<Collider2D>().enabled);
 			Assert.Matches(@"screens: GameOverRevive\r?\n", run.Do("wait 1.5", "screen"));
 			var revived = Player(run.Do("click TapToRevive", "screen"));
 			Assert.Equal((57f, 8, 3f), (revived.x, revived.coins, revived.durability));
@@ -43,6 +44,12 @@ namespace Game.Tests
 		public void TheSpikesSwitchNpcAndArrowHurtUntilDeathAndATapRevivesAtTheCheckpoint()
 		{
 			DeadAndRevived();
+			// a bonus added after the last save is taken back by a revive
+			ScoreManager.AddBonus(ScoreType.CommonCollectable, ScoreType.HustlerBonus, 10f);
+			ScoreManager.SaveScoreLocal();
+			ScoreManager.AddBonus(ScoreType.CommonCollectable, ScoreType.HustlerBonus, 10f);
+			ScoreManager.RestoreScoreLocal();
+			Assert.Equal(10f, ScoreManager.StoredBonusesTotal);
 			Assert.Empty(Engine.Exceptions);
 		}
 

@@ -92,7 +92,7 @@ namespace Game.Tests
 		public void APowerUpChosenInTheMenuIsTheLevelsMainPowerAndIsSpent()
 		{
 			var run = new GameRun();
-			string level = run.Do(ToLevels, World, FirstLevel, "click UnbreakableFocusPower", "click StartLevelButton", "wait 1", "screen");
+			string level = run.Do(ToLevels, World, FirstLevel, "click TreasureHunterPower", "click UnbreakableFocusPower", "click StartLevelButton", "wait 1", "screen");
 			Assert.Contains("screens: HintsScreen, Game, PowerUpsList, FocusPower,", level);
 			Assert.Contains("power slots: Main UnbreeakableFocusActivate ready", level);
 			Assert.Equal(5, StoreInventory.GetItemBalance("vg_pw_03"));
@@ -120,7 +120,9 @@ namespace Game.Tests
 
 			StoreInventory.GiveItem("currency_coin", 100);
 			Assert.Contains("label Wallet: " + (coins + 100), run.Do("click BackButton", FirstLevel, "screen"));
+			UILabel wallet = Engine.Find("Wallet").GetComponent<UILabel>();
 			run.Do("click StartLevelButton", "wait 1", "click TreasureHunterPower", "click ConfirmButton", "key P", "click QuitButton", "wait 0.5");
+			Assert.Equal("" + (coins + 100), wallet.text); // the menu's label, left, is not written
 			Assert.Contains("label Wallet: " + coins + "\n", run.Do("click MenuButton", "click HomeButton", "screen"));
 			Assert.Empty(Engine.Exceptions);
 		}
@@ -162,7 +164,10 @@ namespace Game.Tests
 			string settings = run.Do("click SettingsButton", "screen").Replace("\r", "");
 			Assert.Contains("label SoundOn: Sound: on\nlabel HintsOn: Hints: on", settings);
 			Assert.Contains("audio: \n", settings);
+			int changes = 0;
+			Object.FindObjectOfType<SettingsController>().SettingsChangeEvent += () => changes++;
 			Assert.Contains("audio (muted): Music=menu theme\n", run.Do("click SoundButton", "click HintsButton", "click RadiusButton", "click Music", "screen"));
+			Assert.Equal(2, changes);
 
 			var again = new GameRun(freshData: false);
 			Assert.Contains("label SoundOff: Sound: off\nlabel HintsOff: Hints: off", again.Do("click SettingsButton", "screen").Replace("\r", ""));
@@ -187,6 +192,12 @@ namespace Game.Tests
 			run.Do("click ClearProgressButton", "click BackButton", ToLevels, World);
 			Assert.Contains("LevelButton(Clone), LevelButton(Clone) (disabled)", run.Do("screen"));
 			Assert.Equal(0, StoreInventory.GetItemBalance("vg_pw_01"));
+			int ends = 0;
+			DataTransfer.DataRouter.SubscribeTo(DataTransfer.DataType.LevelEnd, () => ends++);
+			first = GameRoot.Level.GetLevelById("world0level0");
+			first.Start();
+			first.End(true);
+			Assert.Equal(1, ends);
 		}
 	}
 }
