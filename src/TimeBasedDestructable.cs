@@ -31,7 +31,7 @@ public class TimeBasedDestructable : DestructableBehavior
     {
         if ((1 << trigger.gameObject.layer & contactLayers) != 0)
         {
-            if (_desructiveTimer.isTicking) _desructiveTimer.Resume();
+            if (_desructiveTimer.isTicking || _desructiveTimer.isPaused) _desructiveTimer.Resume();
             else _desructiveTimer.StartTimer();
         }
     }

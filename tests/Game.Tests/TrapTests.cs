@@ -24,6 +24,7 @@ namespace Game.Tests
 			var seen = new HashSet<string>();
 			float durability = 3f, slowestOnDrift = 3f;
 			string screen = "";
+			float jumpedOnThinIce = 0f, thinIceGone = 0f;
 			for (int i = 0; i < 500 && !screen.Contains("screens: Dashboard"); i++)
 			{
 				screen = run.Do("wait 0.25", "screen");
@@ -48,6 +49,14 @@ namespace Game.Tests
 					seen.Add("gate off");
 				if (p[1] < -0.4f && !screen.Contains("Thin ice"))
 					seen.Add("thin ice broke");
+				// a jump off the thin ice pauses its countdown: it goes on at the landing, not from the start
+				if (jumpedOnThinIce == 0f && p[0] > 86.3f && p[1] > 0.4f && p[1] < 0.6f && screen.Contains("Thin ice"))
+				{
+					run.Do("key Space");
+					jumpedOnThinIce = p[0];
+				}
+				if (jumpedOnThinIce > 0f && thinIceGone == 0f && !screen.Contains("Thin ice"))
+					thinIceGone = p[0];
 				if (p[0] > 45f && seen.Add("focus"))
 				{
 					Assert.Contains("Trap 0.5", run.Do("key A", "screen"));
@@ -56,6 +65,7 @@ namespace Game.Tests
 			}
 			Assert.Contains("screens: Dashboard", screen);
 			Assert.Equal(1.5f, slowestOnDrift);
+			Assert.True(jumpedOnThinIce > 0f && thinIceGone < jumpedOnThinIce + 2.8f, "jumped at " + jumpedOnThinIce + ", the ice gone at " + thinIceGone);
 			foreach (var (from, to) in new[] { (16f, 19f), (35f, 38f), (46f, 57f), (63f, 67f), (74f, 80f), (87f, 92f) })
 				Assert.True(hits.Any(x => x > from && x < to), "a hit between " + from + " and " + to + ": " + string.Join(", ", hits));
 			Assert.DoesNotContain(hits, x => x > 20f && x < 33f);
