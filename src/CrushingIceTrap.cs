@@ -10,7 +10,7 @@ public class CrushingIceTrap : DestructableBehavior
 	public string 	id 				= "0";
 	public float	force			= 10f;
 	public Vector2	direction		= Vector2.down;
-	public LayerMask	contactLayers		= (LayerMask)9;
+	public LayerMask	contactLayers		= (LayerMask)(1 << 9);
 	#endregion 
 
 	#region Private Members
@@ -37,6 +37,7 @@ public class CrushingIceTrap : DestructableBehavior
 		_timer.onTimeUp += Fall;
 
 		_damageListener = GetComponent<DamageListener>();
+		_damageListener.DurablityEmptyEvent -= OnDurabilityEmpty;
 		_damageListener.DurablityEmptyEvent += OnDurabilityEmpty;
 
 		DataRouter.SubscribeTo(DataType.TrapTriggerStart, OnTrapTriggerStart);

@@ -12,10 +12,9 @@ public class SuperTrapTriggerBehaviour : MonoBehaviour {
     private bool _activated;
 
     /// <summary>
-    /// Read as a mask, 9 is binary 1001, so layers 0 and 3 match unless the Inspector sets another
-    /// value.
+    /// Read as a mask, so only layer 9 (Player) matches unless the Inspector sets another value.
     /// </summary>
-    public LayerMask contactLayers = 9;
+    public LayerMask contactLayers = 1 << 9;
 
     // Use this for initialization
     void Start () {

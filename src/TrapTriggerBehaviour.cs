@@ -16,7 +16,7 @@ public class TrapTriggerBehaviour : MonoBehaviour {
     [SerializeField]
     private bool _activated;
 
-    public LayerMask contactLayers = 9;
+    public LayerMask contactLayers = 1 << 9;
 
     // Use this for initialization
     void Start () {

@@ -11,7 +11,7 @@ namespace SpawnStrategy
 		protected bool _activated;
 
 		public string id = "0";
-		public LayerMask contactLayers = 9;
+		public LayerMask contactLayers = 1 << 9;
 
 		public abstract void Init();
 
