@@ -87,6 +87,7 @@ public class DragonAnimationManager : MonoBehaviour
     private void CheckOrbreleased ()
     {
         if (_animator.GetBehaviour<DropGlobeStateBehaviour> ().released) {
+            _animator.GetBehaviour<DropGlobeStateBehaviour> ().released = false;
             AnchorReleased ();
             DropAnchor (false);
         }
@@ -97,7 +98,7 @@ public class DragonAnimationManager : MonoBehaviour
         head.rotation = Quaternion.Lerp (head.rotation, _defaultHeadRotation, Time.deltaTime*10);
 		_animator.SetFloat (distanceHashId, 0);
 		_animator.SetBool (attackHashId, false);
-        _animator.SetLayerWeight (dropLayerIndex, 0);
+        _animator.SetLayerWeight (attackLayerIndex, 0);
 	}
 
 	public void Attack (float distance)
@@ -131,8 +132,8 @@ public class DragonAnimationManager : MonoBehaviour
         // head sign direction fit
 		angle -= Vector3.Angle (head_dir, Vector3.right) * Mathf.Sign (head_dir.x);
 
-        float maxAngle = (Vector3.Angle (head_dir, Vector3.right) - maxHeadAngle * Mathf.Sign (head_dir.x)) * -1 * 1;
-        float minAngle = Vector3.Angle (head_dir, Vector3.right) - maxHeadAngle * Mathf.Sign (head_dir.x) * 1;
+        float maxAngle = (Vector3.Angle (head_dir, Vector3.right) + maxHeadAngle) * -1 * 1;
+        float minAngle = Vector3.Angle (head_dir, Vector3.right) + maxHeadAngle * 1;
 
 		angle = Mathf.Clamp (angle, maxAngle, minAngle);
 

@@ -26,9 +26,21 @@ namespace Game.Tests
 			Assert.Equal("SwingState", swing.state);
 			AnchorHolderBehaviour holder = Object.FindObjectOfType<AnchorHolderBehaviour>();
 			Assert.True(holder.transform.position.x > 46f, "the dragon flies on: " + holder.transform.position);
-			var dropped = Player(run.Do("wait 1.2", "screen"));
+			DragonAnimationManager dragon = holder.holder;
+			int released = 0;
+			dragon.OrbReleasedEvent += () => released++;
+			// with the dog as its target (as a SwingAnchorManager gives it) and in its reach at the top of the swing, the head
+			// turns to the dog by less than maxHeadAngle; once out of reach it idles
+			dragon.maxAttackDistance = 3f;
+			holder.SetTarget = Object.FindObjectOfType<Player>().transform;
+			run.Do("wait 0.6");
+			Assert.InRange(dragon.head.rotation.eulerAngles.z, 25f, 50f);
+			var dropped = Player(run.Do("wait 0.6", "screen"));
 			Assert.True(dropped.state != "SwingState" && dropped.x > 47f, dropped.ToString());
 			Assert.True(holder.anchor.position.y < holder.transform.position.y && !holder.GetComponent<TransformMover>().canMove);
+			Assert.Equal(1, released);
+			Animator animator = dragon.GetComponent<Animator>();
+			Assert.Equal(0f, animator.GetLayerWeight(animator.GetLayerIndex("Attack Layer")));
 			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 10));
 			Assert.Empty(Engine.Exceptions);
 		}
