@@ -84,6 +84,7 @@ namespace NPCLogic
 		public override void Dispose()
 		{
 			ResetTimer ();
+			_behaviour.TouchPlayerEvent -= HitTarget;
 			base.Dispose ();
 		}
 	}

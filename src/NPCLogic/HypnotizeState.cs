@@ -61,7 +61,7 @@ namespace NPCLogic
 			ResetTimer (_attackTimer);
 			_animationManager.Idle ();
 			_behaviour.skillManager.DisableSkill<HypnotizeSkill>();
-			Dispose ();
+			_recoilTimer.StartTimer ();
 		}
 
 		private void ReturnToCalm()

@@ -89,6 +89,7 @@ namespace NPCLogic
 				_direction *= -1;
 				_state = new IdleState (typeof(PatrolState));
 				_state.Initialize (_behaviour);
+				Dispose ();
 			} else
 			{
 				_movementOperator.UpdateMovement (_direction);
@@ -123,6 +124,7 @@ namespace NPCLogic
 		public override void Dispose ()
 		{
 			base.Dispose ();
+			_behaviour.TouchPlayerEvent -= HitTarget;
 		}
 	}
 }

@@ -55,6 +55,7 @@ namespace NPCLogic
 			if (_warningSign)
 			{
 				PathologicalGames.PoolManager.Pools [PoolName.VISUAL_EFFECTS].Despawn (_warningSign);
+				_warningSign = null;
 			}
 		}
 

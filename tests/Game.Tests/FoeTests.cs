@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -12,13 +14,16 @@ namespace Game.Tests
 	// and NPCs level (a patrol on a ledge at 12, a lunger at 24, a watchman at 38, a ranger at 54).
 	public class FoeTests
 	{
-		// Runs from the menu into the level, a quarter second at a time, and returns every screen on the way.
-		static (GameRun run, string screens) Through(string level, float seconds)
+		// Runs from the menu into the level, a quarter second at a time, and returns every screen on the way (and the NPCs met).
+		static (GameRun run, string screens) Through(string level, float seconds, HashSet<NPCBehaviour> npcs = null)
 		{
 			GameRun run = GameRun.AtIceLevel(level);
 			var screens = new StringBuilder(run.Do("key Space"));
 			for (float t = 0f; t < seconds; t += 0.25f)
+			{
 				screens.Append(run.Do("wait 0.25", "screen"));
+				npcs?.UnionWith(Object.FindObjectsOfType<NPCBehaviour>());
+			}
 			return (run, screens.ToString());
 		}
 
@@ -59,7 +64,8 @@ namespace Game.Tests
 		[Fact]
 		public void NpcsPatrolLungeChargeAndShootAfterTheirGuardSawThePlayer()
 		{
-			var (run, screens) = Through("NPCs", 20f);
+			var npcs = new HashSet<NPCBehaviour>();
+			var (run, screens) = Through("NPCs", 20f, npcs);
 			foreach (string seen in new[] { "Patrol(Clone) PatrolState", "Patrol(Clone) IdleState (14", "Lunger(Clone) GuardState", "Lunger(Clone) IdleState",
 				"Lunger(Clone) LungeState", "Warning sign(Clone) Lethal", "Lunger(Clone)=Landing", "Watchman(Clone) EnforceState (36", "Watchman(Clone)=Attack",
 				"Ranger(Clone) ShootingState", "Warning sign(Clone) Warning", "Ranger shot(Clone) flying", "Ranger(Clone)=Attack" })
@@ -69,6 +75,12 @@ namespace Game.Tests
 			Assert.DoesNotContain("durability 1", screens.Substring(0, shot));
 			Assert.Contains("durability 1", screens.Substring(shot));
 			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 5f));
+			// the patrol (each turn a new patrol state) and the watchman, despawned behind the dog, keep no touch handler
+			FieldInfo touch = typeof(NPCBehaviour).GetField("TouchPlayerEvent", BindingFlags.NonPublic | BindingFlags.Instance);
+			var gone = npcs.Where(n => !n.gameObject.activeSelf).ToList();
+			Assert.Contains(gone, n => n.name == "Patrol(Clone)");
+			Assert.Contains(gone, n => n.name == "Watchman(Clone)");
+			Assert.All(gone, n => Assert.Null(touch.GetValue(n)));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using DataTransfer;
 using Soomla.Store;
 using UnityEngine;
@@ -94,10 +95,11 @@ namespace Game.Tests
 			Player player = Object.FindObjectOfType<Player>();
 			Animator avatar = player.AnimationManager.animator;
 			var seen = new List<string>();
-			string screen = "";
+			string screen = "", hypnotizer = "";
 			for (int i = 0; i < 150 && !screen.Contains("screens: Dashboard"); i++)
 			{
 				screen = run.Do("wait 0.1", "screen");
+				hypnotizer += Regex.Match(screen, @"Hypnotizer\(Clone\) \w+").Value;
 				var now = Player(screen);
 				if (seen.Contains(now.state) || !(now.state == "StunState" || now.state == "HypnotizedState" || now.state == "DrawnState"))
 					continue;
@@ -111,6 +113,8 @@ namespace Game.Tests
 					Assert.Equal((1f, 0.2f), (body.groundSpeed, body.gravityScale));
 			}
 			Assert.Equal(new[] { "StunState", "HypnotizedState", "DrawnState" }, seen);
+			// the NPC recoils after its attack and calms down again
+			Assert.Contains("Hypnotizer(Clone) GuardState", hypnotizer.Substring(hypnotizer.IndexOf("HypnotizeState")));
 			Assert.Contains("screens: Dashboard", screen);
 			Assert.Equal(new[] { 1f }, sent);
 			Assert.Equal(0f, avatar.GetLayerWeight(avatar.GetLayerIndex("Hypnotized layer")));
