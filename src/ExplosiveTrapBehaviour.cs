@@ -45,6 +45,7 @@ public class ExplosiveTrapBehaviour : TrapBehaviour
 			                {
 								HOTween.To(transform, 1f, parms).Restart(false);
 			                });
+			HOTween.Kill(transform);
 			HOTween.To(transform, 1f, parms);
 		}
 	}

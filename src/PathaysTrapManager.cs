@@ -57,7 +57,7 @@ public class PathaysTrapManager : SpawnManager {
     public void TimeShift()
     {
         float focusTime = DataRouter.GetData<float>(DataType.UnbreeakableFocusActivate);
-            pathwaysSpeed = _defaultSpeed + (timeShiftSpeed - pathwaysSpeed) * focusTime;
+            pathwaysSpeed = _defaultSpeed + (timeShiftSpeed - _defaultSpeed) * focusTime;
         SetSpeed(pathwaysSpeed);
     }
 
