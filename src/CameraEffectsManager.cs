@@ -39,7 +39,7 @@ public class CameraEffectsManager : SpawnManager {
 
     void StartSplatCountDown()
     {
-        _splatsToSpawn = splatsCount - _splatsToSpawn;
+        _splatsToSpawn = splatsCount;
         _splatTimer.StartTimer();
     }
     void RestartSpawnCountDown()

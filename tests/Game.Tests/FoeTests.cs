@@ -54,6 +54,10 @@ namespace Game.Tests
 			Assert.Single(Regex.Matches(hit, @"Bat\(Clone\) flying"));
 			// the broken bat's sound and the coin's at 12
 			Assert.Equal(2, Regex.Matches(hit, "Audio carrier=Destroy").Count);
+			// a debuff hit while the splats of the one before are pending splats three times more, then no more
+			DataTransfer.DataRouter.SendData(DataTransfer.DataType.SightDebuff, true);
+			DataTransfer.DataRouter.SendData(DataTransfer.DataType.SightDebuff, true);
+			Assert.DoesNotContain("Splat", run.Do("wait 3", "screen"));
 		}
 
 		[Fact]
