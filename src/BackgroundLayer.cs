@@ -42,6 +42,7 @@ public class BackgroundLayer
 	private List<GameObject> _uniqueSpawnedObjects = new List<GameObject>();
 
 	private GameObject _uniqueItemToSpawn;
+	private GameObject _lastSpawnedItem;
 
 	public void Init()
 	{
@@ -68,6 +69,7 @@ public class BackgroundLayer
 		_uniqueSpawnedObjects.Add(NextUniqueItem);
 
 		_uniqueItemToSpawn = null;
+		_lastSpawnedItem = nextItem;
 
 		nextItem = this.pool.Spawn(nextItem.transform).gameObject;
 		nextItem.transform.position = new Vector3(
@@ -122,9 +124,9 @@ public class BackgroundLayer
 			}
 
 			// Do not spawn object twice in a row
-			if (_spawnedObjects.Count > 0 && tempSpawnedObjects.Contains(_spawnedObjects[_spawnedObjects.Count - 1]))
+			if (_spawnedObjects.Count > 0 && tempSpawnedObjects.Count > 1 && tempSpawnedObjects.Contains(_lastSpawnedItem))
 			{
-				tempSpawnedObjects.Remove(_spawnedObjects[_spawnedObjects.Count - 1]);
+				tempSpawnedObjects.Remove(_lastSpawnedItem);
 			}
 
 			_uniqueItemToSpawn = tempSpawnedObjects[UnityEngine.Random.Range(0, tempSpawnedObjects.Count)];
@@ -147,7 +149,7 @@ public class BackgroundLayer
 			if (_spawnedObjects.Count > 0)
 			{
 				var extentX = manualSize ?
-					size : _spawnedObjects[_spawnedObjects.Count - 1].GetComponent<SpriteRenderer>().bounds.extents.x;
+					size / 2f : _spawnedObjects[_spawnedObjects.Count - 1].GetComponent<SpriteRenderer>().bounds.extents.x;
 				rightEdge = _spawnedObjects[_spawnedObjects.Count - 1].transform.position.x + extentX;
 			}
 			else

@@ -56,7 +56,10 @@ public class BackgroundManager : MonoBehaviour
             target = transform;
         }
 
-        targetCamera = targetCamera ?? Camera.main;
+        if (targetCamera == null)
+        {
+            targetCamera = Camera.main;
+        }
         _layersDic = new Dictionary<int, BackgroundLayer>();
         _sortingOrders = new List<int>();
 

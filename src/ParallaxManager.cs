@@ -79,9 +79,9 @@ public class ParallaxManager : MonoBehaviour {
 
 	private void RemoveLayersByX(int currentLayerPosX, ParallaxLayer parallaxLayer)
 	{
-		for(int i = parallaxLayer.layerObjects.Count-1  ; i >= 0 ; i--)  
+		for(int i = parallaxLayer.spawnedObjects.Count-1  ; i >= 0 ; i--)  
 		{
-			GameObject layerObject = parallaxLayer.layerObjects[i];
+			GameObject layerObject = parallaxLayer.spawnedObjects[i];
 		
 			int sectionMovedX = Mathf.FloorToInt(layerObject.transform.position.x / parallaxLayer.sizeX);
 		
@@ -90,6 +90,7 @@ public class ParallaxManager : MonoBehaviour {
 				parallaxLayer.DestroyObject (layerObject);
 			}
 		}
+		parallaxLayer.ClearDespawned ();
 	}
 	
 	protected void BuildLayers(int currentPlayerPosX, ParallaxLayer parallaxLayer)

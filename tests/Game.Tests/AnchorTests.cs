@@ -28,6 +28,7 @@ namespace Game.Tests
 			Assert.True(holder.transform.position.x > 46f, "the dragon flies on: " + holder.transform.position);
 			var dropped = Player(run.Do("wait 1.2", "screen"));
 			Assert.True(dropped.state != "SwingState" && dropped.x > 47f, dropped.ToString());
+			Assert.True(Background(run.Do("screen")).parallax <= 6, "the parallax pieces left behind go");
 			Assert.True(holder.anchor.position.y < holder.transform.position.y && !holder.GetComponent<TransformMover>().canMove);
 			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 10));
 			Assert.Empty(Engine.Exceptions);
@@ -44,7 +45,7 @@ namespace Game.Tests
 		public void TheBackgroundFillsTheLevelMapAndScrollsWithTheGameAndTheFpsLineShows()
 		{
 			var run = new GameRun();
-			Assert.Contains("background: 2 pieces from x -5.9 to 1.1", run.Do("click PlayButton", "click WorldButton", "screen"));
+			Assert.Contains("background: 3 pieces from x -5.9 to 4.1", run.Do("click PlayButton", "click WorldButton", "screen"));
 			string start = run.Do("click LevelButton(Clone)#1", "click StartLevelButton", "wait 1", "key Space", "screen");
 			Assert.Contains("label FPS: 60.0 FPS", start);
 			var before = Background(start);
