@@ -158,6 +158,7 @@ public sealed class TimeManager
 				if (timerss.callBack == callback)
 				{
 					timerss.isTicking = false;
+					timersss [i] = timerss;
 					timerInfos.Add (timerss);
 				}
 			}
@@ -232,8 +233,9 @@ public sealed class TimeManager
 							timerss.startTime = timerss.unscaled ? UnscaledTime(channelType) : TimeSinceLevelLoad(channelType);
 							timerss.timeRest = timerss.delay;
 						}
-						// Stores the updated entry back at its index.
-						timers[i] = timerss;
+						// Stores the updated entry back at its index, unless the callback reset its timer.
+						if (i < timers.Count && timers[i].callBack == timerss.callBack)
+							timers[i] = timerss;
 					}
 				}
 			}

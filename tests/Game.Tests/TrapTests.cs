@@ -87,6 +87,13 @@ namespace Game.Tests
 			Assert.True(revives > 0);
 			Assert.Equal(1, warnings);
 			Assert.Contains("Ice shard(Clone) flying", screen);
+			// a trap timer reset before it is due, as a disposed drop trap resets its drop, does not fire
+			int drops = 0;
+			TimeLogic.TimerInfo.CallbackDelegate drop = () => drops++;
+			TimeManager.SetTimer(TimeChannelType.Trap, 0.1f, drop);
+			TimeManager.ResetTimer(TimeChannelType.Trap, drop);
+			run.Do("wait 0.5");
+			Assert.Equal(0, drops);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
