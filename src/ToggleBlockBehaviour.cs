@@ -33,6 +33,7 @@ public class ToggleBlockBehaviour : MonoBehaviour
 	private TextMesh							iterationCounter;
 	private TextMesh							timeCounter;
 	protected bool								_defaultState;
+	private bool?								_shownState;
 	#endregion 
 	
 	#region Initialization
@@ -57,6 +58,7 @@ public class ToggleBlockBehaviour : MonoBehaviour
 		_damageListener.DurablityEmptyEvent += OnBreak;
 		_damageListener.durability = 1f;
 		_defaultState = toggled;
+		_shownState = null;
 		InitHook();
 	}
 
@@ -80,7 +82,11 @@ public class ToggleBlockBehaviour : MonoBehaviour
 		{
 			toggled = _defaultState;
 		}
-		Toggle(toggled);
+		if(_shownState != toggled)
+		{
+			_shownState = toggled;
+			Toggle(toggled);
+		}
 		if(iterationCounter)
 		{
 			iterationCounter.text = iteration.ToString();

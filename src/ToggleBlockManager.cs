@@ -144,6 +144,7 @@ public class ToggleBlockManager : SpawnManager
     protected override void DisposeHook(GameObject spawnObject)
     {
         base.DisposeHook(spawnObject);
+        spawnObject.GetComponent<ToggleBlockBehaviour>().DestroyEvent -= DespawnTrap;
         spawnObject.GetComponent<ToggleBlockBehaviour>().Dispose();
     }
     #endregion
