@@ -39,6 +39,7 @@ public class AnchorHolderBehaviour : AnchorBehaviour
 		_holdTimer.SetTimeLimit = holdTime;
 		
 		holder.InitHashIds();
+		holder.OrbReleasedEvent -= OnHoldEnd;
 		holder.OrbReleasedEvent += OnHoldEnd;
 
         DataTransfer.DataRouter.SubscribeTo(DataTransfer.DataType.DogVision, OnShowAttachArea);
