@@ -37,6 +37,7 @@ using DataTransfer;
 
 			//Deactivate all children
 			foreach (Transform child in transform.GetComponentsInChildren<Transform>()) {
+				if (child == transform) continue;
 		        child.gameObject.SetActive(false);
 		    }
 		}
@@ -48,7 +49,7 @@ using DataTransfer;
 			vfx.SetActive(true);
 
 			//Activate all children
-			foreach (Transform child in transform.GetComponentsInChildren<Transform>()) {
+			foreach (Transform child in transform.GetComponentsInChildren<Transform>(true)) {
 				child.gameObject.SetActive(true);
 			}
 		}

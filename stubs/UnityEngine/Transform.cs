@@ -138,7 +138,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		internal T[] GetComponentsInChildren<T>(bool includeInactive)
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
 			Collect(list, includeInactive);
