@@ -9,7 +9,14 @@ public class PlatformGOSwitch : MonoBehaviour
 	
 	void Awake()
 	{
-		
+#if UNITY_WEBGL || UNITY_WEBPLAYER
+		gameObject.SetActive(web);
+#elif UNITY_IOS
+		gameObject.SetActive(iOS);
+#elif UNITY_ANDROID
 		gameObject.SetActive(android);
+#else
+		gameObject.SetActive(def);
+#endif
 	}
 }
