@@ -66,12 +66,12 @@ public class SavePointBehaviour : MonoBehaviour
 	
 	protected virtual void Activate()
 	{
-		DataRouter.SubscribeTo(DataType.PlayerInterract, HideVFX);
 		DataRouter.SendData(DataType.SavePointReached, true);
 		DataRouter.SendData(DataType.SavePosition, spawnPoint.transform.position);
 		
 		SpawnVFX();
 		Dispose();
+		DataRouter.SubscribeTo(DataType.PlayerInterract, HideVFX);
 	}
 	
 	

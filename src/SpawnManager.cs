@@ -157,6 +157,7 @@ public abstract class SpawnManager : MonoBehaviour
                 {
                     DespawnHook(_tempObject);
                     _spawnedObjects.RemoveAt(i);
+                    i--;
                     PathologicalGames.PoolManager.Pools[poolName].Despawn(_tempObject.transform);
                 }
             }
