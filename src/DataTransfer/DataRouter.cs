@@ -289,7 +289,7 @@ namespace DataTransfer
 
 		private Vector3 GetVector3(string rString)
 		{
-			string[] temp = rString.Substring(1, rString.Length - 2).Split(',');
+			string[] temp = rString.Substring(1, rString.Length - 2).Split(new string[] { ", " }, StringSplitOptions.None);
 			float x = float.Parse(temp[0]);
 			float y = float.Parse(temp[1]);
 			float z = float.Parse(temp[2]);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using DataTransfer;
 using Soomla.Store;
 using UnityEngine;
@@ -35,6 +36,8 @@ namespace Game.Tests
 			Assert.Matches(@"screens: GameOverRevive\r?\n", run.Do("wait 1.5", "screen"));
 			var revived = Player(run.Do("click TapToRevive", "screen"));
 			Assert.Equal((57f, 8, 3f), (revived.x, revived.coins, revived.durability));
+			Vector3 saved = Object.FindObjectOfType<GameManager>().defaultSpawnPosition;
+			Assert.Equal((57f, 0.5f, 0f), (saved.x, saved.y, saved.z));
 			Assert.Equal(1f, ScoreManager.GetCurrentScoreByType(ScoreType.Revive));
 			return run;
 		}
@@ -42,7 +45,11 @@ namespace Game.Tests
 		[Fact]
 		public void TheSpikesSwitchNpcAndArrowHurtUntilDeathAndATapRevivesAtTheCheckpoint()
 		{
-			DeadAndRevived();
+			// on a device whose numbers have a decimal comma
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try { DeadAndRevived(); }
+			finally { CultureInfo.CurrentCulture = culture; }
 			Assert.Empty(Engine.Exceptions);
 		}
 
