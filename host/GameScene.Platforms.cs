@@ -144,7 +144,7 @@ namespace GameHost
 			wall.transform.parent = go.transform;
 			wall.GetComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
 			wall.GetComponent<BoxCollider2D>().offset = new Vector2(0f, 1f);
-			Add<T>(go, t => { t.stateOn = wall; t.stateOff = parts.part(name + " open", go); });
+			Add<T>(go, t => { t.stateOn = wall; t.stateOff = parts.part(name + " open", go); t.soundManager = Sounds(go, new[] { PlaylistType.SwitchOn, PlaylistType.SwitchOff, PlaylistType.Destroy }); });
 			return go;
 		}
 	}

@@ -30,6 +30,8 @@ namespace Game.Tests
 			Assert.True(Player(run.Do("wait 1", "screen")).x < 22.5f, "held by the ice block");
 			run.Do("key Space");
 			Until(run, p => p.x > 25f);
+			// the toggle block's switch sound plays when it comes or goes, not every frame
+			Assert.True(run.Do("wait 0.5", "screen").Split("Audio carrier=Switch").Length <= 3);
 			TriggeredTrapBehaviour bridge = Object.FindObjectOfType<TriggeredTrapBehaviour>();
 			Assert.False(bridge.toggled);
 			Assert.Equal(0.5f, Until(run, p => p.x > 33f).y);
