@@ -234,6 +234,7 @@ namespace GameHost
 			player.maxRopeLength = 6f;
 			player.ropeObstacleLayers = 1 << Layer(PhysicalLayers.SOLID);
 			player.hangTimeLimit = 3f;
+			player.recalculationSpeed = 0.05f; // a recalculation step is a swing frame: swingSpeed 3 × 1/60 s
 			player.fallTimeLimit = 3f;
 			player.avatarPlacePoint = Part("AvatarPlace", go).transform;
 			player.sound = Sounds(go, new PlaylistType[0], typeof(LegsSounds), typeof(ArmsSounds), typeof(BodySounds), typeof(VoiceSounds), typeof(WeaponSounds));

@@ -231,10 +231,10 @@ public class HarmonicPendulumTest
         {
             while (angle < desiredAngle)
             {
-                float range = Mathf.Sin(_currentAngle * Mathf.Deg2Rad);
+                float range = Mathf.Sin(angle * Mathf.Deg2Rad);
                 angularAcceleration = Physics.gravity.y / _length * range;
                 angularVelocity += angularAcceleration;                
-                angle += angularAcceleration * recalculationSpeed;
+                angle += angularVelocity * recalculationSpeed;
 
             }
         }
@@ -242,10 +242,10 @@ public class HarmonicPendulumTest
         {
             while(angle > desiredAngle)
             {
-                float range = Mathf.Sin(_currentAngle * Mathf.Deg2Rad);
+                float range = Mathf.Sin(angle * Mathf.Deg2Rad);
                 angularAcceleration = Physics.gravity.y / _length * range;
                 angularVelocity += angularAcceleration;
-                angle += angularAcceleration * recalculationSpeed;
+                angle += angularVelocity * recalculationSpeed;
             }
         }
         // сохраняем рассчитанные значения

@@ -30,6 +30,7 @@ public class PendulumSwingState : PendulumState
         _angularAcceleration = angularAcceleration;
         _stringLength = stringLength;
         _offsetPosition = _manager.pivot;
+        speed = _manager.speed;
         _state = this;
     }
 

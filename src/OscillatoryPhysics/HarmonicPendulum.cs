@@ -234,10 +234,10 @@ namespace OscillatoryPhysics
             {
                 while (angle < desiredAngle)
                 {
-                    float range = Mathf.Sin(_currentAngle * Mathf.Deg2Rad);
+                    float range = Mathf.Sin(angle * Mathf.Deg2Rad);
                     angularAcceleration = Physics.gravity.y / _length * range;
                     angularVelocity += angularAcceleration;                
-                    angle += angularAcceleration * recalculationSpeed;
+                    angle += angularVelocity * recalculationSpeed;
 
                 }
             }
@@ -245,10 +245,10 @@ namespace OscillatoryPhysics
             {
                 while(angle > desiredAngle)
                 {
-                    float range = Mathf.Sin(_currentAngle * Mathf.Deg2Rad);
+                    float range = Mathf.Sin(angle * Mathf.Deg2Rad);
                     angularAcceleration = Physics.gravity.y / _length * range;
                     angularVelocity += angularAcceleration;
-                    angle += angularAcceleration * recalculationSpeed;
+                    angle += angularVelocity * recalculationSpeed;
                 }
             }
             // сохраняем рассчитанные значения

@@ -40,7 +40,7 @@ namespace OscillatoryPhysics
             // напрвление от текущего положения и до новой опорной точки    
             Vector2 currAnchorDirection = (inputAnchorPosition - inputCurrentPosition).normalized;
             // передаем скорость объекту
-            Vector2 currVelocity = inputVelocity - new Vector2(inputCurrentPosition.x, inputCurrentPosition.y);
+            Vector2 currVelocity = inputVelocity;
             // подбираем угол между предыдущим и текущим направлением
             float angleBetweenAnchors = Vector2.Angle( prevAnchorDirection, currAnchorDirection);
             // получаем длину предыдущей скорости
@@ -58,7 +58,7 @@ namespace OscillatoryPhysics
             // высчитываем касательное направление к новой опорной точке
             Vector2 tangentCurrentVelocity = new Vector2(-currAnchorDirection.y, currAnchorDirection.x);
             // ограничение предыдущей скорости скорости
-            float speed = Mathf.Sqrt(Mathf.Clamp(prevSpeed, _minSwingSpeed, _maxSwingSpeed));
+            float speed = Mathf.Sqrt(Mathf.Clamp(prevSpeed, _minSwingSpeed * _minSwingSpeed, _maxSwingSpeed * _maxSwingSpeed));
             // получаем нашу будущую скорость
             Vector2 speedFromSwing = tangentCurrentVelocity * pendulumSideDirection * speed;
             _hookedPosition = inputAnchorPosition;

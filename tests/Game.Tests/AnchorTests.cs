@@ -22,7 +22,7 @@ namespace Game.Tests
 			Assert.False(anchor.GetComponent<Collider2D>().enabled, "unhooked after the slingshot");
 			Assert.True(landed.state == "FreeRunState" && landed.x > 25f, landed.ToString());
 
-			var swing = Player(run.Do("wait 4.5", "hold Space 0.2", "wait 0.1", "key Space", "wait 0.6", "screen"));
+			var swing = Player(run.Do("wait 4.4", "hold Space 0.2", "wait 0.1", "key Space", "wait 0.6", "screen"));
 			Assert.Equal("SwingState", swing.state);
 			AnchorHolderBehaviour holder = Object.FindObjectOfType<AnchorHolderBehaviour>();
 			Assert.True(holder.transform.position.x > 46f, "the dragon flies on: " + holder.transform.position);

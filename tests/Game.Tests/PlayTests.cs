@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -105,6 +106,46 @@ namespace Game.Tests
 			var released = Player(run.Do("wait 0.2", "screen"));
 			Assert.Equal("FreeFallState", released.state);
 			Assert.True(Mathf.Abs(released.x - hanging.x) < 2f && released.y > 2f, hanging + " then " + released);
+		}
+
+		// The swing's pendulum and the debug scene's copy at 30 frames a second; a hook's speed wherever it is; a
+		// state-driven pendulum at its manager's speed.
+		[Fact]
+		public void PendulumsSwingOnAtThirtyFramesASecondHookAnywhereAndTakeTheirManagersSpeed()
+		{
+			new GameRun();
+			bool swung = System.Threading.Tasks.Task.Run(() =>
+			{
+				var pendulum = new OscillatoryPhysics.HarmonicPendulum(100f) { speed = 3f };
+				var toy = new HarmonicPendulumTest(100f) { speed = 3f };
+				pendulum.SetPivotPosition(Vector2.zero);
+				toy.SetPivotPosition(Vector2.zero);
+				pendulum.SetPendulumPosition(new Vector2(1f, -1f));
+				toy.SetPendulumPosition(new Vector2(1f, -1f));
+				pendulum.CalculateInputValues();
+				toy.CalculateInputValues();
+				for (int i = 0; i < 300; i++)
+				{
+					pendulum.Move(1f / 30f);
+					toy.Move(1f / 30f);
+				}
+			}).Wait(10000);
+			Assert.True(swung, "a recalculation near the bottom never ends");
+
+			var speeds = new Vector2[2];
+			for (int i = 0; i < 2; i++)
+			{
+				Vector2 at = new Vector2(100f * i, 0f);
+				var hook = new OscillatoryPhysics.Pendulum(1f, 8f);
+				hook.HookTo(Vector2.zero, at, at + new Vector2(0f, 3f));
+				speeds[i] = hook.HookTo(new Vector2(3f, 0f), at + new Vector2(1f, 0f), at + new Vector2(3f, 3f));
+			}
+			Assert.Equal(speeds[0], speeds[1]);
+
+			var slow = new PendulumStateManager(new Vector2(-2f, -5f), Vector2.zero, 80f, 0.1f, 1f);
+			var fast = new PendulumStateManager(new Vector2(-2f, -5f), Vector2.zero, 80f, 0.5f, 1f);
+			for (int i = 0; i < 3; i++)
+				Assert.Equal(i == 0, slow.Move() == fast.Move());
 		}
 
 		[Fact]
