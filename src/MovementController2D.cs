@@ -299,7 +299,7 @@ public class MovementController2D : MonoBehaviour
 
                     _collisionInfo.below = directionY == -1;
                     _collisionInfo.above = directionY == 1;
-                    isCollidedWithPlatform = true;
+                    isCollidedWithPlatform = directionY == -1;
                 }
             }
         }

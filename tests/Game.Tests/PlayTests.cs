@@ -108,6 +108,21 @@ namespace Game.Tests
 			Assert.True(Mathf.Abs(released.x - hanging.x) < 2f && released.y > 2f, hanging + " then " + released);
 		}
 
+		[Fact]
+		public void AHeadBumpOnACeilingIsNotGround()
+		{
+			GameRun run = StartLevel();
+			run.Do("key Space", "wait 3");
+			Transform player = Object.FindObjectOfType<Player>().transform;
+			var ceiling = new GameObject("Ceiling") { layer = LayerMask.NameToLayer(PhysicalLayers.SOLID) };
+			ceiling.AddComponent<BoxCollider2D>().size = new Vector2(4f, 0.5f);
+			ceiling.transform.position = player.position + new Vector3(1f, 1.4f, 0f);
+			var grounded = new List<float>();
+			player.GetComponent<CustomPlatformerBody>().GroundedEvents += status => { if (status) grounded.Add(player.position.y); };
+			run.Do("key Space", "wait 1.5");
+			Assert.True(grounded.Count > 0 && grounded.TrueForAll(y => y < 0.6f), "grounded at " + string.Join(", ", grounded));
+		}
+
 		// The swing's pendulum and the debug scene's copy at 30 frames a second; a hook's speed wherever it is; a
 		// state-driven pendulum at its manager's speed.
 		[Fact]
