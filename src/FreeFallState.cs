@@ -167,7 +167,7 @@ public class FreeFallState : ActionState, IDataObserver {
 			if(possibleHook.transform.position.x > _playerTransform.position.x && Vector2.Distance(_playerTransform.position, possibleHook.transform.position) >= areaMinRange) {
 				Vector2 rayStart = new Vector2(_playerTransform.position.x, _playerTransform.position.y);
 				Vector2 rayEnd = new Vector2(possibleHook.transform.position.x, possibleHook.transform.position.y);
-				RaycastHit2D hit = Physics2D.CircleCast(rayStart, _player.GetComponent<Collider2D>().bounds.extents.y / 2, (rayEnd - rayStart).normalized, areaMaxRange, _player.ropeObstacleLayers.value);
+				RaycastHit2D hit = Physics2D.CircleCast(rayStart, _player.GetComponent<Collider2D>().bounds.extents.y / 2, (rayEnd - rayStart).normalized, Vector2.Distance(rayStart, rayEnd), _player.ropeObstacleLayers.value);
 				if(hit.collider != null){
 					return null;
 				}

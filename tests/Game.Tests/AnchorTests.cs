@@ -15,9 +15,17 @@ namespace Game.Tests
 		public void AUserOvershootsOneAnchorThenRidesTheDragonsAnchorUntilTheDragonDropsIt()
 		{
 			GameRun run = GameRun.AtIceLevel("Anchors");
-			var overshoot = Player(run.Do("key Space", "wait 6.4", "hold Space 0.2", "wait 0.1", "key Space", "wait 0.3", "screen"));
-			Assert.Equal("OvershootState", overshoot.state);
+			run.Do("key Space", "wait 6.4", "hold Space 0.2", "wait 0.1");
+			// a block behind the anchor, on the rope's line beyond it, leaves the anchor in reach
 			OvershootAnchor anchor = Object.FindObjectOfType<OvershootAnchor>();
+			Vector3 dog = Object.FindObjectOfType<Player>().transform.position;
+			var block = new GameObject("Block") { layer = LayerMask.NameToLayer(PhysicalLayers.SOLID) };
+			block.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+			block.transform.position = anchor.transform.position + (anchor.transform.position - dog).normalized * 1.5f;
+			run.Do("key Space");
+			Object.Destroy(block);
+			var overshoot = Player(run.Do("wait 0.3", "screen"));
+			Assert.Equal("OvershootState", overshoot.state);
 			var landed = Player(run.Do("wait 1.2", "screen"));
 			Assert.False(anchor.GetComponent<Collider2D>().enabled, "unhooked after the slingshot");
 			Assert.True(landed.state == "FreeRunState" && landed.x > 25f, landed.ToString());
