@@ -11,6 +11,7 @@ public class OvershootBehaviour : MonoBehaviour
     float timeAccumulation = 0;
     float overshootProgress = 0;
     bool disconnected = true;
+    bool clicked = false;
 
     Vector2 lastPos = Vector2.zero;
     Vector2 currPos = Vector2.zero;
@@ -19,6 +20,12 @@ public class OvershootBehaviour : MonoBehaviour
     {
         _pivot = pivotTransform.position;
         _startPos = transform.position;
+    }
+
+    void Update()
+    {
+        if (Input.GetMouseButtonDown(0))
+            clicked = true;
     }
 
     void FixedUpdate()
@@ -43,13 +50,15 @@ public class OvershootBehaviour : MonoBehaviour
 
         }
 
-        if (disconnected && Input.GetMouseButtonDown(0))
+        if (disconnected && clicked)
         {
             GetComponent<Rigidbody2D>().gravityScale = 0;
             GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             disconnected = false;
             _startPos = transform.position;
+            timeAccumulation = 0;
         }
+        clicked = false;
     }
 
     void Disconnect()

@@ -41,6 +41,33 @@ namespace Game.Tests
 			Assert.Empty(Engine.Exceptions);
 		}
 
+		// The prototype slingshot: a click on any frame connects it, and a reconnection after its own release swings on from there.
+		[Fact]
+		public void ASlingshotTakesAClickOnAnyFrameAndSwingsOnFromWhereItReconnects()
+		{
+			GameRun run = new GameRun();
+			var pivot = new GameObject("Pivot");
+			GameObject sling = null;
+			for (int i = 0; i < 6; i++)
+			{
+				if (sling != null)
+					Object.Destroy(sling);
+				sling = new GameObject("Sling");
+				sling.transform.position = new Vector3(-2f, 0f, 0f);
+				sling.AddComponent<Rigidbody2D>();
+				OvershootBehaviour behaviour = sling.AddComponent<OvershootBehaviour>();
+				behaviour.pivotTransform = pivot.transform;
+				behaviour.autoDisconnect = true;
+				run.Do("wait 0.05", "key Mouse0", "wait 0.02");
+				Assert.True(sling.GetComponent<Rigidbody2D>().gravityScale == 0f, "the click on frame " + Time.frameCount + " connects");
+			}
+			run.Do("wait 1");
+			Assert.Equal(1f, sling.GetComponent<Rigidbody2D>().gravityScale);
+			Vector3 released = sling.transform.position;
+			run.Do("key Mouse0", "wait 0.02");
+			Assert.True(Vector3.Distance(released, sling.transform.position) < 0.5f, released + " then " + sling.transform.position);
+		}
+
 		static (float from, float to, int parallax) Background(string screen)
 		{
 			Match m = Regex.Match(screen, @"background: \d+ pieces from x (-?[\d.]+) to (-?[\d.]+), parallax (\d+)");
