@@ -123,7 +123,7 @@ public class MovementOperator : MonoBehaviour
 
         if (velocity.y <= 0)
         {
-            _gravity = _defaultGravity * gravityScale;
+            _gravity = _defaultGravity;
         }
 
         Vector2 input = direction;

@@ -71,5 +71,21 @@ namespace Game.Tests
 			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 5f));
 			Assert.Empty(Engine.Exceptions);
 		}
+
+		// A body moved as the NPC states move it, with a gravity scale of 2, falls at twice the default gravity of 20.
+		[Fact]
+		public void ABodyFallsAtItsGravityScale()
+		{
+			new GameRun();
+			var body = new GameObject("Body");
+			body.AddComponent<BoxCollider2D>();
+			body.AddComponent<MovementController2D>();
+			MovementOperator movement = body.AddComponent<MovementOperator>();
+			movement.gravityScale = 2f;
+			Engine.Frame();
+			for (int i = 0; i < 30; i++)
+				movement.UpdateMovement(Vector2.zero);
+			Assert.Equal(-40f * Time.deltaTime * Time.deltaTime * 30 * 31 / 2, body.transform.position.y, 1);
+		}
 	}
 }
