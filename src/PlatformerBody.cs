@@ -310,7 +310,7 @@ public class PlatformerBody : MonoBehaviour
 
         if (hitObstacle.collider != null && !hitObstacle.collider.isTrigger)
         {
-            direction.x = direction.x -= obstacleOffset;
+            finalDirection.x = direction.x -= obstacleOffset;
         }
 
         Vector2 forwardMovementDir = origin + direction;

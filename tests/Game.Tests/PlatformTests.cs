@@ -56,6 +56,22 @@ namespace Game.Tests
 			Assert.Empty(Engine.Exceptions);
 		}
 
+		// The prototype body falling past a wall just ahead of it steps back from the wall.
+		[Fact]
+		public void AFallingBodyStepsBackFromAWallAhead()
+		{
+			GameRun run = new GameRun();
+			int solid = LayerMask.NameToLayer(PhysicalLayers.SOLID);
+			var wall = new GameObject("Wall") { layer = solid };
+			wall.AddComponent<BoxCollider2D>().size = new Vector2(1f, 40f);
+			wall.transform.position = new Vector3(1.03f, 0f, 0f);
+			var body = new GameObject("Body") { layer = LayerMask.NameToLayer(PhysicalLayers.PLAYER) };
+			body.AddComponent<CircleCollider2D>().radius = 0.5f;
+			body.AddComponent<PlatformerBody>().groundLayers = 1 << solid;
+			run.Do("wait 0.5");
+			Assert.True(body.transform.position.x < -0.02f, "held against the wall at " + body.transform.position);
+		}
+
 		[Fact]
 		public void AWindGateBlowsThePlayerOverThePitAnotherSucksItInAndTheSlideSpeedsItDown()
 		{
