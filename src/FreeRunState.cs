@@ -154,7 +154,7 @@ public class FreeRunState : ActionState {
 
 		RaycastHit2D hit;
 		Vector2 originalVector = _playerTransform.up * -1.0f;
-		Vector2 angleVector = new Vector2(originalVector.x * Mathf.Cos(collisionAngle) - originalVector.y * Mathf.Sin(collisionAngle), originalVector.x * Mathf.Sin(collisionAngle) + originalVector.y * Mathf.Cos(collisionAngle));
+		Vector2 angleVector = new Vector2(originalVector.x * Mathf.Cos(collisionAngle * Mathf.Deg2Rad) - originalVector.y * Mathf.Sin(collisionAngle * Mathf.Deg2Rad), originalVector.x * Mathf.Sin(collisionAngle * Mathf.Deg2Rad) + originalVector.y * Mathf.Cos(collisionAngle * Mathf.Deg2Rad));
 		hit = Physics2D.Raycast(_playerTransform.position, angleVector, 0.25f, _player.obstacleLayers.value);
 		if(hit.collider != null) {
 			_player.avatar.transform.position = Vector3.Lerp(_player.avatar.transform.position, hit.point, Time.deltaTime * 10);
