@@ -119,7 +119,7 @@ public class AvatarAnimationManager : MonoBehaviour
 	public void Run (float animationSpeed, float horizontalVelocity)
 	{
         animator.speed = animationSpeed;
-        animator.SetFloat (horizontalVelocityHash, animationSpeed);
+        animator.SetFloat (horizontalVelocityHash, horizontalVelocity);
 	}
 
 	public void Skate (bool value)

@@ -107,7 +107,7 @@ public class IAFallState : IAState
 				{
 					if (!block.GetComponent<AnchorBehaviour>().connected)
 					{
-						attachRange = CheckHint(block);
+						attachRange |= CheckHint(block);
 					}
 				}
 			}

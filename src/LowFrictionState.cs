@@ -51,8 +51,8 @@ public class LowFrictionState : PlayerState
 					alfa = Vector3.Angle(errorLine,deflectedLine);					
 				}
 			}
-				float Sx = Mathf.Tan(alfa);
-				float gravity = Physics2D.gravity.y * (Mathf.Sin(alfa) + Sx * Mathf.Cos(alfa));
+				float Sx = Mathf.Tan(alfa * Mathf.Deg2Rad);
+				float gravity = Physics2D.gravity.y * (Mathf.Sin(alfa * Mathf.Deg2Rad) + Sx * Mathf.Cos(alfa * Mathf.Deg2Rad));
 
 				float s = Mathf.Sqrt(Time.deltaTime * _runSpeed)/2 * gravity;
                 
