@@ -52,10 +52,9 @@ public class PendulumRecalculationState : PendulumState
     }
 
     /// <summary>
-    /// Each loop step adds gravity.y / length × sin(start angle) × recalculationSpeed. The sine
-    /// uses the fixed _currentAngle field, so every step is the same size. With length 5, start 20
-    /// and target 24, each step is about -0.671: six steps reach 19.974, just past 20, and the
-    /// velocity sums to about -4.03.
+    /// Each loop step adds gravity.y / length × sin(loop angle) to the velocity and moves the
+    /// angle by velocity × recalculationSpeed, swinging from the target angle until it passes the
+    /// start angle.
     /// </summary>
     private void RecalculateAngle(float desiredSwingStartAngle, float currentAngle)
     {
@@ -67,20 +66,20 @@ public class PendulumRecalculationState : PendulumState
         {
             while (outputAngle < currentAngle)
             {
-                float sin = Mathf.Sin(_currentAngle * Mathf.Deg2Rad);
+                float sin = Mathf.Sin(outputAngle * Mathf.Deg2Rad);
                 approximateAngularAcceleration = (Physics.gravity.y / _stringLength) * sin;
                 approximateAngularVelocity += approximateAngularAcceleration;
-                outputAngle += approximateAngularAcceleration * recalculationSpeed;
+                outputAngle += approximateAngularVelocity * recalculationSpeed;
             }
         }
         else
         {
             while (outputAngle > currentAngle)
             {
-                float sin = Mathf.Sin(_currentAngle * Mathf.Deg2Rad);
+                float sin = Mathf.Sin(outputAngle * Mathf.Deg2Rad);
                 approximateAngularAcceleration = (Physics.gravity.y / _stringLength) * sin;
                 approximateAngularVelocity += approximateAngularAcceleration;
-                outputAngle += approximateAngularAcceleration * recalculationSpeed;
+                outputAngle += approximateAngularVelocity * recalculationSpeed;
             }
         }
 

@@ -123,8 +123,8 @@ namespace Game.Tests
 			Assert.True(grounded.Count > 0 && grounded.TrueForAll(y => y < 0.6f), "grounded at " + string.Join(", ", grounded));
 		}
 
-		// The swing's pendulum and the debug scene's copy at 30 frames a second; a hook's speed wherever it is; a
-		// state-driven pendulum at its manager's speed.
+		// The swing's pendulum and the debug scene's copy at 30 frames a second, and a state-driven one right of its pivot,
+		// recalculate to an end; a hook's speed wherever it is; a state-driven pendulum at its manager's speed.
 		[Fact]
 		public void PendulumsSwingOnAtThirtyFramesASecondHookAnywhereAndTakeTheirManagersSpeed()
 		{
@@ -144,8 +144,9 @@ namespace Game.Tests
 					pendulum.Move(1f / 30f);
 					toy.Move(1f / 30f);
 				}
+				new PendulumStateManager(new Vector2(2f, -5f), Vector2.zero, 80f, 0.1f, 1f).Move();
 			}).Wait(10000);
-			Assert.True(swung, "a recalculation near the bottom never ends");
+			Assert.True(swung, "a recalculation never ends");
 
 			var speeds = new Vector2[2];
 			for (int i = 0; i < 2; i++)
