@@ -15,14 +15,22 @@ namespace Game.Tests
 		public void AUserOvershootsOneAnchorThenRidesTheDragonsAnchorUntilTheDragonDropsIt()
 		{
 			GameRun run = GameRun.AtIceLevel("Anchors");
-			var overshoot = Player(run.Do("key Space", "wait 6.4", "hold Space 0.2", "wait 0.1", "key Space", "wait 0.3", "screen"));
-			Assert.Equal("OvershootState", overshoot.state);
+			run.Do("key Space", "wait 6.4", "hold Space 0.2", "wait 0.1");
+			// a block behind the anchor, on the rope's line beyond it, leaves the anchor in reach
 			OvershootAnchor anchor = Object.FindObjectOfType<OvershootAnchor>();
+			Vector3 dog = Object.FindObjectOfType<Player>().transform.position;
+			var block = new GameObject("Block") { layer = LayerMask.NameToLayer(PhysicalLayers.SOLID) };
+			block.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+			block.transform.position = anchor.transform.position + (anchor.transform.position - dog).normalized * 1.5f;
+			run.Do("key Space");
+			Object.Destroy(block);
+			var overshoot = Player(run.Do("wait 0.3", "screen"));
+			Assert.Equal("OvershootState", overshoot.state);
 			var landed = Player(run.Do("wait 1.2", "screen"));
 			Assert.False(anchor.GetComponent<Collider2D>().enabled, "unhooked after the slingshot");
 			Assert.True(landed.state == "FreeRunState" && landed.x > 25f, landed.ToString());
 
-			var swing = Player(run.Do("wait 4.5", "hold Space 0.2", "wait 0.1", "key Space", "wait 0.6", "screen"));
+			var swing = Player(run.Do("wait 4.4", "hold Space 0.2", "wait 0.1", "key Space", "wait 0.6", "screen"));
 			Assert.Equal("SwingState", swing.state);
 			AnchorHolderBehaviour holder = Object.FindObjectOfType<AnchorHolderBehaviour>();
 			Assert.True(holder.transform.position.x > 46f, "the dragon flies on: " + holder.transform.position);
@@ -44,6 +52,33 @@ namespace Game.Tests
 			Assert.Equal(0f, animator.GetLayerWeight(animator.GetLayerIndex("Attack Layer")));
 			Assert.Contains("screens: Dashboard", run.WaitFor("screens: Dashboard", 10));
 			Assert.Empty(Engine.Exceptions);
+		}
+
+		// The prototype slingshot: a click on any frame connects it, and a reconnection after its own release swings on from there.
+		[Fact]
+		public void ASlingshotTakesAClickOnAnyFrameAndSwingsOnFromWhereItReconnects()
+		{
+			GameRun run = new GameRun();
+			var pivot = new GameObject("Pivot");
+			GameObject sling = null;
+			for (int i = 0; i < 6; i++)
+			{
+				if (sling != null)
+					Object.Destroy(sling);
+				sling = new GameObject("Sling");
+				sling.transform.position = new Vector3(-2f, 0f, 0f);
+				sling.AddComponent<Rigidbody2D>();
+				OvershootBehaviour behaviour = sling.AddComponent<OvershootBehaviour>();
+				behaviour.pivotTransform = pivot.transform;
+				behaviour.autoDisconnect = true;
+				run.Do("wait 0.05", "key Mouse0", "wait 0.02");
+				Assert.True(sling.GetComponent<Rigidbody2D>().gravityScale == 0f, "the click on frame " + Time.frameCount + " connects");
+			}
+			run.Do("wait 1");
+			Assert.Equal(1f, sling.GetComponent<Rigidbody2D>().gravityScale);
+			Vector3 released = sling.transform.position;
+			run.Do("key Mouse0", "wait 0.02");
+			Assert.True(Vector3.Distance(released, sling.transform.position) < 0.5f, released + " then " + sling.transform.position);
 		}
 
 		static (float from, float to, int parallax) Background(string screen)
