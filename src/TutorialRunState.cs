@@ -103,11 +103,22 @@ public class TutorialRunState : RunningState, IDataObserver {
 	}
 	void CheckObjectivesEnd()
 	{
+		StopListenPlayer ();
 		_tutorialManager.ProcessTutorial ();
 		if (_tutorialManager.GetCurrentObjective () != null) {
 			_card.SetDescription = _tutorialManager.GetCurrentObjective ().description;
 			_card.ShowActivity (_tutorialManager.GetCurrentObjective ().activity);
-			StopListenPlayer ();
+			if (_tutorialManager.GetCurrentObjective ().preSelectedPower) {
+				_gameManager.ui.ToggleScreen (ToggleUIObjects.Game);
+				_gameManager.ui.gameScreen.SwitchPauseButton (false);
+				_gameManager.powerUpManager.SelectFreePower (_tutorialManager.GetCurrentObjective ().powerType, SlotType.Main);
+				_card.SetContinue =	"Tap the power up";
+			}
+			else
+			{
+				_gameManager.ui.ToggleScreen (ToggleUIObjects.Tutorial);
+				_card.SetContinue = "Tap to continue";
+			}
 			TimeManager.SetTimer (TimeChannelType.Player, 1f, StartListenPlayer, false, true);
 		}
 		else HideTutorial ();

@@ -80,5 +80,28 @@ namespace Game.Tests
 			Assert.Contains("screens: Dashboard", run.Do("wait 1.2", "hold Space 0.3", "wait 2.5", "screen"));
 			Assert.Empty(Engine.Exceptions);
 		}
+
+		// The hop card's objective followed by a power objective and a tap objective: each shows its own screen and prompt.
+		[Fact]
+		public void FollowUpObjectivesOfOneCardEachWaitForTheirOwnTap()
+		{
+			var run = new GameRun();
+			GameRun.CompleteLevel(0, 0);
+			run.Do("click PlayButton", "click WorldButton", "click LevelButton(Clone)#2", "click StartLevelButton", "wait 0.5");
+			TutorialInfo[] tutorials = UnityEngine.Object.FindObjectOfType<Tutorialmanager>().tutorialLevels[0].tutorials;
+			tutorials[0].objectives = new[] { tutorials[0].objectives[0], tutorials[1].objectives[0],
+				new TutorialObjective { activity = PlayerActivity.jump, description = "Hold to jump." } };
+			run.Do("key Space", "wait 3", "click TutorialContinueButton", "wait 1.5");
+			string power = run.Do("screen");
+			Assert.Contains("label TutorialContinue: Tap the power up", power);
+			Assert.Contains("Main TreasureHunterActivate ready", power);
+			string jump = run.Do("click TreasurePowerButton", "wait 1.5", "screen");
+			Assert.Contains("label TutorialDescription: Hold to jump.", jump);
+			Assert.Contains("label TutorialContinue: Tap to continue", jump);
+			DataTransfer.DataRouter.SendData(DataTransfer.DataType.PowerActivated, true); // what a power button's tap sends
+			Assert.Contains("label TutorialDescription: Hold to jump.", run.Do("wait 0.5", "screen"));
+			Assert.DoesNotContain("TutorialDescription", run.Do("click TutorialContinueButton", "screen"));
+			Assert.Empty(Engine.Exceptions);
+		}
 	}
 }
