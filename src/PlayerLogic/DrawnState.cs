@@ -87,6 +87,7 @@ namespace PlayerLogic {
 		}
 		
 		protected override void Dispose() {
+			base.Dispose();
 			_reEntered = false;
 			_player.Mobilize(true);
 			_pb.gravityScale = 1.0f;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using DataTransfer;
 using Soomla.Store;
 using UnityEngine;
@@ -95,10 +96,14 @@ namespace Game.Tests
 			Animator avatar = player.AnimationManager.animator;
 			var seen = new List<string>();
 			string screen = "";
+			int bombHandlers = 0;
 			for (int i = 0; i < 150 && !screen.Contains("screens: Dashboard"); i++)
 			{
 				screen = run.Do("wait 0.1", "screen");
 				var now = Player(screen);
+				if (now.state == "FreeRunState" && seen.Contains("DrawnState")) // the bomb contact's handlers once out of the quicksand
+					bombHandlers = ((System.Delegate)typeof(SkillGetter).GetField("GetInfoBeginEvent", BindingFlags.NonPublic | BindingFlags.Instance)
+						.GetValue(player.skillsManager.GetPermanentSkill<BombGetTouch>())).GetInvocationList().Length;
 				if (seen.Contains(now.state) || !(now.state == "StunState" || now.state == "HypnotizedState" || now.state == "DrawnState"))
 					continue;
 				seen.Add(now.state);
@@ -111,6 +116,7 @@ namespace Game.Tests
 					Assert.Equal((1f, 0.2f), (body.groundSpeed, body.gravityScale));
 			}
 			Assert.Equal(new[] { "StunState", "HypnotizedState", "DrawnState" }, seen);
+			Assert.Equal(1, bombHandlers);
 			Assert.Contains("screens: Dashboard", screen);
 			Assert.Equal(new[] { 1f }, sent);
 			Assert.Equal(0f, avatar.GetLayerWeight(avatar.GetLayerIndex("Hypnotized layer")));
