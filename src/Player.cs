@@ -158,6 +158,7 @@ public class Player : MonoBehaviour
     void ImmuneStart()
     {
         _immuneTimer.StartTimer();
+        _immuneTimer.onTimeUp -= ImmuneEnd;
         _immuneTimer.onTimeUp += ImmuneEnd;
         _damageListener.immune = true;
     }
@@ -382,6 +383,9 @@ public class Player : MonoBehaviour
         line.transform.parent = transform;
         Destroy(avatar);
         state.DisposeExternal();
+        runSpeed = _defaulRunSpeed;
+        overshootSpeed = _defaultOvershootSpeed;
+        overshootDisconnectForce = _defaultOvershootForce;
         Initialize();
     }
 }

@@ -34,8 +34,11 @@ namespace Game.Tests
 			string dead = run.Do("wait 4", "screen");
 			Assert.Equal("DeathState", Player(dead).state);
 			Assert.Matches(@"screens: GameOverRevive\r?\n", run.Do("wait 1.5", "screen"));
-			var revived = Player(run.Do("click TapToRevive", "screen"));
+			DataRouter.SendData(DataType.PrimalHunterActivate, 1f); // a primal hunter boost as the dog lies dead
+			string revivedScreen = run.Do("click TapToRevive", "screen");
+			var revived = Player(revivedScreen);
 			Assert.Equal((57f, 8, 3f), (revived.x, revived.coins, revived.durability));
+			Assert.Contains("durability 3 speed 3", revivedScreen);
 			Assert.Equal(1f, ScoreManager.GetCurrentScoreByType(ScoreType.Revive));
 			return run;
 		}
