@@ -87,7 +87,8 @@ public class LowFrictionState : PlayerState
 
 	protected override void Dispose()
 	{
-        _skillsManager.UnsubscribeToCollisionEnd<SlideGetTouch>(SlideTryExit);
+        _skillsManager.UnsubscribeToCollisionBegin<BlockGetTouch>(SlideTryReturn);
+        _skillsManager.UnsubscribeToCollisionEnd<BlockGetTouch>(SlideTryExit);
 		_slideExitTimer.Reset();
 	}
 }
