@@ -59,6 +59,12 @@ public class PlayerOld : MonoBehaviour, DataTransfer.IDataObserver
         DataTransfer.DataRouter.SubscribeTo(DataTransfer.DataType.MaxSwingSpeed, UpdateMaxSwingSpeed);
     }
 
+    void OnDestroy()
+    {
+        DataTransfer.DataRouter.UnsubscribeFrom(DataTransfer.DataType.MinSwingSpeed, UpdateMinSwingSpeed);
+        DataTransfer.DataRouter.UnsubscribeFrom(DataTransfer.DataType.MaxSwingSpeed, UpdateMaxSwingSpeed);
+    }
+
     public virtual void Update()
     {
         if (Input.GetKeyDown(KeyCode.LeftShift))
