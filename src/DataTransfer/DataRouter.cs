@@ -158,6 +158,11 @@ namespace DataTransfer
 		{
 			DataRouter instance = GetInstance();
 
+			if (instance._observersToUnsubscribe.ContainsKey(type))
+			{
+				instance._observersToUnsubscribe[type].Remove(callback);
+			}
+
 			if (instance._subscribedObservers.ContainsKey(type) && instance._subscribedObservers[type].Contains(callback))
 			{
 				return;

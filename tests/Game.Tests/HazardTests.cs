@@ -46,7 +46,9 @@ namespace Game.Tests
 		[Fact]
 		public void TheSpikesSwitchNpcAndArrowHurtUntilDeathAndATapRevivesAtTheCheckpoint()
 		{
-			DeadAndRevived();
+			GameRun run = DeadAndRevived();
+			DataRouter.SendData(DataType.PrimalHunterActivate, 1f); // a primal hunter boost after the revive
+			Assert.Contains("durability 3 speed 7", run.Do("screen"));
 			Assert.Empty(Engine.Exceptions);
 		}
 
