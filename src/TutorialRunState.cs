@@ -65,6 +65,10 @@ public class TutorialRunState : RunningState, IDataObserver {
 	}
 	void OnCardWasShown() {
 		_tutorialManager.ProcessTutorial ();
+		if (_tutorialManager.GetCurrentObjective () == null) {
+			HideTutorial ();
+			return;
+		}
 		_card = Object.FindObjectOfType<TutorialCardBehaviour> ();
 		_card.Init ();
 		_card.ShowActivity (_tutorialManager.GetCurrentObjective ().activity);

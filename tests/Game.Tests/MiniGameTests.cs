@@ -77,7 +77,10 @@ namespace Game.Tests
 			Assert.DoesNotContain("time: paused", resumed);
 			Assert.Contains("Main TreasureHunterActivate active", resumed);
 
-			Assert.Contains("screens: Dashboard", run.Do("wait 1.2", "hold Space 0.3", "wait 2.5", "screen"));
+			// a fall into the next gap, a revive at the save point: the power objective, done, holds the run no more
+			Assert.Matches(@"screens: GameOverRevive\r?\n", run.Do("wait 6", "screen"));
+			Assert.DoesNotContain("time: paused", run.Do("click TapToRevive", "wait 0.5", "key Space", "wait 1", "hold Space 0.3", "wait 2", "screen"));
+			Assert.Contains("screens: Dashboard", run.Do("wait 0.4", "hold Space 0.3", "wait 2.5", "screen"));
 			Assert.Empty(Engine.Exceptions);
 		}
 
