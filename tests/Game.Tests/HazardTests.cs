@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using DataTransfer;
 using Soomla.Store;
@@ -36,10 +37,13 @@ namespace Game.Tests
 			Assert.Equal("DeathState", Player(dead).state);
 			Assert.False(Object.FindObjectOfType<BombGetTouch>().GetComponent<Collider2D>().enabled);
 			Assert.Matches(@"screens: GameOverRevive\r?\n", run.Do("wait 1.5", "screen"));
-			var revived = Player(run.Do("click TapToRevive", "screen"));
+			DataRouter.SendData(DataType.PrimalHunterActivate, 1f); // a primal hunter boost as the dog lies dead
+			string revivedScreen = run.Do("click TapToRevive", "screen");
+			var revived = Player(revivedScreen);
 			Assert.Equal((57f, 8, 3f), (revived.x, revived.coins, revived.durability));
 			Vector3 saved = Object.FindObjectOfType<GameManager>().defaultSpawnPosition;
 			Assert.Equal((57f, 0.5f, 0f), (saved.x, saved.y, saved.z));
+			Assert.Contains("durability 3 speed 3", revivedScreen);
 			Assert.Equal(1f, ScoreManager.GetCurrentScoreByType(ScoreType.Revive));
 			return run;
 		}
@@ -50,7 +54,8 @@ namespace Game.Tests
 			// on a device whose numbers have a decimal comma
 			CultureInfo culture = CultureInfo.CurrentCulture;
 			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-			try { DeadAndRevived(); }
+			GameRun run;
+			try { run = DeadAndRevived(); }
 			finally { CultureInfo.CurrentCulture = culture; }
 			// a bonus added after the last save is taken back by a revive
 			ScoreManager.AddBonus(ScoreType.CommonCollectable, ScoreType.HustlerBonus, 10f);
@@ -58,6 +63,8 @@ namespace Game.Tests
 			ScoreManager.AddBonus(ScoreType.CommonCollectable, ScoreType.HustlerBonus, 10f);
 			ScoreManager.RestoreScoreLocal();
 			Assert.Equal(10f, ScoreManager.StoredBonusesTotal);
+			DataRouter.SendData(DataType.PrimalHunterActivate, 1f); // a primal hunter boost after the revive
+			Assert.Contains("durability 3 speed 7", run.Do("screen"));
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -110,11 +117,15 @@ namespace Game.Tests
 			Animator avatar = player.AnimationManager.animator;
 			var seen = new List<string>();
 			string screen = "", hypnotizer = "";
+			int bombHandlers = 0;
 			for (int i = 0; i < 150 && !screen.Contains("screens: Dashboard"); i++)
 			{
 				screen = run.Do("wait 0.1", "screen");
 				hypnotizer += Regex.Match(screen, @"Hypnotizer\(Clone\) \w+").Value;
 				var now = Player(screen);
+				if (now.state == "FreeRunState" && seen.Contains("DrawnState")) // the bomb contact's handlers once out of the quicksand
+					bombHandlers = ((System.Delegate)typeof(SkillGetter).GetField("GetInfoBeginEvent", BindingFlags.NonPublic | BindingFlags.Instance)
+						.GetValue(player.skillsManager.GetPermanentSkill<BombGetTouch>())).GetInvocationList().Length;
 				if (seen.Contains(now.state) || !(now.state == "StunState" || now.state == "HypnotizedState" || now.state == "DrawnState"))
 					continue;
 				seen.Add(now.state);
@@ -129,6 +140,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "StunState", "HypnotizedState", "DrawnState" }, seen);
 			// the NPC recoils after its attack and calms down again
 			Assert.Contains("Hypnotizer(Clone) GuardState", hypnotizer.Substring(hypnotizer.IndexOf("HypnotizeState")));
+			Assert.Equal(1, bombHandlers);
 			Assert.Contains("screens: Dashboard", screen);
 			Assert.Equal(new[] { 1f }, sent);
 			Assert.Equal(0f, avatar.GetLayerWeight(avatar.GetLayerIndex("Hypnotized layer")));
