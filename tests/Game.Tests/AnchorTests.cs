@@ -42,7 +42,10 @@ namespace Game.Tests
 			dragon.maxAttackDistance = 3f;
 			holder.SetTarget = Object.FindObjectOfType<Player>().transform;
 			run.Do("wait 0.6");
-			Assert.InRange(dragon.head.rotation.eulerAngles.z, 25f, 50f);
+			Vector3 toDog = Object.FindObjectOfType<Player>().transform.position - dragon.head.position;
+			float towardsDog = Vector3.Angle(Vector3.right, toDog) * (toDog.y > 0f ? -1f : 1f);
+			Assert.True(Mathf.Abs(towardsDog) < dragon.maxHeadAngle, "the dog within the head's reach: " + towardsDog);
+			Assert.InRange((dragon.head.rotation.eulerAngles.z - towardsDog + 540f) % 360f - 180f, -5f, 5f);
 			var dropped = Player(run.Do("wait 0.6", "screen"));
 			Assert.True(dropped.state != "SwingState" && dropped.x > 47f, dropped.ToString());
 			Assert.True(Background(run.Do("screen")).parallax <= 6, "the parallax pieces left behind go");
