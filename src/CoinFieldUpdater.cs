@@ -23,6 +23,11 @@ public class CoinFieldUpdater : MonoBehaviour, IDataObserver
 	
 	}
 
+	void OnDestroy()
+	{
+		DataRouter.UnsubscribeFrom(DataType.ScoreChanged, UpdateField);
+	}
+
 	void UpdateField()
 	{
 		_label.text = "" + ScoreManager.GetCurrentScoreByType(type);

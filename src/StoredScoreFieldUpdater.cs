@@ -22,6 +22,11 @@ public class StoredScoreFieldUpdater : MonoBehaviour
 	
 	}
 
+	void OnDestroy()
+	{
+		DataRouter.UnsubscribeFrom(DataType.ScoreChanged, UpdateField);
+	}
+
 	void UpdateField()
 	{
 		_label.text = "" + ScoreManager.GetStoredScoreByType(type);
