@@ -32,8 +32,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			T clone = (T)Engine.Clone(original, t => { t.position = position; t.rotation = rotation; });
-			return clone;
+			return (T)Engine.Clone(original, t => { t.position = position; t.rotation = rotation; });
 		}
 
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }

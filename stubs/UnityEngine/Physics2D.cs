@@ -120,8 +120,8 @@ namespace UnityEngine
 		public static bool Touch(Shape a, Shape b, float tol)
 		{
 			if (!a.circle && !b.circle && (a.Turned || b.Turned))
-				return Separation(a, b, a.ToWorld(Vector2.right), tol) && Separation(a, b, a.ToWorld(Vector2.up), tol)
-					&& Separation(a, b, b.ToWorld(Vector2.right), tol) && Separation(a, b, b.ToWorld(Vector2.up), tol);
+				return ProjectionsOverlap(a, b, a.ToWorld(Vector2.right), tol) && ProjectionsOverlap(a, b, a.ToWorld(Vector2.up), tol)
+					&& ProjectionsOverlap(a, b, b.ToWorld(Vector2.right), tol) && ProjectionsOverlap(a, b, b.ToWorld(Vector2.up), tol);
 			if (!a.circle && !b.circle)
 				return Mathf.Abs(a.c.x - b.c.x) <= a.h.x + b.h.x + tol && Mathf.Abs(a.c.y - b.c.y) <= a.h.y + b.h.y + tol;
 			if (a.circle && b.circle)
@@ -131,7 +131,7 @@ namespace UnityEngine
 		}
 
 		// Do two boxes' projections on the axis overlap (within tol)?
-		static bool Separation(Shape a, Shape b, Vector2 axis, float tol)
+		static bool ProjectionsOverlap(Shape a, Shape b, Vector2 axis, float tol)
 		{
 			float ra = a.h.x * Mathf.Abs(Vector2.Dot(a.ToWorld(Vector2.right), axis)) + a.h.y * Mathf.Abs(Vector2.Dot(a.ToWorld(Vector2.up), axis));
 			float rb = b.h.x * Mathf.Abs(Vector2.Dot(b.ToWorld(Vector2.right), axis)) + b.h.y * Mathf.Abs(Vector2.Dot(b.ToWorld(Vector2.up), axis));
