@@ -77,7 +77,7 @@ public class UIScrollView : MonoBehaviour
 		MoveRelative(clipOffset);
 	}
 
-	// NGUI updates its scroll bars here; the stand-in has none.
+	// NGUI updates its scroll bars here; there are none to update.
 	public void UpdatePosition()
 	{
 	}
