@@ -36,7 +36,7 @@ public class PendulumInitialState : PendulumState
         Vector2 verticalPivotPosition = new Vector2(_pivot.x, _pivot.y - 1f);
         Vector2 verticalPivotStartDiff = (_pivot - verticalPivotPosition).normalized;
 
-        float diff = Mathf.Sqrt(Vector2.SqrMagnitude(_pivot - _startPos));
+        float distance = Mathf.Sqrt(Vector2.SqrMagnitude(_pivot - _startPos));
         float angle = Vector2.Angle(pivotStartDiff, verticalPivotStartDiff);
         angle = GetSafeAngle(angle);
 
@@ -47,28 +47,28 @@ public class PendulumInitialState : PendulumState
         // of 20 the ratio is 25%, below the first 30% step, so the target becomes 24. A start of
         // 50 (62.5%) becomes 72. A start of 75 (93.75%) passes no step and keeps 80. A negative
         // start angle gives a negative ratio and so always the first step.
-        float percenage = (currentStartAngle / _limitAngle) * 100f;
+        float percentage = (currentStartAngle / _limitAngle) * 100f;
 
-        if (percenage < 100)
+        if (percentage < 100)
         {
             int stepCount = Mathf.FloorToInt(100f / percentThreshold);
 
             for (int i = 1; i <= stepCount; i++)
             {
-                float stepPercenage = 0f;
+                float stepPercentage = 0f;
 
-                stepPercenage = percentThreshold * i;
+                stepPercentage = percentThreshold * i;
 
-                if (percenage < stepPercenage)
+                if (percentage < stepPercentage)
                 {
-                    float angleThreshold = (stepPercenage / 100f) * _limitAngle;
+                    float angleThreshold = (stepPercentage / 100f) * _limitAngle;
                     desiredSwingAngle = angleThreshold;
                     break;
                 }
             }
         }
 
-        _stringLength = diff;
+        _stringLength = distance;
         _desiredSwingAngle = desiredSwingAngle;
         _currentAngle = angle;
     }

@@ -53,8 +53,8 @@ public class PendulumSwingState : PendulumState
 
         _currentAngle += _angularVelocity * speed * Time.deltaTime;
         float positionX = _offsetPosition.x + _stringLength * Mathf.Sin(-_currentAngle * Mathf.Deg2Rad);
-        float poxitionY = _offsetPosition.y - _stringLength * Mathf.Cos(_currentAngle * Mathf.Deg2Rad);
+        float positionY = _offsetPosition.y - _stringLength * Mathf.Cos(_currentAngle * Mathf.Deg2Rad);
 
-        return new Vector2(positionX, poxitionY);
+        return new Vector2(positionX, positionY);
     }
 }

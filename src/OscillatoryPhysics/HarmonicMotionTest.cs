@@ -54,10 +54,10 @@ namespace OscillatoryPhysics
             aVelocity += aAcceleration;
             _angle += aVelocity * speed;
 
-            float _x = anchor.position.x + _length * Mathf.Sin(_angle * Mathf.Deg2Rad);
-            float _y = anchor.position.y - _length * Mathf.Cos(_angle * Mathf.Deg2Rad);
+            float x = anchor.position.x + _length * Mathf.Sin(_angle * Mathf.Deg2Rad);
+            float y = anchor.position.y - _length * Mathf.Cos(_angle * Mathf.Deg2Rad);
 
-            pendulum.position = new Vector2(_x, _y);
+            pendulum.position = new Vector2(x, y);
         }
     }
 }

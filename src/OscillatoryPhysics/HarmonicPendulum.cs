@@ -201,10 +201,10 @@ namespace OscillatoryPhysics
                 
             }
             // рассчитываем силу гравитации и ускорения для маятника
-            float range = Mathf.Sin(_currentAngle * Mathf.Deg2Rad);
+            float sin = Mathf.Sin(_currentAngle * Mathf.Deg2Rad);
 			_previousAngle = _currentAngle;
             // ускорение падения умноженное на синус текущего угла
-            _angularAcceleration = Physics.gravity.y / _length * range; // сила гравитации для маятника
+            _angularAcceleration = Physics.gravity.y / _length * sin; // сила гравитации для маятника
             // прирост угловой скорости 
             _angularVelocity += _angularAcceleration;
             _currentAngle += _angularVelocity * speed * timeDelta;    
@@ -234,8 +234,8 @@ namespace OscillatoryPhysics
             {
                 while (angle < desiredAngle)
                 {
-                    float range = Mathf.Sin(angle * Mathf.Deg2Rad);
-                    angularAcceleration = Physics.gravity.y / _length * range;
+                    float sin = Mathf.Sin(angle * Mathf.Deg2Rad);
+                    angularAcceleration = Physics.gravity.y / _length * sin;
                     angularVelocity += angularAcceleration;                
                     angle += angularVelocity * recalculationSpeed;
 
@@ -245,8 +245,8 @@ namespace OscillatoryPhysics
             {
                 while(angle > desiredAngle)
                 {
-                    float range = Mathf.Sin(angle * Mathf.Deg2Rad);
-                    angularAcceleration = Physics.gravity.y / _length * range;
+                    float sin = Mathf.Sin(angle * Mathf.Deg2Rad);
+                    angularAcceleration = Physics.gravity.y / _length * sin;
                     angularVelocity += angularAcceleration;
                     angle += angularVelocity * recalculationSpeed;
                 }

@@ -12,8 +12,8 @@ namespace OscillatoryPhysics
         {
             Vector3 testVector = new Vector3(5, 5, 0);
             float length = Mathf.Sqrt(testVector.sqrMagnitude);
-            Vector3 round = testVector.normalized;
-            Vector3 size = round * length;
+            Vector3 direction = testVector.normalized;
+            Vector3 size = direction * length;
         }
 
         void FixedUpdate()
