@@ -86,10 +86,10 @@ public class PlatformerBody : MonoBehaviour
         UpdateGroundedStatus(CheckGrounded(GetFootPosition(_body.position), radius));
 
         Vector2 diff;
-        Vector2 _gravity;
+        Vector2 gravity;
         if (_grounded)
         {
-            _gravity = Vector2.zero;
+            gravity = Vector2.zero;
             _inAirDamping = 1f;
             if (_angle > -1 && _angle < 1)
             {
@@ -107,14 +107,14 @@ public class PlatformerBody : MonoBehaviour
         }
         else
         {
-            _gravity = (Physics2D.gravity * gravityScale) * Time.fixedDeltaTime;
+            gravity = (Physics2D.gravity * gravityScale) * Time.fixedDeltaTime;
             _inAirDamping = inAirDamping;
         }
 
         diff = new Vector2(Mathf.Cos(_angle * Mathf.Deg2Rad), Mathf.Sin(_angle * Mathf.Deg2Rad));
         diff *= _speed * _inAirDamping;
 
-        diff += _gravity;
+        diff += gravity;
 
         if (_currentSpeedVector.magnitude < diff.magnitude)
         {
@@ -126,9 +126,8 @@ public class PlatformerBody : MonoBehaviour
         }
 
         Vector2 lerp = Vector2.Lerp(_currentSpeedVector, diff, _lerpDamping);
-        Vector2 fixedPosition = FixMovement(_body.position, lerp, radius);
+        _currentSpeedVector = FixMovement(_body.position, lerp, radius);
 
-        _currentSpeedVector = fixedPosition;
         _body.position += (Vector3)_currentSpeedVector;
     }
 
@@ -172,8 +171,7 @@ public class PlatformerBody : MonoBehaviour
 
     Vector2 GetFootPosition(Vector2 center) 
     {
-        Vector2 position = center + Vector2.down * _collider.bounds.extents.y;
-        return position;
+        return center + Vector2.down * _collider.bounds.extents.y;
     }
 
     RaycastHit2D GetClosestGroundHit(Transform center, float radius)
@@ -191,9 +189,9 @@ public class PlatformerBody : MonoBehaviour
                 resultHit = hit;
                 
                 Vector2 vector0 = (hit.centroid - hit.point).normalized;
-                Vector2 _target = new Vector2(hit.centroid.x - 1f, hit.centroid.y);
+                Vector2 target = new Vector2(hit.centroid.x - 1f, hit.centroid.y);
                 // вектор направления на цель
-                Vector2 vector1 = (hit.centroid - _target).normalized;
+                Vector2 vector1 = (hit.centroid - target).normalized;
                 // текущий угол
                 float currentAngle = Vector2.Angle(vector0, vector1);
 
@@ -232,7 +230,7 @@ public class PlatformerBody : MonoBehaviour
         return result;
     }
 
-    bool isInclineIsSafe(float incline)
+    bool IsInclineSafe(float incline)
     {
         if (incline >= 0 && incline < 80 || incline <= 0 && incline > -80)
             return true;

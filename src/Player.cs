@@ -39,7 +39,7 @@ public class Player : MonoBehaviour
 
 	public TextMesh nameLabel;
 
-    private float _defaulRunSpeed;
+    private float _defaultRunSpeed;
 
     [Header("Avatar")]
     public GameObject avatar;
@@ -129,7 +129,7 @@ public class Player : MonoBehaviour
 
     public void Initialize()
     {
-        _defaulRunSpeed = runSpeed;
+        _defaultRunSpeed = runSpeed;
         _defaultOvershootSpeed = overshootSpeed;
         _defaultOvershootForce = overshootDisconnectForce;
 
@@ -193,7 +193,7 @@ public class Player : MonoBehaviour
     {
         float coeff = DataTransfer.DataRouter.GetData<float>(DataTransfer.DataType.PrimalHunterActivate);
 
-        runSpeed = _defaulRunSpeed + runBoostedSpeed * coeff;
+        runSpeed = _defaultRunSpeed + runBoostedSpeed * coeff;
         overshootSpeed = _defaultOvershootSpeed + overshootBoostedSpeed * coeff;
         overshootDisconnectForce = _defaultOvershootForce + overshootBoostedForce * coeff;
 
@@ -202,25 +202,25 @@ public class Player : MonoBehaviour
 
     void SpeedPenalty(float power)
     {
-        if (_updatedPower && _defaulRunSpeed == _defaulRunSpeed * (power)) // Powerup is missed. Skip below cases
+        if (_updatedPower && _defaultRunSpeed == _defaultRunSpeed * (power)) // Powerup is missed. Skip below cases
         {
             _updatedPower = false; // Must initate at each event callback. Bugs at double skilling
         }
         // Powerup
-        else if (!_updatedPower && runSpeed == _defaulRunSpeed) // Could be : _updatedPower(=false) && power(=>1)
+        else if (!_updatedPower && runSpeed == _defaultRunSpeed) // Could be : _updatedPower(=false) && power(=>1)
         {
-            runSpeed = _defaulRunSpeed * (1 - power * debuffInfluence);
+            runSpeed = _defaultRunSpeed * (1 - power * debuffInfluence);
             _updatedPower = false;
             PowerChanged();
         }
-        else if (!_updatedPower && _defaulRunSpeed != _defaulRunSpeed * (power)) // _runSpeed == _runSpeed * (power) final value of the when param
+        else if (!_updatedPower && _defaultRunSpeed != _defaultRunSpeed * (power)) // _runSpeed == _runSpeed * (power) final value of the when param
         {
             _updatedPower = true;
         }
         // Back to _runSpeed
-        else if (!_updatedPower && runSpeed != _defaulRunSpeed) // case when can't satisfy the top if|else|if conditions but should to turn to default _runSpeed
+        else if (!_updatedPower && runSpeed != _defaultRunSpeed) // case when can't satisfy the top if|else|if conditions but should to turn to default _runSpeed
         {
-            runSpeed = _defaulRunSpeed * power;
+            runSpeed = _defaultRunSpeed * power;
             _updatedPower = false;
             PowerChanged();
         }
@@ -298,10 +298,10 @@ public class Player : MonoBehaviour
         get { return transform.position.z; }
     }
 
-    private void OnCollisionEnter2D(Collision2D collider)
+    private void OnCollisionEnter2D(Collision2D collision)
     {
-        _touchingCollider = collider.collider;
-        OnTouchCollider(collider);
+        _touchingCollider = collision.collider;
+        OnTouchCollider(collision);
     }
 
     void OnTouchCollider(Collision2D sender)
@@ -359,7 +359,7 @@ public class Player : MonoBehaviour
 
     public void Mobilize(bool value)
     {
-        runSpeed = _defaulRunSpeed * Convert.ToInt32(value);
+        runSpeed = _defaultRunSpeed * Convert.ToInt32(value);
         _physicalBody.groundSpeed = runSpeed;
         _mobilized = value;
         PowerChanged();
@@ -383,7 +383,7 @@ public class Player : MonoBehaviour
         line.transform.parent = transform;
         Destroy(avatar);
         state.DisposeExternal();
-        runSpeed = _defaulRunSpeed;
+        runSpeed = _defaultRunSpeed;
         overshootSpeed = _defaultOvershootSpeed;
         overshootDisconnectForce = _defaultOvershootForce;
         Initialize();
