@@ -11,11 +11,11 @@ public class SlidesManager : SpawnManager
     public override void Spawn()
     {
         Quaternion spawnRotation;
-        GameObject _tempObject = null;
+        GameObject spawnedObject = null;
 
         for (int i = 0; i < spawnPoints.Length; i++)
         {
-            _tempObject = null;
+            spawnedObject = null;
 
             var spawnPoint = spawnPoints[i];
 
@@ -42,11 +42,11 @@ public class SlidesManager : SpawnManager
             {
                 spawnRotation = Quaternion.identity;
 
-                _tempObject = PathologicalGames.PoolManager.Pools[poolName].Spawn(prefab.item.transform, spawnPoint.position, spawnRotation).gameObject;
+                spawnedObject = PathologicalGames.PoolManager.Pools[poolName].Spawn(prefab.item.transform, spawnPoint.position, spawnRotation).gameObject;
 
-                SpawnHook(_tempObject);
+                SpawnHook(spawnedObject);
 
-                _spawnedObjects.Add(_tempObject);
+                _spawnedObjects.Add(spawnedObject);
                 _usedSpawnPoints.Add(spawnPoint);
             }
         }

@@ -19,7 +19,7 @@ public class SwingState : PlayerLogic.ActionState
 
     private Vector3 _currentRopeEndPos;
 
-    private PlaylistType _previousState;
+    private PlaylistType _lastSwingSound;
 
     #endregion
 
@@ -150,15 +150,15 @@ public class SwingState : PlayerLogic.ActionState
 
             _animationManager.SwingVelocity(_pendulum.GetVelocity());
 
-            if ( _pendulum.GetVelocity() > 1f && _previousState != PlaylistType.SwingForward)
+            if ( _pendulum.GetVelocity() > 1f && _lastSwingSound != PlaylistType.SwingForward)
             {
                 _player.sound.Play<ArmsSounds>(PlaylistType.SwingForward);
-                _previousState = PlaylistType.SwingForward;
+                _lastSwingSound = PlaylistType.SwingForward;
             }
-            else if ( _pendulum.GetVelocity() < 1f && _previousState != PlaylistType.SwingBack )
+            else if ( _pendulum.GetVelocity() < 1f && _lastSwingSound != PlaylistType.SwingBack )
             {
                 _player.sound.Play<ArmsSounds>(PlaylistType.SwingBack);
-                _previousState = PlaylistType.SwingBack;
+                _lastSwingSound = PlaylistType.SwingBack;
             }
 
             DrawRope();

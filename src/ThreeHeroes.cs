@@ -16,8 +16,8 @@ public class ThreeHeroes : AchievementItem
 
     protected override void UpdateProgress()
     {
-        List<string> th = GameRoot.Storage.GetGameData<TotalUsedCharactersData, List<string>>();
-        float progress = (float)th.Count / _maxValue * 100;
+        List<string> usedHeroes = GameRoot.Storage.GetGameData<TotalUsedCharactersData, List<string>>();
+        float progress = (float)usedHeroes.Count / _maxValue * 100;
 
         if (progress > Progress && progress <= 100)
         {

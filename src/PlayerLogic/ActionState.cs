@@ -48,12 +48,12 @@ namespace PlayerLogic
 
                 if (list.Count > 0)
                 {
-                    Transform go = PoolManager.Pools[PoolName.PROJECTILES].Spawn(
+                    Transform projectileTransform = PoolManager.Pools[PoolName.PROJECTILES].Spawn(
                         _animationManager.avatarInfo.lethalProjectilePrefab.transform,
                         _animationManager.avatarInfo.projectilePlace.position,
                         Quaternion.identity);
 
-                    var proj = go.GetComponent<TargetedProjectileBehaviour>();
+                    var proj = projectileTransform.GetComponent<TargetedProjectileBehaviour>();
                     proj.Init();
                     proj.SetTarget(list[0].transform);
                     proj.Release();
@@ -86,43 +86,43 @@ namespace PlayerLogic
         /// <param name="areaMaxRange">Maximal range.</param>
         private System.Collections.Generic.List<Collider2D> GetAvailableTrapsInRangeSorted(float areaMinRange, float areaMaxRange)
         {
-            var result = new System.Collections.Generic.List<Collider2D>();
+            var trapsInRange = new System.Collections.Generic.List<Collider2D>();
 
-            result.AddRange(Physics2D.OverlapCircleAll(_playerTransform.position, areaMaxRange, 1 << LayerMask.NameToLayer(PhysicalLayers.TRAP)));
-            result.AddRange(Physics2D.OverlapCircleAll(_playerTransform.position, areaMaxRange, 1 << LayerMask.NameToLayer(PhysicalLayers.NPC)));
-            result.AddRange(Physics2D.OverlapCircleAll(_playerTransform.position, areaMaxRange, 1 << LayerMask.NameToLayer(PhysicalLayers.QUICKSAND)));
+            trapsInRange.AddRange(Physics2D.OverlapCircleAll(_playerTransform.position, areaMaxRange, 1 << LayerMask.NameToLayer(PhysicalLayers.TRAP)));
+            trapsInRange.AddRange(Physics2D.OverlapCircleAll(_playerTransform.position, areaMaxRange, 1 << LayerMask.NameToLayer(PhysicalLayers.NPC)));
+            trapsInRange.AddRange(Physics2D.OverlapCircleAll(_playerTransform.position, areaMaxRange, 1 << LayerMask.NameToLayer(PhysicalLayers.QUICKSAND)));
 
-            var tempResult = new System.Collections.Generic.List<Collider2D>();
+            var trapsAhead = new System.Collections.Generic.List<Collider2D>();
 
-			for(int i = 0; i < result.Count; i++)
+			for(int i = 0; i < trapsInRange.Count; i++)
 			{
-				if(result[i].transform.position.x > _playerTransform.position.x)
+				if(trapsInRange[i].transform.position.x > _playerTransform.position.x)
 				{
-	                if (Vector2.Distance(_playerTransform.position, result[i].transform.position) >= areaMinRange)
+	                if (Vector2.Distance(_playerTransform.position, trapsInRange[i].transform.position) >= areaMinRange)
 	                {
-	                    tempResult.Add(result[i]);
+	                    trapsAhead.Add(trapsInRange[i]);
 	                }
 				}
             }
 
-            result = null;
+            trapsInRange = null;
 
-            for (int i = 0; i < tempResult.Count; i++)
+            for (int i = 0; i < trapsAhead.Count; i++)
             {
-                for (int j = 0; j < tempResult.Count - i - 1; j++)
+                for (int j = 0; j < trapsAhead.Count - i - 1; j++)
                 {
                     if (
-                       (tempResult[j].transform.position - _playerTransform.position).sqrMagnitude >
-                       (tempResult[j + 1].transform.position - _playerTransform.position).sqrMagnitude)
+                       (trapsAhead[j].transform.position - _playerTransform.position).sqrMagnitude >
+                       (trapsAhead[j + 1].transform.position - _playerTransform.position).sqrMagnitude)
                     {
-                        Collider2D temp = tempResult[j];
-                        tempResult[j] = tempResult[j + 1];
-                        tempResult[j + 1] = temp;
+                        Collider2D temp = trapsAhead[j];
+                        trapsAhead[j] = trapsAhead[j + 1];
+                        trapsAhead[j + 1] = temp;
                     }
                 }
             }
 
-            return tempResult;
+            return trapsAhead;
         }
 
         private bool HasObstacleTowards(Collider2D target)
