@@ -35,7 +35,7 @@ public class OvershootAnchorManager : SpawnManager {
 		IAHint hint = spawnPoint.GetComponent<IAHint>();
 		if (hint)
 		{
-			IAAnchorHint h = spawn.AddComponent< IAAnchorHint>(spawnPoint.GetComponent< IAAnchorHint>());	
+			spawn.AddComponent< IAAnchorHint>(spawnPoint.GetComponent< IAAnchorHint>());	
 		}
 	}
 	protected override void DespawnHook(GameObject spawnedObject)

@@ -35,8 +35,7 @@ public class SwingAnchorManager : SpawnManager
         if(spawn.GetComponent<AnchorHolderBehaviour>())
         {
             spawn.GetComponent<AnchorHolderBehaviour>().Restore();
-            AnchorHolderBehaviour holderComponent = spawn.GetComponent<AnchorHolderBehaviour>();
-            holderComponent.SetTarget = playerTransform;
+            spawn.GetComponent<AnchorHolderBehaviour>().SetTarget = playerTransform;
         }
         else
         {
@@ -55,7 +54,7 @@ public class SwingAnchorManager : SpawnManager
 
         if (hintComponent)
         {
-            IAAnchorHint iaComponent = spawn.AddComponent(
+            spawn.AddComponent(
                 spawnPoint.GetComponent<IAAnchorHint>());
         }
     }
@@ -88,7 +87,6 @@ public class SwingAnchorManager : SpawnManager
 
     protected override GameObject GetSpawnObject(GameObject prefab, Vector3 position, Quaternion rotation)
     {
-        GameObject spawnObject = PoolManager.Pools[poolName].Spawn(prefab.transform, position, rotation).gameObject;
-        return spawnObject;
+        return PoolManager.Pools[poolName].Spawn(prefab.transform, position, rotation).gameObject;
     }
 }

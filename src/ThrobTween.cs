@@ -26,8 +26,7 @@ public class ThrobTween : MonoBehaviour
             scaling.Loops(2, LoopType.Yoyo);
             scaling.OnComplete(delegate
                 {
-                    var restartTimer = HOTween.To(transform, 1f, scaling);
-                    restartTimer.Restart(false);
+                    HOTween.To(transform, 1f, scaling).Restart(false);
                 });
             HOTween.To(transform, 1f, scaling);
         }
