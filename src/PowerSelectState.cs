@@ -18,8 +18,8 @@ public class PowerSelectState : LevelState, IDataObserver {
 	}
 
 	void CheckEquippedGood () {
-		string equipedGoodID = GameRoot.Grow.Instance.GetTemporaryEquippedGoodID ();
-		if (!GameRoot.Grow.Instance.IsGoodExist(equipedGoodID)) {
+		string equippedGoodId = GameRoot.Grow.Instance.GetTemporaryEquippedGoodID ();
+		if (!GameRoot.Grow.Instance.IsGoodExist(equippedGoodId)) {
 			_cameraBehaviour = Camera.main.GetComponent<CameraBehaviour> ();
 			_cameraBehaviour.SetTarget = _player.transform;
 			DataRouter.SubscribeTo (DataType.PowerSelected, PowerSelected);
@@ -78,7 +78,7 @@ public class PowerSelectState : LevelState, IDataObserver {
 		base.SwitchState ();
 	}
 
-	public override LevelState UpdateState (GameManager input) {
+	public override LevelState UpdateState (GameManager gameManager) {
 		DataRouter.SendData<Vector3> (DataType.CharacterPositionAnswer, _player.transform.position);
 		return _state;
 	}
