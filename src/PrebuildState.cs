@@ -121,15 +121,13 @@ public class PrebuildState : LevelState
     private void InitPlayer(SpawnPoint[] allSpawnPoints)
     {
         GameObject playerObject = Object.Instantiate(_gameManager.playerPrefab.gameObject);
-        SetPlayerDeafultPosition(playerObject, allSpawnPoints);
+        SetPlayerDefaultPosition(playerObject, allSpawnPoints);
         // The helper above only writes _gameManager.defaultSpawnPosition; this line is what
         // actually moves the player there.
         playerObject.transform.position = _gameManager.defaultSpawnPosition;
         _player = playerObject.GetComponent<Player>();
 
-        GameObject avatarObject = GameRoot.Equipable.GetGoodPrefab;
-
-        _player.avatarPrefab = avatarObject;
+        _player.avatarPrefab = GameRoot.Equipable.GetGoodPrefab;
         _player.runSpeed = GameRoot.Equipable.GetGoodInfo.speed;
         _player.SetHealth = GameRoot.Equipable.GetGoodInfo.health;
         _player.debuffInfluence = GameRoot.Equipable.GetGoodInfo.debufInfluence;
@@ -143,7 +141,7 @@ public class PrebuildState : LevelState
     /// The manager's own spawn point is the fallback. The first spawn point of type Character
     /// overrides it, and the break means any later Character points are ignored.
     /// </summary>
-    private void SetPlayerDeafultPosition(GameObject playerObject, SpawnPoint[] allSpawnPoints)
+    private void SetPlayerDefaultPosition(GameObject playerObject, SpawnPoint[] allSpawnPoints)
     {
         _gameManager.defaultSpawnPosition = _gameManager.spawnPoint.transform.position;
 
@@ -241,7 +239,7 @@ public class PrebuildState : LevelState
     /// <summary>
     /// Returns the tutorial or power-selection state that the constructor chose, on every call.
     /// </summary>
-    public override LevelState UpdateState(GameManager input)
+    public override LevelState UpdateState(GameManager gameManager)
     {
         return _state;
     }
