@@ -17,15 +17,15 @@ public class PowerupManager : SpawnManager
     // OnCollect
     void DespawnObject(BonusBehaviour objectSender)
     {
-        GameObject _tempObject = null;
+        GameObject spawnedObject = null;
         // Find bonus and remove it.
         for (int i = 0; i < _spawnedObjects.Count; i++)
         {
-            _tempObject = _spawnedObjects[i];
-            if (_tempObject == objectSender.gameObject)
+            spawnedObject = _spawnedObjects[i];
+            if (spawnedObject == objectSender.gameObject)
             {
                 _spawnedObjects.RemoveAt(i);
-                PathologicalGames.PoolManager.Pools[poolName].Despawn(_tempObject.transform);
+                PathologicalGames.PoolManager.Pools[poolName].Despawn(spawnedObject.transform);
             }
         }
     }

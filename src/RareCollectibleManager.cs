@@ -19,18 +19,18 @@ public class RareCollectibleManager : SpawnManager
     // OnCollect
     void DespawnObject(BonusBehaviour objectSender)
     {
-        GameObject _tempObject = null;
+        GameObject spawnedObject = null;
         // Find coin and remove it.
         for (int i = 0; i < _spawnedObjects.Count; i++)
         {
-            _tempObject = _spawnedObjects[i];
-            if(_tempObject == objectSender.gameObject)
+            spawnedObject = _spawnedObjects[i];
+            if(spawnedObject == objectSender.gameObject)
             {
                 _collectedRares++;
 
                 _spawnedObjects.RemoveAt(i);
                 ScoreManager.Add(ScoreType.RareCollectable, 1);
-                PathologicalGames.PoolManager.Pools[poolName].Despawn(_tempObject.transform);
+                PathologicalGames.PoolManager.Pools[poolName].Despawn(spawnedObject.transform);
             }
         }
     }
@@ -48,7 +48,7 @@ public class RareCollectibleManager : SpawnManager
 
     public int Total
     {
-        get { return (int)spawnPoints.Length; }
+        get { return spawnPoints.Length; }
     }
 
     public void ResetScore()
