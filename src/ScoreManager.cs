@@ -101,25 +101,25 @@ public sealed class ScoreManager
 	{
 		var scoreManager = GetInstance();
 
-		Dictionary<ScoreType, float> temp;
+		Dictionary<ScoreType, float> targetBonuses;
 		if (scoreManager._currentBonusDictionary.ContainsKey(bonusTarget))
 		{
-			scoreManager._currentBonusDictionary.TryGetValue(bonusTarget, out temp);
-			if (temp.ContainsKey(bonusType))
+			scoreManager._currentBonusDictionary.TryGetValue(bonusTarget, out targetBonuses);
+			if (targetBonuses.ContainsKey(bonusType))
 			{
-				temp[bonusType] += value;
+				targetBonuses[bonusType] += value;
 			}
 			else
 			{
-				temp.Add(bonusType, value);
+				targetBonuses.Add(bonusType, value);
 			}
-			scoreManager._currentBonusDictionary[bonusTarget] = temp;
+			scoreManager._currentBonusDictionary[bonusTarget] = targetBonuses;
 		}
 		else
 		{
-			temp = new Dictionary<ScoreType, float>();
-			temp.Add(bonusType, value);
-			scoreManager._currentBonusDictionary.Add(bonusTarget, temp);
+			targetBonuses = new Dictionary<ScoreType, float>();
+			targetBonuses.Add(bonusType, value);
+			scoreManager._currentBonusDictionary.Add(bonusTarget, targetBonuses);
 		}
 	}
 
@@ -177,12 +177,12 @@ public sealed class ScoreManager
 			score.Inc(value);
 			if(Math.Abs(score.GetTempScore() - 100) < Mathf.Epsilon)
 			{
-				GetInstance().SendAchievementUnlockAnalytitcs(score);
+				GetInstance().SendAchievementUnlockAnalytics(score);
 			}
 		}
 	}
 
-	void SendAchievementUnlockAnalytitcs(Soomla.Levelup.Score score)
+	void SendAchievementUnlockAnalytics(Soomla.Levelup.Score score)
 	{
 		string eventName = DataType.AchievementUnlocked.ToString();
 		Dictionary<string, object> fields = new Dictionary<string, object>();
@@ -266,9 +266,9 @@ public sealed class ScoreManager
 	public  static float GetScoreLimit(ScoreType scoreType)
 	{
 		var scoreManager = GetInstance();
-		float tempValue = 0;
-		scoreManager._limitationsScoreDictionary.TryGetValue(scoreType, out tempValue);
-		return tempValue;
+		float limit = 0;
+		scoreManager._limitationsScoreDictionary.TryGetValue(scoreType, out limit);
+		return limit;
 	}
 
 	public static float CurrentScoreTotal
