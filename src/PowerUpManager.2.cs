@@ -134,7 +134,7 @@ public class PowerUpManager : MonoBehaviour
             {
                 if (slot.TrySelectPower(powerId))
                 {
-                    SendPowerSelectAnalytitcs(slot);
+                    SendPowerSelectAnalytics(slot);
                     SubscribeToOuterEvents(slot.CurrentPower);
                     break;
                 }
@@ -210,8 +210,8 @@ public class PowerUpManager : MonoBehaviour
     {
         for (int i = 0; i < powerUpInfo.listenEvents.Length; i++)
         {
-            var data = powerUpInfo.listenEvents[i];
-            DataTransfer.DataRouter.SubscribeTo(data, OnInterractionEvent);
+            var listenEvent = powerUpInfo.listenEvents[i];
+            DataTransfer.DataRouter.SubscribeTo(listenEvent, OnInteractionEvent);
         }
     }
     
@@ -219,8 +219,8 @@ public class PowerUpManager : MonoBehaviour
     {
         for (int i = 0; i < powerUpInfo.listenEvents.Length; i++)
         {
-            var data = powerUpInfo.listenEvents[i];
-            DataTransfer.DataRouter.UnsubscribeFrom(data, OnInterractionEvent);
+            var listenEvent = powerUpInfo.listenEvents[i];
+            DataTransfer.DataRouter.UnsubscribeFrom(listenEvent, OnInteractionEvent);
         }
     }    
 
@@ -249,7 +249,7 @@ public class PowerUpManager : MonoBehaviour
         }
     }
 
-    private void OnInterractionEvent()
+    private void OnInteractionEvent()
     {
         for (int i = 0; i < powerUpSlots.Count; i++)
         {
@@ -258,8 +258,8 @@ public class PowerUpManager : MonoBehaviour
             {
                 for (int j = 0; j < slot.CurrentPower.listenEvents.Length; j++)
                 {
-                    var events = slot.CurrentPower.listenEvents[j];
-                    if (DataTransfer.DataRouter.GetData<bool>(events))
+                    var listenEvent = slot.CurrentPower.listenEvents[j];
+                    if (DataTransfer.DataRouter.GetData<bool>(listenEvent))
                     {
                         UsePower(slot.type);
                     }
@@ -279,7 +279,7 @@ public class PowerUpManager : MonoBehaviour
                 {
                     DisableSlotsWithPriorityLowerThan(slot);
                     slot.TryUsePower();
-                    SendPowerActivateAnalytitcs(slot);
+                    SendPowerActivateAnalytics(slot);
                     break;
                 }
             }
@@ -313,18 +313,18 @@ public class PowerUpManager : MonoBehaviour
 
     PowerUpSlot GetSecondBestPrioritySlot(PowerUpSlot bestPrioritySlot)
     {
-        float tempPriority = 0;
-        PowerUpSlot tempSlot = null;
+        float secondBestPriority = 0;
+        PowerUpSlot secondBestSlot = null;
         for (int i = 0; i < powerUpSlots.Count; i++)
         {
             PowerUpSlot slot = powerUpSlots[i];
-            if (slot.isAvailable && bestPrioritySlot.CurrentPower.powerUpType == slot.CurrentPower.powerUpType && bestPrioritySlot != slot && slot.priority < bestPrioritySlot.priority && slot.priority > tempPriority)
+            if (slot.isAvailable && bestPrioritySlot.CurrentPower.powerUpType == slot.CurrentPower.powerUpType && bestPrioritySlot != slot && slot.priority < bestPrioritySlot.priority && slot.priority > secondBestPriority)
             {
-                tempPriority = slot.priority;
-                tempSlot = slot;
+                secondBestPriority = slot.priority;
+                secondBestSlot = slot;
             }
         }        
-        return tempSlot;        
+        return secondBestSlot;        
     }
 
     public void Dispose()
@@ -395,32 +395,32 @@ public class PowerUpManager : MonoBehaviour
     }
 
 
-    private void SendPowerSelectAnalytitcs(PowerUpSlot slotToUse)
+    private void SendPowerSelectAnalytics(PowerUpSlot slotToUse)
     {
         string analytics = DataTransfer.DataType.PowerSelected.ToString();
 
-        Dictionary<string, object> _params = new Dictionary<string, object>();
-        _params.Add(Prefs.POWER_ID, slotToUse.CurrentPower.powerUpType.ToString());
-        AnalyticsManager.SendEvent(analytics, _params, false);
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        parameters.Add(Prefs.POWER_ID, slotToUse.CurrentPower.powerUpType.ToString());
+        AnalyticsManager.SendEvent(analytics, parameters, false);
     }
 
-    private void SendPowerActivateAnalytitcs(PowerUpSlot slotToUse)
+    private void SendPowerActivateAnalytics(PowerUpSlot slotToUse)
     {
         if (slotToUse.type != SlotType.Main)
             return;
 
         string analytics = DataTransfer.DataType.PowerActivated.ToString();
 
-        Dictionary<string, object> _params = new Dictionary<string, object>();
-        _params.Add(Prefs.POWER_ID, slotToUse.CurrentPower.powerUpType.ToString());
-        AnalyticsManager.SendEvent(analytics, _params, true);
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        parameters.Add(Prefs.POWER_ID, slotToUse.CurrentPower.powerUpType.ToString());
+        AnalyticsManager.SendEvent(analytics, parameters, true);
 
         analytics = DataTransfer.DataType.PowerActivated.ToString();
 
-        _params = new Dictionary<string, object>();
-        _params.Add(Prefs.LEVEL_ID, GameRoot.Level.GetCurrentLevel().Name);
-        _params.Add(Prefs.POWER_ID, slotToUse.CurrentPower.powerUpType.ToString());
-        AnalyticsManager.SendEvent(analytics, _params, false);
+        parameters = new Dictionary<string, object>();
+        parameters.Add(Prefs.LEVEL_ID, GameRoot.Level.GetCurrentLevel().Name);
+        parameters.Add(Prefs.POWER_ID, slotToUse.CurrentPower.powerUpType.ToString());
+        AnalyticsManager.SendEvent(analytics, parameters, false);
     }
 
 }
