@@ -39,10 +39,10 @@ public class ToggleGroup: MonoBehaviour
 			}
 		}
 
-		UpdateGroopHook();
+		UpdateGroupHook();
 	}
 
-	protected virtual void UpdateGroopHook()
+	protected virtual void UpdateGroupHook()
 	{
 		
 	}
