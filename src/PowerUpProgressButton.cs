@@ -52,7 +52,7 @@ public class PowerUpProgressButton : MonoBehaviour {
         SetButtonPressedSprite();
 
         //vfx
-        _activeVfx = (GameObject)Instantiate(vfx, transform.position, Quaternion.identity);
+        _activeVfx = Instantiate(vfx, transform.position, Quaternion.identity);
         // Parenting the copy to the button keeps it with the button until Inactive destroys it.
         _activeVfx.transform.parent = transform;
     }

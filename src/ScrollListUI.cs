@@ -54,7 +54,7 @@ public class ScrollListUI : MonoBehaviour {
         if (_itemButtons == null) {
             _itemButtons = new List<ItemButton>();
             for (int i = 0; i < 3; i++) {
-                GameObject obj = Instantiate(powerupItem.gameObject) as GameObject;
+                GameObject obj = Instantiate(powerupItem.gameObject);
                 ItemButton button = obj.GetComponent<ItemButton>();
                 _itemButtons.Add(button);
             }
@@ -64,7 +64,7 @@ public class ScrollListUI : MonoBehaviour {
     private void GenerateList() {
         for (int i = 0; i < _virtualGoods.Count; i++) {
             VirtualGood item = _virtualGoods[i];
-            GameObject obj = Instantiate(powerupItem.gameObject) as GameObject;
+            GameObject obj = Instantiate(powerupItem.gameObject);
             ItemButton button = obj.GetComponent<ItemButton>();
             InitItem(button, item);
             _itemButtons.Add(button);

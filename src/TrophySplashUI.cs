@@ -21,7 +21,7 @@ public class TrophySplashUI : MonoBehaviour {
             return;
         }
         Destroy(_trophy);
-        _trophy = Instantiate(trophy) as GameObject;
+        _trophy = Instantiate(trophy);
         _trophy.transform.parent = transform;
         _trophy.transform.position = Vector3.zero;        
         // resize
