@@ -375,7 +375,7 @@ public class PowerUpManager : MonoBehaviour
             
             if (slot.type == SlotType.Main)
             {
-                int balance = slot.GetBalacneByPowerType(type);        
+                int balance = slot.GetBalanceByPowerType(type);        
                 DataTransfer.DataRouter.SendData<int>(DataTransfer.DataType.RespondPowerUpCount, balance);
 
                 return;

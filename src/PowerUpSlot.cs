@@ -134,7 +134,7 @@ public class PowerUpSlot
         }
     }
 
-    public int GetBalacneByPowerType(DataTransfer.DataType powerType)
+    public int GetBalanceByPowerType(DataTransfer.DataType powerType)
     {
         for (int i = 0; i < powerUps.Count; i++)
         {
