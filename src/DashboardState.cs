@@ -102,7 +102,7 @@ public class DashboardState : LevelState {
 		);
 	}
 
-	public override LevelState UpdateState (GameManager input)
+	public override LevelState UpdateState (GameManager gameManager)
 	{
 		return _state;
 	}

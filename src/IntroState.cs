@@ -20,9 +20,9 @@ public class IntroState : LevelState
         base.SwitchState();
     }
 
-    public override LevelState UpdateState(GameManager input)
+    public override LevelState UpdateState(GameManager gameManager)
     {
-        return new PrebuildState(input);
+        return new PrebuildState(gameManager);
     }
 
     protected override void Dispose()

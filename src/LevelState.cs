@@ -4,7 +4,7 @@ public abstract class LevelState {
 	protected LevelState _state;
 	protected GameManager _gameManager;
 	public abstract void      Initialize();
-	public abstract  LevelState     UpdateState(GameManager input);
+	public abstract  LevelState     UpdateState(GameManager gameManager);
 	protected abstract   void           Dispose();
 
 	public LevelState (GameManager gameManager) {

@@ -75,7 +75,7 @@ public class PowerPurchaseState : LevelState
         base.SwitchState();
     }
 
-    public override LevelState UpdateState(GameManager input)
+    public override LevelState UpdateState(GameManager gameManager)
     {
         return _state;
     }

@@ -78,7 +78,7 @@ public class PowerSelectState : LevelState, IDataObserver {
 		base.SwitchState ();
 	}
 
-	public override LevelState UpdateState (GameManager input) {
+	public override LevelState UpdateState (GameManager gameManager) {
 		DataRouter.SendData<Vector3> (DataType.CharacterPositionAnswer, _player.transform.position);
 		return _state;
 	}

@@ -241,7 +241,7 @@ public class PrebuildState : LevelState
     /// <summary>
     /// Returns the tutorial or power-selection state that the constructor chose, on every call.
     /// </summary>
-    public override LevelState UpdateState(GameManager input)
+    public override LevelState UpdateState(GameManager gameManager)
     {
         return _state;
     }

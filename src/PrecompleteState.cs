@@ -7,7 +7,7 @@ public class PrecompleteState : LevelState {
 	public override void Initialize () {
 	}
 
-	public override LevelState UpdateState (GameManager input) {
+	public override LevelState UpdateState (GameManager gameManager) {
 		return _state;
 	}
 

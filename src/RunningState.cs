@@ -38,7 +38,7 @@ public abstract class RunningState : LevelState
 		StopTime(DataRouter.GetData<bool>(DataType.Pause));
 	}
 
-	public override LevelState UpdateState(GameManager input)
+	public override LevelState UpdateState(GameManager gameManager)
 	{
 		return _state;
 	}

@@ -35,7 +35,7 @@ public class SaveScoreState : LevelState , IDataSender {
 		StopTime (value);
 	}
 
-	public override LevelState UpdateState (GameManager input)
+	public override LevelState UpdateState (GameManager gameManager)
 	{
 		if (_state != this) {
 			_state.Initialize ();

@@ -8,7 +8,7 @@ public class TrophyState : LevelState {
 
 	}
 
-	public override LevelState UpdateState (GameManager input) {
+	public override LevelState UpdateState (GameManager gameManager) {
 		return _state;
 	}
 

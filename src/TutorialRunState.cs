@@ -193,7 +193,7 @@ public class TutorialRunState : RunningState, IDataObserver {
 	{
 	}
 
-	public override LevelState UpdateState (GameManager input)
+	public override LevelState UpdateState (GameManager gameManager)
 	{
 		return _state;
 	}
