@@ -40,11 +40,11 @@ public class AchievementsManager : MonoBehaviour
 
         if (achievements == null)
         {
-            AchevementsListInit();
+            AchievementsListInit();
         }
         else if (achievements.Count == 0)
         {
-            AchevementsListInit();
+            AchievementsListInit();
         }
         else
         {
@@ -60,7 +60,7 @@ public class AchievementsManager : MonoBehaviour
         }
     }
 
-    private void AchevementsListInit()
+    private void AchievementsListInit()
     {
         _achievements = new List<AchievementItem>();
 
@@ -116,7 +116,7 @@ public class AchievementsManager : MonoBehaviour
 
         GameRoot.Storage.StoreData<AchievementsData, List<AchievementItem>>(_achievements);
 
-        CheckUnclockedTrophiesLine();
+        CheckUnlockedTrophiesLine();
     }
 
     private bool CheckAchievementAlreadyUnlocked(AchievementItem item, ref string achievementTypeName)
@@ -136,7 +136,7 @@ public class AchievementsManager : MonoBehaviour
         return false;
     }
 
-    private void CheckUnclockedTrophiesLine()
+    private void CheckUnlockedTrophiesLine()
     {
         if (_achievementCurrentlyShow == null)
         {
@@ -160,7 +160,7 @@ public class AchievementsManager : MonoBehaviour
         _achievementsWasShown.Add(_achievementCurrentlyShow);
         _achievementCurrentlyShow = null;
 
-        CheckUnclockedTrophiesLine();
+        CheckUnlockedTrophiesLine();
     }
 
     private void OnSubmitProgress(bool result)

@@ -31,7 +31,7 @@ public class CharacterSelectUI : WorldUI
 		_borders[0] = new Vector3( _panelCenter.x - xAxisRange, _panelCenter.y, 0);
 		_borders[1] = new Vector3(_panelCenter.x + xAxisRange,  _panelCenter.y, 0);
 
-		scrollView.onDragFinished += UpdateCetralItem;
+		scrollView.onDragFinished += UpdateCentralItem;
 		grid.enabled = false;
 		if(_characterButtons == null)
 		{
@@ -40,7 +40,7 @@ public class CharacterSelectUI : WorldUI
 		InitButtons();
 	}
 
-	void UpdateCetralItem()
+	void UpdateCentralItem()
 	{
 		if(_characterButtons.Count == 0)
 		{
@@ -123,9 +123,9 @@ public class CharacterSelectUI : WorldUI
 
 		for(int i = _characters.Count; i < cachedCount; i++)
 		{
-			var hidedButton = _characterButtons[showCount];
-			_characterButtons.Remove(hidedButton);
-			Destroy(hidedButton);
+			var hiddenButton = _characterButtons[showCount];
+			_characterButtons.Remove(hiddenButton);
+			Destroy(hiddenButton);
 		}
 
 		UpdateGrid(grid, _characterButtons);
@@ -157,9 +157,7 @@ public class CharacterSelectUI : WorldUI
 
 	Texture2D GetTexture(string path)
 	{
-		var res = Resources.Load(path);
-		var texture = (Texture2D) res;
-		return texture;
+		return (Texture2D) Resources.Load(path);
 	}
 
 	void OnDrawGizmos()

@@ -78,10 +78,10 @@ public class LevelsUI : UIManager {
     }
 
     private void RemoveExceededButtons() {
-        int countA = _levelsButtons.Count;
-        int countB = _levels.Count;
-        for (int i = _levels.Count; i < countA; i++) {
-            GameObject button = _levelsButtons[countB];
+        int buttonCount = _levelsButtons.Count;
+        int levelCount = _levels.Count;
+        for (int i = _levels.Count; i < buttonCount; i++) {
+            GameObject button = _levelsButtons[levelCount];
             _levelsButtons.Remove(button);
             Destroy(button);
         }
@@ -118,9 +118,9 @@ public class LevelsUI : UIManager {
         for (int i = 0; i < array.Count; i++) {
             for (int j = 0; j < array.Count - i - 1; j++) {
                 if (array[j].GetComponent<SelectLevelButton>().index > array[j + 1].GetComponent<SelectLevelButton>().index) {
-                    GameObject var = array[j];
+                    GameObject temp = array[j];
                     array[j] = array[j + 1];
-                    array[j + 1] = var;
+                    array[j + 1] = temp;
                 }
             }
         } 
@@ -133,8 +133,8 @@ public class LevelsUI : UIManager {
         startPos = new Vector3(leftBorderWorldPosition.x + leftBorderOffset.x, centerScreenWorldPosition.y + centerOffset.y, 0f);
         for (int i = 0; i < items.Count; i++) {
             GameObject item = items[i];
-            Vector3 itemPostition = new Vector3(startPos.x + i * itemOffset.x, startPos.y + i % 2 * itemOffset.y, 0f);
-            item.transform.localPosition = itemPostition;
+            Vector3 itemPosition = new Vector3(startPos.x + i * itemOffset.x, startPos.y + i % 2 * itemOffset.y, 0f);
+            item.transform.localPosition = itemPosition;
         }
     }
 

@@ -19,7 +19,7 @@ public class MenuManager : CoreStateBase
 
     }
 
-    private void RefilPowerUps()
+    private void RefillPowerUps()
     {
         List<VirtualGood> powerUpsVirtualGoods = GameRoot.Grow.GetGoodsByCategory(GrowAssets.POWERUP_CATEGORY.Name);
 

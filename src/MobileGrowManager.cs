@@ -115,7 +115,7 @@ public class MobileGrowManager : SoomlaInstance {
 
 	//----------------
 	public override List<VirtualGood> GetGoodsByCategory(string categoryName) {
-		List<VirtualGood> goodsHats = new List<VirtualGood> ();
+		List<VirtualGood> categoryGoods = new List<VirtualGood> ();
 		
 		for (int i = 0; i < StoreInfo.Categories.Count; i++) {
 			VirtualCategory cat		 = StoreInfo.Categories[i];
@@ -128,14 +128,14 @@ public class MobileGrowManager : SoomlaInstance {
 						VirtualGood good = StoreInfo.Goods[m];
 						
 						if (goodId == good.ID){
-							goodsHats.Add (good);
+							categoryGoods.Add (good);
 						}
 					}
 				}
 				break;
 			}
 		}
-		return goodsHats;
+		return categoryGoods;
 	}
 
 	public override VirtualItem GetItemById(string id) {
