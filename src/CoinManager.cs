@@ -40,7 +40,6 @@ public class CoinManager : SpawnManager, IDataObserver, IDataSender
             GameObject current = null;
             foreach (GameObject spawned in _spawnedObjects)
             {
-                current = null;
                 current = spawned;
                 if (current.transform.position.x < playerTransform.position.x + range.x)
                     if (current.transform.position.x > playerTransform.position.x - range.x)

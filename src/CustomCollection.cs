@@ -57,8 +57,7 @@ public class CustomCollection : TypeBasedCollection
 
 	public override TItem GetLastSelectedItem<TItem>()
 	{
-		TItem convertedObject = (TItem) Convert.ChangeType(_lastSelectedItem.item, typeof(TItem));
-		return convertedObject;
+		return (TItem) Convert.ChangeType(_lastSelectedItem.item, typeof(TItem));
 	}
 
 	public override int Count()

@@ -47,8 +47,7 @@ public class CustomPrefabCollection : TypeBasedCollection
 	public override TItem GetLastSelectedItem<TItem>()
 	{
 		// Throws if no lookup has matched yet, because _lastSelectedItem is still null.
-		TItem convertedObject = (TItem) Convert.ChangeType(_lastSelectedItem.item, typeof(TItem));
-		return convertedObject;
+		return (TItem) Convert.ChangeType(_lastSelectedItem.item, typeof(TItem));
 	}
 
 	public override int Count()

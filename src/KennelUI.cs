@@ -98,9 +98,7 @@ public class KennelUI : UIManager
 
 	Texture2D GetTexture(string path)
 	{
-		var res = Resources.Load(path);
-		var texture = (Texture2D) res;
-		return texture;
+		return (Texture2D) Resources.Load(path);
 	}
 
 	private void OnSelectProfile(ItemButton senderButton)

@@ -30,9 +30,7 @@ namespace DataStore
                 throw new UnassignedReferenceException(this + " > Trying to store data in not suitable type!");
 
 
-            var result = (TDataType)Convert.ChangeType(_achievements, typeof(TDataType));
-
-            return result;
+            return (TDataType)Convert.ChangeType(_achievements, typeof(TDataType));
         }
 
         public override void ClearData()

@@ -63,9 +63,7 @@ namespace DataStore
                 throw new UnassignedReferenceException(this + " > Trying to store data in not suitable type!");
 
 
-            var result = (TDataType)Convert.ChangeType(_events, typeof(TDataType));
-
-            return result;
+            return (TDataType)Convert.ChangeType(_events, typeof(TDataType));
         }
 
         public override void ClearData()

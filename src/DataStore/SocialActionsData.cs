@@ -40,9 +40,7 @@ namespace DataStore
                 throw new UnassignedReferenceException(this + " > Trying to get data in not suitable type!");
 
 
-            var result = (TDataType)Convert.ChangeType(_data, typeof(TDataType));
-
-            return result;
+            return (TDataType)Convert.ChangeType(_data, typeof(TDataType));
         }
 
         public override void ClearData()

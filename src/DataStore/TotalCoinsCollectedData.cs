@@ -22,16 +22,12 @@ namespace DataStore
             if (typeof(TDataType) != _totalCollectedCoins.GetType())
                 throw new UnassignedReferenceException(this + " > Trying to store data in not suitable type!");
 
-            var coinsCollected = (float)Convert.ChangeType(value, typeof(float));
-            
-            _totalCollectedCoins += coinsCollected;
+            _totalCollectedCoins += (float)Convert.ChangeType(value, typeof(float));
          }
 
         public override TDataType TryGetData<TDataType>()
         {
-            var result = (TDataType)Convert.ChangeType(_totalCollectedCoins, typeof(TDataType));
-
-            return result;
+            return (TDataType)Convert.ChangeType(_totalCollectedCoins, typeof(TDataType));
         }
 
         public override void ClearData()

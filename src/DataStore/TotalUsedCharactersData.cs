@@ -40,9 +40,7 @@ namespace DataStore
 				throw new UnassignedReferenceException (this + " > Trying to store data in not suitable type!");
 			}
 
-			var conv = (TDataType)System.Convert.ChangeType (_ids, typeof(TDataType));
-
-			return conv;
+			return (TDataType)System.Convert.ChangeType (_ids, typeof(TDataType));
 		}
 
 		public override void ClearData ()
