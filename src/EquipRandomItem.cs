@@ -21,7 +21,7 @@ public class EquipRandomItem : MonoBehaviour
 		// anything.
 		List<InvBaseItem> items = InvDatabase.list[0].items;
 		if (items.Count == 0) return;
-		int maxQuality = 12;
+		int maxQuality = (int)InvGameItem.Quality._LastDoNotUse;
 
 		int index = Random.Range(0, items.Count);
 		InvBaseItem baseItem = items[index];
