@@ -34,7 +34,7 @@ public class InitializeState : PlayerState
         _state = new PrestartState(_player, _animationManager);
     }
 
-    public override PlayerState UpdateState(Player input)
+    public override PlayerState UpdateState(Player player)
     {
         return _state;
     }
