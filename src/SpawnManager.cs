@@ -68,11 +68,11 @@ public abstract class SpawnManager : MonoBehaviour
     public virtual void Spawn()
     {
         Quaternion spawnRotation;
-        GameObject _tempObject = null;
+        GameObject spawnedObject = null;
 
         for (int i = 0; i < spawnPoints.Length; i++)
         {
-            _tempObject = null;
+            spawnedObject = null;
 
             Transform spawnPoint = spawnPoints[i];
 
@@ -81,19 +81,19 @@ public abstract class SpawnManager : MonoBehaviour
                 spawnPoint.GetComponent<Collider2D>().enabled = false;
             }
 
-            Vector3 nextYOffset = new Vector3(spawnPoint.position.x - (_defaultOffsetX + spawnOffsetX),
+            Vector3 pointMinPos = new Vector3(spawnPoint.position.x - (_defaultOffsetX + spawnOffsetX),
                                          spawnPoint.position.y - spawnOffsetY,
                                          spawnPoint.position.z);
 
-            Vector3 defYOffset = new Vector3(spawnPoint.position.x,
+            Vector3 pointMaxPos = new Vector3(spawnPoint.position.x,
                                          spawnPoint.position.y,
                                          spawnPoint.position.z);
 
-            Vector3 wToV = gameCamera.WorldToViewportPoint(nextYOffset);
-            Vector3 wToVdef = gameCamera.WorldToViewportPoint(defYOffset);
-            if (!gameCamera.rect.Contains(wToV))
+            Vector3 viewPortMinPos = gameCamera.WorldToViewportPoint(pointMinPos);
+            Vector3 viewPortMaxPos = gameCamera.WorldToViewportPoint(pointMaxPos);
+            if (!gameCamera.rect.Contains(viewPortMinPos))
             {
-                if (!gameCamera.rect.Contains(wToVdef))
+                if (!gameCamera.rect.Contains(viewPortMaxPos))
                 {
                     continue;
                 }
@@ -104,11 +104,11 @@ public abstract class SpawnManager : MonoBehaviour
                 var prefab = GetSpawnPrefab(spawnPoint, spawnItems);
                 spawnRotation = spawnPoint.rotation;
 
-                _tempObject = GetSpawnObject(prefab, spawnPoint.position, spawnRotation);
-                SpawnHook(_tempObject);
-                SpawnHook(_tempObject, spawnPoint.gameObject);
+                spawnedObject = GetSpawnObject(prefab, spawnPoint.position, spawnRotation);
+                SpawnHook(spawnedObject);
+                SpawnHook(spawnedObject, spawnPoint.gameObject);
 
-                _spawnedObjects.Add(_tempObject);
+                _spawnedObjects.Add(spawnedObject);
                 _usedSpawnPoints.Add(spawnPoint);
             }
         }
@@ -123,8 +123,7 @@ public abstract class SpawnManager : MonoBehaviour
     // Override this function if spawn objects spawned in custom way.
     protected virtual GameObject GetSpawnObject(GameObject prefab, Vector3 position, Quaternion rotation)
     {
-        var spawnObject = PathologicalGames.PoolManager.Pools[poolName].Spawn(prefab.transform, position, rotation).gameObject;
-        return spawnObject;
+        return PathologicalGames.PoolManager.Pools[poolName].Spawn(prefab.transform, position, rotation).gameObject;
     }
 
     // Use for customize spawning.
@@ -146,19 +145,19 @@ public abstract class SpawnManager : MonoBehaviour
 
         if (_spawnedObjects.Count > 0)
         {
-            GameObject _tempObject = null;
-            Vector2 camRectTopLeft = gameCamera.ViewportToWorldPoint(new Vector3(0f, 0f, 0f));
-            List<GameObject> distinctSpawned = _spawnedObjects;
-            for (int i = 0; i < distinctSpawned.Count; i++)
+            GameObject spawnedObject = null;
+            Vector2 camRectBottomLeft = gameCamera.ViewportToWorldPoint(new Vector3(0f, 0f, 0f));
+            List<GameObject> spawned = _spawnedObjects;
+            for (int i = 0; i < spawned.Count; i++)
             {
-                _tempObject = null;
-                _tempObject = distinctSpawned[i];
-                if ((_tempObject.transform.position.x < camRectTopLeft.x - despawnOffsetX) || (_tempObject.transform.position.y < camRectTopLeft.y - despawnOffsetY))
+                spawnedObject = null;
+                spawnedObject = spawned[i];
+                if ((spawnedObject.transform.position.x < camRectBottomLeft.x - despawnOffsetX) || (spawnedObject.transform.position.y < camRectBottomLeft.y - despawnOffsetY))
                 {
-                    DespawnHook(_tempObject);
+                    DespawnHook(spawnedObject);
                     _spawnedObjects.RemoveAt(i);
                     i--;
-                    PathologicalGames.PoolManager.Pools[poolName].Despawn(_tempObject.transform);
+                    PathologicalGames.PoolManager.Pools[poolName].Despawn(spawnedObject.transform);
                 }
             }
         }
@@ -180,17 +179,17 @@ public abstract class SpawnManager : MonoBehaviour
 
         if (_spawnedObjects.Count > 0)
         {
-            GameObject _tempObject = null;
-            List<GameObject> distinctSpawned = _spawnedObjects;
-            for (int i = distinctSpawned.Count, j = 0; j < i; j++)
+            GameObject spawnedObject = null;
+            List<GameObject> spawned = _spawnedObjects;
+            for (int i = spawned.Count, j = 0; j < i; j++)
             {
-                _tempObject = null;
-                _tempObject = distinctSpawned[0];
+                spawnedObject = null;
+                spawnedObject = spawned[0];
 
-                DisposeHook(_tempObject);
+                DisposeHook(spawnedObject);
 
                 _spawnedObjects.RemoveAt(0);
-                PathologicalGames.PoolManager.Pools[poolName].Despawn(_tempObject.transform);
+                PathologicalGames.PoolManager.Pools[poolName].Despawn(spawnedObject.transform);
             }
         }
     }
@@ -232,16 +231,16 @@ public abstract class SpawnManager : MonoBehaviour
 
         if (_spawnedObjects.Count > 0)
         {
-            GameObject _tempObject = null;
-            List<GameObject> distinctSpawned = _spawnedObjects;
+            GameObject spawnedObject = null;
+            List<GameObject> spawned = _spawnedObjects;
             for (int i = _spawnedObjects.Count, j = 0; j < i; j++)
             {
-                _tempObject = _spawnedObjects[0];
+                spawnedObject = _spawnedObjects[0];
 
-                DespawnHook(_tempObject);
+                DespawnHook(spawnedObject);
 
                 _spawnedObjects.RemoveAt(0);
-                PathologicalGames.PoolManager.Pools[poolName].Despawn(_tempObject.transform);
+                PathologicalGames.PoolManager.Pools[poolName].Despawn(spawnedObject.transform);
             }
         }
     }
