@@ -59,8 +59,7 @@ public class PlatformsManager : SpawnManager {
 
             if(!_usedSpawnPoints.Contains(spawnPoint))
             {
-                Quaternion rotationQuaternion = Quaternion.identity;
-                current = PathologicalGames.PoolManager.Pools[poolName].Spawn(item.item.transform, spawnPoint.position, rotationQuaternion).gameObject;
+                current = PathologicalGames.PoolManager.Pools[poolName].Spawn(item.item.transform, spawnPoint.position, Quaternion.identity).gameObject;
                 SpawnHook(current, spawnPoint.gameObject);
                 _spawnedObjects.Add(current);
                 _usedSpawnPoints.Add(spawnPoint);
@@ -70,17 +69,17 @@ public class PlatformsManager : SpawnManager {
 
     protected override void SpawnHook(GameObject spawn, GameObject spawnPoint)
     {
-        CollapsingBehavior collapsingPlatfrom = spawn.GetComponent<CollapsingBehavior>();
+        CollapsingBehavior collapsingPlatform = spawn.GetComponent<CollapsingBehavior>();
         StartingPlatformBehaviour startingPlatform = spawn.GetComponent<StartingPlatformBehaviour>();
 
-        if (collapsingPlatfrom != null)
+        if (collapsingPlatform != null)
         {
-            if (collapsingPlatfrom is TurtleCollapsingBehaviour)
+            if (collapsingPlatform is TurtleCollapsingBehaviour)
             {
-                (collapsingPlatfrom as TurtleCollapsingBehaviour).SetTarget = playerTransform;
-                collapsingPlatfrom.destructDelay = spawnPoint.GetComponent<PlatformSpawnPoint>().assistTime;
+                (collapsingPlatform as TurtleCollapsingBehaviour).SetTarget = playerTransform;
+                collapsingPlatform.destructDelay = spawnPoint.GetComponent<PlatformSpawnPoint>().assistTime;
             }
-            collapsingPlatfrom.Restore();
+            collapsingPlatform.Restore();
         }
 
         if(startingPlatform != null)
@@ -113,7 +112,7 @@ public class PlatformsManager : SpawnManager {
 
             currentObject = _spawnedObjects[i];
 
-            CollapsingBehavior pathwaysBehaviour = currentObject.GetComponent<CollapsingBehavior>();
+            CollapsingBehavior collapsingBehaviour = currentObject.GetComponent<CollapsingBehavior>();
   
             if (playerTransform == null)
             {
@@ -123,9 +122,9 @@ public class PlatformsManager : SpawnManager {
 
             if (currentObject.transform.position.x < playerTransform.position.x - collapseOffset && !_platformsToCollapse.Contains(currentObject))
             {
-                if (pathwaysBehaviour != null)
+                if (collapsingBehaviour != null)
                 {
-                    pathwaysBehaviour.StartCollapseCountdown();
+                    collapsingBehaviour.StartCollapseCountdown();
                 }
 
                 _platformsToCollapse.Add(currentObject);
