@@ -84,7 +84,7 @@ public class BackgroundLayer
 
 	public void SpawnObjectAt(float x)
 	{
-		var newX = x + GetNexItemSize.x / 2 + offsetBetweenItems.x;
+		var newX = x + GetNextItemSize.x / 2 + offsetBetweenItems.x;
 		var randomY = Random.Range(offsetFromCenterMin.y, offsetFromCenterMax.y);
 		SpawnObjectAt(newX, randomY);
 		
@@ -106,17 +106,17 @@ public class BackgroundLayer
 				return _uniqueItemToSpawn;
 			}
 
-			List<GameObject> tempSpawnedObjects = new List<GameObject>();
+			List<GameObject> unusedObjects = new List<GameObject>();
 
 			foreach(GameObject layerObject in layerObjects)
 			{
 				if (!_uniqueSpawnedObjects.Contains(layerObject))
 				{
-					tempSpawnedObjects.Add(layerObject);
+					unusedObjects.Add(layerObject);
 				}
 			}
 
-			if (tempSpawnedObjects.Count == 0)
+			if (unusedObjects.Count == 0)
 			{
 				_uniqueSpawnedObjects.Clear();
 
@@ -124,12 +124,12 @@ public class BackgroundLayer
 			}
 
 			// Do not spawn object twice in a row
-			if (_spawnedObjects.Count > 0 && tempSpawnedObjects.Count > 1 && tempSpawnedObjects.Contains(_lastSpawnedItem))
+			if (_spawnedObjects.Count > 0 && unusedObjects.Count > 1 && unusedObjects.Contains(_lastSpawnedItem))
 			{
-				tempSpawnedObjects.Remove(_lastSpawnedItem);
+				unusedObjects.Remove(_lastSpawnedItem);
 			}
 
-			_uniqueItemToSpawn = tempSpawnedObjects[UnityEngine.Random.Range(0, tempSpawnedObjects.Count)];
+			_uniqueItemToSpawn = unusedObjects[UnityEngine.Random.Range(0, unusedObjects.Count)];
 
 			return _uniqueItemToSpawn;
 		}
@@ -160,7 +160,7 @@ public class BackgroundLayer
 		}
 	}
 
-	public Vector2 GetNexItemSize
+	public Vector2 GetNextItemSize
 	{
 		get
 		{ 

@@ -107,7 +107,7 @@ public class BackgroundManager : MonoBehaviour
     {
         if (_layersDic.ContainsKey(layerSortingOrder))
         {
-            if (_layersDic[layerSortingOrder].GetNexItemSize.x <= GetAvailableSreenWidthForLayer(layerSortingOrder))
+            if (_layersDic[layerSortingOrder].GetNextItemSize.x <= GetAvailableScreenWidthForLayer(layerSortingOrder))
             {
                 var result = _layersDic[layerSortingOrder];
                 _layersDic.Remove(layerSortingOrder);
@@ -124,7 +124,7 @@ public class BackgroundManager : MonoBehaviour
             {
                 var layer = layersOfOrder[Random.Range(0, layersOfOrder.Count)];
                 layersOfOrder.Remove(layer);
-                if (layer.GetNexItemSize.x <= GetAvailableSreenWidthForLayer(layerSortingOrder))
+                if (layer.GetNextItemSize.x <= GetAvailableScreenWidthForLayer(layerSortingOrder))
                 {
                     return layer;
                 }
@@ -142,7 +142,7 @@ public class BackgroundManager : MonoBehaviour
         }
     }
 
-    private float GetAvailableSreenWidthForLayer(int layerSortingOrder)
+    private float GetAvailableScreenWidthForLayer(int layerSortingOrder)
     {
         return targetCamera.ViewportToWorldPoint(Vector3.right).x + offsetFromRightScreenSide.x - GetAvailableLeftSidePointXOfLayer(layerSortingOrder);
     }
