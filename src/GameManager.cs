@@ -111,7 +111,7 @@ public class GameManager : CoreStateBase, IDataObserver
 
         _iagent.UpdateState();
 
-        DataRouter.UpdateSubscribtions();
+        DataRouter.UpdateSubscriptions();
 
         
         TimeManager.UpdateTimer(TimeChannelType.Player);

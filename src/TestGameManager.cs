@@ -74,14 +74,14 @@ public class TestGameManager : GameManager
         TimeManager.UpdateTimer(TimeChannelType.Player);
         TimeManager.UpdateTimer(TimeChannelType.Trap);
 
-        StartCoroutine(Example());
+        StartCoroutine(UpdateSubscriptionsAtEndOfFrame());
     }
 
-    IEnumerator Example()
+    IEnumerator UpdateSubscriptionsAtEndOfFrame()
     {
         yield return new WaitForEndOfFrame();
 
-        DataRouter.UpdateSubscribtions();
+        DataRouter.UpdateSubscriptions();
     }
 
     void LoadCardScene()

@@ -84,7 +84,7 @@ namespace DataTransfer
 		private void PerformSubscriptions()
 		{
 			DataRouter instance = GetInstance();
-			Dictionary<DataType, List<ObserverCallback>> obscribeList = instance._observersToSubscribe;
+			Dictionary<DataType, List<ObserverCallback>> subscribeList = instance._observersToSubscribe;
 			foreach (DataType type in instance._observersToSubscribe.Keys)
 			{
 				if (instance._subscribedObservers.ContainsKey(type))
@@ -219,7 +219,7 @@ namespace DataTransfer
 			instance.CheckWorkDataList();
 		}
 
-		public static void UpdateSubscribtions()
+		public static void UpdateSubscriptions()
 		{
 			DataRouter instance = GetInstance();
 
@@ -298,8 +298,7 @@ namespace DataTransfer
 			float x = float.Parse(temp[0]);
 			float y = float.Parse(temp[1]);
 			float z = float.Parse(temp[2]);
-			Vector3 rValue = new Vector3(x, y, z);
-			return rValue;
+			return new Vector3(x, y, z);
 		}
 	}
 }
