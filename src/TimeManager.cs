@@ -1,7 +1,7 @@
 /*
  * Provides named time channels, each with its own scale and clock, plus per-channel callback
  * timers. A lazily created singleton loads its channels from a fresh TimeAssets. Every static call
- * finds its channel by type through GetNextChannel, which throws when that type is not configured.
+ * finds its channel by type through GetChannel, which throws when that type is not configured.
  * Timers are stored per channel type and only advance when UpdateTimer is called for that type, so
  * a caller must poll it, for example every frame. Timer is a separate countdown that reads one
  * channel's level time and raises onTimeUp once its limit is reached.
@@ -83,13 +83,12 @@ public sealed class TimeManager
 	#region public Static Methods 
 	public static void SetScaleFor(TimeChannelType type = TimeChannelType.Default, float scale = 1)
 	{
-		var channel = GetInstance ().GetNextChannel (type);
-		channel.Scale = scale;
+		GetInstance ().GetChannel (type).Scale = scale;
 	}
 
 	public static float DeltaTime(TimeChannelType type = TimeChannelType.Default)
 	{
-		var timeChannel = GetInstance().GetNextChannel (type);
+		var timeChannel = GetInstance().GetChannel (type);
 		// Example: a 0.02 s frame on a channel scaled 0.5 yields 0.01.
 		return Time.deltaTime * timeChannel.Scale;
 	}
@@ -100,7 +99,7 @@ public sealed class TimeManager
 	/// </summary>
 	public static void SetTimer(TimeChannelType channelType, float delay, TimerInfo.CallbackDelegate callback, bool continuously = false, bool unscaled = false)
 	{
-		Dictionary<TimeChannelType, List<TimerInfo>> _timerss = GetInstance ()._timers;
+		Dictionary<TimeChannelType, List<TimerInfo>> timersByChannel = GetInstance ()._timers;
 		TimerInfo newTimer;
 		newTimer = new TimerInfo();
 		newTimer.delay = delay;
@@ -120,9 +119,9 @@ public sealed class TimeManager
 		newTimer.unscaled = unscaled;
 
 		List<TimerInfo> timers = new List<TimerInfo> ();
-		if (_timerss.ContainsKey(channelType))
+		if (timersByChannel.ContainsKey(channelType))
 		{
-			timers = _timerss [channelType];
+			timers = timersByChannel [channelType];
 			for(int i = 0; i < timers.Count; i++)
 			{
 				// One timer per callback target object per channel: if any existing timer's
@@ -132,11 +131,11 @@ public sealed class TimeManager
 					return;
 			}
 			timers.Add (newTimer);
-			_timerss [channelType] = timers;
+			timersByChannel [channelType] = timers;
 		} else
 		{
 			timers.Add (newTimer);
-			_timerss.Add (channelType, timers);
+			timersByChannel.Add (channelType, timers);
 		}
 	}
 
@@ -146,20 +145,20 @@ public sealed class TimeManager
 	/// </summary>
 	public static void ResetTimer(TimeChannelType channelType, TimerInfo.CallbackDelegate callback)
 	{
-		Dictionary<TimeChannelType, List<TimerInfo>> _timerss = GetInstance ()._timers;
+		Dictionary<TimeChannelType, List<TimerInfo>> timersByChannel = GetInstance ()._timers;
 
 		List<TimerInfo> timerInfos = new List<TimerInfo> ();
-		if (_timerss.ContainsKey(channelType))
+		if (timersByChannel.ContainsKey(channelType))
 		{
-			List<TimerInfo> timersss = _timerss [channelType];
-			for(int i = 0; i < timersss.Count; i++)
+			List<TimerInfo> channelTimers = timersByChannel [channelType];
+			for(int i = 0; i < channelTimers.Count; i++)
 			{
-				var timerss = timersss [i];
-				if (timerss.callBack == callback)
+				var timer = channelTimers [i];
+				if (timer.callBack == callback)
 				{
-					timerss.isTicking = false;
-					timersss [i] = timerss;
-					timerInfos.Add (timerss);
+					timer.isTicking = false;
+					channelTimers [i] = timer;
+					timerInfos.Add (timer);
 				}
 			}
 
@@ -167,19 +166,19 @@ public sealed class TimeManager
 			{
 				// Walking backwards keeps the indices of unvisited entries valid while RemoveAt
 				// shifts the list.
-				for (int i = timersss.Count - 1; i >= 0; i--)
+				for (int i = channelTimers.Count - 1; i >= 0; i--)
 				{
-					var timerss = timersss [i];
-					if (timerInfos.Contains (timerss))
+					var timer = channelTimers [i];
+					if (timerInfos.Contains (timer))
 					{
-						timersss.RemoveAt(i);
+						channelTimers.RemoveAt(i);
 					}
 				}
 			}
 
-			_timerss [channelType] = timersss;
+			timersByChannel [channelType] = channelTimers;
 
-			GetInstance ()._timers = _timerss;
+			GetInstance ()._timers = timersByChannel;
 		} 
 	}
 
@@ -193,49 +192,49 @@ public sealed class TimeManager
 	/// </summary>
 	public static void UpdateTimer(TimeChannelType channelType)
 	{
-		Dictionary<TimeChannelType, List<TimerInfo>> _timerss = GetInstance ()._timers;
+		Dictionary<TimeChannelType, List<TimerInfo>> timersByChannel = GetInstance ()._timers;
 
-		if (_timerss.ContainsKey(channelType))
+		if (timersByChannel.ContainsKey(channelType))
 		{
 
-			List<TimerInfo> timers = _timerss [channelType];
+			List<TimerInfo> timers = timersByChannel [channelType];
 
 			List<TimerInfo> removingList = new List<TimerInfo> ();
 			for(int i = 0; i < timers.Count; i++)
 			{
-				var timerss = timers [i];
+				var timer = timers [i];
 
-				if(timerss.isTicking)
+				if(timer.isTicking)
 				{
-					if (timerss.unscaled)
+					if (timer.unscaled)
 					{
 						// Example: delay 2, startTime 10 and a clock now at 12.5 give timeRest
 						// -0.5, so the callback fires.
-						timerss.timeRest = timerss.delay - (UnscaledTime (channelType) - timerss.startTime);
+						timer.timeRest = timer.delay - (UnscaledTime (channelType) - timer.startTime);
 					} else
 					{
-						timerss.timeRest = timerss.delay - (TimeSinceLevelLoad (channelType) - timerss.startTime);
+						timer.timeRest = timer.delay - (TimeSinceLevelLoad (channelType) - timer.startTime);
 					}
 					
-					if(timerss.timeRest <= 0)
+					if(timer.timeRest <= 0)
 					{
-						timerss.callBack ();
+						timer.callBack ();
 
-						if (!timerss.continuously)
+						if (!timer.continuously)
 						{
-							timerss.isTicking = false;
-							removingList.Add (timerss);
+							timer.isTicking = false;
+							removingList.Add (timer);
 						} else
 						{
 							// Restarts from the current clock rather than from the due time, so
 							// any overshoot is dropped: in the example above the next firing is at
 							// 14.5, not 14.
-							timerss.startTime = timerss.unscaled ? UnscaledTime(channelType) : TimeSinceLevelLoad(channelType);
-							timerss.timeRest = timerss.delay;
+							timer.startTime = timer.unscaled ? UnscaledTime(channelType) : TimeSinceLevelLoad(channelType);
+							timer.timeRest = timer.delay;
 						}
 						// Stores the updated entry back at its index, unless the callback reset its timer.
-						if (i < timers.Count && timers[i].callBack == timerss.callBack)
-							timers[i] = timerss;
+						if (i < timers.Count && timers[i].callBack == timer.callBack)
+							timers[i] = timer;
 					}
 				}
 			}
@@ -246,16 +245,16 @@ public sealed class TimeManager
 			{
 				for (int i = timers.Count - 1; i >= 0; i--)
 				{
-					var timerss = timers [i];
-					if (removingList.Contains (timerss))
+					var timer = timers [i];
+					if (removingList.Contains (timer))
 					{
 						timers.RemoveAt(i);
 					}
 				}
 			}
 
-			_timerss[channelType] = timers;
-			GetInstance ()._timers = _timerss;
+			timersByChannel[channelType] = timers;
+			GetInstance ()._timers = timersByChannel;
 		}
 	}
 
@@ -265,35 +264,32 @@ public sealed class TimeManager
 	/// </summary>
 	public static void ResetAllTimers()
 	{
-		Dictionary<TimeChannelType, List<TimerInfo>> _timerss = GetInstance ()._timers;
+		Dictionary<TimeChannelType, List<TimerInfo>> timersByChannel = GetInstance ()._timers;
 		TimeChannel[] channels = GetInstance ()._channels;
 		
 		for (int i = 0; i < channels.Length; i++) 
 		{
 			var type = channels[i].type;
-			if (_timerss.ContainsKey(type))
+			if (timersByChannel.ContainsKey(type))
 			{
-				_timerss [type].Clear ();
+				timersByChannel [type].Clear ();
 			}
 		}
 	}
 
 	public static float TimeSinceLevelLoad(TimeChannelType type = TimeChannelType.Default)
 	{
-		var timeChannel = GetInstance().GetNextChannel (type);
-		return timeChannel.TimeSinceLevelLoaded;
+		return GetInstance().GetChannel (type).TimeSinceLevelLoaded;
 	}
 
 	public static float UnscaledTime(TimeChannelType type = TimeChannelType.Default)
 	{
-		var timeChannel = GetInstance().GetNextChannel (type);
-		return timeChannel.UnscaledTime;
+		return GetInstance().GetChannel (type).UnscaledTime;
 	}
 
 	public static float TimeScale(TimeChannelType type = TimeChannelType.Default)
 	{
-		var timeChannel = GetInstance().GetNextChannel (type);
-		return timeChannel.Scale;
+		return GetInstance().GetChannel (type).Scale;
 	}
 	#endregion
 
@@ -303,17 +299,17 @@ public sealed class TimeManager
 	/// MissingReferenceException when none matches, and every static accessor passes that exception
 	/// on.
 	/// </summary>
-	TimeChannel GetNextChannel(TimeChannelType channel) 
+	TimeChannel GetChannel(TimeChannelType channelType) 
 	{
 		var channels = GetInstance()._channels;
 		for (int i = 0; i < channels.Length; i++) {
-			if(channels[i].type == channel)
+			if(channels[i].type == channelType)
 			{
 				return channels[i];
 			}
 		}
 
-		throw new MissingReferenceException ("Channel with type " + channel.ToString () + " not found!");
+		throw new MissingReferenceException ("Channel with type " + channelType.ToString () + " not found!");
 	}
 	#endregion
 }
