@@ -7,10 +7,7 @@ public class ToolBox
 {
 	public static Texture2D GetTextureResource(string path)
 	{
-		Object resource = Resources.Load(path);
-		Texture2D result = (Texture2D) resource;
-
-		return result;
+		return (Texture2D) Resources.Load(path);
 	}
 	
 	public static string EnumToString<T>(T customEnum)
