@@ -292,12 +292,12 @@ namespace DataTransfer
 			return default(T);
 		}
 
-		private Vector3 GetVector3(string rString)
+		private Vector3 GetVector3(string vectorString)
 		{
-			string[] temp = rString.Substring(1, rString.Length - 2).Split(new string[] { ", " }, StringSplitOptions.None);
-			float x = float.Parse(temp[0]);
-			float y = float.Parse(temp[1]);
-			float z = float.Parse(temp[2]);
+			string[] components = vectorString.Substring(1, vectorString.Length - 2).Split(new string[] { ", " }, StringSplitOptions.None);
+			float x = float.Parse(components[0]);
+			float y = float.Parse(components[1]);
+			float z = float.Parse(components[2]);
 			return new Vector3(x, y, z);
 		}
 	}
