@@ -58,19 +58,19 @@ public class ParallaxLayer
 		
 	private GameObject GetItem()
 	{
-		List<GameObject> tempList = new List<GameObject> ();
+		List<GameObject> unusedObjects = new List<GameObject> ();
 		foreach (var item in layerObjects) {
 			if (!_uniqueSpawnedObject.Contains (item)) {
-				tempList.Add (item);
+				unusedObjects.Add (item);
 			}
 		}
 
-		if (tempList.Count == 0) {
+		if (unusedObjects.Count == 0) {
 			_uniqueSpawnedObject.Clear ();
 			return GetItem ();
 		}
 
-		GameObject obj = tempList[Random.Range(0, tempList.Count)];
+		GameObject obj = unusedObjects[Random.Range(0, unusedObjects.Count)];
 		_uniqueSpawnedObject.Add (obj);
 		return obj;
 	}

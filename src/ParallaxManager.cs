@@ -101,9 +101,9 @@ public class ParallaxManager : MonoBehaviour {
 			
 			bool layerExistsLeft = false;
 			
-			foreach (GameObject layer in parallaxLayer.spawnedObjects) 
+			foreach (GameObject layerObject in parallaxLayer.spawnedObjects) 
 			{
-				int sectionWherePlayerMovedLeft = Mathf.FloorToInt(layer.transform.position.x / parallaxLayer.sizeX);
+				int sectionWherePlayerMovedLeft = Mathf.FloorToInt(layerObject.transform.position.x / parallaxLayer.sizeX);
 				
 				if (newLayerPos == sectionWherePlayerMovedLeft) 
 				{
