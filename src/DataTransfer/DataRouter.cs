@@ -84,7 +84,7 @@ namespace DataTransfer
 		private void PerformSubscriptions()
 		{
 			DataRouter instance = GetInstance();
-			Dictionary<DataType, List<ObserverCallback>> obscribeList = instance._observersToSubscribe;
+			Dictionary<DataType, List<ObserverCallback>> subscribeList = instance._observersToSubscribe;
 			foreach (DataType type in instance._observersToSubscribe.Keys)
 			{
 				if (instance._subscribedObservers.ContainsKey(type))
@@ -219,7 +219,7 @@ namespace DataTransfer
 			instance.CheckWorkDataList();
 		}
 
-		public static void UpdateSubscribtions()
+		public static void UpdateSubscriptions()
 		{
 			DataRouter instance = GetInstance();
 
@@ -292,14 +292,13 @@ namespace DataTransfer
 			return default(T);
 		}
 
-		private Vector3 GetVector3(string rString)
+		private Vector3 GetVector3(string vectorString)
 		{
-			string[] temp = rString.Substring(1, rString.Length - 2).Split(new string[] { ", " }, StringSplitOptions.None);
-			float x = float.Parse(temp[0]);
-			float y = float.Parse(temp[1]);
-			float z = float.Parse(temp[2]);
-			Vector3 rValue = new Vector3(x, y, z);
-			return rValue;
+			string[] components = vectorString.Substring(1, vectorString.Length - 2).Split(new string[] { ", " }, StringSplitOptions.None);
+			float x = float.Parse(components[0]);
+			float y = float.Parse(components[1]);
+			float z = float.Parse(components[2]);
+			return new Vector3(x, y, z);
 		}
 	}
 }
