@@ -1,7 +1,7 @@
 /*
  * Base for objects that apply damage to a receiver. Subclasses implement Initialize and
  * SendDamage. SpawnVFX takes the success effect from the visual-effects pool at the receiver's
- * position and rotation, so _successVFX and _reciever must both be set before it is called.
+ * position and rotation, so _successVFX and _receiver must both be set before it is called.
  */
 using PathologicalGames;
 using UnityEngine;
@@ -9,7 +9,7 @@ using UnityEngine;
 public abstract class DamageDealer
 {
 	protected Transform _successVFX;
-	protected GameObject _reciever;
+	protected GameObject _receiver;
 	protected float _value;
 
 	public event DamageDealDelegate DamageSuccess;
@@ -24,10 +24,10 @@ public abstract class DamageDealer
 		_successVFX = successVFX;
 	}
 
-	public abstract void SendDamage(GameObject reciever, float value);
+	public abstract void SendDamage(GameObject receiver, float value);
 
 	public virtual void SpawnVFX()
 	{
-		PoolManager.Pools[PoolName.VISUAL_EFFECTS].Spawn(_successVFX, _reciever.transform.position, _reciever.transform.rotation);
+		PoolManager.Pools[PoolName.VISUAL_EFFECTS].Spawn(_successVFX, _receiver.transform.position, _receiver.transform.rotation);
 	}
 }

@@ -6,11 +6,11 @@ public class FireDamager : DamageDealer
     {
         _successVFX = successVFX;
     }
-    public override void SendDamage(GameObject reciever, float value)
+    public override void SendDamage(GameObject receiver, float value)
     {
-        if (reciever.GetComponent<DamageListener>())
+        if (receiver.GetComponent<DamageListener>())
         {
-            _reciever = reciever;
+            _receiver = receiver;
             _value = value;
             TimeManager.SetTimer(TimeChannelType.Player, 0.3f, DealDamage);
             SpawnVFX();
@@ -19,6 +19,6 @@ public class FireDamager : DamageDealer
 
     private void DealDamage()
     {
-        _reciever.GetComponent<DamageListener>().Hit(_value);
+        _receiver.GetComponent<DamageListener>().Hit(_value);
     }
 }

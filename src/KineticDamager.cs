@@ -7,11 +7,11 @@ public class KineticDamager : DamageDealer
         _successVFX = successVFX;
     }
 
-    public override void SendDamage(GameObject reciever, float value)
+    public override void SendDamage(GameObject receiver, float value)
     {
-        if (reciever.GetComponent<DamageListener>())
+        if (receiver.GetComponent<DamageListener>())
         {
-            _reciever = reciever;
+            _receiver = receiver;
             _value = value;
             TimeManager.SetTimer(TimeChannelType.Player, 0.1f, DealDamage);
             SpawnVFX();
@@ -20,6 +20,6 @@ public class KineticDamager : DamageDealer
 
     private void DealDamage()
     {
-        _reciever.GetComponent<DamageListener>().Hit(_value);
+        _receiver.GetComponent<DamageListener>().Hit(_value);
     }
 }
