@@ -43,24 +43,24 @@ public class ProjectileManager : SpawnManager, IDataObserver
 
     public void SpeedShift()
     {
-        float data = DataTransfer.DataRouter.GetData<float>(DataType.UnbreeakableFocusActivate);
-        speed = _defaultSpeed + (shiftedSpeed - _defaultSpeed) * data;
+        float focusTime = DataTransfer.DataRouter.GetData<float>(DataType.UnbreeakableFocusActivate);
+        speed = _defaultSpeed + (shiftedSpeed - _defaultSpeed) * focusTime;
         SetSpeed(speed);
     }
 
     void SetSpeed(float speed)
     {
-        GameObject _tempObject = null;
-        ProjectileBehaviour _tempBehaviour = null;
+        GameObject projectileObject = null;
+        ProjectileBehaviour projectile = null;
         for (int i = 0; i < _spawnedObjects.Count; i++)
         {
-            _tempObject = null;
-            _tempBehaviour = null;
+            projectileObject = null;
+            projectile = null;
 
-            _tempObject = _spawnedObjects[i];
-            _tempBehaviour = _tempObject.GetComponent<ProjectileBehaviour>();
+            projectileObject = _spawnedObjects[i];
+            projectile = projectileObject.GetComponent<ProjectileBehaviour>();
 
-            _tempBehaviour.ChangeSpeed(speed);
+            projectile.ChangeSpeed(speed);
         }
     }
 
@@ -102,40 +102,40 @@ public class ProjectileManager : SpawnManager, IDataObserver
 
     void UnmarkSpawnPoints()
     {
-        Marker3D tempMarker;
+        Marker3D marker;
         for (int i = _markers.Count; i-- > 0;)
         {
-            tempMarker = null;
-            tempMarker = _markers[0];
+            marker = null;
+            marker = _markers[0];
             _markers.RemoveAt(0);
-            Destroy(tempMarker.gameObject);
+            Destroy(marker.gameObject);
         }
     }
 
     void UpdateMarkers()
     {
-        Marker3D tempMarker;
-        Vector3 camRectBottomRight = gameCamera.ViewportToWorldPoint(new Vector3(1f, 1f, 0f));
+        Marker3D marker;
+        Vector3 camRectTopRight = gameCamera.ViewportToWorldPoint(new Vector3(1f, 1f, 0f));
         for (int i = 0; i < _markers.Count; i++)
         {
-            tempMarker = null;
-            tempMarker = _markers[i];
-            var spawnPoint = tempMarker.targetTransform;
+            marker = null;
+            marker = _markers[i];
+            var spawnPoint = marker.targetTransform;
 
             Vector3 pointPosition = Vector3.zero;
             // Compare layer types to get marker position.
             if (spawnPoint.GetComponent<ProjectileSpawnPoint>().direction == ProjectileSpawnDirection.Vertical)
             {
                 // If vertical > get point x and cam top y.
-                pointPosition = new Vector3(spawnPoint.position.x, camRectBottomRight.y + offsetY, 0f);
+                pointPosition = new Vector3(spawnPoint.position.x, camRectTopRight.y + offsetY, 0f);
             }
             else
             {
                 // If horizontal workflow > get cam pos x and point y.
-                pointPosition = new Vector3(camRectBottomRight.x + offsetX, spawnPoint.position.y, 0f);
+                pointPosition = new Vector3(camRectTopRight.x + offsetX, spawnPoint.position.y, 0f);
             }
 
-            tempMarker.UpdateByPosition(pointPosition);
+            marker.UpdateByPosition(pointPosition);
         }
     }
     
@@ -164,15 +164,15 @@ public class ProjectileManager : SpawnManager, IDataObserver
     public override void Spawn()
     {
         Quaternion spawnRotation;
-        ProjectileBehaviour _tempBehaviour = null;
-        GameObject _tempObject = null;
+        ProjectileBehaviour projectile = null;
+        GameObject projectileObject = null;
 
-        Vector3 camRectBottomRight = gameCamera.ViewportToWorldPoint(new Vector3(1f, 1f, 0f));
+        Vector3 camRectTopRight = gameCamera.ViewportToWorldPoint(new Vector3(1f, 1f, 0f));
 
         for(int i = 0; i < spawnPoints.Length; i++)
         {
-            _tempObject = null;
-            _tempBehaviour = null;
+            projectileObject = null;
+            projectile = null;
 
             var spawnPoint = spawnPoints[i];
 
@@ -181,38 +181,38 @@ public class ProjectileManager : SpawnManager, IDataObserver
             if(spawnPoint.GetComponent<ProjectileSpawnPoint>().direction == ProjectileSpawnDirection.Vertical)
             {
                 // If vertical > get point x and top y.
-                spawnPosition = new Vector3(spawnPoint.position.x, camRectBottomRight.y, 0f);
+                spawnPosition = new Vector3(spawnPoint.position.x, camRectTopRight.y, 0f);
                 spawnRotation = Quaternion.Euler(0f, 0f, -180f);
             }
             else
             {
                 // If horizontal workflow > get camera x and point y.
-                spawnPosition = new Vector3(camRectBottomRight.x, spawnPoint.position.y, 0f);
+                spawnPosition = new Vector3(camRectTopRight.x, spawnPoint.position.y, 0f);
                 spawnRotation = Quaternion.Euler(0f, 0f, 90f);
             }
 
             // Pool prefab.
-            _tempObject = PathologicalGames.PoolManager.Pools[poolName].Spawn(defaultSpawnPrefab.transform, spawnPosition, spawnRotation).gameObject;
+            projectileObject = PathologicalGames.PoolManager.Pools[poolName].Spawn(defaultSpawnPrefab.transform, spawnPosition, spawnRotation).gameObject;
 
-            _tempBehaviour = _tempObject.GetComponent<ProjectileBehaviour>();
-            _tempBehaviour.Init();
-            _tempBehaviour.speed = speed;
-            _tempBehaviour.DestroyEvent -= Despawn;
-            _tempBehaviour.DestroyEvent += Despawn;
-            _tempBehaviour.SetDirection(_tempObject.transform.up);
-            _tempBehaviour.Release();
+            projectile = projectileObject.GetComponent<ProjectileBehaviour>();
+            projectile.Init();
+            projectile.speed = speed;
+            projectile.DestroyEvent -= Despawn;
+            projectile.DestroyEvent += Despawn;
+            projectile.SetDirection(projectileObject.transform.up);
+            projectile.Release();
 
-            _spawnedObjects.Add(_tempObject);
+            _spawnedObjects.Add(projectileObject);
         }
     }
 
     // From game world up.
     public void SpawnProjectilesUp(int count)
     {
-        GameObject _tempObject = null;
+        GameObject projectileObject = null;
 
-        Vector2 camRectTopLeft = gameCamera.ViewportToWorldPoint(new Vector3(0.5f, 1f, 0f));
-        Vector2 pos = new Vector2(target.position.x, camRectTopLeft.y);
+        Vector2 camRectTopCenter = gameCamera.ViewportToWorldPoint(new Vector3(0.5f, 1f, 0f));
+        Vector2 pos = new Vector2(target.position.x, camRectTopCenter.y);
         float dir = 0f;
         for (int i = 0; i < count; i++)
         {
@@ -225,20 +225,20 @@ public class ProjectileManager : SpawnManager, IDataObserver
                 dir = -1f;
             }
 
-            pos = new Vector2(target.position.x + (offset * i * dir), camRectTopLeft.y);
-            _tempObject = PathologicalGames.PoolManager.Pools[poolName].Spawn(defaultSpawnPrefab.transform, pos, Quaternion.Euler(0f, 0f, -180f)).gameObject;
+            pos = new Vector2(target.position.x + (offset * i * dir), camRectTopCenter.y);
+            projectileObject = PathologicalGames.PoolManager.Pools[poolName].Spawn(defaultSpawnPrefab.transform, pos, Quaternion.Euler(0f, 0f, -180f)).gameObject;
 
-            _spawnedObjects.Add(_tempObject);
+            _spawnedObjects.Add(projectileObject);
         }
     }
 
     // From game world right.
     public void SpawnProjectilesRight(int count)
     {
-        GameObject _tempObject = null;
+        GameObject projectileObject = null;
 
-        Vector2 camRectTopLeft = gameCamera.ViewportToWorldPoint(new Vector3(1f, 0.5f, 0f));
-        Vector2 pos = new Vector2(camRectTopLeft.x, target.position.y);
+        Vector2 camRectRightCenter = gameCamera.ViewportToWorldPoint(new Vector3(1f, 0.5f, 0f));
+        Vector2 pos = new Vector2(camRectRightCenter.x, target.position.y);
         float dir = 0f;
         for (int i = 0; i < count; i++)
         {
@@ -251,27 +251,27 @@ public class ProjectileManager : SpawnManager, IDataObserver
                 dir = -1f;
             }
 
-            pos = new Vector2(camRectTopLeft.x, pos.y + (offset * i * dir));
-            _tempObject = PathologicalGames.PoolManager.Pools[poolName].Spawn(defaultSpawnPrefab.transform, pos, Quaternion.Euler(0f, 0f, 90f)).gameObject;
+            pos = new Vector2(camRectRightCenter.x, pos.y + (offset * i * dir));
+            projectileObject = PathologicalGames.PoolManager.Pools[poolName].Spawn(defaultSpawnPrefab.transform, pos, Quaternion.Euler(0f, 0f, 90f)).gameObject;
 
-            _spawnedObjects.Add(_tempObject);
+            _spawnedObjects.Add(projectileObject);
         }
     }
 
     void Despawn(ProjectileBehaviour sender)
     {
-        GameObject _tempObject = null;
-        Vector2 camRectTopLeft = gameCamera.ViewportToWorldPoint(new Vector3(0f, 0f, 0f));
+        GameObject spawnedObject = null;
+        Vector2 camRectBottomLeft = gameCamera.ViewportToWorldPoint(new Vector3(0f, 0f, 0f));
         List<GameObject> distinctSpawned = _spawnedObjects;
         for (int i = 0; i < distinctSpawned.Count; i++)
         {
-            _tempObject = null;
-            _tempObject = distinctSpawned[i];
-            if (_tempObject != sender.gameObject)
+            spawnedObject = null;
+            spawnedObject = distinctSpawned[i];
+            if (spawnedObject != sender.gameObject)
                 continue;
 
             _spawnedObjects.RemoveAt(i);
-            PathologicalGames.PoolManager.Pools[poolName].Despawn(_tempObject.transform);
+            PathologicalGames.PoolManager.Pools[poolName].Despawn(spawnedObject.transform);
             break;
         }
     }

@@ -13,11 +13,11 @@ public class ProjectileTriggersManager : SpawnManager
     public override void Spawn()
     {
         Quaternion spawnRotation;
-        GameObject _tempObject = null;
+        GameObject triggerObject = null;
 
         for (int i = 0; i < spawnPoints.Length; i++)
         {
-            _tempObject = null;
+            triggerObject = null;
 
             var spawnPoint = spawnPoints[i];
 
@@ -32,15 +32,15 @@ public class ProjectileTriggersManager : SpawnManager
             {
                 spawnRotation = Quaternion.identity;
 
-                _tempObject = PathologicalGames.PoolManager.Pools[poolName].Spawn(defaultSpawnPrefab.transform, spawnPoint.position, spawnRotation).gameObject;
+                triggerObject = PathologicalGames.PoolManager.Pools[poolName].Spawn(defaultSpawnPrefab.transform, spawnPoint.position, spawnRotation).gameObject;
 
-                ProjectileTriggerBehaviour _trigger = _tempObject.GetComponent<ProjectileTriggerBehaviour>();
-                _trigger.spawnPoints = spawnPoint.GetComponent<TriggerSpawnPoint>().spawnPoints;
-                _trigger.TriggerEnterEvent -= TriggerActivated;
-                _trigger.TriggerEnterEvent += TriggerActivated;
-                _trigger.Enable();
+                ProjectileTriggerBehaviour trigger = triggerObject.GetComponent<ProjectileTriggerBehaviour>();
+                trigger.spawnPoints = spawnPoint.GetComponent<TriggerSpawnPoint>().spawnPoints;
+                trigger.TriggerEnterEvent -= TriggerActivated;
+                trigger.TriggerEnterEvent += TriggerActivated;
+                trigger.Enable();
 
-                _spawnedObjects.Add(_tempObject);
+                _spawnedObjects.Add(triggerObject);
                 _usedSpawnPoints.Add(spawnPoint);
             }
         }
