@@ -17,10 +17,10 @@ public class ShootingState : PlayerState
 		_player.line.SetPosition(0, _animationManager.avatarInfo.ropePlace.position );
         _player.line.SetPosition(1, _animationManager.avatarInfo.ropePlace.position );
 
-		var _targetN = (_target.position - _animationManager.leftArm.position).normalized;
-		var _iniVec = new Vector2(_target.position.x , _target.position.y - 1);
-		var _planeP = (new Vector2(_target.position.x, _target.position.y) - _iniVec).normalized;
-		float angle = Vector2.Angle(_targetN, _planeP);
+		var targetDirection = (_target.position - _animationManager.leftArm.position).normalized;
+		var pointBelowTarget = new Vector2(_target.position.x , _target.position.y - 1);
+		var upDirection = (new Vector2(_target.position.x, _target.position.y) - pointBelowTarget).normalized;
+		float angle = Vector2.Angle(targetDirection, upDirection);
 
 		_animationManager.EquipGun();
 		_animationManager.AimImmidiate();
