@@ -38,7 +38,7 @@ public class DragonAnimationManager : MonoBehaviour
 	private void Update ()
 	{
 		UpdateHead ();
-        CheckOrbreleased ();
+        CheckOrbReleased ();
 	}
 
 	private void UpdateHead ()
@@ -84,7 +84,7 @@ public class DragonAnimationManager : MonoBehaviour
         }
     }
 
-    private void CheckOrbreleased ()
+    private void CheckOrbReleased ()
     {
         if (_animator.GetBehaviour<DropGlobeStateBehaviour> ().released) {
             _animator.GetBehaviour<DropGlobeStateBehaviour> ().released = false;
@@ -132,10 +132,10 @@ public class DragonAnimationManager : MonoBehaviour
         // head sign direction fit
 		angle -= Vector3.Angle (head_dir, Vector3.right) * Mathf.Sign (head_dir.x);
 
-        float maxAngle = (Vector3.Angle (head_dir, Vector3.right) + maxHeadAngle) * -1 * 1;
-        float minAngle = Vector3.Angle (head_dir, Vector3.right) + maxHeadAngle * 1;
+        float minAngle = (Vector3.Angle (head_dir, Vector3.right) + maxHeadAngle) * -1 * 1;
+        float maxAngle = Vector3.Angle (head_dir, Vector3.right) + maxHeadAngle * 1;
 
-		angle = Mathf.Clamp (angle, maxAngle, minAngle);
+		angle = Mathf.Clamp (angle, minAngle, maxAngle);
 
 		if (target.position.y > head.position.y) {
 			angle *= -1;
