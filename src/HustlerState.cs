@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 
 public class HustlerState : LevelState {
 
-	Scene _mingameScene;
+	Scene _minigameScene;
 
 	public HustlerState (GameManager gameManager) : base(gameManager) {
 	}
@@ -16,7 +16,7 @@ public class HustlerState : LevelState {
 		for (int i = 0, max = SceneManager.sceneCount; i < max ; i++) {
 
 			if (SceneManager.GetSceneAt (i).buildIndex == Prefs.MINI_GAME_LEVEL) {
-				_mingameScene = SceneManager.GetSceneAt(i);
+				_minigameScene = SceneManager.GetSceneAt(i);
 			}
 		}
 		DataRouter.SubscribeTo (DataType.cardMinigameResult, OnGetResult);
@@ -49,6 +49,6 @@ public class HustlerState : LevelState {
 	{
 		DataRouter.UnsubscribeFrom (DataType.cardMinigameResult, OnGetResult);
 		DataRouter.UnsubscribeFrom (DataType.cardMinigameSkip, OnSkip);
-		SceneManager.UnloadScene (_mingameScene.name);
+		SceneManager.UnloadScene (_minigameScene.name);
 	}
 }

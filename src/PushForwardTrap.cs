@@ -26,8 +26,8 @@ public class PushForwardTrap : MonoBehaviour
 	{
 		if(((1 << trigger.gameObject.layer) & availableLayers) != 0)
 		{
-			Bounds		traiggerBounds	= trapCollider.bounds;
-			if(traiggerBounds.Contains(trigger.bounds.ClosestPoint(transform.position)))
+			Bounds		trapBounds	= trapCollider.bounds;
+			if(trapBounds.Contains(trigger.bounds.ClosestPoint(transform.position)))
 			{
 				if(Vector3.Distance(trapCollider.bounds.center, trigger.bounds.ClosestPoint(transform.position)) < trapCollider.bounds.extents.x - safeOffset)
 				{

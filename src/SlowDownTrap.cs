@@ -15,7 +15,7 @@ public class SlowDownTrap: TrapBehaviour
 
 	#region Protected Members
 	protected Timer				_destructionTimer;
-	protected Collider2D		_enterdTrigger;
+	protected Collider2D		_enteredTrigger;
 	#endregion 
 
 	#region Unity Methods
@@ -40,7 +40,7 @@ public class SlowDownTrap: TrapBehaviour
 	{
 		base.Init();
 		GetComponent<Rigidbody2D>().isKinematic = true;
-		_enterdTrigger = null;
+		_enteredTrigger = null;
 		_destructionTimer = new Timer();
 		_destructionTimer.SetTimeLimit = destructDelay;
 		_destructionTimer.onTimeUp += SendDestroyEvent;
@@ -52,7 +52,7 @@ public class SlowDownTrap: TrapBehaviour
 		if(((1 << trigger.gameObject.layer) & availableLayers) != 0)
 		{
 			trigger.SendMessage("SpeedPenalty", 1, SendMessageOptions.DontRequireReceiver);
-			_enterdTrigger = null;
+			_enteredTrigger = null;
 			animationManager.Activated(false);
 		}
 	}	
@@ -61,8 +61,8 @@ public class SlowDownTrap: TrapBehaviour
 	{
 		if(((1 << trigger.gameObject.layer) & availableLayers) != 0)
 		{
-			_enterdTrigger = trigger;
-			_enterdTrigger.SendMessage("SpeedPenalty", force, SendMessageOptions.DontRequireReceiver);
+			_enteredTrigger = trigger;
+			_enteredTrigger.SendMessage("SpeedPenalty", force, SendMessageOptions.DontRequireReceiver);
 			animationManager.Activated(true);
 		}
 	}
@@ -82,9 +82,9 @@ public class SlowDownTrap: TrapBehaviour
 
 	public override void Dispose()
 	{
-		if(_enterdTrigger)
+		if(_enteredTrigger)
 		{
-			_enterdTrigger.SendMessage("SpeedPenalty", 1, SendMessageOptions.DontRequireReceiver);
+			_enteredTrigger.SendMessage("SpeedPenalty", 1, SendMessageOptions.DontRequireReceiver);
 		}
 		_destructionTimer.Reset();
 		_destructionTimer = new Timer();

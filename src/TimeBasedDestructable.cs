@@ -6,24 +6,24 @@ using UnityEngine;
 
 public class TimeBasedDestructable : DestructableBehavior
 {
-    private Timer _desructiveTimer;
+    private Timer _destructionTimer;
     public LayerMask contactLayers = 1 + (1 << 3);
 
     public override void Init()
     {
         GetComponent<Collider2D>().isTrigger = false;
         _damageListener = GetComponent<DamageListener>();
-        _desructiveTimer = new Timer(TimeChannelType.Trap);
-        _desructiveTimer.SetTimeLimit = destructDelay;
-        _desructiveTimer.onTimeUp += Dispose;
+        _destructionTimer = new Timer(TimeChannelType.Trap);
+        _destructionTimer.SetTimeLimit = destructDelay;
+        _destructionTimer.onTimeUp += Dispose;
     }
 
     // Update is called once per frame
     private void Update()
     {
-        if (_desructiveTimer.isTicking)
+        if (_destructionTimer.isTicking)
         {
-            _desructiveTimer.TryTick();
+            _destructionTimer.TryTick();
         }
     }
 
@@ -31,8 +31,8 @@ public class TimeBasedDestructable : DestructableBehavior
     {
         if ((1 << trigger.gameObject.layer & contactLayers) != 0)
         {
-            if (_desructiveTimer.isTicking || _desructiveTimer.isPaused) _desructiveTimer.Resume();
-            else _desructiveTimer.StartTimer();
+            if (_destructionTimer.isTicking || _destructionTimer.isPaused) _destructionTimer.Resume();
+            else _destructionTimer.StartTimer();
         }
     }
 
@@ -40,8 +40,8 @@ public class TimeBasedDestructable : DestructableBehavior
     {
         if ((1 << trigger.gameObject.layer & contactLayers) != 0)
         {
-            if (_desructiveTimer.isTicking)
-                _desructiveTimer.Pause();
+            if (_destructionTimer.isTicking)
+                _destructionTimer.Pause();
         }
     }
 
@@ -50,6 +50,6 @@ public class TimeBasedDestructable : DestructableBehavior
         PlaySound(PlaylistType.Destroy, true);
         base.Dispose();
         GetComponent<Collider2D>().isTrigger = true;
-        _desructiveTimer.onTimeUp -= Dispose;
+        _destructionTimer.onTimeUp -= Dispose;
     }
 }

@@ -19,7 +19,7 @@ public class WindGateSpawnManager : SpawnManager
     /// </summary>
     public override void Spawn()
     {
-        Quaternion curQauternion;
+        Quaternion curRotation;
         GameObject spawnedObject = null;
 
         for (int i = 0; i < spawnPoints.Length; i++)
@@ -47,10 +47,10 @@ public class WindGateSpawnManager : SpawnManager
             {
                 if (!_usedSpawnPoints.Contains(curPoint))
                 {
-                    curQauternion = curPoint.rotation;
+                    curRotation = curPoint.rotation;
 
                     spawnedObject = PoolManager.Pools[poolName].Spawn(itemInfo.item.transform, curPoint.position,
-                                                                        curQauternion).gameObject;
+                                                                        curRotation).gameObject;
 
                     WindGateSpawnPoint spawnPoint = curPoint.GetComponent<WindGateSpawnPoint>();
                     WindGateBehaviour gateBehaviour = spawnedObject.GetComponent<WindGateBehaviour>();
