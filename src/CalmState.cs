@@ -24,7 +24,7 @@ public class CalmState : PlayerState, IDataObserver
 
     }
 
-    public override PlayerState UpdateState(Player input)
+    public override PlayerState UpdateState(Player player)
     {
         return _state;
     }

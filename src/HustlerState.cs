@@ -40,7 +40,7 @@ public class HustlerState : LevelState {
 		OnSkip ();
 	}
 
-	public override LevelState UpdateState (GameManager input)
+	public override LevelState UpdateState (GameManager gameManager)
 	{
 		return _state;
 	}

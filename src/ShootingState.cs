@@ -57,7 +57,7 @@ public class ShootingState : PlayerState
 		base.SwitchState();
 	}
 
-	public override PlayerState UpdateState(Player input)
+	public override PlayerState UpdateState(Player player)
 	{
 		_player.line.SetPosition(0, _animationManager.avatarInfo.ropePlace.position);
 		_animationManager.PrepareShoot(true);

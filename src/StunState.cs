@@ -40,7 +40,7 @@ public class StunState : PlayerLogic.ActionState
         _state = new DeathState(_playerTransform);
     }
 
-    public override PlayerState UpdateState(Player input)
+    public override PlayerState UpdateState(Player player)
     {
         if (_state == this)
         {

@@ -28,14 +28,14 @@ namespace PlayerLogic
             Camera.main.GetComponent<CameraBehaviour>().OutOfViewEvent += OnDeath;
         }
 
-        public override PlayerState UpdateState(Player input)
+        public override PlayerState UpdateState(Player player)
         {
             if (_state == this)
             {
                 _hypnosisTimer.TryTick();
             }
 
-            return base.UpdateState(input);
+            return base.UpdateState(player);
         }
 
         protected override void OnQuicksand(Collider2D trigger) { }
