@@ -78,7 +78,7 @@ namespace NPCLogic
 
 		private void HitTarget(Collider2D collider)
 		{
-			collider.SendMessage ("Hit", (int)1, SendMessageOptions.DontRequireReceiver);
+			collider.SendMessage ("Hit", 1, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public override void Dispose()

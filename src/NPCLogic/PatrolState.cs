@@ -110,7 +110,7 @@ namespace NPCLogic
 
 		private void HitTarget(Collider2D collider)
 		{
-			collider.SendMessage("Hit", (int)1, SendMessageOptions.DontRequireReceiver);
+			collider.SendMessage("Hit", 1, SendMessageOptions.DontRequireReceiver);
 		}
 
 		protected void PlaySound(PlaylistType type, bool oneShot = false)
