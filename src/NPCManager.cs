@@ -17,8 +17,7 @@ public class NPCManager : SpawnManager {
 		return item.item;
 	}
 	protected override GameObject GetSpawnObject(GameObject prefab, Vector3 position, Quaternion rotation){
-		GameObject spawn = PathologicalGames.PoolManager.Pools[poolName].Spawn(prefab.transform,position,rotation).gameObject;
-		return spawn;
+		return PathologicalGames.PoolManager.Pools[poolName].Spawn(prefab.transform,position,rotation).gameObject;
 	}
 	protected override void SpawnHook(GameObject spawn, GameObject spawnPoint)
 	{

@@ -8,8 +8,7 @@ namespace NPCLogic
 		public PreloadState (NPCBehaviour behaviour) : base()
 		{
 			behaviour.GetComponent<NPCAnimationManager> ().InitHashIds ();
-			MovementOperator moveOperator = behaviour.GetMovementOperator;
-			moveOperator.Init ();
+			behaviour.GetMovementOperator.Init ();
 			_state = (NPCState)Activator.CreateInstance (Type.GetType (behaviour.calmStateType));
 			_state.Initialize (behaviour);
 		}
