@@ -31,20 +31,20 @@ public class PreloadedProjectileManager : SpawnManager
 
         for (int i = 0; i < spawnPoints.Length; i++)
         {
-            var spt = spawnPoints[i];
-            ProjectileSpawnPoint point = spt.GetComponent<ProjectileSpawnPoint>();
+            var spawnPoint = spawnPoints[i];
+            ProjectileSpawnPoint point = spawnPoint.GetComponent<ProjectileSpawnPoint>();
             if (point.id == data && !point.armed)
             {
                 // Create a marker.
                 GameObject newMarker = NGUITools.AddChild(gameScreen, markerPrefab.gameObject);
-                Marker3D comp = newMarker.GetComponent<Marker3D>();
-                comp.targetTransform = point.transform;
+                Marker3D marker = newMarker.GetComponent<Marker3D>();
+                marker.targetTransform = point.transform;
 
                 // Find a prefab corresponding to projectile type.
                 PrefabItemInfo prefabInfo = null;
                 for (int j = 0; j < spawnItems.Count; j++)
                 {
-                    if (spawnItems[j].type == spt.GetComponent<ProjectileSpawnPoint>().subType)
+                    if (spawnItems[j].type == spawnPoint.GetComponent<ProjectileSpawnPoint>().subType)
                     {
                         prefabInfo = spawnItems[j];
                         break;
@@ -58,10 +58,9 @@ public class PreloadedProjectileManager : SpawnManager
                 }
 
                 // Assign a prefab to a spawn point.
-                var pr = prefabInfo.item;
-                point.projectilePrefab = pr.GetComponent<ProjectileBehaviour>();
+                point.projectilePrefab = prefabInfo.item.GetComponent<ProjectileBehaviour>();
 
-                point.PrepareRelease(comp);
+                point.PrepareRelease(marker);
                 point.SpawnEvent -= OnProjectileSpawned;
                 point.SpawnEvent += OnProjectileSpawned;
                 point.DespawnEvent -= OnProjectileDespawned;
@@ -77,8 +76,8 @@ public class PreloadedProjectileManager : SpawnManager
 
         for (int i = 0; i < spawnPoints.Length; i++)
         {
-            var spt = spawnPoints[i];
-            ProjectileSpawnPoint point = spt.GetComponent<ProjectileSpawnPoint>();
+            var spawnPoint = spawnPoints[i];
+            ProjectileSpawnPoint point = spawnPoint.GetComponent<ProjectileSpawnPoint>();
             if (point.id == data && point.armed)
             {
                 point.CancelRelease();
@@ -103,8 +102,8 @@ public class PreloadedProjectileManager : SpawnManager
 
         for (int i = 0; i < spawnPoints.Length; i++)
         {
-            var spt = spawnPoints[i];
-            var point = spt.GetComponent<ProjectileSpawnPoint>();
+            var spawnPoint = spawnPoints[i];
+            var point = spawnPoint.GetComponent<ProjectileSpawnPoint>();
 
             if (point.SpawnedProjectiles.Contains(spawnedObject.GetComponent<ProjectileBehaviour>()))
             {
@@ -127,8 +126,8 @@ public class PreloadedProjectileManager : SpawnManager
 
         for (int i = 0; i < spawnPoints.Length; i++)
         {
-            var spt = spawnPoints[i];
-            ProjectileSpawnPoint point = spt.GetComponent<ProjectileSpawnPoint>();
+            var spawnPoint = spawnPoints[i];
+            ProjectileSpawnPoint point = spawnPoint.GetComponent<ProjectileSpawnPoint>();
 
             point.CancelRelease();
             point.SpawnEvent -= OnProjectileSpawned;
@@ -146,8 +145,8 @@ public class PreloadedProjectileManager : SpawnManager
 
         for (int i = 0; i < spawnPoints.Length; i++)
         {
-            var spt = spawnPoints[i];
-            var point = spt.GetComponent<ProjectileSpawnPoint>();
+            var spawnPoint = spawnPoints[i];
+            var point = spawnPoint.GetComponent<ProjectileSpawnPoint>();
             point.Dispose();
         }
 
