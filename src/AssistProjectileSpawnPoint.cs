@@ -19,16 +19,16 @@ public class AssistProjectileSpawnPoint : ProjectileSpawnPoint
         switch (spawnSide)
         {
             case Sides.left:
-                var s = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0));
+                var leftEdge = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0));
 
-                spawnPos = new Vector3(s.x, transform.position.y, 0);
+                spawnPos = new Vector3(leftEdge.x, transform.position.y, 0);
                 _headDirection = DirectionSign.Positive;
                 _moveDirection = Vector2.right;
                 break;
 
             case Sides.right:
-                var r = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0));
-                spawnPos = new Vector3(r.x, transform.position.y, 0);
+                var rightEdge = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0));
+                spawnPos = new Vector3(rightEdge.x, transform.position.y, 0);
                 _headDirection = DirectionSign.Negative;
                 _moveDirection = Vector2.left;
                 break;
@@ -42,23 +42,23 @@ public class AssistProjectileSpawnPoint : ProjectileSpawnPoint
         {
             float marginX = 1;
             float marginY = 1;
-            var r = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, 0));
-            var s = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0));
+            var topRight = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, 0));
+            var bottomLeft = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0));
             var pos = Vector3.zero;
             if (direction == ProjectileSpawnDirection.Vertical)
             {
-                pos = new Vector3(transform.position.x > r.x ? r.x - marginX : transform.position.x, r.y - marginY, 0);
+                pos = new Vector3(transform.position.x > topRight.x ? topRight.x - marginX : transform.position.x, topRight.y - marginY, 0);
             }
             else
             {
                 switch (spawnSide)
                 {
                     case Sides.left:
-                        pos = new Vector3(s.x + marginX, transform.position.y, 0);
+                        pos = new Vector3(bottomLeft.x + marginX, transform.position.y, 0);
                         break;
 
                     case Sides.right:
-                        pos = new Vector3(r.x - marginX, transform.position.y, 0);
+                        pos = new Vector3(topRight.x - marginX, transform.position.y, 0);
                         break;
                 }
             }

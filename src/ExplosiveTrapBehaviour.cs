@@ -57,16 +57,16 @@ public class ExplosiveTrapBehaviour : TrapBehaviour
 	public Vector2 GetForceRelativeTo(Transform affectedBody)
 	{
 		Aftermath();
-		Vector3	tempDirection;
+		Vector3	forceDirection;
 		if(randomDirection)
 		{
-			tempDirection = (affectedBody.transform.position - transform.position).normalized;
+			forceDirection = (affectedBody.transform.position - transform.position).normalized;
 		}
 		else 
 		{
-			tempDirection = explosionDirection;
+			forceDirection = explosionDirection;
 		}
-		return tempDirection * explosionForce;
+		return forceDirection * explosionForce;
 	}
 	
 	protected override void Aftermath()

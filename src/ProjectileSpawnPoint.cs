@@ -163,12 +163,12 @@ public class ProjectileSpawnPoint : SpawnPoint
   {
     Vector3 center  = Vector3.zero;
     Vector3 spawnTraj = Vector3.zero;
-    Quaternion dir = Quaternion.Euler(0f, 0f, 0f);
+    Quaternion rotation = Quaternion.Euler(0f, 0f, 0f);
 
     // Vertical
     if (direction == ProjectileSpawnDirection.Vertical)
     {
-      dir           = Quaternion.Euler(0f, 0f, -180f);
+      rotation      = Quaternion.Euler(0f, 0f, -180f);
       spawnTraj     = Vector3.down;
       center        = transform.position;
     }
@@ -177,12 +177,12 @@ public class ProjectileSpawnPoint : SpawnPoint
     {
       Vector3 screenCameraBounds = Camera.main.ViewportToWorldPoint(new Vector3(1f, 1f));
 
-      dir           = Quaternion.Euler(0f, 0f, 90f);
+      rotation      = Quaternion.Euler(0f, 0f, 90f);
       spawnTraj     = Vector3.left;
       center        = new Vector3(screenCameraBounds.x, transform.position.y, 0f);
     }
 
-    SpawnSwarm(center, dir, spawnTraj, count, radius, safeDistance);
+    SpawnSwarm(center, rotation, spawnTraj, count, radius, safeDistance);
   }
 
   protected void SpawnSwarm(Vector3 center, Quaternion rotation, Vector3 spawnDirection, int spawnCount, float spawnRadius, float spawnSafeDistance)

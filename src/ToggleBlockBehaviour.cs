@@ -162,8 +162,8 @@ public class ToggleBlockBehaviour : MonoBehaviour
 	{
 		if(breakEffect != null)
 		{
-			GameObject temp = PoolManager.Pools[PoolName.VISUAL_EFFECTS].Spawn(breakEffect.transform).gameObject;
-			temp.transform.position = new Vector3(transform.position.x, transform.position.y, 0f);
+			GameObject effect = PoolManager.Pools[PoolName.VISUAL_EFFECTS].Spawn(breakEffect.transform).gameObject;
+			effect.transform.position = new Vector3(transform.position.x, transform.position.y, 0f);
 		}
 	}
 

@@ -98,8 +98,8 @@ public class TrapBehaviour : MonoBehaviour
 	{
 		if(breakEffect != null)
 		{
-			GameObject		temp	= PoolManager.Pools[PoolName.VISUAL_EFFECTS].Spawn(breakEffect.transform).gameObject;
-			temp.transform.position = new Vector3(transform.position.x, transform.position.y, 0f);
+			GameObject		effect	= PoolManager.Pools[PoolName.VISUAL_EFFECTS].Spawn(breakEffect.transform).gameObject;
+			effect.transform.position = new Vector3(transform.position.x, transform.position.y, 0f);
 		}
 	}
 	
