@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class IAFallState : IAState
 {
-	private GameManager _gameManger;
+	private GameManager _gameManager;
 
 	AnchorBehaviour _connectedAnchor;
 
@@ -17,7 +17,7 @@ public class IAFallState : IAState
 
 	public override void Init(GameManager gameManager)
 	{
-		_gameManger = gameManager;
+		_gameManager = gameManager;
 
 		_player = gameManager.player;
 

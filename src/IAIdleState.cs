@@ -8,7 +8,7 @@ public class IAIdleState : IAState
         
     }
 
-    public override void Init(GameManager playerState)
+    public override void Init(GameManager gameManager)
     {
         DataTransfer.DataRouter.SendData<bool>(DataTransfer.DataType.PlayerInterract, true);
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class IARunState : IAState
 {
-	private GameManager _gameManger;
+	private GameManager _gameManager;
 
 	private Vector2 _runRange = new Vector2(0, 0);
 	private Vector2 _jumpRange = new Vector2(0, 0);
@@ -17,9 +17,9 @@ public class IARunState : IAState
 
 	public override void Init(GameManager gameManager)
 	{
-		_gameManger = gameManager;
+		_gameManager = gameManager;
 
-		_player = _gameManger.player;
+		_player = _gameManager.player;
 
 		InitSpawnManagers(gameManager.spawnManagersCollection);
 

@@ -34,15 +34,15 @@ public abstract class IAState
 		return _state;
 	}
 
-	protected void InitSpawnManagers(CustomPrefabCollection _spawnManagersCollection)
+	protected void InitSpawnManagers(CustomPrefabCollection spawnManagersCollection)
     {
         List<GameObject> map = new List<GameObject>();
 
-        for (int i = 0; i < _spawnManagersCollection.Count(); i++)
+        for (int i = 0; i < spawnManagersCollection.Count(); i++)
         {
-            var item = _spawnManagersCollection.collection[i];
+            var item = spawnManagersCollection.collection[i];
 
-            var manager = _spawnManagersCollection.GetItem<GameObject>(item.type).GetComponent<SpawnManager>();
+            var manager = spawnManagersCollection.GetItem<GameObject>(item.type).GetComponent<SpawnManager>();
 
             map.AddRange(manager.GetSpawnedObjects());
         }
@@ -52,26 +52,24 @@ public abstract class IAState
 
     protected Vector4 SetBorders(Vector3 origin, float offset, Vector2 range)
     {
-        Vector4 borders = new Vector4()
+        return new Vector4()
         {
             x = Mathf.FloorToInt(origin.x - range.x) - offset,
             y = Mathf.CeilToInt(origin.y + range.y) - offset,
             z = Mathf.CeilToInt(origin.x + range.x) - offset,
             w = Mathf.FloorToInt(origin.y - range.y) - offset
         };
-
-        return borders;
     }
 
-    protected bool CheckBorders(Transform sbject, Vector4 border)
+    protected bool CheckBorders(Transform subject, Vector4 border)
     {
-        if (sbject.position.x >= border.x)
+        if (subject.position.x >= border.x)
         {
-            if (sbject.position.x <= border.z)
+            if (subject.position.x <= border.z)
             {
-                if (sbject.position.y <= border.y)
+                if (subject.position.y <= border.y)
                 {
-                    if (sbject.position.y >= border.w)
+                    if (subject.position.y >= border.w)
                     {
                         return true;
                     }

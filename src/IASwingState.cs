@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class IASwingState : IAState
 {
-	private GameManager _gameManger;
+	private GameManager _gameManager;
 
 	private AnchorBehaviour _connectedAnchor;
 
@@ -17,7 +17,7 @@ public class IASwingState : IAState
 
 	public override void Init(GameManager gameManager)
 	{
-		_gameManger = gameManager;
+		_gameManager = gameManager;
 
 		_player = gameManager.player;
 
