@@ -55,7 +55,7 @@ public class CustomPlatformerBody : MonoBehaviour
 	private float _currentGroundSpeed;
 	private const float _defaultGravity = -20;
 
-	private const float accelerationTimeAirbourne = 0.2f;
+	private const float accelerationTimeAirborne = 0.2f;
 	private const float accelerationTimeGrounded = 0.1f;
 
 	private JumpState _jumpState = JumpState.Empty;
@@ -158,7 +158,7 @@ public class CustomPlatformerBody : MonoBehaviour
 		}
 
 		// No direction factor: the target x velocity is the ground speed itself.
-		_velocity.x = Mathf.SmoothDamp(_velocity.x, _currentGroundSpeed, ref _velocityXSmoothing, _movementController.GetCollisionInfo.below ? accelerationTimeGrounded : accelerationTimeAirbourne);
+		_velocity.x = Mathf.SmoothDamp(_velocity.x, _currentGroundSpeed, ref _velocityXSmoothing, _movementController.GetCollisionInfo.below ? accelerationTimeGrounded : accelerationTimeAirborne);
 		_velocity.y += _gravity * TimeManager.DeltaTime(TimeChannelType.Player);
 
 		_position = transform.position;
@@ -175,14 +175,14 @@ public class CustomPlatformerBody : MonoBehaviour
     /// </summary>
     private void CalculateSlopeSpeed(ref float targetSpeed, ref float lerpValue, ref float lowerLimit, ref float upperLimit, ref float fixedJumpHeight)
     {
-        float _damping = 1;
+        float damping = 1;
 	
         //if a climbing detected
-        if(_movementController.GetCollisionInfo.climpbingSlope)
+        if(_movementController.GetCollisionInfo.climbingSlope)
         {
-            float _dampingToUpwardSlope = Mathf.Sin((_movementController.GetCollisionInfo.slopeAngle / slopeSpeedFactor) * Mathf.Deg2Rad);
-            _damping = (upwardDampingOffset - _dampingToUpwardSlope);
-            targetSpeed = _currentGroundSpeed * _damping;
+            float dampingToUpwardSlope = Mathf.Sin((_movementController.GetCollisionInfo.slopeAngle / slopeSpeedFactor) * Mathf.Deg2Rad);
+            damping = (upwardDampingOffset - dampingToUpwardSlope);
+            targetSpeed = _currentGroundSpeed * damping;
             lerpValue = upwardLerpValue;
             // With maxJumpHeight 2 and slopeJumpFactor 0.5, this gives 2 × cos(2°) × 0.5 ≈ 0.999.
             fixedJumpHeight = fixedJumpHeight * (Mathf.Cos(fixedJumpHeight * Mathf.Deg2Rad) * slopeJumpFactor);
@@ -191,9 +191,9 @@ public class CustomPlatformerBody : MonoBehaviour
         //if a descending detected
         else if(_movementController.GetCollisionInfo.descendingSlope)
         {
-            float _dampingToDownwardSlope = Mathf.Sin((_movementController.GetCollisionInfo.slopeAngle / slopeSpeedFactor) * Mathf.Deg2Rad);
-            _damping = (downwardDampingOffset + _dampingToDownwardSlope);
-            targetSpeed = _currentGroundSpeed * _damping;
+            float dampingToDownwardSlope = Mathf.Sin((_movementController.GetCollisionInfo.slopeAngle / slopeSpeedFactor) * Mathf.Deg2Rad);
+            damping = (downwardDampingOffset + dampingToDownwardSlope);
+            targetSpeed = _currentGroundSpeed * damping;
             lerpValue = downwardLerpValue;
             upperLimit = downwardSpeedLimit;
         }
@@ -232,11 +232,11 @@ public class CustomPlatformerBody : MonoBehaviour
         {
             // At a time scale of 1 this equals timeToJumpApex. At 0.5 it becomes 0.4 + 0.5 × 0.4 =
             // 0.6, so with height 2 gravity stays -25 while the launch speed rises to 15.
-            float _timeScaledJumpApex = timeToJumpApex + (1 - TimeManager.TimeScale(TimeChannelType.Player)) * timeToJumpApex;
+            float timeScaledJumpApex = timeToJumpApex + (1 - TimeManager.TimeScale(TimeChannelType.Player)) * timeToJumpApex;
 
             _gravity = -(2f * jumpHeightInput) / Mathf.Pow(timeToJumpApex, 2);
             _minJumpVelocity = Mathf.Sqrt(2 * Mathf.Abs(_gravity * minJumpHeight));
-            _maxJumpVelocity = (Mathf.Abs(_gravity) * (_timeScaledJumpApex)); 
+            _maxJumpVelocity = (Mathf.Abs(_gravity) * (timeScaledJumpApex)); 
             verticalVelocity = _maxJumpVelocity;
             _jumpState = JumpState.Progress;
         }

@@ -21,7 +21,7 @@ public class MovementController2D : MonoBehaviour
     {
         public bool above, below;
         public bool left, right;
-        public bool climpbingSlope;
+        public bool climbingSlope;
         public bool descendingSlope;
         public float slopeAngle, slopeAngleOld;
         public Vector2 velocityOld;
@@ -35,7 +35,7 @@ public class MovementController2D : MonoBehaviour
         {
             above = below = false;
             left = right = false;
-            climpbingSlope = false;
+            climbingSlope = false;
             descendingSlope = false;
             slopeAngleOld = slopeAngle;
             slopeAngle = 0f;
@@ -147,7 +147,7 @@ public class MovementController2D : MonoBehaviour
             velocity.y = climbVelocityY;
             velocity.x = Mathf.Cos(slopeAngle * Mathf.Deg2Rad) * moveDistance * Mathf.Sign(velocity.x);
             _collisionInfo.below = true;
-            _collisionInfo.climpbingSlope = true;
+            _collisionInfo.climbingSlope = true;
             _collisionInfo.slopeAngle = slopeAngle;
         }
     }
@@ -249,14 +249,14 @@ public class MovementController2D : MonoBehaviour
                     // A hit that is not being climbed, or is too steep, clamps the step to the
                     // contact; shortening rayLength makes later rays register only nearer
                     // obstacles.
-                    if (!_collisionInfo.climpbingSlope || slopeAngle > maxClimbAngle)
+                    if (!_collisionInfo.climbingSlope || slopeAngle > maxClimbAngle)
                     {
                         velocity.x = (hit.distance - skinWidth) * directionX;
                         rayLength = hit.distance;
 
                         // A wall met mid-climb also cuts the rise, so the body stays on the slope
                         // at the shortened x.
-                        if (_collisionInfo.climpbingSlope)
+                        if (_collisionInfo.climbingSlope)
                         {
                             velocity.y = Mathf.Tan(_collisionInfo.slopeAngle * Mathf.Deg2Rad) * Mathf.Abs(velocity.x);
                         }
@@ -292,7 +292,7 @@ public class MovementController2D : MonoBehaviour
 
                     // When a climb is blocked vertically, x is recomputed from the shortened y so
                     // the body stays on the slope line.
-                    if (_collisionInfo.climpbingSlope)
+                    if (_collisionInfo.climbingSlope)
                     {
                         velocity.x = velocity.y / Mathf.Tan(_collisionInfo.slopeAngle * Mathf.Deg2Rad * Mathf.Sign(velocity.x));
                     }
@@ -307,7 +307,7 @@ public class MovementController2D : MonoBehaviour
         // While climbing, a second horizontal ray from the new height checks whether the slope
         // changes within this step. If the angle differs, x is cut to reach the new slope's start
         // and the angle is recorded.
-        if (_collisionInfo.climpbingSlope)
+        if (_collisionInfo.climbingSlope)
         {
             float directionX = Mathf.Sign(velocity.x);
             rayLength = Mathf.Abs(velocity.x) + skinWidth;
@@ -364,8 +364,7 @@ public class MovementController2D : MonoBehaviour
         Vector2 fakeVector = hit.point - fakePoint;
         Vector2 reflectedVector = Vector2.Reflect(fakeVector, hit.normal);
         Vector3 temp = fakePoint - hit.point;
-        float angle = Vector3.Angle(temp, reflectedVector) / 2;
-        return angle;
+        return Vector3.Angle(temp, reflectedVector) / 2;
     }
 
     private void UpdateRaycastOrigins(Bounds bounds)

@@ -49,7 +49,7 @@ public class MovementOperator : MonoBehaviour
     private float _currentSpeed;
     private float _targetVelocityX;
 
-    private const float accelerationTimeAirbourne = 0.2f;
+    private const float accelerationTimeAirborne = 0.2f;
     private const float accelerationTimeGrounded = 0.1f;
 
     /// <summary>
@@ -150,7 +150,7 @@ public class MovementOperator : MonoBehaviour
         _targetVelocityX = input.x * _currentSpeed;
         // Acceleration time follows the previous Move's below flag: 0.1 s grounded, 0.2 s
         // airborne.
-        velocity.x = Mathf.SmoothDamp(velocity.x, _targetVelocityX, ref velocityXSmoothing, _controller.GetCollisionInfo.below ? accelerationTimeGrounded : accelerationTimeAirbourne);
+        velocity.x = Mathf.SmoothDamp(velocity.x, _targetVelocityX, ref velocityXSmoothing, _controller.GetCollisionInfo.below ? accelerationTimeGrounded : accelerationTimeAirborne);
         velocity.y += _gravity * Time.deltaTime;
 
         _controller.Move(velocity * Time.deltaTime, _collider.bounds);
@@ -161,20 +161,20 @@ public class MovementOperator : MonoBehaviour
 
     private void ProcessSlopes(float damping, ref float targetSpeed, ref float lerpValue)
     {
-        if (_controller.GetCollisionInfo.climpbingSlope)
+        if (_controller.GetCollisionInfo.climbingSlope)
         {
             // On a 30° slope with slopeSpeedFactor 10, sin(3°) ≈ 0.052, so the target becomes
             // about 0.948 × the current speed uphill and 1.052 × downhill. The damping parameter
             // is a value copy, so _damping is untouched.
-            float _dampingToUpwardSlope = Mathf.Sin((_controller.GetCollisionInfo.slopeAngle / slopeSpeedFactor) * Mathf.Deg2Rad);
-            damping = (upwardDampingOffset - _dampingToUpwardSlope);
+            float dampingToUpwardSlope = Mathf.Sin((_controller.GetCollisionInfo.slopeAngle / slopeSpeedFactor) * Mathf.Deg2Rad);
+            damping = (upwardDampingOffset - dampingToUpwardSlope);
             targetSpeed = _currentSpeed * damping;
             lerpValue = upwardLerpValue;
         }
         else if (_controller.GetCollisionInfo.descendingSlope)
         {
-            float _dampingToDownwardSlope = Mathf.Sin((_controller.GetCollisionInfo.slopeAngle / slopeSpeedFactor) * Mathf.Deg2Rad);
-            damping = (downwardDampingOffset + _dampingToDownwardSlope);
+            float dampingToDownwardSlope = Mathf.Sin((_controller.GetCollisionInfo.slopeAngle / slopeSpeedFactor) * Mathf.Deg2Rad);
+            damping = (downwardDampingOffset + dampingToDownwardSlope);
             targetSpeed = _currentSpeed * damping;
             lerpValue = downwardLerpValue;
         }
