@@ -29,7 +29,7 @@ public class AvatarAnimationManager : MonoBehaviour
 	public AvatarInfo avatarInfo;
 
     private Timer _hitBlinkTimer;
-    private Timer _hitBlinkTimer1;
+    private Timer _blinkToggleTimer;
 
 	private void Start ()
 	{
@@ -58,22 +58,22 @@ public class AvatarAnimationManager : MonoBehaviour
         _hitBlinkTimer = new Timer ();    
         _hitBlinkTimer.onTimeUp += HitEnd;
 
-        _hitBlinkTimer1 = new Timer ();
-        _hitBlinkTimer1.onTimeUp += BlinkProgress;
+        _blinkToggleTimer = new Timer ();
+        _blinkToggleTimer.onTimeUp += BlinkProgress;
 	}
 
     public void HitEnd ()
     {
         animator.GetComponent<MeshRenderer> ().enabled = true;    
         _hitBlinkTimer.Reset ();
-        _hitBlinkTimer1.Reset ();
+        _blinkToggleTimer.Reset ();
     }
 
     private void BlinkProgress ()
     {
         animator.GetComponent<MeshRenderer> ().enabled = !animator.GetComponent<MeshRenderer> ().enabled;        
-        _hitBlinkTimer1.Reset ();
-        _hitBlinkTimer1.StartTimer ();
+        _blinkToggleTimer.Reset ();
+        _blinkToggleTimer.StartTimer ();
     }
 	
 	private void Update ()
@@ -83,7 +83,7 @@ public class AvatarAnimationManager : MonoBehaviour
 		}          
 
         _hitBlinkTimer.TryTick ();
-        _hitBlinkTimer1.TryTick ();
+        _blinkToggleTimer.TryTick ();
 	}
 
     public void InAir (float value)
@@ -93,7 +93,7 @@ public class AvatarAnimationManager : MonoBehaviour
         animator.SetFloat (verticalVelocityHash, value);        
     }
 
-    public void Landindg ()
+    public void Landing ()
     {		
 		Wreck (false);
         animator.SetBool (groundedHash, true);        
@@ -112,8 +112,8 @@ public class AvatarAnimationManager : MonoBehaviour
     {    
         _hitBlinkTimer.SetTimeLimit = blinkPeriod;
         _hitBlinkTimer.StartTimer ();
-        _hitBlinkTimer1.SetTimeLimit = blinkDelay;
-        _hitBlinkTimer1.StartTimer ();
+        _blinkToggleTimer.SetTimeLimit = blinkDelay;
+        _blinkToggleTimer.StartTimer ();
     }
 
 	public void Run (float animationSpeed, float horizontalVelocity)
@@ -241,7 +241,7 @@ public class AvatarAnimationManager : MonoBehaviour
 
     private void TurnHypnotizedOff ()
     {
-        animator.SetLayerWeight (hypnotizedHeadLayer, System.Convert.ToInt32(0));
+        animator.SetLayerWeight (hypnotizedHeadLayer, 0);
         animator.GetBehaviour<HypnotizeStateBehaviour> ().AnimationEndEvent -= TurnHypnotizedOff;
     }
 

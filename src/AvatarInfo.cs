@@ -52,7 +52,7 @@ public class AvatarInfo : MonoBehaviour
         // The guard means repeated calls keep the existing projectile rather than making another.
         if (!_projectile)
         {
-            _projectile = (GameObject)Instantiate(projectilePrefab, projectilePlace.position, Quaternion.identity);
+            _projectile = Instantiate(projectilePrefab, projectilePlace.position, Quaternion.identity);
             _projectile.transform.parent = projectilePlace;
             _projectile.transform.rotation = Quaternion.identity;
         }

@@ -46,7 +46,7 @@ public class FreeRunState : ActionState {
 		_footStepTimer.StartTimer();
 
 		_animationManager = player.AnimationManager;
-		_animationManager.Landindg();
+		_animationManager.Landing();
 
 		_skillsManager = _player.skillsManager;
 		_skillsManager.EnableSkill<MovingBlockGetTouch>();
@@ -122,8 +122,8 @@ public class FreeRunState : ActionState {
 		_state = new DeathState(_playerTransform);
 	}
 
-	public override PlayerState UpdateState(Player input) {
-		base.UpdateState(input);
+	public override PlayerState UpdateState(Player player) {
+		base.UpdateState(player);
 		if(_state == this) {
 			if(Camera.main.WorldToScreenPoint(_playerTransform.position).y < 0.0f) {
 				OnDeath();

@@ -21,7 +21,7 @@ namespace PlayerLogic {
 			_pb.gravityScale = gravityScale;
 			_pb.SetVelocity(new Vector2(0, -0.1f));
 			_animationManager =  player.AnimationManager;
-			_animationManager.Landindg();
+			_animationManager.Landing();
 			
 			_skillsManager.EnableSkill<QuickSandGetTouch>();
 			_skillsManager.SubscribeToTriggerEnd<QuickSandGetTouch>(LeaveSand);

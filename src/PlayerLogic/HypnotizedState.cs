@@ -16,7 +16,7 @@ namespace PlayerLogic
 
             _pb.SetConstantSpeed(1);
             
-            _animationManager.Landindg();
+            _animationManager.Landing();
             _animationManager.Run(0.5f * TimeManager.TimeScale(TimeChannelType.Player), 1);
 
             _animationManager.SwitchHypnotized(true);
