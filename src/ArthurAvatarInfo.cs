@@ -66,13 +66,13 @@ public class ArthurAvatarInfo : AvatarInfo
         }
     }
 
-    void Apply(SkeletonRenderer skeletonRendererInput, string region, string slot)
+    void Apply(SkeletonRenderer skeletonRenderer, string region, string slot)
     {
         _atlas = atlasAsset.GetAtlas();
        
         var attachLoader = new Spine.AtlasAttachmentLoader(new[] { _atlas });
 
-        var scale = skeletonRendererInput.skeletonDataAsset.scale;
+        var scale = skeletonRenderer.skeletonDataAsset.scale;
         
         Spine.RegionAttachment attachment = attachLoader.NewRegionAttachment(null, region, region);
         // Sized from the region's original pixels times the skeleton data scale. Example: a
@@ -82,13 +82,13 @@ public class ArthurAvatarInfo : AvatarInfo
         attachment.SetColor(new Color(1, 1, 1, 1));        
         attachment.UpdateOffset();
         
-        Spine.Slot skelSlot = skeletonRendererInput.skeleton.FindSlot(slot);
+        Spine.Slot skelSlot = skeletonRenderer.skeleton.FindSlot(slot);
         skelSlot.Attachment = attachment;
     }
     
-    void Discard(SkeletonRenderer skeletonRendererInput, string region, string slot)
+    void Discard(SkeletonRenderer skeletonRenderer, string region, string slot)
     {
-        Spine.Slot skelSlot = skeletonRendererInput.skeleton.FindSlot(slot);        
+        Spine.Slot skelSlot = skeletonRenderer.skeleton.FindSlot(slot);        
         skelSlot.Attachment = null;
     }
 }

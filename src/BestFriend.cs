@@ -16,10 +16,10 @@ public class BestFriend : AchievementItem
     protected override void UpdateProgress()
     {
         // NOTE: sum of all achievements progress
-        float summ = GameRoot.Achievements.Progress<HungryDog>() + GameRoot.Achievements.Progress<GoodNose>() + 
+        float sum = GameRoot.Achievements.Progress<HungryDog>() + GameRoot.Achievements.Progress<GoodNose>() + 
         GameRoot.Achievements.Progress<AlphaDog>() + GameRoot.Achievements.Progress<CleverDog>();
 
-        float progress = summ / _maxValue * 100f;
+        float progress = sum / _maxValue * 100f;
 
         if (progress > Progress && progress <= 100)
         {

@@ -64,7 +64,7 @@ public class CardMinigameManager : MonoBehaviour
     private void OnSkip(FlippingCardAnimationManager sender)
     {
         sender.MouseClickEvent -= OnSkip;
-        sender.MouseClickEvent += ImmidiateDispose;
+        sender.MouseClickEvent += ImmediateDispose;
 
         DelayedDispose();
     }
@@ -87,9 +87,9 @@ public class CardMinigameManager : MonoBehaviour
         }
     }
 
-    private void ImmidiateDispose(FlippingCardAnimationManager sender)
+    private void ImmediateDispose(FlippingCardAnimationManager sender)
     {
-        sender.MouseClickEvent -= ImmidiateDispose;
+        sender.MouseClickEvent -= ImmediateDispose;
 
         _destructionTimer.Reset();
         _destructionTimer.SetTimeLimit = 0.1f;
@@ -103,7 +103,7 @@ public class CardMinigameManager : MonoBehaviour
             FlippingCardAnimationManager card = cards[i];
             card.MouseClickEvent -= OnCardPicked;
             card.MouseClickEvent -= OnSkip;
-            card.MouseClickEvent -= ImmidiateDispose;
+            card.MouseClickEvent -= ImmediateDispose;
         }
 
         _destructionTimer = null;

@@ -36,14 +36,14 @@ public class CirclecastTest : MonoBehaviour
 
 		if (hit)
 		{
-			Vector3 hittedDirection = hit.point - new Vector2(transform.position.x, transform.position.y);
+			Vector3 hitDirection = hit.point - new Vector2(transform.position.x, transform.position.y);
 
-			Vector3 reflectedDrctn = Vector3.Reflect(hittedDirection, hit.normal);
+			Vector3 reflectedDirection = Vector3.Reflect(hitDirection, hit.normal);
 			Debug.DrawLine(transform.position, hit.point, Color.red);
-			Debug.DrawRay(hit.point, reflectedDrctn, Color.green);
+			Debug.DrawRay(hit.point, reflectedDirection, Color.green);
 
 			Vector3 playerDirection = new Vector2(transform.position.x, transform.position.y) - hit.point;
-			Debug.Log("Reflect angle = " + Vector3.Angle(playerDirection, reflectedDrctn));
+			Debug.Log("Reflect angle = " + Vector3.Angle(playerDirection, reflectedDirection));
 			Debug.Log("Surface name: " + hit.collider.name);
 		}
 	}

@@ -30,7 +30,7 @@ public class FreeFallState : ActionState, IDataObserver {
 		_state = this;
 	}
 	
-	private void OnLeaveMoveingBlock(Collider2D trigger) {
+	private void OnLeaveMovingBlock(Collider2D trigger) {
 
 	}
 	
@@ -53,8 +53,8 @@ public class FreeFallState : ActionState, IDataObserver {
 		base.Initialize(_player);
 	}
 	
-	public override PlayerState UpdateState(Player input) {
-		base.UpdateState(input);
+	public override PlayerState UpdateState(Player player) {
+		base.UpdateState(player);
 		if(_state == this) {
 			_animationManager.InAir(_pb.GetDirection.y);
 			UpdateArm();

@@ -42,11 +42,11 @@ public class HintManager : MonoBehaviour
 
             if (filteredHints.Count > 0)
             {
-                int triesLeft = 0;
+                int triesUsed = 0;
                 int triesMax = filteredHints.Count;
                 bool foundItem = false;
 
-                while (triesLeft != triesMax && !foundItem)
+                while (triesUsed != triesMax && !foundItem)
                 {
                     HintListItem randomHint = filteredHints[UnityEngine.Random.Range(0, filteredHints.Count)];
 
@@ -62,7 +62,7 @@ public class HintManager : MonoBehaviour
                     else
                     {
                         filteredHints.Remove(randomHint);
-                        triesLeft++;
+                        triesUsed++;
                     }
                 }
             }

@@ -80,10 +80,10 @@ public class KeyboardController : MonoBehaviour, IDataSender
     /// <summary>
     /// Process current input. Can be short press, charged or long press
     /// </summary>
-    public void ProcessInterraction(bool value)
+    public void ProcessInterraction(bool isPressed)
     {
        
-            if (value && !_keyChargeTimer.isTicking)
+            if (isPressed && !_keyChargeTimer.isTicking)
             {
                 _lastKey = KeyCode.Space;
 
@@ -91,7 +91,7 @@ public class KeyboardController : MonoBehaviour, IDataSender
                 _keyChargeTimer.StartTimer();
                 PlayerInterract();
             }
-            else if (!value && _keyChargeTimer.isTicking) 
+            else if (!isPressed && _keyChargeTimer.isTicking) 
             {                
                 DataRouter.SendData(DataType.ChargedInterract, false);
 

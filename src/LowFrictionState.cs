@@ -31,13 +31,13 @@ public class LowFrictionState : PlayerState
 		base.SwitchState();
 	}
 	
-	public override PlayerState UpdateState(Player input)
+	public override PlayerState UpdateState(Player player)
 	{
         if (_state == this)
         {
             _slideExitTimer.TryTick();
 			RaycastHit2D[] hits = Physics2D.LinecastAll(_playerTransform.position, _playerTransform.position - _playerTransform.up);
-			float alfa = 0.0f; 
+			float alpha = 0.0f; 
 			for (int i = 0; i < hits.Length; i++)
 			{
 				RaycastHit2D hit = hits[i];
@@ -48,11 +48,11 @@ public class LowFrictionState : PlayerState
 					Debug.DrawLine( _playerTransform.position, hit.point, Color.red);
                     Debug.DrawRay(hit.point, deflectedLine, Color.green);
 					Vector3 errorLine = ( new Vector2(_playerTransform.position.x , _playerTransform.position.y) - hit.point);
-					alfa = Vector3.Angle(errorLine,deflectedLine);					
+					alpha = Vector3.Angle(errorLine,deflectedLine);					
 				}
 			}
-				float Sx = Mathf.Tan(alfa * Mathf.Deg2Rad);
-				float gravity = Physics2D.gravity.y * (Mathf.Sin(alfa * Mathf.Deg2Rad) + Sx * Mathf.Cos(alfa * Mathf.Deg2Rad));
+				float Sx = Mathf.Tan(alpha * Mathf.Deg2Rad);
+				float gravity = Physics2D.gravity.y * (Mathf.Sin(alpha * Mathf.Deg2Rad) + Sx * Mathf.Cos(alpha * Mathf.Deg2Rad));
 
 				float s = Mathf.Sqrt(Time.deltaTime * _runSpeed)/2 * gravity;
                 
