@@ -110,7 +110,7 @@ public class CampaignRunState : RunningState, IDataObserver
         _state.Initialize();
     }
 
-    public override LevelState UpdateState(GameManager input)
+    public override LevelState UpdateState(GameManager gameManager)
     {
         return _state;
     }

@@ -43,7 +43,7 @@ public class DeathState : PlayerState
         _playerTransform.GetComponent<Player>().Death();
     }
 
-    public override PlayerState UpdateState(Player input)
+    public override PlayerState UpdateState(Player player)
     {
         _deathTimer.TryTick();
         return _state;

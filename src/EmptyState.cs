@@ -18,7 +18,7 @@ public class EmptyState : LevelState
         base.SwitchState();
     }
 
-    public override LevelState UpdateState(GameManager input)
+    public override LevelState UpdateState(GameManager gameManager)
     {
         return _state;
     }

@@ -21,7 +21,7 @@ public class ExpiriencedExplorerState : LevelState {
 		ScoreManager.AddBonus (ScoreType.CommonCollectable, ScoreType.ExpiriencedExplorerBonus, expExplorerBonus);
 	}
 
-	public override LevelState UpdateState (GameManager input)
+	public override LevelState UpdateState (GameManager gameManager)
 	{
 		return _state;
 	}

@@ -23,7 +23,7 @@ public class FailState : LevelState {
 		DataRouter.SubscribeTo (DataType.PlayerInterract, OnInterract);
 	}
 
-	public override LevelState UpdateState (GameManager input)
+	public override LevelState UpdateState (GameManager gameManager)
 	{
 		return _state;
 	}

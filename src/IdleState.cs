@@ -51,7 +51,7 @@ public class IdleState : PlayerState
         _state = new PushOffState(_player);
     }
 
-    public override PlayerState UpdateState(Player input)
+    public override PlayerState UpdateState(Player player)
     {
         return _state;
     }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class IntroState : LevelState
 {
-    public IntroState(GameManager input) : base(input)
+    public IntroState(GameManager gameManager) : base(gameManager)
     {
         
     }
@@ -20,9 +20,9 @@ public class IntroState : LevelState
         base.SwitchState();
     }
 
-    public override LevelState UpdateState(GameManager input)
+    public override LevelState UpdateState(GameManager gameManager)
     {
-        return new PrebuildState(input);
+        return new PrebuildState(gameManager);
     }
 
     protected override void Dispose()

@@ -51,7 +51,7 @@ public class LandingState : PlayerState
         base.Initialize();
     }
 
-    public override PlayerState UpdateState(Player input)
+    public override PlayerState UpdateState(Player player)
     {
         _landingTimer.TryTick();
 
