@@ -90,7 +90,7 @@ public class IASwingState : IAState
 		// Run Range
 		origin = new Vector3(_player.transform.position.x + 1f, _player.transform.position.y, _player.transform.position.z);
 
-		runBorders = SetBorders(origin, 0.5f, _runRange);
+		runBorders = SetBorders(origin, _offset, _runRange);
 
 		DrawBorders(runBorders.x, runBorders.z, runBorders.y, runBorders.w, Color.red);
 
