@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class IASwingState : IAState
 {
-	private GameManager _gameManger;
+	private GameManager _gameManager;
 
 	private AnchorBehaviour _connectedAnchor;
 
@@ -17,7 +17,7 @@ public class IASwingState : IAState
 
 	public override void Init(GameManager gameManager)
 	{
-		_gameManger = gameManager;
+		_gameManager = gameManager;
 
 		_player = gameManager.player;
 
@@ -90,7 +90,7 @@ public class IASwingState : IAState
 		// Run Range
 		origin = new Vector3(_player.transform.position.x + 1f, _player.transform.position.y, _player.transform.position.z);
 
-		runBorders = SetBorders(origin, 0.5f, _runRange);
+		runBorders = SetBorders(origin, _offset, _runRange);
 
 		DrawBorders(runBorders.x, runBorders.z, runBorders.y, runBorders.w, Color.red);
 

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class IntroState : LevelState
 {
-    public IntroState(GameManager input) : base(input)
+    public IntroState(GameManager gameManager) : base(gameManager)
     {
         
     }
