@@ -15,7 +15,7 @@ public class AssistProjectileBehaviour : ProjectileBehaviour
 	{
 		base.Release ();
 		_obstacleChecker = GetComponent<ObstacleChecker>();
-		_obstacleChecker.ObstacleFoudEvent += Stop;
+		_obstacleChecker.ObstacleFoundEvent += Stop;
 		_obstacleChecker.ObstacleLostEvent += Resume;
 	}
 	
@@ -36,7 +36,7 @@ public class AssistProjectileBehaviour : ProjectileBehaviour
 	public override void Dispose()
 	{
 		base.Dispose();
-		_obstacleChecker.ObstacleFoudEvent -= Stop;
+		_obstacleChecker.ObstacleFoundEvent -= Stop;
 		_obstacleChecker.ObstacleLostEvent -= Resume;
 	}
 }

@@ -193,7 +193,7 @@ public class AvatarAnimationManager : MonoBehaviour
 		PrepareShoot (true);
 	}
 
-	public void EquipImmidiate ()
+	public void EquipImmediate ()
 	{
 		avatarInfo.EquipGun ();
 	}
@@ -212,7 +212,7 @@ public class AvatarAnimationManager : MonoBehaviour
         avatarInfo.EquipGun ();                
     }
 
-	public void AimImmidiate ()
+	public void AimImmediate ()
 	{
 		avatarInfo.EquipGun ();
 		animator.SetLayerWeight (1, 1f);
@@ -223,7 +223,7 @@ public class AvatarAnimationManager : MonoBehaviour
         animator.SetLayerWeight (1, Mathf.Lerp (animator.GetLayerWeight (1), 0.1f, Time.deltaTime * 5));
     }
     
-    public void UnaimImmidiate ()
+    public void UnaimImmediate ()
     {
         animator.SetLayerWeight (1, 0);
     }

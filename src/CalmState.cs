@@ -10,7 +10,7 @@ public class CalmState : PlayerState, IDataObserver
         _playerTransform = player.transform;
 
         _player.Mobilize(false);
-        _player.DamageListener.DurablityEmptyEvent += OnDeath;
+        _player.DamageListener.DurabilityEmptyEvent += OnDeath;
         _state = this;
     }
 
@@ -38,6 +38,6 @@ public class CalmState : PlayerState, IDataObserver
     protected override void Dispose()
     {
         _player.Mobilize(true);
-        _player.DamageListener.DurablityEmptyEvent -= OnDeath;
+        _player.DamageListener.DurabilityEmptyEvent -= OnDeath;
     }
 }

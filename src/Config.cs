@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Config
 {
-    public static int EXPIEREIENCED_EXPLORER_BONUS = 2;
+    public static int EXPERIENCED_EXPLORER_BONUS = 2;
 
     public static string SAVES_DIRECTORY = Application.persistentDataPath + "/savedGames.gd";
     public static string APPSTORE_LINK = "https://itunes.apple.com/us/app/example-game/id0000000000?l=ru&ls=1&mt=8";

@@ -37,8 +37,8 @@ public class CrushingIceTrap : DestructableBehavior
 		_timer.onTimeUp += Fall;
 
 		_damageListener = GetComponent<DamageListener>();
-		_damageListener.DurablityEmptyEvent -= OnDurabilityEmpty;
-		_damageListener.DurablityEmptyEvent += OnDurabilityEmpty;
+		_damageListener.DurabilityEmptyEvent -= OnDurabilityEmpty;
+		_damageListener.DurabilityEmptyEvent += OnDurabilityEmpty;
 
 		DataRouter.SubscribeTo(DataType.TrapTriggerStart, OnTrapTriggerStart);
 		DataRouter.SubscribeTo(DataType.TrapTriggerEnd, OnTrapTriggerEnd);
@@ -129,7 +129,7 @@ public class CrushingIceTrap : DestructableBehavior
 			_timer.onTimeUp -= Fall;
 		}
 
-		_damageListener.DurablityEmptyEvent -= OnDurabilityEmpty;
+		_damageListener.DurabilityEmptyEvent -= OnDurabilityEmpty;
 		OnDispose();
 	}
 	#endregion 

@@ -4,10 +4,10 @@ using System;
 public class DamageListener : MonoBehaviour
 {
 	public delegate void DurabilityEmpty();
-	public event DurabilityEmpty DurablityEmptyEvent;
+	public event DurabilityEmpty DurabilityEmptyEvent;
 	
 	public delegate void DurabilityHit();
-	public event DurabilityHit DurablityHitEvent;
+	public event DurabilityHit DurabilityHitEvent;
 	
 	public bool immune;
 	
@@ -38,17 +38,17 @@ public class DamageListener : MonoBehaviour
 
 	private void GetHit()
 	{
-		if (DurablityHitEvent != null)
+		if (DurabilityHitEvent != null)
 		{
-			DurablityHitEvent();
+			DurabilityHitEvent();
 		}
 	}
 	
 	private void Dead()
 	{
-		if (DurablityEmptyEvent != null)
+		if (DurabilityEmptyEvent != null)
 		{
-			DurablityEmptyEvent();
+			DurabilityEmptyEvent();
 		}
 	}
 }

@@ -82,7 +82,7 @@ public class DashboardState : LevelState {
 		GameRoot.Grow.Instance.ResetTemporaryEquipGoodID ();
 		//level / world use and spend
 		GameRoot.Level.GetCurrentLevel().End (true);
-		GameRoot.Level.CheckWorldCompletitionById (GameRoot.Level.GetCurrentWorldInfo().GetId());
+		GameRoot.Level.CheckWorldCompletionById (GameRoot.Level.GetCurrentWorldInfo().GetId());
 	}
 	
 	void SendAnalytics ()

@@ -1,5 +1,5 @@
 /*
- * Fills a level dashboard from the current level's saved scores. Init runs ShowAchiveIcons, which
+ * Fills a level dashboard from the current level's saved scores. Init runs ShowAchievementIcons, which
  * looks up this level's score IDs, has SetIcon show each icon only for a score of 100, then writes
  * the coin counts and any stored bonus total into the labels.
  */
@@ -24,13 +24,13 @@ public class DashboardUI : MonoBehaviour {
 
 
     public void Init() {
-        ShowAchiveIcons();
+        ShowAchievementIcons();
     }
 
     /// <summary>
     /// Show coin, rare item, powerup and revive icons when they are achieved
     /// </summary>
-    public void ShowAchiveIcons() {
+    public void ShowAchievementIcons() {
         var level = GameRoot.Level.GetCurrentLevel();
         var world = GameRoot.Level.GetCurrentWorldInfo();
         // The world's level info maps this level to the score IDs that each icon checks.

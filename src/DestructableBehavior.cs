@@ -25,7 +25,7 @@ public class DestructableBehavior : MonoBehaviour
 	public virtual void Init()
 	{
         _damageListener = GetComponent<DamageListener>();
-        _damageListener.DurablityEmptyEvent += OnDurabilityEmpty;
+        _damageListener.DurabilityEmptyEvent += OnDurabilityEmpty;
     }
     protected virtual void OnDurabilityEmpty()
 	{
@@ -43,7 +43,7 @@ public class DestructableBehavior : MonoBehaviour
 	
 	public virtual void Dispose()
 	{
-        _damageListener.DurablityEmptyEvent -= OnDurabilityEmpty;
+        _damageListener.DurabilityEmptyEvent -= OnDurabilityEmpty;
 		if(destructionVFX != null)
 		{
 			PathologicalGames.PoolManager.Pools[Prefs.POOL_VFX].Spawn(destructionVFX.transform, transform.position, Quaternion.identity);

@@ -16,7 +16,7 @@ public class ExpiriencedExplorerState : LevelState {
 		var coinBonus = (int)ScoreManager.GetCurrentScoreByType (ScoreType.CommonCollectable);
 		var collectablesCount = _gameManager.spawnManagersCollection.GetItem<GameObject> (CustomItemType.Coin).GetComponent<CoinManager> ().TotalCoins;
 		collectablesCount -= coinBonus;
-		var expExplorerBonus = Config.EXPIEREIENCED_EXPLORER_BONUS;
+		var expExplorerBonus = Config.EXPERIENCED_EXPLORER_BONUS;
 		expExplorerBonus = Mathf.Clamp (expExplorerBonus, 0, collectablesCount);
 		ScoreManager.AddBonus (ScoreType.CommonCollectable, ScoreType.ExpiriencedExplorerBonus, expExplorerBonus);
 	}

@@ -21,7 +21,7 @@ public class FreeFallState : ActionState, IDataObserver {
 		_animationManager = _playerTransform.GetComponent<AvatarAnimationManager>();
 		_animationManager.InAir(_pb.GetDirection.y);
 		UpdateArm();
-		playerTransform.GetComponent<DamageListener>().DurablityEmptyEvent += OnDeath;
+		playerTransform.GetComponent<DamageListener>().DurabilityEmptyEvent += OnDeath;
 		Camera.main.GetComponent<CameraBehaviour>().OutOfViewEvent += OnDeath;
 		DataRouter.SubscribeTo(DataType.PlayerInterract, OnInterract);
 		DataRouter.SubscribeTo(DataType.ChargedInterract, JumpEnd);
@@ -86,7 +86,7 @@ public class FreeFallState : ActionState, IDataObserver {
 
 		if((obstacle = ScanAreaForAnchorCollider(_armRange, _armMinRange)) != null) {
 			_animationManager.leftArm.GetComponent<Spine.Unity.SkeletonUtilityBone>().mode = Spine.Unity.SkeletonUtilityBone.Mode.Override;
-			_animationManager.AimImmidiate();
+			_animationManager.AimImmediate();
 			ShowAimLineTo(obstacle.transform.position);
 		} else if ((hook = ScanAreaForAnchorCollider(_maxRopeExtends, _minRopeExtends)) != null) {
 			_animationManager.leftArm.GetComponent<Spine.Unity.SkeletonUtilityBone>().mode = Spine.Unity.SkeletonUtilityBone.Mode.Override;
@@ -95,7 +95,7 @@ public class FreeFallState : ActionState, IDataObserver {
 			Vector2 chToHook = (new Vector2(hook.transform.position.x, hook.transform.position.y) - pointOnCh).normalized;
 			float angle = Vector2.Angle(vectorToHook, chToHook);
 			_animationManager.leftArm.rotation = Quaternion.Euler(_animationManager.leftArm.rotation.eulerAngles.x, _animationManager.leftArm.rotation.eulerAngles.y, 90 - angle);
-			_animationManager.AimImmidiate();
+			_animationManager.AimImmediate();
 			ShowAimLineTo(hook.transform.position);
 			aimed = true;
 		} else if ((noHook = ScanAreaForAnchorCollider(-4.0f, -0.5f)) == null) {
@@ -190,7 +190,7 @@ public class FreeFallState : ActionState, IDataObserver {
 		DataRouter.UnsubscribeFrom(DataType.ChargedInterract, JumpEnd);
 		DataRouter.UnsubscribeFrom(DataType.PlayerInterract, OnInterract);
 		Camera.main.GetComponent<CameraBehaviour>().OutOfViewEvent -= OnDeath;
-		_playerTransform.GetComponent<DamageListener>().DurablityEmptyEvent -= OnDeath;
+		_playerTransform.GetComponent<DamageListener>().DurabilityEmptyEvent -= OnDeath;
 		_pb.GroundedEvents -= OnGrounded;
 		_animationManager.PrepareShoot(false);
 		if(aimed) {

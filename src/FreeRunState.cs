@@ -53,7 +53,7 @@ public class FreeRunState : ActionState {
 		_skillsManager.SubscribeToTriggerBegin<MovingBlockGetTouch>(OnMovingBlockLand);
 		
 		_pb.GroundedEvents += OnGrounded;
-		player.gameObject.GetComponent<DamageListener>().DurablityEmptyEvent += OnDeath;
+		player.gameObject.GetComponent<DamageListener>().DurabilityEmptyEvent += OnDeath;
 		player.PowerUpEvent += UpdateParameters;
 		_pb.SetConstantSpeed(_runSpeed);
 
@@ -228,7 +228,7 @@ public class FreeRunState : ActionState {
 
 		DataRouter.UnsubscribeFrom(DataType.PlayerInterract, OnInterract);
 
-		_player.gameObject.GetComponent<DamageListener>().DurablityEmptyEvent -= OnDeath;
+		_player.gameObject.GetComponent<DamageListener>().DurabilityEmptyEvent -= OnDeath;
 		_player.PowerUpEvent -= UpdateParameters;
 		_pb.GroundedEvents -= OnGrounded;
 		_animationManager.PrepareShoot(false);

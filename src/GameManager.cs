@@ -79,7 +79,7 @@ public class GameManager : CoreStateBase, IDataObserver
         _level = new IntroState(this);
         _iagent = new WorkIA();
         _iagent.Initialize(this);
-        ui.ToggleBotindicator(_iagent.enabled);
+        ui.ToggleBotIndicator(_iagent.enabled);
 
         checkPointReached = false;
 
@@ -131,7 +131,7 @@ public class GameManager : CoreStateBase, IDataObserver
             _iagent.Enable();
         }
 
-        ui.ToggleBotindicator(_iagent.enabled);
+        ui.ToggleBotIndicator(_iagent.enabled);
     }
 
     public bool IsAiMode()

@@ -15,10 +15,10 @@ public class GameOverUI : MonoBehaviour
 
 	public void Init()
 	{
-		ShowAchiveIcons();
+		ShowAchievementIcons();
 	}
 
-	public void ShowAchiveIcons()
+	public void ShowAchievementIcons()
 	{
 		Soomla.Levelup.Level level = GameRoot.Level.GetCurrentLevel();
 		WorldInfo world = GameRoot.Level.GetCurrentWorldInfo();

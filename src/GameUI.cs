@@ -73,7 +73,7 @@ public class GameUI : UIManager, IDataObserver
 		powerUpSelection.Init();
 	}
 
-	public void ToggleBotindicator(bool value)
+	public void ToggleBotIndicator(bool value)
 	{
 		botToggle.Toggle(value);
 	}

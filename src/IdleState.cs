@@ -20,7 +20,7 @@ public class IdleState : PlayerState
         _pb = player.GetComponent<CustomPlatformerBody>();
         _pb.SetConstantSpeed(0);
 
-        _player.gameObject.GetComponent<DamageListener>().DurablityEmptyEvent += OnDeath;
+        _player.gameObject.GetComponent<DamageListener>().DurabilityEmptyEvent += OnDeath;
         Camera.main.GetComponent<CameraBehaviour>().OutOfViewEvent += OnDeath;
         DataRouter.SubscribeTo(DataType.PlayerInterract, OnInterract);
     }
@@ -58,7 +58,7 @@ public class IdleState : PlayerState
 
     protected override void Dispose()
     {
-        _player.gameObject.GetComponent<DamageListener>().DurablityEmptyEvent -= OnDeath;
+        _player.gameObject.GetComponent<DamageListener>().DurabilityEmptyEvent -= OnDeath;
         Camera.main.GetComponent<CameraBehaviour>().OutOfViewEvent -= OnDeath;
 
         _player.transform.parent = null;

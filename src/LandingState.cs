@@ -20,7 +20,7 @@ public class LandingState : PlayerState
         _landingTimer.SetTimeLimit = _landingTimeOut;
         _landingTimer.onTimeUp += LandingComplete;
 
-        _player.gameObject.GetComponent<DamageListener>().DurablityEmptyEvent += OnDeath;
+        _player.gameObject.GetComponent<DamageListener>().DurabilityEmptyEvent += OnDeath;
 
         _state = this;
     }
@@ -65,7 +65,7 @@ public class LandingState : PlayerState
 
     protected override void Dispose()
     {
-        _player.gameObject.GetComponent<DamageListener>().DurablityEmptyEvent -= OnDeath;
+        _player.gameObject.GetComponent<DamageListener>().DurabilityEmptyEvent -= OnDeath;
 
         _landingTimer.Reset();
         _landingTimer.onTimeUp -= LandingComplete;

@@ -40,7 +40,7 @@ public class LevelManager : MonoBehaviour, IDataObserver
 			world = InitLevels (world, worldInfo, worldInfo.levels);
 
 			currentWorld.AddInnerWorld (world);
-			CheckWorldCompletitionById (world.ID);
+			CheckWorldCompletionById (world.ID);
 		}
 
 		return currentWorld;
@@ -102,12 +102,12 @@ public class LevelManager : MonoBehaviour, IDataObserver
 		SoomlaLevelUp.InitialWorld = _initialWorld;
 		SoomlaLevelUp.Initialize(SoomlaLevelUp.InitialWorld);
 
-		CheckTotalWorldCompletition ();
+		CheckTotalWorldCompletion ();
 		LevelUpEvents.OnLevelEnded -= new Action<Level>(OnLevelEnd);
 		LevelUpEvents.OnLevelEnded += new Action<Level>(OnLevelEnd);
 	}
 
-	public void CheckWorldCompletitionById(string worldId)
+	public void CheckWorldCompletionById(string worldId)
 	{
 		for (int i = 0; i < _initialWorld.InnerWorldsMap.Values.Count; i++) 
 		{
@@ -130,7 +130,7 @@ public class LevelManager : MonoBehaviour, IDataObserver
 		}
 	}
 
-	public void CheckTotalWorldCompletition()
+	public void CheckTotalWorldCompletion()
 	{
 		for (int i = 0; i < _initialWorld.InnerWorldsMap.Values.Count; i++) 
 		{

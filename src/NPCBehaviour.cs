@@ -75,7 +75,7 @@ public class NPCBehaviour : MonoBehaviour
         _animationManager = GetComponent<NPCAnimationManager>();
         _damageListener = GetComponent<DamageListener>();
 
-        _damageListener.DurablityEmptyEvent += OnDead;
+        _damageListener.DurabilityEmptyEvent += OnDead;
 
         _damageListener.durability = 1f;
 
@@ -180,7 +180,7 @@ public class NPCBehaviour : MonoBehaviour
     public void Dispose()
     {
         _state.Dispose();
-        GetComponent<DamageListener>().DurablityEmptyEvent -= OnDead;
+        GetComponent<DamageListener>().DurabilityEmptyEvent -= OnDead;
     }
     #endregion
 }

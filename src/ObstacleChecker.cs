@@ -1,5 +1,5 @@
 /*
- * Trigger sensor on a moving helper projectile: raises ObstacleFoudEvent when the first collider of
+ * Trigger sensor on a moving helper projectile: raises ObstacleFoundEvent when the first collider of
  * obstacleLayers enters, and ObstacleLostEvent when the last one has left.
  */
 using UnityEngine;
@@ -7,7 +7,7 @@ using UnityEngine;
 public class ObstacleChecker : MonoBehaviour
 {
 	public delegate void ObstacleDelegate();
-	public event ObstacleDelegate ObstacleFoudEvent;
+	public event ObstacleDelegate ObstacleFoundEvent;
 	public event ObstacleDelegate ObstacleLostEvent;
 
 	public LayerMask obstacleLayers;
@@ -20,8 +20,8 @@ public class ObstacleChecker : MonoBehaviour
 			return;
 
 		_obstacles++;
-		if (_obstacles == 1 && ObstacleFoudEvent != null)
-			ObstacleFoudEvent();
+		if (_obstacles == 1 && ObstacleFoundEvent != null)
+			ObstacleFoundEvent();
 	}
 
 	void OnTriggerExit2D(Collider2D inputCollider)

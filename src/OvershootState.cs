@@ -42,7 +42,7 @@ public class OvershootState : PlayerLogic.ActionState
 
         _animationManager = _playerTransform.GetComponent<AvatarAnimationManager>();
         _animationManager.OvershootStart();
-        _animationManager.AimImmidiate();
+        _animationManager.AimImmediate();
         _animationManager.avatarInfo.SetDestination = pivotTransform.position;
         _startPos = _playerTransform.position;
         _pivot = pivotTransform;
@@ -53,7 +53,7 @@ public class OvershootState : PlayerLogic.ActionState
         _projectileSpeed = _animationManager.avatarInfo.projectileSpeed;
         _currentRopeEndPos = _animationManager.avatarInfo.projectilePlace.position;
 
-        _playerTransform.GetComponent<DamageListener>().DurablityEmptyEvent += OnDeath;
+        _playerTransform.GetComponent<DamageListener>().DurabilityEmptyEvent += OnDeath;
 
         Initialize();
 
@@ -65,7 +65,7 @@ public class OvershootState : PlayerLogic.ActionState
         base.Initialize(_player);
     }
 
-    public override PlayerState UpdateState(Player input)
+    public override PlayerState UpdateState(Player player)
     {
         if (_state == this)
         {
@@ -82,7 +82,7 @@ public class OvershootState : PlayerLogic.ActionState
 
             if (overshootProgress >= 0)
             {
-                _animationManager.AimImmidiate();
+                _animationManager.AimImmediate();
                 _animationManager.avatarInfo.MoveProjectile(_pivot.position);
                 DrawRope();
             }
@@ -174,7 +174,7 @@ public class OvershootState : PlayerLogic.ActionState
 
         _lineBehaviour.OnBreakEvent -= Disconnect;
         _pb.GroundedEvents -= OnGrounded;
-        _playerTransform.GetComponent<DamageListener>().DurablityEmptyEvent -= OnDeath;
+        _playerTransform.GetComponent<DamageListener>().DurabilityEmptyEvent -= OnDeath;
         HideRope();
         _animationManager.leftArm.GetComponent<Spine.Unity.SkeletonUtilityBone>().mode = Spine.Unity.SkeletonUtilityBone.Mode.Follow;
         _skillsManager.DisableSkill<BlockDestroyer>();

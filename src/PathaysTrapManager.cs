@@ -44,14 +44,14 @@ public class PathaysTrapManager : SpawnManager {
 
         if (_spawnedObjects.Count > 0)
         {
-            trapBehaviour.ImmidiateChangeSpeed(pathwaysSpeed);
+            trapBehaviour.ImmediateChangeSpeed(pathwaysSpeed);
         }
 	}
 
 	protected override void DespawnHook(GameObject spawnedObject)
 	{
         PathwaysTrapBehaviour trapBehaviour = spawnedObject.GetComponent<PathwaysTrapBehaviour>();
-		trapBehaviour.ImmidiateChangeSpeed(_defaultSpeed);
+		trapBehaviour.ImmediateChangeSpeed(_defaultSpeed);
 	}
 
     public void TimeShift()

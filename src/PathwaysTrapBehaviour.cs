@@ -53,7 +53,7 @@ public class PathwaysTrapBehaviour : MonoBehaviour
 		_newSpeed = newSpeed;
 	}
 
-	public void ImmidiateChangeSpeed(float newSpeed)
+	public void ImmediateChangeSpeed(float newSpeed)
 	{
 		speed = newSpeed;
 	}

@@ -137,8 +137,8 @@ public class Player : MonoBehaviour
         _physicalBody = GetComponent<CustomPlatformerBody>();
         _damageListener = GetComponent<DamageListener>();
         _damageListener.enabled = true;
-        _damageListener.DurablityHitEvent -= OnHit;
-        _damageListener.DurablityHitEvent += OnHit;
+        _damageListener.DurabilityHitEvent -= OnHit;
+        _damageListener.DurabilityHitEvent += OnHit;
         _damageListener.immune = false;
         _damageListener.durability = health;
 

@@ -23,7 +23,7 @@ public abstract class PlayerState
 	{
 
 	}
-	public abstract PlayerState UpdateState(Player input);
+	public abstract PlayerState UpdateState(Player player);
 
 	public virtual void SwitchState()
 	{

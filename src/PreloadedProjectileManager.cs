@@ -107,7 +107,7 @@ public class PreloadedProjectileManager : SpawnManager
 
             if (point.SpawnedProjectiles.Contains(spawnedObject.GetComponent<ProjectileBehaviour>()))
             {
-                point.RemovePojectile(spawnedObject.GetComponent<ProjectileBehaviour>());
+                point.RemoveProjectile(spawnedObject.GetComponent<ProjectileBehaviour>());
             }
         }
     }

@@ -74,7 +74,7 @@ public class PrestartState : PlayerState
         _state = new PushOffState(_player);
     }
 
-    public override PlayerState UpdateState(Player input)
+    public override PlayerState UpdateState(Player player)
     {
         return _state;
     }

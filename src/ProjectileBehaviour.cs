@@ -29,8 +29,8 @@ public class ProjectileBehaviour : MonoBehaviour
 	public virtual void Init()
 	{
 		_damageListener = GetComponent<DamageListener>();
-		_damageListener.DurablityEmptyEvent -= OnBreak;
-		_damageListener.DurablityEmptyEvent += OnBreak; 
+		_damageListener.DurabilityEmptyEvent -= OnBreak;
+		_damageListener.DurabilityEmptyEvent += OnBreak; 
 		_damageListener.durability = 1;
 		_acceleration = 1;
 		_newSpeed = speed;
@@ -147,7 +147,7 @@ public class ProjectileBehaviour : MonoBehaviour
 	
 	public virtual void Dispose()
 	{
-		_damageListener.DurablityEmptyEvent -= OnBreak;
+		_damageListener.DurabilityEmptyEvent -= OnBreak;
 		_launched = false;
 		_newSpeed = speed;
 		_acceleration = 0;

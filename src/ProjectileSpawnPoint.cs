@@ -299,7 +299,7 @@ public class ProjectileSpawnPoint : SpawnPoint
     OnDespawn(sender);
   }
 
-  public virtual void RemovePojectile(ProjectileBehaviour projectile)
+  public virtual void RemoveProjectile(ProjectileBehaviour projectile)
   {
     for (int i = 0; i < _projectiles.Count; i++)
     {

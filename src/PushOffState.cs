@@ -10,7 +10,7 @@ public class PushOffState : PlayerState
 		_pb.groundSpeed = _player.runSpeed;
         _pb.Sleep(false);
         _playerTransform = player.transform;
-		player.gameObject.GetComponent<DamageListener>().DurablityEmptyEvent += OnDeath;
+		player.gameObject.GetComponent<DamageListener>().DurabilityEmptyEvent += OnDeath;
 		_player.sound.Play<LegsSounds>(PlaylistType.PushOff);
         JumpStart();
     }
@@ -57,14 +57,14 @@ public class PushOffState : PlayerState
 		_state = new DeathState(_playerTransform);
 	}
 
-	public override PlayerState UpdateState(Player input)
+	public override PlayerState UpdateState(Player player)
 	{
 		return _state;
 	}
 
 	protected override void Dispose()
 	{
-		_player.gameObject.GetComponent<DamageListener>().DurablityEmptyEvent -= OnDeath;
+		_player.gameObject.GetComponent<DamageListener>().DurabilityEmptyEvent -= OnDeath;
 		DataTransfer.DataRouter.UnsubscribeFrom(DataTransfer.DataType.ChargedInterract,JumpEnd);
 	}
 }

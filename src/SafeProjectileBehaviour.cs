@@ -9,7 +9,7 @@ public class SafeProjectileBehaviour : ProjectileBehaviour
 	{
 		base.Init ();
 		_obstacleChecker = GetComponent<ObstacleChecker>();
-		_obstacleChecker.ObstacleFoudEvent += Stop;
+		_obstacleChecker.ObstacleFoundEvent += Stop;
 		_obstacleChecker.ObstacleLostEvent += Resume;
 	}
 	
@@ -31,7 +31,7 @@ public class SafeProjectileBehaviour : ProjectileBehaviour
 	{
 		base.Dispose();
 		_acceleration = 0;
-		_obstacleChecker.ObstacleFoudEvent -= Stop;
+		_obstacleChecker.ObstacleFoundEvent -= Stop;
 		_obstacleChecker.ObstacleLostEvent -= Resume;
 	}
 }

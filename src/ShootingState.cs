@@ -23,7 +23,7 @@ public class ShootingState : PlayerState
 		float angle = Vector2.Angle(targetDirection, upDirection);
 
 		_animationManager.EquipGun();
-		_animationManager.AimImmidiate();
+		_animationManager.AimImmediate();
 
 		_animationManager.leftArm.GetComponent<Spine.Unity.SkeletonUtilityBone>().mode = Spine.Unity.SkeletonUtilityBone.Mode.Override;
 		_animationManager.leftArm.rotation = Quaternion.Euler(_animationManager.leftArm.rotation.eulerAngles.x, _animationManager.leftArm.rotation.eulerAngles.y, 90 - angle);

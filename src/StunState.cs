@@ -13,7 +13,7 @@ public class StunState : PlayerLogic.ActionState
         _animationManager = playerTransform.GetComponent<AvatarAnimationManager>();
         _animationManager.InAir(_pb.GetSpeedDirection().y);
 
-        playerTransform.GetComponent<DamageListener>().DurablityEmptyEvent += OnDeath;
+        playerTransform.GetComponent<DamageListener>().DurabilityEmptyEvent += OnDeath;
 
         Camera.main.GetComponent<CameraBehaviour>().OutOfViewEvent += OnDeath;
 
@@ -61,7 +61,7 @@ public class StunState : PlayerLogic.ActionState
         base.Dispose();
 
         _pb.GroundedEvents -= OnGrounded;
-        _playerTransform.GetComponent<DamageListener>().DurablityEmptyEvent -= OnDeath;
+        _playerTransform.GetComponent<DamageListener>().DurabilityEmptyEvent -= OnDeath;
         Camera.main.GetComponent<CameraBehaviour>().OutOfViewEvent -= OnDeath;
     }
 }

@@ -72,7 +72,7 @@ public class SwingState : PlayerLogic.ActionState
         _projectileSpeed = _animationManager.avatarInfo.projectileSpeed;
         _animationManager.avatarInfo.SetDestination = _anchor.transform.position;
 
-        _playerTransform.GetComponent<DamageListener>().DurablityEmptyEvent += OnDeath;
+        _playerTransform.GetComponent<DamageListener>().DurabilityEmptyEvent += OnDeath;
 
         DataRouter.SubscribeTo(DataType.PlayerInterract, OnInterract);
 
@@ -137,7 +137,7 @@ public class SwingState : PlayerLogic.ActionState
         _state = new FreeFallState(_playerTransform);
     }
 
-    public override PlayerState UpdateState(Player input)
+    public override PlayerState UpdateState(Player player)
     {
         if (_state == this)
         {
@@ -209,7 +209,7 @@ public class SwingState : PlayerLogic.ActionState
         _anchor.HoldEndEvent -= Disconnect;
         _hangTimer.onTimeUp -= Disconnect;
 
-        _playerTransform.GetComponent<DamageListener>().DurablityEmptyEvent -= OnDeath;
+        _playerTransform.GetComponent<DamageListener>().DurabilityEmptyEvent -= OnDeath;
 
         _playerTransform.parent = null;
     }

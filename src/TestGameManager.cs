@@ -28,7 +28,7 @@ public class TestGameManager : GameManager
         player.Initialize();
         powerUpManager.TutorialInit();
 
-        DataRouter.SubscribeTo(DataType.LevelRestart, StartTrauserHunter);
+        DataRouter.SubscribeTo(DataType.LevelRestart, StartTreasureHunter);
 
         DataRouter.SendData(DataType.LevelRestart, true);
         powerUpManager.SelectPower(DataType.TrapDestructionActivate, SlotType.Main);
@@ -37,7 +37,7 @@ public class TestGameManager : GameManager
         Holoville.HOTween.HOTween.Init();
     }
 
-    void StartTrauserHunter()
+    void StartTreasureHunter()
     {
         DataRouter.SendData(DataType.LevelStart, true);
     }

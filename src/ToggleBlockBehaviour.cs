@@ -55,7 +55,7 @@ public class ToggleBlockBehaviour : MonoBehaviour
 	{
 		_damageListener = GetComponent<DamageListener>();
 
-		_damageListener.DurablityEmptyEvent += OnBreak;
+		_damageListener.DurabilityEmptyEvent += OnBreak;
 		_damageListener.durability = 1f;
 		_defaultState = toggled;
 		_shownState = null;
@@ -144,7 +144,7 @@ public class ToggleBlockBehaviour : MonoBehaviour
 
 	protected void OnBreak()
 	{
-		_damageListener.DurablityEmptyEvent -= OnBreak;
+		_damageListener.DurabilityEmptyEvent -= OnBreak;
 		SpawnBreakVFX();
 		SendDestroyEvent();
 		PlaySound(PlaylistType.Destroy, true);
@@ -179,7 +179,7 @@ public class ToggleBlockBehaviour : MonoBehaviour
 	{
 		if(_damageListener)
 		{
-			_damageListener.DurablityEmptyEvent -= OnBreak;
+			_damageListener.DurabilityEmptyEvent -= OnBreak;
 		}
 
 	}

@@ -47,7 +47,7 @@ public class TrapBehaviour : MonoBehaviour
 		enabled = true;
 		_damageListener = GetComponent<DamageListener>();
 		
-		_damageListener.DurablityEmptyEvent += OnBreak;
+		_damageListener.DurabilityEmptyEvent += OnBreak;
 		_damageListener.durability = 1f;
 		PlaySound(PlaylistType.Idle);
 	}
@@ -88,7 +88,7 @@ public class TrapBehaviour : MonoBehaviour
 
 	protected void OnBreak()
 	{
-		_damageListener.DurablityEmptyEvent -= OnBreak;
+		_damageListener.DurabilityEmptyEvent -= OnBreak;
 		SpawnBreakVFX();
 		SendDestroyEvent();
 		PlaySound(PlaylistType.Destroy, true);
@@ -115,7 +115,7 @@ public class TrapBehaviour : MonoBehaviour
 	{
 		if(_damageListener)
 		{
-			_damageListener.DurablityEmptyEvent -= OnBreak;
+			_damageListener.DurabilityEmptyEvent -= OnBreak;
 		}
 		enabled = false;
 	}

@@ -19,7 +19,7 @@ public class WaypointsTrapManager : PathaysTrapManager
 
         if(_spawnedObjects.Count>0)
         { 
-            trapInstanceBehaviour.ImmidiateChangeSpeed(pathwaysSpeed );
+            trapInstanceBehaviour.ImmediateChangeSpeed(pathwaysSpeed );
         }
     }
 

@@ -182,7 +182,7 @@ namespace PlayerLogic
             _state = new DrawnState(_player, trigger.GetComponent<QuickSandTrap>().gravityScale, trigger);
         }
 
-        public override PlayerState UpdateState(Player input)
+        public override PlayerState UpdateState(Player player)
         {
             CheckFoeAhead();
 

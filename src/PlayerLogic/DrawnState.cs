@@ -26,7 +26,7 @@ namespace PlayerLogic {
 			_skillsManager.EnableSkill<QuickSandGetTouch>();
 			_skillsManager.SubscribeToTriggerEnd<QuickSandGetTouch>(LeaveSand);
 			
-			player.gameObject.GetComponent<DamageListener>().DurablityEmptyEvent += OnDeath;
+			player.gameObject.GetComponent<DamageListener>().DurabilityEmptyEvent += OnDeath;
 			player.PowerUpEvent += UpdateParameters;
 
 			DataRouter.SubscribeTo(DataType.PlayerInterract, OnInterract);
@@ -40,7 +40,7 @@ namespace PlayerLogic {
 			
 		}
 
-		public override PlayerState UpdateState(Player input) {
+		public override PlayerState UpdateState(Player player) {
 			_animationManager.Run(_animationSpeed, _animationSpeed);
 			return _state;
 		}
@@ -101,7 +101,7 @@ namespace PlayerLogic {
 			_skillsManager.DisableSkill<QuickSandGetTouch>();
 			_skillsManager.UnsubscribeFromTriggerEnd<QuickSandGetTouch>(LeaveSand);
 			
-			_player.gameObject.GetComponent<DamageListener>().DurablityEmptyEvent -= OnDeath;
+			_player.gameObject.GetComponent<DamageListener>().DurabilityEmptyEvent -= OnDeath;
 			_player.PowerUpEvent -= UpdateParameters;
 		}
 	}

@@ -23,7 +23,7 @@ namespace PlayerLogic
 
             _skillsManager.DisableSkill<HypnosisListener>();
 
-            _player.DamageListener.DurablityEmptyEvent += OnDeath;
+            _player.DamageListener.DurabilityEmptyEvent += OnDeath;
 
             Camera.main.GetComponent<CameraBehaviour>().OutOfViewEvent += OnDeath;
         }
@@ -68,7 +68,7 @@ namespace PlayerLogic
             _pb.SetConstantSpeed(_player.runSpeed);
             _animationManager.SwitchHypnotized(false);
             Camera.main.GetComponent<CameraBehaviour>().OutOfViewEvent -= OnDeath;
-            _player.DamageListener.DurablityEmptyEvent -= OnDeath;
+            _player.DamageListener.DurabilityEmptyEvent -= OnDeath;
         }
     }
 }

@@ -52,7 +52,7 @@ namespace Game.Tests
 			Soomla.Levelup.Level level = GameRoot.Level.GetCurrentLevel();
 			Assert.True(level.Start());
 			level.End(true);
-			GameRoot.Level.CheckWorldCompletitionById(GameRoot.Level.worlds[world].GetId());
+			GameRoot.Level.CheckWorldCompletionById(GameRoot.Level.worlds[world].GetId());
 			GameRoot.Level.UnselectWorld();
 		}
 
