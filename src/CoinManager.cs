@@ -16,7 +16,7 @@ public class CoinManager : SpawnManager, IDataObserver, IDataSender
     }
     protected override void UpdateHook()
     {
-        TendTo(playerTransform, tendSpeed * 1, new Vector2(tendRangeX * _tendingRatio, tendRangeY * _tendingRatio));
+        TendTo(playerTransform, tendSpeed, new Vector2(tendRangeX * _tendingRatio, tendRangeY * _tendingRatio));
         Spawn();
     }
 

@@ -10,7 +10,7 @@ public class CrushingIceTrap : DestructableBehavior
 	public string 	id 				= "0";
 	public float	force			= 10f;
 	public Vector2	direction		= Vector2.down;
-	public LayerMask	contactLayers		= (LayerMask)(1 << 9);
+	public LayerMask	contactLayers		= 1 << 9;
 	#endregion 
 
 	#region Private Members

@@ -132,8 +132,8 @@ public class DragonAnimationManager : MonoBehaviour
         // head sign direction fit
 		angle -= Vector3.Angle (head_dir, Vector3.right) * Mathf.Sign (head_dir.x);
 
-        float minAngle = (Vector3.Angle (head_dir, Vector3.right) + maxHeadAngle) * -1 * 1;
-        float maxAngle = Vector3.Angle (head_dir, Vector3.right) + maxHeadAngle * 1;
+        float minAngle = (Vector3.Angle (head_dir, Vector3.right) + maxHeadAngle) * -1;
+        float maxAngle = Vector3.Angle (head_dir, Vector3.right) + maxHeadAngle;
 
 		angle = Mathf.Clamp (angle, minAngle, maxAngle);
 
