@@ -93,7 +93,7 @@ public class CharacterSelectUI : WorldUI
 				button = _characterButtons[i];
 			}
 			else{
-				button = (GameObject)Instantiate(buttonPrefab);
+				button = Instantiate(buttonPrefab);
 			}			
 
 			buttonScript = button.GetComponent<SelectCharacterButton>();

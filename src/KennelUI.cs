@@ -56,7 +56,7 @@ public class KennelUI : UIManager
 		for(int i = 0; i < _avatarGoods.Count; i++)
 		{
 			VirtualGood good = _avatarGoods[i];
-			GameObject go = (GameObject) Instantiate(avatarItem.gameObject);
+			GameObject go = Instantiate(avatarItem.gameObject);
 			
 			ItemButton iButton = go.GetComponent<ItemButton>();
 			
