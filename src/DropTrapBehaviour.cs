@@ -9,7 +9,7 @@ public class DropTrapBehaviour : TrapBehaviour
 	public int 								id;
 	public WarningSignAnimationManager		warningSign;
 	public Vector2 							warningOffset;
-	public LayerMask 						groundLayer							= (LayerMask)1;
+	public LayerMask 						groundLayer							= 1;
 	public DataType 						listenEvent;
 	public float							dropDelay;
 	#endregion 

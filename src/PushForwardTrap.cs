@@ -4,7 +4,7 @@ public class PushForwardTrap : MonoBehaviour
 {
 	#region Public Members
 	public Collider2D 				trapCollider;
-	public LayerMask				availableLayers					= (LayerMask)512;
+	public LayerMask				availableLayers					= 512;
 	public float					safeOffset						= 0.1f;
 	#endregion 
 

@@ -16,7 +16,7 @@ public class TrapBehaviour : MonoBehaviour
 	public bool 			autoInit;
 	public SoundManager		soundManager;
 
-	public LayerMask		availableLayers						= (LayerMask)512;
+	public LayerMask		availableLayers						= 512;
 	#endregion 
 	
 	#region Protected Members

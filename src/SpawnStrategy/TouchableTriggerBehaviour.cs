@@ -40,7 +40,7 @@ namespace SpawnStrategy
 
 		private void SendSignal(Collider2D trigger, DataType signalType)
 		{
-			if ((1 << trigger.gameObject.layer & (int)contactLayers) != 0)
+			if ((1 << trigger.gameObject.layer & contactLayers) != 0)
 			{
 				DataRouter.SendData<string>(signalType, id);
 			}
