@@ -26,8 +26,7 @@ public class PushForwardTrap : MonoBehaviour
 	{
 		if(((1 << trigger.gameObject.layer) & availableLayers) != 0)
 		{
-			Bounds		trapBounds	= trapCollider.bounds;
-			if(trapBounds.Contains(trigger.bounds.ClosestPoint(transform.position)))
+			if(trapCollider.bounds.Contains(trigger.bounds.ClosestPoint(transform.position)))
 			{
 				if(Vector3.Distance(trapCollider.bounds.center, trigger.bounds.ClosestPoint(transform.position)) < trapCollider.bounds.extents.x - safeOffset)
 				{
