@@ -73,7 +73,7 @@ public class FreeRunState : ActionState {
 	private void OnMovingBlockLand(Collider2D trigger) {
 		Dispose();
 
-		trigger.GetComponent<TurtleCollapsingBehaviour>().PassangerLanded();
+		trigger.GetComponent<TurtleCollapsingBehaviour>().PassengerLanded();
 
 		_state = new IdleState(_player, _animationManager);
 		_state.Initialize();

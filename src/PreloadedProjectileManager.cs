@@ -27,13 +27,13 @@ public class PreloadedProjectileManager : SpawnManager
 
     void TriggerActivated()
     {
-        string data = DataTransfer.DataRouter.GetData<string>(DataType.ProjectileTriggered);
+        string triggeredId = DataTransfer.DataRouter.GetData<string>(DataType.ProjectileTriggered);
 
         for (int i = 0; i < spawnPoints.Length; i++)
         {
             var spawnPoint = spawnPoints[i];
             ProjectileSpawnPoint point = spawnPoint.GetComponent<ProjectileSpawnPoint>();
-            if (point.id == data && !point.armed)
+            if (point.id == triggeredId && !point.armed)
             {
                 // Create a marker.
                 GameObject newMarker = NGUITools.AddChild(gameScreen, markerPrefab.gameObject);
@@ -72,13 +72,13 @@ public class PreloadedProjectileManager : SpawnManager
 
     void TriggerDeactivated()
     {
-        string data = DataTransfer.DataRouter.GetData<string>(DataType.ProjectileDisarmed);
+        string disarmedId = DataTransfer.DataRouter.GetData<string>(DataType.ProjectileDisarmed);
 
         for (int i = 0; i < spawnPoints.Length; i++)
         {
             var spawnPoint = spawnPoints[i];
             ProjectileSpawnPoint point = spawnPoint.GetComponent<ProjectileSpawnPoint>();
-            if (point.id == data && point.armed)
+            if (point.id == disarmedId && point.armed)
             {
                 point.CancelRelease();
                 point.SpawnEvent -= OnProjectileSpawned;

@@ -56,10 +56,10 @@ public class SplatBehaviour : MonoBehaviour
 
     private void Fade()
     {
-        var data = new TweenParms();
-        data.Prop("alpha", 0);
-        data.OnComplete(FadeComplete);
-        HOTween.To(this, fadeTime, data);
+        var fadeOptions = new TweenParms();
+        fadeOptions.Prop("alpha", 0);
+        fadeOptions.OnComplete(FadeComplete);
+        HOTween.To(this, fadeTime, fadeOptions);
     }
 
     private void Update()

@@ -87,7 +87,7 @@ public class TurtleCollapsingBehaviour : CollapsingBehavior {
 
 	#endregion
 
-	public void PassangerLanded(){
+	public void PassengerLanded(){
 		//Using this method twice will not push timer's time back
 
 		if(!_destructionTimer.isTicking) {

@@ -41,9 +41,9 @@ public class WindGateSpawnManager : SpawnManager
             }
 
             Vector3 correctedPosition = new Vector3(curPoint.position.x - spawnOffsetX, curPoint.position.y - spawnOffsetY, curPoint.position.z);
-            Vector3 screenPoint = gameCamera.WorldToViewportPoint(correctedPosition);
+            Vector3 viewportPoint = gameCamera.WorldToViewportPoint(correctedPosition);
 
-            if (gameCamera.rect.Contains(screenPoint))
+            if (gameCamera.rect.Contains(viewportPoint))
             {
                 if (!_usedSpawnPoints.Contains(curPoint))
                 {
