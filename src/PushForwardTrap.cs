@@ -4,7 +4,7 @@ public class PushForwardTrap : MonoBehaviour
 {
 	#region Public Members
 	public Collider2D 				trapCollider;
-	public LayerMask				availableLayers					= (LayerMask)512;
+	public LayerMask				availableLayers					= 512;
 	public float					safeOffset						= 0.1f;
 	#endregion 
 
@@ -26,8 +26,7 @@ public class PushForwardTrap : MonoBehaviour
 	{
 		if(((1 << trigger.gameObject.layer) & availableLayers) != 0)
 		{
-			Bounds		trapBounds	= trapCollider.bounds;
-			if(trapBounds.Contains(trigger.bounds.ClosestPoint(transform.position)))
+			if(trapCollider.bounds.Contains(trigger.bounds.ClosestPoint(transform.position)))
 			{
 				if(Vector3.Distance(trapCollider.bounds.center, trigger.bounds.ClosestPoint(transform.position)) < trapCollider.bounds.extents.x - safeOffset)
 				{
