@@ -14,7 +14,7 @@ public class InitializeState : PlayerState
 
         _state = this;
 
-        _player.avatar = (GameObject)Object.Instantiate(player.avatarPrefab, player.avatarPlacePoint.position, Quaternion.identity);
+        _player.avatar = Object.Instantiate(player.avatarPrefab, player.avatarPlacePoint.position, Quaternion.identity);
         _player.avatar.transform.parent = _playerTransform;
 
         _animationManager = _playerTransform.GetComponent<AvatarAnimationManager>();

@@ -158,13 +158,13 @@ public sealed class ScoreManager
 		scoreManager.CheckScoreComplete(score, totalValue);
 
 		totalValue = scoreManager._storedScoreDictionary[ScoreType.PowerUpUse];
-		totalValue = 100 - ((totalValue / 1) * 100);
+		totalValue = 100 - (totalValue * 100);
 		score = scores[levelInfo.GetPowerupScoreId()];
 		scoreManager.CheckScoreComplete(score, totalValue);
 
         totalValue = 0;
 		scoreManager._storedScoreDictionary.TryGetValue(ScoreType.Revive, out totalValue);
-		totalValue = 100 - ((totalValue /1) * 100);
+		totalValue = 100 - (totalValue * 100);
 
 		score = scores[levelInfo.GetReviveScoreId()];
 		scoreManager.CheckScoreComplete(score, totalValue);
