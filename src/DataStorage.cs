@@ -35,19 +35,19 @@ public class DataStorage : MonoBehaviour
 	private TDataStorage GetDataStorage<TDataStorage>() where TDataStorage : GameData
 	{
 		for (int i = 0; i < storedDataList.Count; i++) {
-			var data = storedDataList [i];
+			var storedData = storedDataList [i];
 
-			if (data is TDataStorage)
-				return (TDataStorage)Convert.ChangeType (data, typeof(TDataStorage));
+			if (storedData is TDataStorage)
+				return (TDataStorage)Convert.ChangeType (storedData, typeof(TDataStorage));
 		}
 
 		var newData = (TDataStorage)System.Activator.CreateInstance(System.Type.GetType(typeof(TDataStorage).FullName));
 		storedDataList.Add (newData);
 		for (int i = 0; i < storedDataList.Count; i++) {
-			var data = storedDataList [i];
+			var storedData = storedDataList [i];
 
-			if (data is TDataStorage)
-				return (TDataStorage)Convert.ChangeType (data, typeof(TDataStorage));
+			if (storedData is TDataStorage)
+				return (TDataStorage)Convert.ChangeType (storedData, typeof(TDataStorage));
 		}
 
 		throw new MissingReferenceException ("Data storage " + typeof(TDataStorage).Name + " not exitst!");
@@ -60,23 +60,23 @@ public class DataStorage : MonoBehaviour
 		
 	private void SaveData ()
 	{
-		var bf = new BinaryFormatter ();
+		var formatter = new BinaryFormatter ();
 		var file = File.Create (Config.SAVES_DIRECTORY);
-		bf.Serialize (file, storedDataList);
+		formatter.Serialize (file, storedDataList);
 		file.Close ();
 	}
 
 	public void Load ()
 	{		
 		if (File.Exists (Config.SAVES_DIRECTORY)) {
-			var bf = new BinaryFormatter ();
+			var formatter = new BinaryFormatter ();
 			using (var file = File.Open (Config.SAVES_DIRECTORY, FileMode.Open)) {
-				var data = (List <GameData>)bf.Deserialize (file);
+				var loadedData = (List <GameData>)formatter.Deserialize (file);
 
-				if (data == null)
+				if (loadedData == null)
 					InitStorageList ();
 				else
-					storedDataList = data;
+					storedDataList = loadedData;
 			
 				file.Close ();
 			}

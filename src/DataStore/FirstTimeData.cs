@@ -43,15 +43,15 @@ namespace DataStore
             if (typeof(TDataType) != typeof(string))
                 throw new UnassignedReferenceException(this + " > Trying to store data in not suitable type!");
 
-            var eventData = (string)Convert.ChangeType(value, typeof(string));
+            var eventName = (string)Convert.ChangeType(value, typeof(string));
             bool eventState = false;
-            if (_events.ContainsKey(eventData))
+            if (_events.ContainsKey(eventName))
             {
-                _events.TryGetValue(eventData, out eventState);
+                _events.TryGetValue(eventName, out eventState);
                 if(eventState != true)
                 {
-                    _events[eventData] = true;
-                    DataTransfer.DataRouter.SendData(DataTransfer.DataType.FirsTimeEventOccured, eventData);
+                    _events[eventName] = true;
+                    DataTransfer.DataRouter.SendData(DataTransfer.DataType.FirsTimeEventOccured, eventName);
                 }
             }
                 

@@ -26,10 +26,10 @@ namespace DataStore
 				throw new UnassignedReferenceException (this + " > Trying to store data in not suitable type!");
 			}
 
-			var conv = (string)System.Convert.ChangeType (value, typeof(string));
+			var characterId = (string)System.Convert.ChangeType (value, typeof(string));
 
-			if (!_ids.Contains (conv)) {				
-				_ids.Add (conv);
+			if (!_ids.Contains (characterId)) {				
+				_ids.Add (characterId);
 				DataTransfer.DataRouter.SendData<bool> (DataTransfer.DataType.UsedHeroesStorageUpdated, true);
 			}
 		}
