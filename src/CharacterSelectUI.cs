@@ -51,19 +51,19 @@ public class CharacterSelectUI : WorldUI
 
 		for(int i = 0; i < _characterButtons.Count; i++)
 		{
-			var obj = _characterButtons[i];
+			var button = _characterButtons[i];
 
-			if(obj.transform.position.x > _borders[0].x && 
-				obj.transform.position.x < _borders[1].x)
+			if(button.transform.position.x > _borders[0].x && 
+				button.transform.position.x < _borders[1].x)
 			{
-				CenterOn(obj.transform);
+				CenterOn(button.transform);
 
 				return;
 			}
 
-			if(Vector3.Distance(centered.position, obj.transform.position) > Vector3.Distance(_panelCenter, obj.transform.position))
+			if(Vector3.Distance(centered.position, button.transform.position) > Vector3.Distance(_panelCenter, button.transform.position))
 			{
-				centered = obj.transform;
+				centered = button.transform;
 			}
 		}
 

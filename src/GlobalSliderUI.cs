@@ -39,17 +39,17 @@ public class GlobalSliderUI : MonoBehaviour
 
 	public static Bounds GetContentRectBounds (UIRect content, UIPanel uiPanel)
 	{
-		Matrix4x4 m = uiPanel.transform.worldToLocalMatrix;
-		Vector3[] v = content.worldCorners;
+		Matrix4x4 worldToPanel = uiPanel.transform.worldToLocalMatrix;
+		Vector3[] corners = content.worldCorners;
 
 		for (int j = 0; j < 4; ++j)
 		{
-			v[j] = m.MultiplyPoint3x4(v[j]);
+			corners[j] = worldToPanel.MultiplyPoint3x4(corners[j]);
 		}
 
-		Bounds b = new Bounds(v[0], Vector3.zero);
-		for (int j = 1; j < 4; ++j) b.Encapsulate(v[j]);
+		Bounds bounds = new Bounds(corners[0], Vector3.zero);
+		for (int j = 1; j < 4; ++j) bounds.Encapsulate(corners[j]);
 
-		return b;
+		return bounds;
 	}
 }

@@ -56,15 +56,15 @@ public class KennelUI : UIManager
 		for(int i = 0; i < _avatarGoods.Count; i++)
 		{
 			VirtualGood good = _avatarGoods[i];
-			GameObject go = Instantiate(avatarItem.gameObject);
+			GameObject buttonObject = Instantiate(avatarItem.gameObject);
 			
-			ItemButton iButton = go.GetComponent<ItemButton>();
+			ItemButton itemButton = buttonObject.GetComponent<ItemButton>();
 			
-			InitItem(iButton, good);
+			InitItem(itemButton, good);
 			
-			iButton.ClickEvent += OnSelectProfile;
+			itemButton.ClickEvent += OnSelectProfile;
 
-			_profileButtons.Add((ProfileButton) iButton);
+			_profileButtons.Add((ProfileButton) itemButton);
 		}			
 	}
 

@@ -47,27 +47,27 @@ public class LevelsUI : UIManager {
         for (int i = 0; i < _levels.Count; i++) {
             Level lvl = _levels[i];
             WorldInfo worldInfo = GameRoot.Level.GetCurrentWorldInfo();
-            LevelInfo lInfo = worldInfo.GetLevelInfoById(lvl.ID);
-            GameObject obj = GetButtonObject(i);
-            SelectLevelButton button = obj.GetComponent<SelectLevelButton>();
+            LevelInfo levelInfo = worldInfo.GetLevelInfoById(lvl.ID);
+            GameObject buttonObject = GetButtonObject(i);
+            SelectLevelButton button = buttonObject.GetComponent<SelectLevelButton>();
             SetScreenAsset(ref _currentScreenAsset, worldInfo.type);
-            obj.transform.position = Vector3.zero;
-            obj.transform.parent = scrollVeiew.transform;
-            obj.transform.localScale = Vector3.one;
+            buttonObject.transform.position = Vector3.zero;
+            buttonObject.transform.parent = scrollVeiew.transform;
+            buttonObject.transform.localScale = Vector3.one;
             button.SetLabel(lvl.Name);
             if (_currentScreenAsset != null)
                 button.SetSprite(_currentScreenAsset.sprites[Random.Range(0, _currentScreenAsset.sprites.Count)]);
-            button.index = lInfo.index;
+            button.index = levelInfo.index;
             button.SetId(lvl.ID);
-            button.Switch(lvl.CanStart() && lInfo.levelPrefab != null);
-            button.SwitchComingSoon(lInfo.active && lInfo.levelPrefab == null);
-            button.SwitchIcons(lInfo.trackScore && lvl.CanStart());
-            SetIcon(lvl, lInfo.GetCoinsScoreId(), button.coins.gameObject);
-            SetIcon(lvl, lInfo.GetRareItemScoreId(), button.rare.gameObject);
-            SetIcon(lvl, lInfo.GetPowerupScoreId(), button.powerup.gameObject);
-            SetIcon(lvl, lInfo.GetReviveScoreId(), button.checkpoint.gameObject);
-            if (!_levelsButtons.Contains(obj)) {
-                _levelsButtons.Add(obj);
+            button.Switch(lvl.CanStart() && levelInfo.levelPrefab != null);
+            button.SwitchComingSoon(levelInfo.active && levelInfo.levelPrefab == null);
+            button.SwitchIcons(levelInfo.trackScore && lvl.CanStart());
+            SetIcon(lvl, levelInfo.GetCoinsScoreId(), button.coins.gameObject);
+            SetIcon(lvl, levelInfo.GetRareItemScoreId(), button.rare.gameObject);
+            SetIcon(lvl, levelInfo.GetPowerupScoreId(), button.powerup.gameObject);
+            SetIcon(lvl, levelInfo.GetReviveScoreId(), button.checkpoint.gameObject);
+            if (!_levelsButtons.Contains(buttonObject)) {
+                _levelsButtons.Add(buttonObject);
             }
         }
         RemoveExceededButtons();
@@ -139,13 +139,13 @@ public class LevelsUI : UIManager {
     }
 
     public GameObject GetButtonObject(int levelIndex) {
-        GameObject obj = null;
+        GameObject buttonObject = null;
         if (levelIndex < _levelsButtons.Count) {
-            obj = _levelsButtons[levelIndex];
+            buttonObject = _levelsButtons[levelIndex];
         } else {
-            obj = Instantiate(buttonPrefab);
+            buttonObject = Instantiate(buttonPrefab);
         }
-        return obj;
+        return buttonObject;
     }
 
     private void SetIcon(Level level, string scoreId, GameObject icon) {

@@ -54,8 +54,8 @@ public class ScrollListUI : MonoBehaviour {
         if (_itemButtons == null) {
             _itemButtons = new List<ItemButton>();
             for (int i = 0; i < 3; i++) {
-                GameObject obj = Instantiate(powerupItem.gameObject);
-                ItemButton button = obj.GetComponent<ItemButton>();
+                GameObject itemObject = Instantiate(powerupItem.gameObject);
+                ItemButton button = itemObject.GetComponent<ItemButton>();
                 _itemButtons.Add(button);
             }
         }
@@ -64,8 +64,8 @@ public class ScrollListUI : MonoBehaviour {
     private void GenerateList() {
         for (int i = 0; i < _virtualGoods.Count; i++) {
             VirtualGood item = _virtualGoods[i];
-            GameObject obj = Instantiate(powerupItem.gameObject);
-            ItemButton button = obj.GetComponent<ItemButton>();
+            GameObject itemObject = Instantiate(powerupItem.gameObject);
+            ItemButton button = itemObject.GetComponent<ItemButton>();
             InitItem(button, item);
             _itemButtons.Add(button);
         }
@@ -87,13 +87,13 @@ public class ScrollListUI : MonoBehaviour {
         if (item == null || good == null) {
             return;
         }
-        PowerUpListItem powerupItem = (PowerUpListItem) item;
-        powerupItem.Id = good.ID;        
-        powerupItem.SetLabel(good.Name);
-        powerupItem.SetIcon(good.Name);
-        powerupItem.Cost = good.PurchaseType.GetPrice();
-        powerupItem.ClickEvent -= OnItemClick;
-        powerupItem.ClickEvent += OnItemClick;
+        PowerUpListItem listItem = (PowerUpListItem) item;
+        listItem.Id = good.ID;        
+        listItem.SetLabel(good.Name);
+        listItem.SetIcon(good.Name);
+        listItem.Cost = good.PurchaseType.GetPrice();
+        listItem.ClickEvent -= OnItemClick;
+        listItem.ClickEvent += OnItemClick;
     }
 
 

@@ -21,17 +21,17 @@ public class UpdatedLabelBehaviour : MonoBehaviour, IDataSender
 
 	public void IncreaseValue()
 	{
-		int temp = int.Parse(_uiLabel.text);
-		temp++;
-		_uiLabel.text = "" + temp;
+		int value = int.Parse(_uiLabel.text);
+		value++;
+		_uiLabel.text = "" + value;
 		SendValue();
 	}
 
 	public void DecreaseValue()
 	{
-		int temp = int.Parse(_uiLabel.text);
-		temp--;
-		_uiLabel.text = "" +temp;
+		int value = int.Parse(_uiLabel.text);
+		value--;
+		_uiLabel.text = "" +value;
 		SendValue();
 	}
 	

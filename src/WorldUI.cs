@@ -52,10 +52,10 @@ public class WorldUI : UIManager
             {
                 continue;
             }
-            WorldButton btnScr = btn.GetComponent<WorldButton>();
-            btnScr.SetLabel(world.Name);
-            btnScr.SetId(world.ID);
-            btnScr.Switch(world.CanStart());                
+            WorldButton worldButton = btn.GetComponent<WorldButton>();
+            worldButton.SetLabel(world.Name);
+            worldButton.SetId(world.ID);
+            worldButton.Switch(world.CanStart());                
 
             if (!worldButtons.Contains(btn))
             {
@@ -119,9 +119,9 @@ public class WorldUI : UIManager
         grid.enabled = true;
         for (int i=0; i < items.Count; i++)
         {
-            var lItem = items[i];            
-            lItem.transform.parent = grid.transform;
-            lItem.transform.localScale = new Vector3(1,1,1);            
+            var item = items[i];            
+            item.transform.parent = grid.transform;
+            item.transform.localScale = new Vector3(1,1,1);            
         }
         grid.Reposition();
 
