@@ -101,9 +101,9 @@ public class AchievementsManager : MonoBehaviour
 
             CheckAchievementAlreadyUnlocked(curItem, ref achievementTypeName);
 
-            Type t = Type.GetType(achievementTypeName);
+            Type achievementType = Type.GetType(achievementTypeName);
 
-            if (t == curItem.GetType())
+            if (achievementType == curItem.GetType())
             {
                 _achievementsManager.SubmitAchievementProgress(curItem.GetId, curItem.Progress, OnSubmitProgress);
 
@@ -213,9 +213,9 @@ public class AchievementsManager : MonoBehaviour
         for (int i = 0; i < _achievements.Count; i++)
         {
             AchievementItem item = _achievements[i];
-            Type t = Type.GetType(achievementTypeName);
+            Type achievementType = Type.GetType(achievementTypeName);
 
-            if (t == Type.GetType(item.ToString()))
+            if (achievementType == Type.GetType(item.ToString()))
             {
                 return item.Progress;
             }

@@ -28,7 +28,7 @@ public class MobileGrowManager : SoomlaInstance {
 		ProfileEvents.OnLoginFinished += MobileGrowManager.onLoginFinished;
 		ProfileEvents.OnGetContactsFinished += (Provider provider, SocialPageData<UserProfile> userProfiles, string payload) => {
 			Debug.Log("OnGetContactsFinished");
-			List<string> lst = userProfiles.PageData.ConvertAll((UserProfile e) => e.ProfileId);
+			List<string> profileIds = userProfiles.PageData.ConvertAll((UserProfile profile) => profile.ProfileId);
 			if (userProfiles.HasMore){
 				SoomlaProfile.GetContacts(provider, false, string.Empty);	
 			}else{

@@ -32,10 +32,10 @@ public class MusicManager : MonoBehaviour {
     {
         for (int i = 0; i < playlists.Length; i++)
         {
-            Playlist pl = playlists[i];
+            Playlist playlist = playlists[i];
 
-            if (pl.type == type)
-                pl.Play(oneShot);
+            if (playlist.type == type)
+                playlist.Play(oneShot);
         }
     }
     public void Play(PlayListItem item)
@@ -76,12 +76,12 @@ public class MusicManager : MonoBehaviour {
     {
         for (int i = 0; i < playlists.Length; i++)
         {
-            Playlist pl = playlists[i];
+            Playlist playlist = playlists[i];
 
-            if (pl.type == playlistType)
+            if (playlist.type == playlistType)
             {
-                pl.SelectNextItem();
-                Play(pl.CurrentItem);
+                playlist.SelectNextItem();
+                Play(playlist.CurrentItem);
             }
         }
     }
@@ -100,10 +100,10 @@ public class Playlist
     {
         if(CurrentItem != null)
         {
-            PlayListItem itm = GetNextItemFrom(CurrentItem);
+            PlayListItem nextItem = GetNextItemFrom(CurrentItem);
 
-            if (itm != null)
-                CurrentItem = itm;
+            if (nextItem != null)
+                CurrentItem = nextItem;
         }
     }
 

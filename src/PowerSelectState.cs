@@ -57,12 +57,12 @@ public class PowerSelectState : LevelState, IDataObserver {
 		MainPowerInitialize (true);
 	}
 
-	void MainPowerInitialize (bool value) {
+	void MainPowerInitialize (bool startRun) {
 		_gameManager.ui.gameScreen.ToggleScreen (ToggleUIObjects.PowerUpsList);
 		_gameManager.powerUpManager.SelectPower (_player.trait, SlotType.Trait);
 		_gameManager.powerUpManager.SelectPower (_player.secondaryTrait, SlotType.TraitSecondary);
 		Dispose ();
-		_state = new CampaignRunState( _gameManager, value);
+		_state = new CampaignRunState( _gameManager, startRun);
 		_state.Initialize ();
 	}
 

@@ -18,10 +18,10 @@ using UnityEngine;
         {
             for (int i = 0; i < playlists.Length; i++)
             {
-                Playlist pl = playlists[i];
+                Playlist playlist = playlists[i];
 
-                if (pl.type == type)
-                    pl.Play(oneShot);
+                if (playlist.type == type)
+                    playlist.Play(oneShot);
             }
         }
 
@@ -29,10 +29,10 @@ using UnityEngine;
         {
             for (int i = 0; i < playlists.Length; i++)
             {
-                Playlist pl = playlists[i];
+                Playlist playlist = playlists[i];
 
-                if (pl.type == type)
-                    pl.PlayRandom();
+                if (playlist.type == type)
+                    playlist.PlayRandom();
             }
         }
         public void PlayRandom<TSoundManager>(PlaylistType type) where TSoundManager : SoundManager

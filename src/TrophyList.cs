@@ -16,13 +16,13 @@ public class TrophyList : ScriptableObject {
 	{
 		for (int i = 0; i < list.Count; i++) 
 		{
-			var trophyList = list [i];
+			var trophyItem = list [i];
 			// An unresolvable name yields null, which never matches; only the exact runtime type
 			// matches, not a base type.
-			Type type = Type.GetType(trophyList.achievement);
+			Type type = Type.GetType(trophyItem.achievement);
 			if(type == achievement.GetType())
 			{
-				return trophyList.splashScreenPrefab;
+				return trophyItem.splashScreenPrefab;
 			}
 		}
 
