@@ -125,8 +125,7 @@ public sealed class ScoreManager
 
 	public static void SaveScoreCloud()
 	{
-		var coins = 0f;
-		coins = GetCurrentScoreByType(ScoreType.CommonCollectable) + StoredBonusesTotal;
+		var coins = GetCurrentScoreByType(ScoreType.CommonCollectable) + StoredBonusesTotal;
 		GameRoot.Grow.AddCurrency(Mathf.RoundToInt(coins));
 
 		ScoreManager scoreManager = GetInstance();
