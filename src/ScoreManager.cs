@@ -125,8 +125,7 @@ public sealed class ScoreManager
 
 	public static void SaveScoreCloud()
 	{
-		var coins = 0f;
-		coins = GetCurrentScoreByType(ScoreType.CommonCollectable) + StoredBonusesTotal;
+		var coins = GetCurrentScoreByType(ScoreType.CommonCollectable) + StoredBonusesTotal;
 		GameRoot.Grow.AddCurrency(Mathf.RoundToInt(coins));
 
 		ScoreManager scoreManager = GetInstance();
@@ -158,13 +157,13 @@ public sealed class ScoreManager
 		scoreManager.CheckScoreComplete(score, totalValue);
 
 		totalValue = scoreManager._storedScoreDictionary[ScoreType.PowerUpUse];
-		totalValue = 100 - ((totalValue / 1) * 100);
+		totalValue = 100 - (totalValue * 100);
 		score = scores[levelInfo.GetPowerupScoreId()];
 		scoreManager.CheckScoreComplete(score, totalValue);
 
         totalValue = 0;
 		scoreManager._storedScoreDictionary.TryGetValue(ScoreType.Revive, out totalValue);
-		totalValue = 100 - ((totalValue /1) * 100);
+		totalValue = 100 - (totalValue * 100);
 
 		score = scores[levelInfo.GetReviveScoreId()];
 		scoreManager.CheckScoreComplete(score, totalValue);
