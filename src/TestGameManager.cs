@@ -28,7 +28,7 @@ public class TestGameManager : GameManager
         player.Initialize();
         powerUpManager.TutorialInit();
 
-        DataRouter.SubscribeTo(DataType.LevelRestart, StartTreasureHunter);
+        DataRouter.SubscribeTo(DataType.LevelRestart, StartLevel);
 
         DataRouter.SendData(DataType.LevelRestart, true);
         powerUpManager.SelectPower(DataType.TrapDestructionActivate, SlotType.Main);
@@ -37,7 +37,7 @@ public class TestGameManager : GameManager
         Holoville.HOTween.HOTween.Init();
     }
 
-    void StartTreasureHunter()
+    void StartLevel()
     {
         DataRouter.SendData(DataType.LevelStart, true);
     }
@@ -116,7 +116,7 @@ public class TestGameManager : GameManager
     {
         float slowDownSpeed = DataRouter.GetData<float>(DataType.UnbreeakableFocusActivate);
         
-        TimeManager.SetScaleFor(TimeChannelType.Trap, 1f + -1f * slowDownSpeed);
+        TimeManager.SetScaleFor(TimeChannelType.Trap, 1f - slowDownSpeed);
     }
 
     
