@@ -33,9 +33,6 @@ public class CameraBehaviour : MonoBehaviour
 		_targetPosition.Set(target.position.x, target.position.y * Convert.ToInt32(!ignoreY), target.position.z);
 
 		_followPosition = _targetPosition + offset;
-		_followPosition.Set(_followPosition.x,
-		                    _followPosition.y,
-		                    _followPosition.z);
 
 		transform.position = _followPosition;
 		transform.Translate(Vector3.right * speed * Time.deltaTime);
@@ -52,9 +49,6 @@ public class CameraBehaviour : MonoBehaviour
 		_targetPosition.Set(target.position.x, target.position.y * Convert.ToInt32(!ignoreY), target.position.z);
 
 		_followPosition = _targetPosition + offset;
-		_followPosition.Set(_followPosition.x,
-		                    _followPosition.y,
-		                    _followPosition.z);
 
 		transform.position = _followPosition;
 		transform.Translate(Vector3.right * speed * Time.deltaTime);

@@ -102,7 +102,7 @@ public class GameManager : CoreStateBase, IDataObserver
     private void OnSlowTraps()
     {
         float value = DataRouter.GetData<float>(DataType.UnbreeakableFocusActivate);
-        TimeManager.SetScaleFor(TimeChannelType.Trap, 1.0f - (1.0f * value));
+        TimeManager.SetScaleFor(TimeChannelType.Trap, 1.0f - value);
     }
 
     private void Update()

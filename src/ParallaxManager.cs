@@ -121,7 +121,7 @@ public class ParallaxManager : MonoBehaviour {
 	
 	private void AddLayer(int currentLayerPosX, int newLayerPosX, ParallaxLayer parallaxLayer)
 	{		
-		parallaxLayer.SpawnObject (newLayerPosX * parallaxLayer.sizeX + parallaxLayer.offset.x, 0 + parallaxLayer.offset.y);	
+		parallaxLayer.SpawnObject (newLayerPosX * parallaxLayer.sizeX + parallaxLayer.offset.x, parallaxLayer.offset.y);	
 	}
 
 	public void Dispose()
