@@ -46,7 +46,7 @@ public abstract class SpawnManager : MonoBehaviour
 
     void FindSpawnPoints()
     {
-        var sp = GameObject.FindObjectsOfType<SpawnPoint>();
+        GameObject.FindObjectsOfType<SpawnPoint>();
     }
 
     public void MainInitialize()
@@ -232,7 +232,6 @@ public abstract class SpawnManager : MonoBehaviour
         if (_spawnedObjects.Count > 0)
         {
             GameObject spawnedObject = null;
-            List<GameObject> spawned = _spawnedObjects;
             for (int i = _spawnedObjects.Count, j = 0; j < i; j++)
             {
                 spawnedObject = _spawnedObjects[0];

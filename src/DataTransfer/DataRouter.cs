@@ -84,7 +84,6 @@ namespace DataTransfer
 		private void PerformSubscriptions()
 		{
 			DataRouter instance = GetInstance();
-			Dictionary<DataType, List<ObserverCallback>> subscribeList = instance._observersToSubscribe;
 			foreach (DataType type in instance._observersToSubscribe.Keys)
 			{
 				if (instance._subscribedObservers.ContainsKey(type))
