@@ -37,7 +37,7 @@ public class CheckpointManager : SpawnManager
         base.DespawnHook(spawnedObject);
     }
 	protected override GameObject GetSpawnPrefab(Transform spawnPoint, List<PrefabItemInfo> inputSpawnItems){
-		GameObject pf = defaultSpawnPrefab;
+		GameObject prefab = defaultSpawnPrefab;
 		PrefabItemInfo item = null;
 		for (int j = 0; j < spawnItems.Count; j++) {
 			if (spawnPoint.GetComponent<TrapTriggerSpawnPoint>())
@@ -45,7 +45,7 @@ public class CheckpointManager : SpawnManager
 				if (spawnItems [j].type == spawnPoint.GetComponent<TrapTriggerSpawnPoint>().subType)
 				{
 					item = spawnItems [j];
-					pf = item.item;
+					prefab = item.item;
 					break;
 				}
 
@@ -56,7 +56,7 @@ public class CheckpointManager : SpawnManager
 										
 						if (spawnItems [j].type == spawnPoint.GetComponent<ObjectiveSpawnPoint>().subType) {					
 							item = spawnItems [j];
-							pf = item.item;
+							prefab = item.item;
 							break;
 						}
 					
@@ -67,7 +67,7 @@ public class CheckpointManager : SpawnManager
 					if (spawnItems[j].type == CustomItemType.Default)
 					{
 						item = spawnItems[j];
-						pf = item.item;
+						prefab = item.item;
 						break;
 					}					
 				}
@@ -76,6 +76,6 @@ public class CheckpointManager : SpawnManager
 
 		}
 
-		return pf;
+		return prefab;
 	}
 }

@@ -38,8 +38,8 @@ public static class ComponentAdder
     /// <summary>
     /// Adds a new component to the game object and copies the given component's values into it
     /// </summary>
-    public static T AddComponent<T>(this GameObject go, T toAdd) where T : Component
+    public static T AddComponent<T>(this GameObject gameObject, T toAdd) where T : Component
     {
-        return go.AddComponent<T>().GetCopyOf(toAdd);
+        return gameObject.AddComponent<T>().GetCopyOf(toAdd);
     }
 }

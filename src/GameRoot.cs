@@ -85,12 +85,12 @@ public class GameRoot  : MonoBehaviour
     public static void SetState(CoreStateBase state)
     {
         Debug.Log("GameRoot > set new state: " + state);
-        foreach (var t in instance.states)
+        foreach (var listedState in instance.states)
         {
-            if (state != t)
+            if (state != listedState)
             {
-                t.LeaveState();
-                t.gameObject.SetActive(false);
+                listedState.LeaveState();
+                listedState.gameObject.SetActive(false);
             }
         }
 

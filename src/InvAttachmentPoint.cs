@@ -30,15 +30,15 @@ public class InvAttachmentPoint : MonoBehaviour
 			// If the item has a prefab associated with it, instantiate it
 			if (mPrefab != null)
 			{
-				var t = transform;
-				mChild = Instantiate(mPrefab, t.position, t.rotation) as GameObject;
-				var ct = mChild.transform;
-				ct.parent = t;
+				var point = transform;
+				mChild = Instantiate(mPrefab, point.position, point.rotation) as GameObject;
+				var childTransform = mChild.transform;
+				childTransform.parent = point;
 				// Resets local values after parenting so the instance sits exactly on the point,
 				// with its rotation and unit scale.
-				ct.localPosition = Vector3.zero;
-				ct.localRotation = Quaternion.identity;
-				ct.localScale = Vector3.one;
+				childTransform.localPosition = Vector3.zero;
+				childTransform.localRotation = Quaternion.identity;
+				childTransform.localScale = Vector3.one;
 			}
 		}
 		return mChild;

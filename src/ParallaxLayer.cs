@@ -46,14 +46,14 @@ public class ParallaxLayer
 
 	public void SpawnObject(float x, float y)
 	{
-		GameObject obj = GetItem ();
+		GameObject nextItem = GetItem ();
 
-		obj = PathologicalGames.PoolManager.Pools[Prefs.POOL_BACKGROUNDS].Spawn(obj.transform).gameObject;
+		nextItem = PathologicalGames.PoolManager.Pools[Prefs.POOL_BACKGROUNDS].Spawn(nextItem.transform).gameObject;
 
-		obj.transform.position = new Vector3 (x, y, 0);
-		obj.transform.parent = holder.transform;
+		nextItem.transform.position = new Vector3 (x, y, 0);
+		nextItem.transform.parent = holder.transform;
 
-		spawnedObjects.Add (obj);
+		spawnedObjects.Add (nextItem);
 	}
 		
 	private GameObject GetItem()
@@ -70,9 +70,9 @@ public class ParallaxLayer
 			return GetItem ();
 		}
 
-		GameObject obj = unusedObjects[Random.Range(0, unusedObjects.Count)];
-		_uniqueSpawnedObject.Add (obj);
-		return obj;
+		GameObject chosenItem = unusedObjects[Random.Range(0, unusedObjects.Count)];
+		_uniqueSpawnedObject.Add (chosenItem);
+		return chosenItem;
 	}
 		
 	public List<GameObject> spawnedObjects
@@ -95,10 +95,10 @@ public class ParallaxLayer
 	{
 		while (_despawnedObjects.Count > 0)
 		{
-			GameObject obj = _despawnedObjects[0];
+			GameObject item = _despawnedObjects[0];
 			_despawnedObjects.RemoveAt (0);
 
-			PathologicalGames.PoolManager.Pools[Prefs.POOL_BACKGROUNDS].Despawn (obj.transform);
+			PathologicalGames.PoolManager.Pools[Prefs.POOL_BACKGROUNDS].Despawn (item.transform);
 		}
 	}
 
@@ -106,12 +106,12 @@ public class ParallaxLayer
 	{
 		while (_spawnedObjects.Count > 0)
 		{
-			GameObject obj = _spawnedObjects[0];
+			GameObject item = _spawnedObjects[0];
 			_spawnedObjects.RemoveAt (0);
 
-			obj.transform.parent = PathologicalGames.PoolManager.Pools[Prefs.POOL_BACKGROUNDS].transform;
+			item.transform.parent = PathologicalGames.PoolManager.Pools[Prefs.POOL_BACKGROUNDS].transform;
 
-			PathologicalGames.PoolManager.Pools[Prefs.POOL_BACKGROUNDS].Despawn (obj.transform);
+			PathologicalGames.PoolManager.Pools[Prefs.POOL_BACKGROUNDS].Despawn (item.transform);
 		}
 	}
 }
