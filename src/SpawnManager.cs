@@ -67,7 +67,6 @@ public abstract class SpawnManager : MonoBehaviour
     // Spawn by spawn point scene data.
     public virtual void Spawn()
     {
-        Quaternion spawnRotation;
         GameObject spawnedObject = null;
 
         for (int i = 0; i < spawnPoints.Length; i++)
@@ -102,9 +101,8 @@ public abstract class SpawnManager : MonoBehaviour
             if (!_usedSpawnPoints.Contains(spawnPoint))
             {
                 var prefab = GetSpawnPrefab(spawnPoint, spawnItems);
-                spawnRotation = spawnPoint.rotation;
 
-                spawnedObject = GetSpawnObject(prefab, spawnPoint.position, spawnRotation);
+                spawnedObject = GetSpawnObject(prefab, spawnPoint.position, spawnPoint.rotation);
                 SpawnHook(spawnedObject);
                 SpawnHook(spawnedObject, spawnPoint.gameObject);
 

@@ -126,8 +126,7 @@ namespace DataTransfer
 				}
 				else
 				{
-					string dataToAdd = instance._dataToAddDictionary[type]; ;
-					instance._dataDictionary.Add(type, dataToAdd);
+					instance._dataDictionary.Add(type, instance._dataToAddDictionary[type]);
 				}
 			}
 
