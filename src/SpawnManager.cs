@@ -46,7 +46,7 @@ public abstract class SpawnManager : MonoBehaviour
 
     void FindSpawnPoints()
     {
-        var sp = GameObject.FindObjectsOfType<SpawnPoint>();
+        GameObject.FindObjectsOfType<SpawnPoint>();
     }
 
     public void MainInitialize()
@@ -67,7 +67,6 @@ public abstract class SpawnManager : MonoBehaviour
     // Spawn by spawn point scene data.
     public virtual void Spawn()
     {
-        Quaternion spawnRotation;
         GameObject spawnedObject = null;
 
         for (int i = 0; i < spawnPoints.Length; i++)
@@ -102,9 +101,8 @@ public abstract class SpawnManager : MonoBehaviour
             if (!_usedSpawnPoints.Contains(spawnPoint))
             {
                 var prefab = GetSpawnPrefab(spawnPoint, spawnItems);
-                spawnRotation = spawnPoint.rotation;
 
-                spawnedObject = GetSpawnObject(prefab, spawnPoint.position, spawnRotation);
+                spawnedObject = GetSpawnObject(prefab, spawnPoint.position, spawnPoint.rotation);
                 SpawnHook(spawnedObject);
                 SpawnHook(spawnedObject, spawnPoint.gameObject);
 
@@ -232,7 +230,6 @@ public abstract class SpawnManager : MonoBehaviour
         if (_spawnedObjects.Count > 0)
         {
             GameObject spawnedObject = null;
-            List<GameObject> spawned = _spawnedObjects;
             for (int i = _spawnedObjects.Count, j = 0; j < i; j++)
             {
                 spawnedObject = _spawnedObjects[0];

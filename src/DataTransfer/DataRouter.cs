@@ -84,7 +84,6 @@ namespace DataTransfer
 		private void PerformSubscriptions()
 		{
 			DataRouter instance = GetInstance();
-			Dictionary<DataType, List<ObserverCallback>> subscribeList = instance._observersToSubscribe;
 			foreach (DataType type in instance._observersToSubscribe.Keys)
 			{
 				if (instance._subscribedObservers.ContainsKey(type))
@@ -127,8 +126,7 @@ namespace DataTransfer
 				}
 				else
 				{
-					string dataToAdd = instance._dataToAddDictionary[type]; ;
-					instance._dataDictionary.Add(type, dataToAdd);
+					instance._dataDictionary.Add(type, instance._dataToAddDictionary[type]);
 				}
 			}
 
