@@ -261,12 +261,11 @@ public class ProjectileManager : SpawnManager, IDataObserver
     void Despawn(ProjectileBehaviour sender)
     {
         GameObject spawnedObject = null;
-        Vector2 camRectBottomLeft = gameCamera.ViewportToWorldPoint(new Vector3(0f, 0f, 0f));
-        List<GameObject> distinctSpawned = _spawnedObjects;
-        for (int i = 0; i < distinctSpawned.Count; i++)
+        List<GameObject> spawned = _spawnedObjects;
+        for (int i = 0; i < spawned.Count; i++)
         {
             spawnedObject = null;
-            spawnedObject = distinctSpawned[i];
+            spawnedObject = spawned[i];
             if (spawnedObject != sender.gameObject)
                 continue;
 
