@@ -199,10 +199,10 @@ public class HarmonicPendulumTest
             
         }
         // рассчитываем силу гравитации и ускорения для маятника
-        float range = Mathf.Sin(_currentAngle * Mathf.Deg2Rad);
+        float sin = Mathf.Sin(_currentAngle * Mathf.Deg2Rad);
         _previousAngle = _currentAngle;
         // ускорение падения умноженное на синус текущего угла
-        _angularAcceleration = Physics.gravity.y / _length * range; // сила гравитации для маятника
+        _angularAcceleration = Physics.gravity.y / _length * sin; // сила гравитации для маятника
         // прирост угловой скорости 
         _angularVelocity += _angularAcceleration;
         _currentAngle += _angularVelocity * speed * timeDelta;    
@@ -231,8 +231,8 @@ public class HarmonicPendulumTest
         {
             while (angle < desiredAngle)
             {
-                float range = Mathf.Sin(angle * Mathf.Deg2Rad);
-                angularAcceleration = Physics.gravity.y / _length * range;
+                float sin = Mathf.Sin(angle * Mathf.Deg2Rad);
+                angularAcceleration = Physics.gravity.y / _length * sin;
                 angularVelocity += angularAcceleration;                
                 angle += angularVelocity * recalculationSpeed;
 
@@ -242,8 +242,8 @@ public class HarmonicPendulumTest
         {
             while(angle > desiredAngle)
             {
-                float range = Mathf.Sin(angle * Mathf.Deg2Rad);
-                angularAcceleration = Physics.gravity.y / _length * range;
+                float sin = Mathf.Sin(angle * Mathf.Deg2Rad);
+                angularAcceleration = Physics.gravity.y / _length * sin;
                 angularVelocity += angularAcceleration;
                 angle += angularVelocity * recalculationSpeed;
             }
