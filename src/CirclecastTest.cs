@@ -86,8 +86,8 @@ public class CirclecastTest : MonoBehaviour
 					// the reflection points up, so the angle is 0, the sign is +1 and the next
 					// point lies 0.5 right of the contact.
 					Vector2 barBasedDir = new Vector2(hit.point.x, hit.point.y + 1f);
-					Vector2 bc = hit.point - barBasedDir;
-					Vector2 reflectPoint = Vector2.Reflect(bc, hit.normal);
+					Vector2 downVector = hit.point - barBasedDir;
+					Vector2 reflectPoint = Vector2.Reflect(downVector, hit.normal);
 
 					Vector3 fromDot = barBasedDir - hit.point;
 					float angle2 = Vector3.Angle(fromDot, reflectPoint) / 2f;

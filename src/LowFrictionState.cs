@@ -51,8 +51,8 @@ public class LowFrictionState : PlayerState
 					alpha = Vector3.Angle(errorLine,deflectedLine);					
 				}
 			}
-				float Sx = Mathf.Tan(alpha * Mathf.Deg2Rad);
-				float gravity = Physics2D.gravity.y * (Mathf.Sin(alpha * Mathf.Deg2Rad) + Sx * Mathf.Cos(alpha * Mathf.Deg2Rad));
+				float slope = Mathf.Tan(alpha * Mathf.Deg2Rad);
+				float gravity = Physics2D.gravity.y * (Mathf.Sin(alpha * Mathf.Deg2Rad) + slope * Mathf.Cos(alpha * Mathf.Deg2Rad));
 
 				float s = Mathf.Sqrt(Time.deltaTime * _runSpeed)/2 * gravity;
                 

@@ -363,8 +363,8 @@ public class MovementController2D : MonoBehaviour
         Vector2 fakePoint = new Vector2(hit.point.x, hit.point.y + 1);
         Vector2 fakeVector = hit.point - fakePoint;
         Vector2 reflectedVector = Vector2.Reflect(fakeVector, hit.normal);
-        Vector3 temp = fakePoint - hit.point;
-        return Vector3.Angle(temp, reflectedVector) / 2;
+        Vector3 upVector = fakePoint - hit.point;
+        return Vector3.Angle(upVector, reflectedVector) / 2;
     }
 
     private void UpdateRaycastOrigins(Bounds bounds)

@@ -33,13 +33,13 @@ namespace OscillatoryPhysics
         {
 			_startPos = pendulum.position;
 
-			Vector2 u1 = (Vector2)(anchor.transform.position - pendulum.transform.position).normalized;
-            Vector3 anchorPos2 = new Vector3(anchor.transform.position.x, anchor.transform.position.y - 1, 0);
-            Vector2 u2 = (Vector2)(anchor.transform.position - anchorPos2).normalized;
+			Vector2 toAnchor = (Vector2)(anchor.transform.position - pendulum.transform.position).normalized;
+            Vector3 belowAnchor = new Vector3(anchor.transform.position.x, anchor.transform.position.y - 1, 0);
+            Vector2 vertical = (Vector2)(anchor.transform.position - belowAnchor).normalized;
             _length = Mathf.Sqrt(Vector2.SqrMagnitude(anchor.transform.position - pendulum.transform.position));
             // Vector2.Angle is unsigned, so the swing starts on the positive-x side whichever side
             // the pendulum was placed.
-            _angle = Vector2.Angle(u1, u2);
+            _angle = Vector2.Angle(toAnchor, vertical);
             _t = 0;
         }
 
