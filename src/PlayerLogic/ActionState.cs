@@ -32,9 +32,9 @@ namespace PlayerLogic
 
         protected void CheckFoeAhead()
         {
-            System.Collections.Generic.List<Collider2D> list = GetAvailableTrapsInRangeSorted(1, _player.GetAttackDistance);
+            System.Collections.Generic.List<Collider2D> traps = GetAvailableTrapsInRangeSorted(1, _player.GetAttackDistance);
 
-            if (list.Count > 0)
+            if (traps.Count > 0)
             {
                 DataTransfer.DataRouter.SendData(DataTransfer.DataType.FoeSeen, true);
             }
@@ -44,9 +44,9 @@ namespace PlayerLogic
         {
             if (DataTransfer.DataRouter.GetData<float>(DataTransfer.DataType.TrapShootingActivate) > 0)
             {
-                System.Collections.Generic.List<Collider2D> list = GetAvailableTrapsInRangeSorted(1, _player.GetAttackDistance);
+                System.Collections.Generic.List<Collider2D> traps = GetAvailableTrapsInRangeSorted(1, _player.GetAttackDistance);
 
-                if (list.Count > 0)
+                if (traps.Count > 0)
                 {
                     Transform projectileTransform = PoolManager.Pools[PoolName.PROJECTILES].Spawn(
                         _animationManager.avatarInfo.lethalProjectilePrefab.transform,
@@ -55,7 +55,7 @@ namespace PlayerLogic
 
                     var proj = projectileTransform.GetComponent<TargetedProjectileBehaviour>();
                     proj.Init();
-                    proj.SetTarget(list[0].transform);
+                    proj.SetTarget(traps[0].transform);
                     proj.Release();
                 }
             }
@@ -65,12 +65,12 @@ namespace PlayerLogic
         {
             if (DataTransfer.DataRouter.GetData<float>(DataTransfer.DataType.TrapDestructionActivate) > 0)
             {
-                System.Collections.Generic.List<Collider2D> list = GetAvailableTrapsInRangeSorted(1, _player.GetAttackDistance);
-                int length = Mathf.Clamp(list.Count, 0, 5);
+                System.Collections.Generic.List<Collider2D> traps = GetAvailableTrapsInRangeSorted(1, _player.GetAttackDistance);
+                int length = Mathf.Clamp(traps.Count, 0, 5);
 
                 for (int i = 0; i < length; i++)
                 {
-                    var trap = list[i];
+                    var trap = traps[i];
 
 					DamageDealer damageDealer = DamageManager.instance.GetDamageDealer<KineticDamager>();
 					damageDealer.SendDamage(trap.gameObject, 10);
