@@ -25,12 +25,12 @@ public class HintScreenUI : MonoBehaviour
 	{
 		backgroundTween.Play(false);
 
-		EventDelegate.Add(backgroundTween.onFinished, Hided);
+		EventDelegate.Add(backgroundTween.onFinished, OnHidden);
 	}
 
-	private void Hided()
+	private void OnHidden()
 	{
-		EventDelegate.Remove(backgroundTween.onFinished, Hided);
+		EventDelegate.Remove(backgroundTween.onFinished, OnHidden);
 
 		if(HintHideEvent != null)
 		{
