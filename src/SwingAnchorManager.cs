@@ -62,14 +62,12 @@ public class SwingAnchorManager : SpawnManager
     protected override GameObject GetSpawnPrefab(Transform spawnPoint, List<PrefabItemInfo> inputSpawnItems)
     {
         GameObject prefab = defaultSpawnPrefab;
-        PrefabItemInfo itemInfo = null;
 
         for (int i = 0; i < spawnItems.Count; i++)
         {
             if (spawnPoint.GetComponent<AnchorSpawnPoint>() && spawnItems[i].type == spawnPoint.GetComponent<AnchorSpawnPoint>().subtype)
             {
-                itemInfo = spawnItems[i];
-                prefab = itemInfo.item;
+                prefab = spawnItems[i].item;
                 break;
             }
         }
