@@ -216,13 +216,13 @@ public class PlatformerBody : MonoBehaviour
         Vector2 startPos = new Vector2(surfaceHit.point.x, surfaceHit.point.y + 1f);
         Vector2 target = new Vector2(surfaceHit.point.x, surfaceHit.point.y - this.obstacleOffset) ;
         Vector2 vectorDirection = target - startPos;
-        Vector2 shard = Vector2.Reflect(vectorDirection, surfaceHit.normal);
-        Vector3 idealFootPos = startPos - surfaceHit.point;
-        float result = Vector3.Angle(idealFootPos, shard) / 2f;
+        Vector2 reflected = Vector2.Reflect(vectorDirection, surfaceHit.normal);
+        Vector3 upVector = startPos - surfaceHit.point;
+        float result = Vector3.Angle(upVector, reflected) / 2f;
 
         // AntiClockWise direction
         float side = 0f;
-        if (shard.x > 0)
+        if (reflected.x > 0)
             side = -1f;
         else
             side = 1f;
@@ -277,12 +277,12 @@ public class PlatformerBody : MonoBehaviour
             }
         }
         Vector2 startPos = new Vector2(resultHit.point.x, resultHit.point.y + 1f);
-        Vector2 target = resultHit.point - startPos;
-        Vector2 shard = Vector2.Reflect(target, resultHit.normal);
-        Vector3 idealFootPos = startPos - resultHit.point;
-        float resultAngle = Vector3.Angle(idealFootPos, shard) / 2f;
+        Vector2 downVector = resultHit.point - startPos;
+        Vector2 reflected = Vector2.Reflect(downVector, resultHit.normal);
+        Vector3 upVector = startPos - resultHit.point;
+        float resultAngle = Vector3.Angle(upVector, reflected) / 2f;
         float side = 0f;
-        if (shard.x > 0)
+        if (reflected.x > 0)
             side = -1f;
         else
             side = 1f;
