@@ -295,7 +295,7 @@ public class PlatformerBody : MonoBehaviour
         {
             _angle = 0f;
         }
-        return first == true ? true : false;
+        return first;
     }
 
     private Vector2 FixMovement(Vector2 origin, Vector2 direction, float radius)
